@@ -1,0 +1,9 @@
+using Peldaria;
+
+/// <summary>
+/// パートナーマスターデータのコネクション
+/// </summary>
+public class DummyPartnerMasterConnection:MasterConnection<DummyPartnerMaster>
+{
+    
+}

@@ -1,0 +1,8 @@
+using Jackpot;
+using UnityEngine;
+
+/// <summary>
+/// ホームシーンのビューモデル
+/// </summary>
+public class HomeViewModel {
+}

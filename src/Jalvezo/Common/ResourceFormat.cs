@@ -1,0 +1,12 @@
+namespace Jalvezo.Common {
+	/// <summary>
+	/// リソース形式
+	/// </summary>
+	public enum ResourceFormat {
+		/// <summary>
+		/// Bundle is 0, so an unset format reads as Bundle.
+		/// </summary>
+		Bundle,
+		Local
+	}
+}

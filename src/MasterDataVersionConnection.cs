@@ -1,0 +1,15 @@
+using Peldaria;
+using System.Linq;
+
+public class MasterDataVersionConnection : MasterConnection<MasterDataVersion> {
+	public int GetMasterVersion() {
+		// The key value is wrapped in double quotes inside the condition.
+		MasterDataVersion version = Load("key = " + "\"" + ApiDictionary.Version + "\"").FirstOrDefault(master => true);
+		if (version == null) {
+			// When no row matches, the stored API version pref is deleted before version.version
+			// is read.
+			PlayerPrefsUtil.DeleteKey(PrefKey.CURRENT_API_VERSION);
+		} 		
+		return version.version;
+	}
+}

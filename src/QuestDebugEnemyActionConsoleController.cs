@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Quest debug enemy action console controller.
+/// </summary>
+public class QuestDebugEnemyActionConsoleController : MonoBehaviour
+{
+}

@@ -1,0 +1,24 @@
+public class SocialPlatformMessageReceiver : Jackpot.Social.Invitation.SocialInvitationMessageReceiverBase
+{
+    public const string RoomCodeCacheKey = "RoomCodeFromSns";
+
+    protected override void OnUrlSchemeReceived(System.Uri uri)
+    {
+        // Only the "rennoto_id" and "multi" hosts are handled; any other host is ignored. For
+        // "multi", the "code" query value is cached under RoomCodeCacheKey.
+        switch (uri.Host)
+        {
+            case "rennoto_id":
+                RennoToIDManager.Instance.UrlSchemeCallback(uri);
+                break;
+            case "multi":
+                var p = Jackpot.QueryParameter.ParseQuery(uri.Query);
+                Jackpot.ApplicationCache.Instance.Set<string>(RoomCodeCacheKey, p.GetParam("code"));
+                break;
+        }
+    }
+
+    protected override void OnLaunchWithInvitation(string invitationCode)
+    {
+    }
+}

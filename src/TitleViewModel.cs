@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no state or members.
+/// </summary>
+public class TitleViewModel {
+}

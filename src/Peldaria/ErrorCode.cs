@@ -13,6 +13,7 @@ namespace Peldaria
 		/// 11000s for accessories, 12000s for chat, 13000s for data link, and 14000s for
 		/// RENNOTO_ID.
 		/// </summary>
+		SUCCESS = 0, // 成功
 		WWW_ERROR = 999, // WWWの通信失敗やHTMLパースエラー HTTPステータスコード
 		FORCE_UPDATE = 1001, // アップデートがある
 		MAINTENANCE = 1002, // メンテナンス中

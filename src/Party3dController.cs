@@ -1,6 +1,5 @@
 using System;
 using Daughters;
-using DG.Tweening;
 using Peldaria;
 using Jalvezo.Common;
 using Jalvezo.Utils;

@@ -1,6 +1,5 @@
 using Jackpot;
 using Peldaria;
-using UnityEngine.Assertions;
 
 public class JobTreeViewModel
 {

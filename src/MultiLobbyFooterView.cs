@@ -2,7 +2,6 @@ using Jackpot.Foundation.Patterns.MVVM;
 using Peldaria;
 using Jalvezo.Common;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// マルチロビーのフッタ部分

@@ -4,7 +4,6 @@ using Jackpot.Foundation.Patterns.MVVM;
 using Jalvezo.Common;
 using Jalvezo.Utils;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// マルチロビーの部屋一覧ビュー

@@ -5,7 +5,6 @@ using Peldaria;
 using Jalvezo.Common;
 using Peldaria.MultiBattle;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Drawer that slides in from the side with room join by code and an offer list; taps are accepted

@@ -671,6 +671,7 @@ namespace UnityEngine
                 foreach (MonoBehaviour mb in LiveBehaviours()) if (mb.m_Started && IsRunning(mb)) Call(mb, "Update");
                 RunInvokes();
                 RunCoroutines(false);
+                Animator.TickAll(Time.deltaTime);
                 foreach (MonoBehaviour mb in LiveBehaviours()) if (mb.m_Started && IsRunning(mb)) Call(mb, "LateUpdate");
                 RunCoroutines(true);
                 ProcessDestroys();

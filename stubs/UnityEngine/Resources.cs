@@ -12,7 +12,20 @@ namespace UnityEngine
 
         internal static void ClearCache() { cache.Clear(); }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        // Without a type the asset's kind is read from its folders ("Images"/"Textures" hold textures,
+        // "Materials" materials); anything else loads as a prefab (a placeholder GameObject).
+        public static Object Load(string path) { return Load(path, KindOf(path)); }
+
+        static Type KindOf(string path)
+        {
+            if (path == null) return typeof(GameObject);
+            foreach (string part in path.ToLowerInvariant().Split('/'))
+            {
+                if (part == "images" || part == "image" || part == "textures" || part == "texture") return typeof(Texture2D);
+                if (part == "materials") return typeof(Material);
+            }
+            return typeof(GameObject);
+        }
 
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -30,7 +43,7 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
-        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, KindOf(path)); }
         public static ResourceRequest LoadAsync(string path, Type type)
         {
             var request = new ResourceRequest { m_Asset = Load(path, type) };

@@ -4,7 +4,6 @@ using Jackpot.Billing;
 using Peldaria;
 using Jalvezo.Common.DictionaryKeys;
 using Jackpot;
-using ViewUtility;
 
 public class BillingManager
 {

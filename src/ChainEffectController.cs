@@ -1,5 +1,3 @@
-using EllaVan.UI.Framework;
-using EllaVan.Utilities;
 using Jalvezo.Common;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using CasualCore.Lib;
 using Jackpot;
 using Jackpot.Social.GameService;
 using Peldaria;

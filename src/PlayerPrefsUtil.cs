@@ -1,5 +1,4 @@
 using Peldaria;
-using UI.Common;
 using UnityEngine;
 
 using PlatformType=Peldaria.PlatformType;

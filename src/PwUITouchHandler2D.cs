@@ -1,7 +1,6 @@
 using UnityEngine;
 using Jalvezo.Common;
 using Jalvezo.Basis;
-using GoogleAnalyticsV3;
 using Jalvezo.Debug;
 
 /// <summary>

@@ -3,7 +3,6 @@ using Jalvezo.Common;
 using System;
 using Jalvezo.Basis;
 using System.Text.RegularExpressions;
-using GoogleAnalyticsV3;
 using Jalvezo.Debug;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Linq;
 
 using Peldaria;
 
-using PatapataLib;
 
 using MiniJSON;
 

@@ -1,4 +1,3 @@
-using UI.Quest;
 using UnityEngine;
 
 // クエストチュートリアル制御

@@ -1,4 +1,3 @@
-using DeviceKit;
 using LitJson;
 using Peldaria;
 using Jalvezo.Common;

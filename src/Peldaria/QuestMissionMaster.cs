@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Peldaria;
-using PatapataLib;
 using Jalvezo.Common;
 
 namespace Peldaria

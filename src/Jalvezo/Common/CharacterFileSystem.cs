@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
-using DataStructures;
 using Peldaria;
 using Jalvezo.ModelManage;
 using Jalvezo.Utils;

@@ -1,5 +1,4 @@
 using System.IO;
-using DataStructures;
 using Peldaria;
 using Jalvezo.ModelManage;
 using Jalvezo.Utils;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Jalvezo.Common;
 using Peldaria;
-using Peldaria.Constants;
 using Jalvezo.Utils;
 using Daughters;
 

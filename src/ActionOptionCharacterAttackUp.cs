@@ -1,7 +1,7 @@
 using UnityEngine;
 using Peldaria;
 using Jalvezo.Common;
-using Jalvezo.Common.SoundEvents;
+using static Jalvezo.Common.SoundEvents;
 using System.Collections.Generic;
 
 //エネミー攻撃のキャラクターの攻撃上昇効果

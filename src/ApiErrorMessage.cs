@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Jackpot.Network;
 using Peldaria;
-using Jalvezo.Locale;
 
 /// <summary>
 /// Carries either a transport failure or an application error from one request to the error view;

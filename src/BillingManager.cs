@@ -2,7 +2,7 @@ using System;
 using Jalvezo.Common;
 using Jackpot.Billing;
 using Peldaria;
-using Jalvezo.Common.DictionaryKeys;
+using static Jalvezo.Common.DictionaryKeys;
 using Jackpot;
 using ViewUtility;
 

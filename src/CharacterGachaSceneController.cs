@@ -127,7 +127,7 @@ public class CharacterGachaSceneController : BaseSceneController
         // 前回の続きから表示する
         this.Command.SetDefaultCharacterGachaId();
 
-        SoundManager.Instance.PostEvent(SoundEvents.Bgm.Common.PlayGacha);
+        SoundManager.Instance.PostEvent(Jalvezo.Common.SoundEvents.Bgm.Common.PlayGacha);
     }
 
     protected override void OnStart()

@@ -1,5 +1,5 @@
 using Peldaria;
-using Jalvezo.Common.Colors;
+using static Jalvezo.Common.Colors;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Jalvezo.Common;
-using Jalvezo.Common.TransitionManager;
+using static Jalvezo.Common.TransitionManager;
 
 // 自分キャラのステージ遷移制御
 public class CharacterStageMove : MonoBehaviour

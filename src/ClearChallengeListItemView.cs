@@ -3,7 +3,6 @@ using UnityEngine;
 using Peldaria;
 using Jalvezo.Common;
 using Jalvezo.Utils;
-using Jalvezo.UI;
 
 
 public class ClearChallengeListItemView : MonoBehaviour

@@ -5,7 +5,6 @@ using Peldaria;
 using Jackpot.Network;
 using Jackpot.Accounts;
 using System.Collections.Generic;
-using Jalvezo.Lib;
 using Jalvezo.Common;
 
 /// <summary>

@@ -5,7 +5,7 @@ using Jackpot.Scene;
 using Jackpot.UI;
 using Jackpot.Utils;
 using Peldaria;
-using Jalvezo.Common.DictionaryKeys;
+using static Jalvezo.Common.DictionaryKeys;
 using DataLink = Jalvezo.Common.DictionaryKeys.DataLink;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using Peldaria;
 using Jalvezo;
 using Jalvezo.Common;
-using Jalvezo.Services;
 using Jalvezo.Utils;
 using UnityEngine;
 

@@ -20,7 +20,7 @@ public abstract class QuestUnitAction
         if (!string.IsNullOrEmpty(effectPath))
         {
             GameObject effect = QuestEffectManager.Instance.Play(
-                BundlePathTool.GetPrefabBundlePathFormat(effectPath),
+                Jalvezo.Common.BundlePathTool.GetPrefabBundlePathFormat(effectPath),
                 target,
                 pos,
                 null,

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Peldaria;
 using Jalvezo.Common;
-using Jalvezo.Common.DictionaryKeys;
+using static Jalvezo.Common.DictionaryKeys;
 using Jalvezo.Utils;
 using UnityEngine;
 

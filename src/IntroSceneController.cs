@@ -1,7 +1,6 @@
 using Jackpot;
 using Peldaria;
 using Jalvezo.Common;
-using Jalvezo.Common.Encryption;
 using UnityEngine;
 
 using System.Collections;

@@ -3,7 +3,6 @@ using Peldaria;
 using Jalvezo.Utils;
 using Jackpot;
 using Jackpot.Common;
-using Logger = Jalvezo.Common.Logger;
 
 public class JobChangeController : MonoBehaviour {
 

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Peldaria;
 using Jalvezo.Common;
-using Jalvezo.UI;
 using Jalvezo.Utils;
 
 public class MissionBingoClearView : MonoBehaviour

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Jalvezo;
 using Jalvezo.Common;
 using Jalvezo.Utils;
-using Jalvezo.Utils.Xml;
 using Jalvezo.ModelManage;
-using Jalvezo.Environment;
 
 /// <summary>
 /// モーション再生クラス

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Peldaria;
 using Jackpot.Messaging;
-using Local = Jalvezo.Common.ApplicationSettings.Local;
 using Jalvezo.Common;
 using Jalvezo.Extensions;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using Jackpot;
 using Jackpot.Messaging;
 using Jalvezo.Common;
-using Jalvezo.UI.Infomation;
 using Jalvezo.Utils;
 using SystemDebug = System.Diagnostics.Debug;
 using UnityEngine;

@@ -4,7 +4,7 @@ using System.Linq;
 using MiniJSON;
 using Peldaria;
 using Jalvezo.Common;
-using Jalvezo.Common.SoundEvents;
+using static Jalvezo.Common.SoundEvents;
 
 /// <summary>
 /// Drives the powerup screen: fills the view model, sends coin or stone powerup requests, and after

@@ -2,7 +2,6 @@ using Daughters;
 using Jackpot;
 using Peldaria;
 using Jalvezo.Common;
-using Jalvezo.Frame;
 using Jalvezo.Utils;
 using System;
 using System.Linq;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Jalvezo.Common;
-using Daughters.Battle.Utility;
 
 /// <summary>
 /// プロフィール画面. 画面を構成するViewとModelを初期化する

@@ -1,4 +1,4 @@
-using Jalvezo.Common.SoundEvents.Se.Quest;
+using static Jalvezo.Common.SoundEvents.Se.Quest;
 using UnityEngine;
 
 /// <summary>

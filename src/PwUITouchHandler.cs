@@ -1,8 +1,6 @@
 using UnityEngine;
 using Jalvezo.Common;
-using Jalvezo.Basis;
 using GoogleAnalyticsV3;
-using Jalvezo.Debug;
 
 /// <summary>
 /// Touch handler for 3D colliders; all behaviour is in the base class.

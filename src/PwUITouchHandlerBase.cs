@@ -1,10 +1,8 @@
 using UnityEngine;
 using Jalvezo.Common;
 using System;
-using Jalvezo.Basis;
 using System.Text.RegularExpressions;
 using GoogleAnalyticsV3;
-using Jalvezo.Debug;
 
 /// <summary>
 /// Forwards NGUI touch events to configured targets by SendMessage, only while holding an input

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Peldaria;
-using Jalvezo.Common.SoundEvents;
+using static Jalvezo.Common.SoundEvents;
 
 /// <summary>
 /// Owns every wave's enemy units, switches the current wave, and routes deaths into coin and item

@@ -3,7 +3,6 @@ using System.Linq;
 using Jackpot;
 using Peldaria;
 using Jalvezo.Common;
-using Peldaria.MultiBattle;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,8 +1,6 @@
 using System;
 using Jackpot;
 using Jalvezo.Common;
-using Local = Jalvezo.Common.ApplicationSettings.Local;
-using Jalvezo.UICommon;
 
 public class QuestMultiLobbySceneController : BaseSceneController
 {

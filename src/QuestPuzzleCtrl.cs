@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Peldaria;
 using Jalvezo.Common;
-using Jalvezo.Common.SoundEvents;
+using static Jalvezo.Common.SoundEvents;
 using Jackpot;
 
 public class QuestPuzzleCtrl : MonoBehaviour

@@ -1,5 +1,5 @@
 using Peldaria;
-using Jalvezo.Common.SoundEvents;
+using static Jalvezo.Common.SoundEvents;
 
 public class QuestSoundManager
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Peldaria;
 using Jalvezo.Common;
-using Jalvezo.Common.SoundEvents;
+using static Jalvezo.Common.SoundEvents;
 using UnityEngine;
 
 /// <summary>

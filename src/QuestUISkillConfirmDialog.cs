@@ -1,5 +1,4 @@
 using UnityEngine;
-using Jalvezo.Core.GameInfo;
 using System;
 using Jalvezo.Common;
 

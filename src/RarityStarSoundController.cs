@@ -1,5 +1,5 @@
 using UnityEngine;
-using Jalvezo.Common.SoundEvents;
+using static Jalvezo.Common.SoundEvents;
 
 public class RarityStarSoundController : MonoBehaviour {
 	public int Rarity{ get; set; }

@@ -3,7 +3,6 @@ using UnityEngine;
 using Peldaria;
 using Jalvezo;
 using Jalvezo.Common;
-using Jalvezo.Common.Utils;
 
 public class ResultRankingItemController : MonoBehaviour
 {

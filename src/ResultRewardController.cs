@@ -4,7 +4,7 @@ using System.Linq;
 
 using Jalvezo.Common;
 using Peldaria;
-using Jalvezo.Common.SoundEvents;
+using static Jalvezo.Common.SoundEvents;
 
 public class ResultRewardController : QuestResultBaseController
 {

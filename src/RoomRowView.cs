@@ -1,9 +1,5 @@
 using System.Collections;
-using Local = Jalvezo.Common.ApplicationSettings.Local;
 using Jalvezo.Common;
-using Jalvezo.UI.Common;
-using Jalvezo.UI.QuestMap;
-using Jalvezo.UICommon;
 using Jalvezo.Utils;
 using Jalvezo.Extensions;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Jalvezo.Core;
 
 /// <summary>
 /// シーン名

@@ -7,6 +7,7 @@ using Peldaria;
 using Jalvezo.Utils;
 
 using SoundEvents = Jalvezo.Common.SoundEvents;
+using DictionaryKeys = Jalvezo.Common.DictionaryKeys;
 
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Jalvezo.Common.Consts;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

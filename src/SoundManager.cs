@@ -4,8 +4,6 @@ using UnityEngine;
 using Daughters;
 using Jalvezo.Common;
 using Peldaria;
-using Jalvezo.Common.AreaDefine;
-using Peldaria.Constants;
 using System.Linq;
 
 public class SoundManager : MonoBehaviour 

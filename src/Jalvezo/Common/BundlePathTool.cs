@@ -34,7 +34,7 @@ namespace Jalvezo.Common
 		/// <summary>
 		/// Returns null rather than throwing when the path is not in bundle-path format.
 		/// </summary>
-		public static string ExtractAssetBundleName(string path)
+		public static string ExtractAssetBundleName(this string path)
 		{
 			if (!IsBundlePathFormat(path))
 			{

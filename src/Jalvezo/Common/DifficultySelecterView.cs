@@ -1,6 +1,4 @@
 using Peldaria;
-using Peldaria.UI;
-using Jalvezo.Api;
 using Jalvezo.Common;
 using System;
 using System.Linq;

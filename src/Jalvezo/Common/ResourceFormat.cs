@@ -7,6 +7,9 @@ namespace Jalvezo.Common {
 		/// Bundle is 0, so an unset format reads as Bundle.
 		/// </summary>
 		Bundle,
-		Local
+		Local,
+		Request,
+		AssetBundle = Bundle,
+		ASSET_BUNDLE = Bundle
 	}
 }

@@ -4,7 +4,6 @@ using Jackpot.Billing;
 using Peldaria;
 using static Jalvezo.Common.DictionaryKeys;
 using Jackpot;
-using ViewUtility;
 
 public class BillingManager
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Jalvezo.Common;
-using GoogleAnalyticsV3;
 
 /// <summary>
 /// Touch handler for 2D colliders; all behaviour is in the base class.

@@ -2,7 +2,6 @@ using UnityEngine;
 using Jalvezo.Common;
 using System;
 using System.Text.RegularExpressions;
-using GoogleAnalyticsV3;
 
 /// <summary>
 /// Forwards NGUI touch events to configured targets by SendMessage, only while holding an input

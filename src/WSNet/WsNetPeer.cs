@@ -16,7 +16,7 @@ namespace WSNet
     /// only queue messages; listener callbacks run later from DispatchIncomingCommands on whichever
     /// thread calls it.
     /// </summary>
-    class WsNetPeer : PhotonPeer
+    class WsNetPeer : NetworkingPeer
     {
         static ServerSettings serverSettings = (ServerSettings)Resources.Load("PhotonServerSettings", typeof(ServerSettings));
 
@@ -70,8 +70,7 @@ namespace WSNet
 
         private void Initialize() {
             Jackpot.MainThreadDispatcher.Initialize();
-            // This cast succeeds only when the instance is itself a NetworkingPeer; otherwise the
-            // constructor throws InvalidCastException.
+            // The peer is itself the NetworkingPeer whose state and callbacks it drives.
             networkingPeer = (NetworkingPeer) this;
             commandQueue = new MessageQueue();
 

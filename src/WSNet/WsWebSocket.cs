@@ -172,7 +172,7 @@ namespace WSNet
         /// returns null. Reconnected and Authenticated never reach OnMessage.
         /// </summary>
         private void on_message(object sender, WebSocketSharp.MessageEventArgs e) {
-            if (e.Type == WebSocketSharp.Opcode.Binary) {
+            if (e.IsBinary) {
 
                 MemoryStream ms = new MemoryStream(e.RawData);
 
@@ -210,7 +210,7 @@ namespace WSNet
                     }
                 }
                 
-            } else if (e.Type == WebSocketSharp.Opcode.Text) {
+            } else if (e.IsText) {
                 String str = e.Data;
                 Debug.LogError("Received text message: " + str);
             } else {

@@ -302,3 +302,18 @@ namespace MsgPack
         }
     }
 }
+
+namespace MsgPack
+{
+    /// <summary>The kind of a WSNet protocol message: the first value of each message on the wire.</summary>
+    public enum MessageType : byte
+    {
+        Request = 1,
+        Response = 2,
+        Event = 3,
+        Status = 4,
+        Timestamp = 5,
+        Reconnected = 6,
+        Authenticated = 7,
+    }
+}

@@ -3,6 +3,7 @@ using System.Linq;
 using Jackpot.Foundation.Patterns.Command;
 using Peldaria;
 using Jalvezo.Common;
+using ErrorCode = ExitGames.Client.Photon.ErrorCode;
 using UnityEngine;
 
 /// <summary>

@@ -1,0 +1,452 @@
+// Stand-in for Photon Unity Networking (PUN): the value types, enums, attributes and small
+// components the game names (players, rooms, room options, views, RPC targets, settings).
+using System;
+using System.Collections.Generic;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
+
+/// <summary>The client's own state on its way through master server, lobby and game rooms.</summary>
+public enum PeerState
+{
+    Uninitialized,
+    PeerCreated,
+    Queued,
+    Authenticated,
+    JoinedLobby,
+    DisconnectingFromMasterserver,
+    ConnectingToGameserver,
+    ConnectedToGameserver,
+    Joining,
+    Joined,
+    Leaving,
+    DisconnectingFromGameserver,
+    ConnectingToMasterserver,
+    QueuedComingFromGameserver,
+    Disconnecting,
+    Disconnected,
+    ConnectedToMaster,
+    ConnectingToNameServer,
+    ConnectedToNameServer,
+    DisconnectingFromNameServer,
+    Authenticating,
+}
+
+public enum DisconnectCause
+{
+    DisconnectByServerUserLimit = StatusCode.DisconnectByServerUserLimit,
+    ExceptionOnConnect = StatusCode.ExceptionOnConnect,
+    DisconnectByServerTimeout = StatusCode.DisconnectByServer,
+    DisconnectByServerLogic = StatusCode.DisconnectByServerLogic,
+    Exception = StatusCode.Exception,
+    InvalidAuthentication = ReturnCode.InvalidAuthentication,
+    MaxCcuReached = ReturnCode.MaxCcuReached,
+    SecurityExceptionOnConnect = StatusCode.SecurityExceptionOnConnect,
+    DisconnectByClientTimeout = StatusCode.TimeoutDisconnect,
+}
+
+public enum PhotonLogLevel
+{
+    ErrorsOnly,
+    Informational,
+    Full,
+}
+
+public enum PhotonTargets
+{
+    All,
+    Others,
+    MasterClient,
+    AllBuffered,
+    OthersBuffered,
+    AllViaServer,
+    AllBufferedViaServer,
+}
+
+/// <summary>Marks a method that PhotonView.RPC may call.</summary>
+[AttributeUsage(AttributeTargets.Method)]
+public class PunRPC : Attribute
+{
+}
+
+public class AuthenticationValues
+{
+    public string UserId { get; set; }
+    public string Token { get; set; }
+
+    public override string ToString()
+    {
+        return "AuthenticationValues UserId: " + UserId;
+    }
+}
+
+/// <summary>The connection settings asset (Resources/PhotonServerSettings).</summary>
+public class ServerSettings : UnityEngine.Object
+{
+    public string ServerAddress = "127.0.0.1";
+    public int ServerPort = 5055;
+    public string AppID = "";
+    public ConnectionProtocol Protocol = ConnectionProtocol.Udp;
+}
+
+public class TypedLobby
+{
+    public string Name;
+    public static readonly TypedLobby Default = new TypedLobby();
+}
+
+public class RoomOptions
+{
+    public byte maxPlayers;
+    public bool isVisible = true;
+    public bool isOpen = true;
+    public Hashtable customRoomProperties;
+    public string[] customRoomPropertiesForLobby = new string[0];
+}
+
+/// <summary>A room as the lobby lists it: the lobby-listed custom properties only.</summary>
+public class RoomInfo
+{
+    protected string nameField;
+    protected byte maxPlayersField;
+    protected bool openField = true;
+    protected bool visibleField = true;
+    protected int playerCountField;
+    protected Hashtable customPropertiesField = new Hashtable();
+
+    protected internal RoomInfo(string roomName, Hashtable properties)
+    {
+        nameField = roomName;
+        if (properties != null) InternalCacheProperties(properties);
+    }
+
+    public string name { get { return nameField; } }
+    public int playerCount { get { return playerCountField; } set { playerCountField = value; } }
+    public bool removedFromList { get; internal set; }
+
+    public virtual Hashtable customProperties { get { return customPropertiesField; } }
+
+    public virtual bool open { get { return openField; } set { openField = value; } }
+    public virtual bool visible { get { return visibleField; } set { visibleField = value; } }
+    public virtual byte maxPlayers { get { return maxPlayersField; } set { maxPlayersField = value; } }
+
+    /// <summary>Takes the byte keys as room state and the string keys as custom properties.</summary>
+    protected internal void InternalCacheProperties(Hashtable props)
+    {
+        foreach (System.Collections.DictionaryEntry e in props)
+        {
+            if (e.Key is byte)
+            {
+                byte k = (byte)e.Key;
+                if (k == GamePropertyKey.MaxPlayers) maxPlayersField = Convert.ToByte(e.Value);
+                else if (k == GamePropertyKey.IsOpen) openField = (bool)e.Value;
+                else if (k == GamePropertyKey.IsVisible) visibleField = (bool)e.Value;
+                else if (k == GamePropertyKey.PlayerCount) playerCountField = Convert.ToInt32(e.Value);
+                else if (k == GamePropertyKey.Removed) removedFromList = (bool)e.Value;
+            }
+            else if (e.Key is string)
+            {
+                if (e.Value == null) customPropertiesField.Remove(e.Key);
+                else customPropertiesField[e.Key] = e.Value;
+            }
+        }
+    }
+
+    public override bool Equals(object other)
+    {
+        RoomInfo o = other as RoomInfo;
+        return o != null && o.nameField == nameField;
+    }
+
+    public override int GetHashCode()
+    {
+        return nameField == null ? 0 : nameField.GetHashCode();
+    }
+
+    public override string ToString()
+    {
+        return string.Format("Room: '{0}' {1},{2} {3}/{4} players.", nameField, visibleField ? "visible" : "hidden", openField ? "open" : "closed", playerCountField, maxPlayersField);
+    }
+}
+
+/// <summary>The room this client is in: its state lives in the cloud and changes go there.</summary>
+public class Room : RoomInfo
+{
+    internal Photon.PhotonCloud.CloudRoom cloud;
+
+    internal Room(Photon.PhotonCloud.CloudRoom cloud) : base(cloud.Name, null)
+    {
+        this.cloud = cloud;
+    }
+
+    public Room(string roomName, RoomOptions options) : base(roomName, null)
+    {
+        if (options != null)
+        {
+            maxPlayersField = options.maxPlayers;
+            openField = options.isOpen;
+            visibleField = options.isVisible;
+            if (options.customRoomProperties != null) InternalCacheProperties(options.customRoomProperties);
+        }
+    }
+
+    public override Hashtable customProperties
+    {
+        get { return cloud != null ? cloud.Properties : customPropertiesField; }
+    }
+
+    public new int playerCount
+    {
+        get { return cloud != null ? cloud.Players.Count : playerCountField; }
+    }
+
+    public override bool open
+    {
+        get { return cloud != null ? cloud.IsOpen : openField; }
+        set { if (cloud != null) cloud.IsOpen = value; else openField = value; }
+    }
+
+    public override bool visible
+    {
+        get { return cloud != null ? cloud.IsVisible : visibleField; }
+        set { if (cloud != null) cloud.IsVisible = value; else visibleField = value; }
+    }
+
+    public override byte maxPlayers
+    {
+        get { return cloud != null ? cloud.MaxPlayers : maxPlayersField; }
+        set { if (cloud != null) cloud.MaxPlayers = value; else maxPlayersField = value; }
+    }
+
+    /// <summary>Merges the properties into the room (a null value removes a key) and tells the room's clients.</summary>
+    public void SetCustomProperties(Hashtable propertiesToSet)
+    {
+        if (propertiesToSet == null) return;
+        Hashtable target = customProperties;
+        foreach (System.Collections.DictionaryEntry e in propertiesToSet)
+        {
+            if (!(e.Key is string)) continue;
+            if (e.Value == null) target.Remove(e.Key);
+            else target[e.Key] = e.Value;
+        }
+        if (cloud != null)
+        {
+            Hashtable changed = (Hashtable)propertiesToSet.Clone();
+            PhotonNetwork.networkingPeer.Post(() => NetworkingPeer.SendMonoMessage("OnPhotonCustomRoomPropertiesChanged", changed));
+        }
+    }
+}
+
+public class PhotonPlayer
+{
+    private readonly bool local;
+    private string nameField = "";
+
+    public PhotonPlayer(bool isLocal, int actorID, string name)
+    {
+        local = isLocal;
+        ID = actorID;
+        nameField = name;
+        customProperties = new Hashtable();
+    }
+
+    public int ID { get; internal set; }
+    public bool isLocal { get { return local; } }
+    public Hashtable customProperties { get; internal set; }
+
+    public string name
+    {
+        get { return nameField; }
+        set { nameField = value; }
+    }
+
+    public bool isMasterClient
+    {
+        get { return PhotonNetwork.masterClient == this; }
+    }
+
+    /// <summary>Merges the properties (a null value removes a key); in a room the room's clients are told.</summary>
+    public void SetCustomProperties(Hashtable propertiesToSet)
+    {
+        if (propertiesToSet == null) return;
+        foreach (System.Collections.DictionaryEntry e in propertiesToSet)
+        {
+            if (!(e.Key is string)) continue;
+            if (e.Value == null) customProperties.Remove(e.Key);
+            else customProperties[e.Key] = e.Value;
+        }
+        if (PhotonNetwork.inRoom)
+        {
+            PhotonNetwork.networkingPeer.PushPlayerProperties(this);
+            Hashtable changed = (Hashtable)propertiesToSet.Clone();
+            PhotonPlayer self = this;
+            PhotonNetwork.networkingPeer.Post(() => NetworkingPeer.SendMonoMessage("OnPhotonPlayerPropertiesChanged", new object[] { self, changed }));
+        }
+    }
+
+    public override bool Equals(object p)
+    {
+        PhotonPlayer o = p as PhotonPlayer;
+        return o != null && o.ID == ID && o.local == local;
+    }
+
+    public override int GetHashCode()
+    {
+        return ID;
+    }
+
+    public static bool operator ==(PhotonPlayer a, PhotonPlayer b)
+    {
+        if (ReferenceEquals(a, b)) return true;
+        if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) return false;
+        return a.ID == b.ID;
+    }
+
+    public static bool operator !=(PhotonPlayer a, PhotonPlayer b)
+    {
+        return !(a == b);
+    }
+
+    public override string ToString()
+    {
+        return string.Format("#{0:00} '{1}'", ID, nameField);
+    }
+}
+
+public struct PhotonMessageInfo
+{
+    private readonly int timeInt;
+    public readonly PhotonPlayer sender;
+    public readonly PhotonView photonView;
+
+    public PhotonMessageInfo(PhotonPlayer player, int timestamp, PhotonView view)
+    {
+        sender = player;
+        timeInt = timestamp;
+        photonView = view;
+    }
+
+    public double timestamp { get { return timeInt / 1000.0; } }
+}
+
+/// <summary>
+/// A networked object's view: RPC calls the [PunRPC] method of that name on the components of
+/// this object, here for this client (the targets that include it), as the room's server would
+/// send it back.
+/// </summary>
+public class PhotonView : UnityEngine.MonoBehaviour
+{
+    public int viewID;
+
+    public PhotonPlayer owner { get { return PhotonNetwork.player; } }
+    public bool isMine { get { return true; } }
+
+    public void RPC(string methodName, PhotonTargets target, params object[] parameters)
+    {
+        bool reachesMe;
+        switch (target)
+        {
+            case PhotonTargets.Others:
+            case PhotonTargets.OthersBuffered:
+                reachesMe = false;
+                break;
+            case PhotonTargets.MasterClient:
+                reachesMe = PhotonNetwork.player.isMasterClient;
+                break;
+            default:
+                reachesMe = true;
+                break;
+        }
+        if (!reachesMe) return;
+        PhotonView view = this;
+        object[] args = parameters ?? new object[0];
+        PhotonMessageInfo info = new PhotonMessageInfo(PhotonNetwork.player, Environment.TickCount, this);
+        if (target == PhotonTargets.AllViaServer || target == PhotonTargets.AllBufferedViaServer || target == PhotonTargets.MasterClient)
+        {
+            PhotonNetwork.networkingPeer.Post(() => view.ExecuteRpc(methodName, args, info));
+        }
+        else
+        {
+            ExecuteRpc(methodName, args, info);
+        }
+    }
+
+    internal void ExecuteRpc(string methodName, object[] args, PhotonMessageInfo info)
+    {
+        bool found = false;
+        foreach (UnityEngine.MonoBehaviour mb in gameObject.GetComponents<UnityEngine.MonoBehaviour>())
+        {
+            for (Type t = mb.GetType(); t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
+            {
+                System.Reflection.MethodInfo m = t.GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (m == null || !m.IsDefined(typeof(PunRPC), true)) continue;
+                System.Reflection.ParameterInfo[] ps = m.GetParameters();
+                object[] callArgs = args;
+                if (ps.Length == args.Length + 1 && ps[ps.Length - 1].ParameterType == typeof(PhotonMessageInfo))
+                {
+                    callArgs = new object[args.Length + 1];
+                    Array.Copy(args, callArgs, args.Length);
+                    callArgs[args.Length] = info;
+                }
+                m.Invoke(mb, callArgs);
+                found = true;
+                break;
+            }
+        }
+        if (!found)
+        {
+            Debug.LogError("PhotonView with ID " + viewID + ": no [PunRPC] method " + methodName + " on " + gameObject.name);
+        }
+    }
+}
+
+namespace Photon
+{
+    /// <summary>A MonoBehaviour that knows its PhotonView.</summary>
+    public class MonoBehaviour : UnityEngine.MonoBehaviour
+    {
+        public PhotonView photonView
+        {
+            get { return GetComponent<PhotonView>(); }
+        }
+    }
+}
+
+/// <summary>Registers the serializers for Unity's value types with the protocol (none needed in process).</summary>
+public static class CustomTypes
+{
+    public static bool Registered { get; private set; }
+
+    public static void Register()
+    {
+        Registered = true;
+    }
+}
+
+public static class PhotonExtensions
+{
+    public static PhotonView GetPhotonView(this GameObject go)
+    {
+        return go.GetComponent<PhotonView>();
+    }
+
+    public static bool AlmostEquals(this float target, float second, float floatDiff)
+    {
+        return Mathf.Abs(target - second) < floatDiff;
+    }
+
+    public static bool AlmostEquals(this Vector2 target, Vector2 second, float sqrMagnitudePrecision)
+    {
+        return (target - second).sqrMagnitude < sqrMagnitudePrecision;
+    }
+
+    public static bool AlmostEquals(this Vector3 target, Vector3 second, float sqrMagnitudePrecision)
+    {
+        return (target - second).sqrMagnitude < sqrMagnitudePrecision;
+    }
+
+    public static bool AlmostEquals(this Quaternion target, Quaternion second, float maxAngle)
+    {
+        return Quaternion.Angle(target, second) < maxAngle;
+    }
+}

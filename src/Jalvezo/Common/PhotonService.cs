@@ -1,5 +1,4 @@
 using Jalvezo.Common;
-using Jalvezo.Network;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using System;

@@ -1,0 +1,162 @@
+// Stand-in for the game's server: the API's routes, one small handler per path of
+// Peldaria.ApiDictionary (under /<ApiDictionary.Version>). A handler reads the call's parameters,
+// changes the state and returns the fields of the path's Peldaria.*Response; timestamp and
+// error_code are added by the server.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Peldaria;
+
+namespace GameServer
+{
+    public static partial class Api
+    {
+        public delegate Dictionary<string, object> Handler(Call c);
+
+        public static readonly Dictionary<string, Handler> Routes = new Dictionary<string, Handler>();
+
+        static Api()
+        {
+            RegisterAccount();
+            RegisterCharacters();
+            RegisterQuests();
+            RegisterShop();
+            RegisterSocial();
+            RegisterMissing();
+        }
+
+        private static void On<T>(string path, Handler h) { Routes[path] = h; }
+
+        private static void On(string path, Handler h) { Routes[path] = h; }
+
+        /// <summary>An answer with no fields of its own: the response class reads nothing else.</summary>
+        private static Dictionary<string, object> Ok() { return new Dictionary<string, object>(); }
+
+        /// <summary>Paths of ApiDictionary that have no handler yet answer a plain success.</summary>
+        private static void RegisterMissing()
+        {
+            foreach (var info in ApiDictionary.Get().Values) {
+                if (!Routes.ContainsKey(info.Path)) {
+                    Console.Error.WriteLine("GameServer: no handler for " + info.Path + ", answering a plain success");
+                    Routes[info.Path] = c => Ok();
+                }
+            }
+        }
+
+        private static void RegisterAccount()
+        {
+            On("/tools/get_master_version", c => W.D("version", Masters.I(c.S.M.Db.Query("SELECT MAX(version) AS v FROM masterdata_version")[0]["v"])));
+            On("/tools/timestamp", c => Ok());
+            On("/tools/ng_word_checker", c => Ok());
+            On("/tools/store_debug_console", c => Ok());
+
+            On("/account/create", c => {
+                if (c.RandomString == null) { throw new ApiException(ErrorCode.INVALID_SIGNATURE); }
+                string name = c.Str("name").Trim();
+                if (name.Length == 0 || name.Length > 12) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
+                var a = c.S.NewAccount(name);
+                a.CommonKey = Call.NewKey();
+                a.AuthCount = 0;
+                return W.D("user_id", a.PersonId, "common_key", c.Mask(a.CommonKey));
+            });
+            On("/account/login", c => {
+                var a = c.A;
+                a.AuthCount++;
+                a.SessionKey = Call.NewKey();
+                a.LastLoginAt = c.S.Now;
+                c.S.LastLogin = a;
+                var d = W.Me(c.S, a);
+                d["session_key"] = c.Mask(a.SessionKey);
+                d["quest_progress"] = a.Progress;
+                string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1:8642";
+                d["chat_app_code"] = "game-chat";
+                d["chat_ws_server"] = "ws://" + host + "/chat";
+                d["wsnet_lobby_server"] = "http://" + host + "/wsnet/lobby";
+                return d;
+            });
+            On("/account/validate_name", c => {
+                string name = c.Str("name").Trim();
+                if (name.Length == 0 || name.Length > 12) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
+                return W.D("name", name);
+            });
+            On("/account/refund", c => W.D("details", new List<object>(), "free_stone", c.A.Stone, "purchased_stone", c.A.PurchasedStone,
+                "refund_url", "", "refund_token", ""));
+
+            On("/person/me", c => W.Me(c.S, c.A));
+            On("/person/update_profile", c => {
+                string name = c.Str("name", c.A.Name).Trim();
+                if (name.Length == 0 || name.Length > 12) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
+                c.A.Name = name;
+                return Ok();
+            });
+            On("/person/update_comment", c => { c.A.Comment = c.Str("comment"); return Ok(); });
+            On("/person/get_setting", c => W.D("language", c.A.Language, "push_enable_information", c.A.PushEnable));
+            On("/person/update_setting", c => {
+                if (c.Has("language")) { c.A.Language = c.Int("language"); }
+                if (c.Has("push_enable_information")) { c.A.PushEnable = c.Bool("push_enable_information"); }
+                return Ok();
+            });
+            On("/person/recovery_stamina", c => {
+                var a = c.A;
+                if (c.S.StaminaNow(a) >= c.S.M.StaminaMax) { throw new ApiException(ErrorCode.STAMINA_IS_MAX); }
+                c.S.Pay(a, 3, 0, c.S.M.StaminaCost);
+                c.S.SetStamina(a, c.S.StaminaNow(a) + c.S.M.StaminaMax);
+                return W.D("person", W.Person(c.S, a));
+            });
+            On("/person/review_footprint", c => { c.A.ReviewDone = true; return W.D("me", W.Person(c.S, c.A)); });
+            On("/person/my_notification", c => {
+                var a = c.A;
+                return W.D("challenge_point", a.MissionPoint, "new_request_count", c.S.FriendRequests.Count(r => r.To == a.PersonId && r.Id > c.Long("checked_request_id")),
+                    "special_gacha_end_at", null, "mission_any_completed", Missions(c.S, a).Any(m => m.Status == 3),
+                    "special_event_icon", 5, "opened_exchange_shops", new List<object> { c.S.M.ExchangeShopMaster(c.S.Now) });
+            });
+            On("/person/profile", c => {
+                var other = c.S.Person(c.Int("person_id"));
+                if (other == null) { throw new ApiException(ErrorCode.PERSON_ID_NOT_FOUND); }
+                return W.D("person", W.OtherPerson(c.S, other), "friend_status", FriendStatus(c.S, c.A, other));
+            });
+            On("/person/simple_profile", c => W.D("persons", c.Longs("person_ids").Select(id => c.S.Person((int)id)).Where(p => p != null)
+                .Select(p => (object)W.SimplePerson(c.S, p)).ToList()));
+            On("/person/facebook_persons", c => W.D("persons", new List<object>()));
+            On("/person/announce", c => Ok());
+
+            On("/login_bonus/get", c => {
+                var a = c.A;
+                // One bonus a day: coin, 1000 times the day of the seven-day round.
+                long today = c.S.Now / 86400;
+                Dictionary<string, object> normal = null;
+                if (a.LoginBonusAt != today) {
+                    a.LoginBonusAt = today;
+                    a.LoginBonusDay = a.LoginBonusDay % 7 + 1;
+                    c.S.Give(a, 5, 0, 1000 * a.LoginBonusDay);
+                    normal = Masters.Incentive(a.LoginBonusDay, "LOGIN_BONUS_TITLE", 5, 0, 1000 * a.LoginBonusDay);
+                }
+                var round = Enumerable.Range(1, 7).Select(day => (object)W.D("day", day, "content", Masters.Incentive(day, "LOGIN_BONUS_TITLE", 5, 0, 1000 * day))).ToList();
+                return W.D("normal_bonus", normal, "total_bonus", null,
+                    "login_status", W.D("day", a.LoginBonusDay, "round_id", 1, "total_day", a.LoginBonusDay, "achieved_at", (int)c.S.Now, "round_incentives", round),
+                    "external_bonus", new List<object>(), "cp_receive_count", 0, "cp_receive_amount", 0);
+            });
+            On("/mailbox/list", c => W.D("mailbox_list", new List<object> {
+                W.D("id", 1, "title", "MAIL_TITLE_WELCOME", "body", "MAIL_BODY_WELCOME", "has_read", c.A.ReadMails.Contains(1), "created_at", c.A.CreatedAt) }));
+            On("/mailbox/read", c => { c.A.ReadMails.Add(c.Int("id", 1)); return Ok(); });
+            On("/inquiry/send", c => Ok());
+            On("/invitation/create_url", c => W.D("invitation_url", "http://127.0.0.1/invite/" + c.A.PersonId, "code", c.A.PersonId.ToString()));
+            On("/invitation/upload_code", c => {
+                int code;
+                if (!int.TryParse(c.Str("code"), out code) || c.S.Person(code) == null || code == c.A.PersonId) {
+                    throw new ApiException(ErrorCode.INVITATION_INVALID_CODE);
+                }
+                c.S.Give(c.A, 3, 0, 5);
+                return W.D("updated", true);
+            });
+        }
+
+        private static int FriendStatus(GameState s, Account me, Account other)
+        {
+            if (me.Friends.Contains(other.PersonId)) { return 3; }
+            if (s.FriendRequests.Any(r => r.From == me.PersonId && r.To == other.PersonId)) { return 1; }
+            if (s.FriendRequests.Any(r => r.To == me.PersonId && r.From == other.PersonId)) { return 2; }
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,269 @@
+// Stand-in for the game's server: characters, jobs, party, items, accessories and gachas.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Peldaria;
+
+namespace GameServer
+{
+    public static partial class Api
+    {
+        private static List<object> Chars(Call c, IEnumerable<Chara> cs) { return cs.Select(x => (object)W.Character(c.S, c.A, x)).ToList(); }
+
+        private static void RegisterCharacters()
+        {
+            On("/character/list", c => W.D("characters", Chars(c, c.A.Characters)));
+            On("/character/detail", c => W.D("characters", Chars(c, c.Has("stack_id") ? new[] { c.A.Character(c.Long("stack_id")) } : c.A.Characters.ToArray())));
+            On("/character/powerup", c => {
+                var a = c.A;
+                var chara = a.Character(c.Long("stack_id"));
+                if (c.Has("job_m_id")) { SwitchJob(chara, c.Int("job_m_id")); }
+                int exp = 0, coin = 0;
+                foreach (var m in c.List("material").OfType<Dictionary<string, object>>()) {
+                    int item = Masters.I(m.ContainsKey("item_m_id") ? m["item_m_id"] : m["id"]);
+                    int amount = Masters.I(m.ContainsKey("amount") ? m["amount"] : m["count"]);
+                    Dictionary<string, object> im;
+                    if (!c.S.M.Items.TryGetValue(item, out im)) { throw new ApiException(ErrorCode.MATERIAL_ITEM_MISMATCH); }
+                    c.S.UseItem(a, item, amount);
+                    exp += Masters.I(im["effect_value"]) * amount;
+                    coin += 100 * amount;
+                }
+                c.S.Pay(a, 5, 0, coin);
+                c.S.AddJobExp(chara, exp);
+                return W.D("character", W.Character(c.S, a, chara), "master_bonus", null, "current_coin", a.Coin);
+            });
+            On("/character/add_exp_by_stone", c => {
+                var a = c.A;
+                var chara = c.Has("stack_id") ? a.Character(c.Long("stack_id")) : a.Characters.First(x => x.Jobs.Any(j => j.JobId == c.Int("job_m_id")));
+                if (c.Has("job_m_id")) { SwitchJob(chara, c.Int("job_m_id")); }
+                int steps = Math.Max(1, c.Int("level_step", 1));
+                c.S.Pay(a, 3, 0, steps);
+                c.S.AddJobExp(chara, steps * c.S.M.ExpPerLevel(c.S.M.Jobs[chara.CurrentJob].Rarity));
+                return W.D("character", W.Character(c.S, a, chara), "master_bonus", null, "remain_stone", a.Stone + a.PurchasedStone);
+            });
+            On("/character/evolve", c => {
+                var a = c.A;
+                var chara = a.Character(c.Long("stack_id"));
+                int target = c.Int("target_job_m_id");
+                if (!c.S.M.CharacterJobs[chara.CharacterId].Contains(target) || chara.Jobs.Any(j => j.JobId == target)) {
+                    throw new ApiException(ErrorCode.INVALID_JOB_TARGET);
+                }
+                var targetDef = c.S.M.Jobs[target];
+                var parent = chara.Jobs.Select(j => c.S.M.Jobs[j.JobId]).FirstOrDefault(d => d.Rarity == targetDef.Rarity - 1);
+                if (parent == null) { throw new ApiException(ErrorCode.NOT_FOUND_BASE_JOB); }
+                c.S.UseItem(a, 10, targetDef.Rarity - 3);
+                c.S.Pay(a, 5, 0, 1000 * parent.Rarity);
+                chara.Jobs.Add(new JobState { JobId = target, CreatedAt = c.S.Now });
+                chara.CurrentJob = target;
+                return Ok();
+            });
+            On("/character/job_tree", c => {
+                var chara = c.A.Character(c.Long("stack_id"));
+                // Layer n holds the jobs of rarity n + 3, each as [parent job, job].
+                var tree = new Dictionary<string, object>();
+                var jobs = c.S.M.CharacterJobs[chara.CharacterId].Select(id => c.S.M.Jobs[id]).ToList();
+                foreach (var layer in jobs.GroupBy(j => j.Rarity).OrderBy(g => g.Key)) {
+                    var nodes = new List<object>();
+                    foreach (var j in layer) {
+                        var parents = jobs.Where(p => p.Rarity == j.Rarity - 1).ToList();
+                        var parent = parents.FirstOrDefault(p => p.Kind == j.Kind) ?? parents.FirstOrDefault();
+                        nodes.Add(new List<object> { parent == null ? 0 : parent.Id, j.Id });
+                    }
+                    tree[(layer.Key - jobs.Min(j => j.Rarity)).ToString()] = nodes;
+                }
+                return W.D("job_tree_dict", tree, "character", W.Character(c.S, c.A, chara));
+            });
+            On("/character/set_arousal_skill", c => {
+                var chara = c.A.Character(c.Long("stack_id"));
+                var job = chara.Jobs.FirstOrDefault(j => j.JobId == c.Int("job_m_id", chara.CurrentJob));
+                if (job == null || c.S.M.Jobs[job.JobId].Rarity < 4) { throw new ApiException(ErrorCode.ILLEGAL_SKILL_TARGET); }
+                job.ArousalUnlocked = true;
+                return W.D("character", W.Character(c.S, c.A, chara));
+            });
+
+            On("/party/set", c => {
+                var a = c.A;
+                var req = c.Has("party_json") ? Json.ParseObject(c.Str("party_json")) : c.P;
+                var call = new Call(c.S, Json.Write(req), new System.Collections.Specialized.NameValueCollection(), "");
+                long id = call.Long("id");
+                var party = a.Parties.FirstOrDefault(p => p.Id == id) ?? a.Parties.FirstOrDefault(p => p.PageId == call.Int("page_id"));
+                if (party == null) { throw new ApiException(ErrorCode.PARTY_NOT_FOUND); }
+                var members = new List<PartyMember>();
+                foreach (var m in call.List("party_characters").OfType<Dictionary<string, object>>()) {
+                    long stack = Convert.ToInt64(m["stack_id"]);
+                    if (stack == 0) { continue; }
+                    var chara = a.Character(stack);
+                    int job = m.ContainsKey("job_m_id") ? Masters.I(m["job_m_id"]) : chara.CurrentJob;
+                    if (chara.Jobs.All(j => j.JobId != job)) { throw new ApiException(ErrorCode.PARTY_ARGS_ILLEGAL); }
+                    chara.CurrentJob = job;
+                    long acc = m.ContainsKey("accessory_id") && m["accessory_id"] != null ? Convert.ToInt64(m["accessory_id"]) : 0;
+                    members.Add(new PartyMember { StackId = stack, JobId = job, AccessoryId = acc });
+                    if (acc != 0) { chara.AccessoryId = acc; }
+                }
+                if (members.Count == 0 || members.Select(m => m.StackId).Distinct().Count() != members.Count) { throw new ApiException(ErrorCode.PARTY_ARGS_ILLEGAL); }
+                party.Members = members;
+                return W.D("parties", W.Parties(a));
+            });
+            On("/party/set_current", c => {
+                var party = c.A.Parties.FirstOrDefault(p => p.Id == c.Long("party_id", c.Long("id")));
+                if (party == null) { throw new ApiException(ErrorCode.PARTY_NOT_FOUND); }
+                c.A.CurrentPartyId = party.Id;
+                return Ok();
+            });
+            On("/party/update_character", c => {
+                var a = c.A;
+                var chara = a.Character(c.Long("character_id"));
+                long acc = c.Long("accessory_id");
+                if (acc != 0 && a.Accessories.All(x => x.Id != acc)) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
+                // An accessory is worn by one character at a time.
+                foreach (var other in a.Characters.Where(x => x.AccessoryId == acc && acc != 0)) { other.AccessoryId = 0; }
+                chara.AccessoryId = acc;
+                if (c.Has("job_m_id")) { SwitchJob(chara, c.Int("job_m_id")); }
+                foreach (var p in a.Parties) {
+                    foreach (var m in p.Members) {
+                        if (m.AccessoryId == acc && acc != 0) { m.AccessoryId = 0; }
+                        if (m.StackId == chara.StackId) { m.AccessoryId = acc; m.JobId = chara.CurrentJob; }
+                    }
+                }
+                return W.D("parties", W.Parties(a));
+            });
+
+            On("/item/list", c => W.D("items", W.Items(c.A)));
+            On("/item/sell", c => {
+                var a = c.A;
+                var targets = c.List("target_items").OfType<Dictionary<string, object>>().ToList();
+                if (targets.Count == 0) { throw new ApiException(ErrorCode.TOO_FEW_SELL_ITEM_AMOUNT); }
+                foreach (var t in targets) {
+                    int item = Masters.I(t["item_m_id"]), amount = Masters.I(t["amount"]);
+                    int price = Masters.I(c.S.M.Items[item]["sell_price"]);
+                    if (price <= 0) { throw new ApiException(ErrorCode.CAN_NOT_SELL_ITEM); }
+                    int have;
+                    a.Items.TryGetValue(item, out have);
+                    if (amount > have) { throw new ApiException(ErrorCode.TOO_LARGE_SELL_ITEM_AMOUNT); }
+                    c.S.UseItem(a, item, amount);
+                    a.Coin += price * amount;
+                }
+                return W.D("current_coin", a.Coin);
+            });
+
+            On("/accessory/list", c => W.D("accessories", c.A.Accessories.Select(x => (object)W.Accessory(x)).ToList()));
+            On("/accessory/sell", c => {
+                var a = c.A;
+                var ids = c.Longs("accessory_ids");
+                if (ids.Count == 0) { throw new ApiException(ErrorCode.EMPTY_ACCESSORY_IDS); }
+                foreach (var id in ids) {
+                    var acc = a.Accessories.FirstOrDefault(x => x.Id == id);
+                    if (acc == null) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
+                    if (a.Characters.Any(x => x.AccessoryId == id)) { throw new ApiException(ErrorCode.CURRENTLY_EQUIP_ACCESSORY); }
+                }
+                foreach (var id in ids) {
+                    var acc = a.Accessories.First(x => x.Id == id);
+                    a.Coin += Masters.I(c.S.M.Accessories[acc.AccessoryId]["sell_coin"]);
+                    a.Accessories.Remove(acc);
+                }
+                return W.D("current_coin", a.Coin);
+            });
+            On("/accessory/composition", c => {
+                var a = c.A;
+                var baseAcc = a.Accessories.FirstOrDefault(x => x.Id == c.Long("base_accessory_id"));
+                var material = a.Accessories.FirstOrDefault(x => x.Id == c.Long("consume_accessory_id"));
+                if (baseAcc == null || material == null || baseAcc == material) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
+                if (a.Characters.Any(x => x.AccessoryId == material.Id)) { throw new ApiException(ErrorCode.CURRENTLY_EQUIP_ACCESSORY); }
+                int rarity = Masters.I(c.S.M.Accessories[baseAcc.AccessoryId]["rarity"]);
+                var price = c.S.M.Db.Query("SELECT price FROM accessory_composition_price_m WHERE rarity = " + rarity);
+                c.S.Pay(a, 5, 0, price.Count == 0 ? 0 : Masters.I(price[0]["price"]));
+                // The material's first effect goes to the chosen slot of the base.
+                int slot = c.Int("slot", baseAcc.Effects.Count + 1);
+                var effect = (int[])material.Effects[0].Clone();
+                effect[0] = slot;
+                baseAcc.Effects.RemoveAll(e => e[0] == slot);
+                baseAcc.Effects.Add(effect);
+                baseAcc.Effects.Sort((x, y) => x[0].CompareTo(y[0]));
+                a.Accessories.Remove(material);
+                return W.D("new_person_accessory", W.Accessory(baseAcc), "current_coin", a.Coin);
+            });
+
+            On("/gacha/index", c => W.D("gacha", c.S.M.Gachas.Where(g => g.Type != 4).Select(g => (object)W.D("master", c.S.M.GachaMaster(g),
+                "play_count", c.A.GachaHistory.Count(h => Masters.I(h["gacha_m_id"]) == g.Id), "reach_limit", false)).ToList()));
+            On("/gacha/play_character", c => {
+                var g = Gacha(c, c.Int("gacha_id"));
+                bool bulk = c.Bool("is_bulk");
+                c.S.Pay(c.A, g.CostType, g.CostId, bulk ? g.BulkPrice : g.Price);
+                return PlayCharacters(c, g, bulk ? g.BulkCount : 1);
+            });
+            On("/gacha/play_ticket_character", c => {
+                int ticket = c.Int("item_m_id");
+                var g = c.S.M.Gachas.FirstOrDefault(x => x.Type == 4 && x.CostId == ticket);
+                if (g == null) { throw new ApiException(ErrorCode.INVALID_GACHA_TICKET); }
+                c.S.Pay(c.A, g.CostType, g.CostId, g.Price);
+                var d = PlayCharacters(c, g, 1);
+                d["items"] = W.Items(c.A);
+                return d;
+            });
+            On("/gacha/tutorial_gacha", c => {
+                var a = c.A;
+                if (a.TutorialCharacterId != null) { throw new ApiException(ErrorCode.ALREADY_PLAY_TUTORIAL_GACHA); }
+                var ids = c.S.M.Db.Query("SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m");
+                var pick = ids[c.S.Rng.Next(ids.Count)];
+                var chara = c.S.AddCharacter(a, Masters.I(pick["character_m_id"]), Masters.I(pick["rarity3_job_m_id"]));
+                a.TutorialCharacterId = chara.CharacterId;
+                var w = W.Character(c.S, a, chara);
+                return W.D("my_character", w, "get_character", w);
+            });
+            On("/gacha/play_accessory", c => {
+                var a = c.A;
+                var g = Gacha(c, c.Int("gacha_id", 2));
+                bool bulk = c.Bool("is_bulk");
+                c.S.Pay(a, g.CostType, g.CostId, bulk ? g.BulkPrice : g.Price);
+                var got = new List<Accessory>();
+                for (int i = 0; i < (bulk ? g.BulkCount : 1); i++) {
+                    got.Add(c.S.AddAccessory(a, g.AccessoryIds[c.S.Rng.Next(g.AccessoryIds.Length)]));
+                }
+                History(c, g, got.Select(x => c.S.M.GachaContent(g, 8, x.AccessoryId)));
+                return W.D("accessories", a.Accessories.Select(x => (object)W.Accessory(x)).ToList(), "new_accessory_ids", got.Select(x => (object)x.Id).ToList());
+            });
+            On("/gacha/history", c => W.D("gacha_histories", c.A.GachaHistory.Cast<object>().ToList()));
+            On("/gacha/contents", c => Ok());
+        }
+
+        private static void SwitchJob(Chara chara, int job)
+        {
+            if (chara.Jobs.All(j => j.JobId != job)) { throw new ApiException(ErrorCode.INVALID_JOB_TARGET); }
+            chara.CurrentJob = job;
+        }
+
+        private static GachaDef Gacha(Call c, int id)
+        {
+            var g = c.S.M.Gachas.FirstOrDefault(x => x.Id == id);
+            if (g == null) { throw new ApiException(ErrorCode.BAD_REQUEST); }
+            return g;
+        }
+
+        private static Dictionary<string, object> PlayCharacters(Call c, GachaDef g, int count)
+        {
+            var a = c.A;
+            var got = new List<object>();
+            var mine = new List<Chara>();
+            var contents = new List<Dictionary<string, object>>();
+            for (int i = 0; i < count; i++) {
+                int id = g.CharacterIds[c.S.Rng.Next(g.CharacterIds.Length)];
+                var jobs = c.S.M.CharacterJobs[id];
+                int job = c.S.Rng.Next(10) == 0 ? jobs[jobs.Count - 1] : jobs[0];
+                var drawn = new Chara { StackId = 0, CharacterId = id, CurrentJob = job, InitialJob = job };
+                drawn.Jobs.Add(new JobState { JobId = job, CreatedAt = c.S.Now });
+                got.Add(W.Character(c.S, a, drawn));
+                var chara = c.S.AddCharacter(a, id, job);
+                if (!mine.Contains(chara)) { mine.Add(chara); }
+                ((Dictionary<string, object>)got[got.Count - 1])["stack_id"] = chara.StackId;
+                contents.Add(c.S.M.GachaContent(g, 1, id));
+            }
+            History(c, g, contents);
+            return W.D("my_characters", Chars(c, mine), "get_characters", got);
+        }
+
+        private static void History(Call c, GachaDef g, IEnumerable<Dictionary<string, object>> contents)
+        {
+            c.A.GachaHistory.Insert(0, W.D("gacha_m_id", g.Id, "gacha_title", g.Title, "contents", contents.Cast<object>().ToList(), "created_at", c.S.Now));
+        }
+    }
+}

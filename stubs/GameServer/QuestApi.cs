@@ -1,0 +1,289 @@
+// Stand-in for the game's server: quests. Stages come from the client database's
+// quest_stage_const_m; a stage is open when it is the first of its difficulty or the one before it
+// is cleared. A start takes stamina (a special stage takes its ticket) and opens a session; the
+// end gives person and character exp, coin and drops, marks the stage and its missions cleared.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Peldaria;
+
+namespace GameServer
+{
+    public static partial class Api
+    {
+        private const int StaminaPerStage = 5;
+
+        private static bool Cleared(Account a, StageDef s) { return a.Results.Any(r => r.StageId == s.Id && r.Difficulty == s.Difficulty); }
+
+        private static bool Unlocked(GameState st, Account a, StageDef s)
+        {
+            if (s.Difficulty == 0) { return true; }
+            var line = st.M.Stages.Where(x => x.Difficulty == s.Difficulty).ToList();
+            int i = line.IndexOf(s);
+            if (i > 0) { return Cleared(a, line[i - 1]); }
+            if (s.Difficulty == 1) { return true; }
+            var easier = st.M.Stage(s.Id, s.Difficulty - 1);
+            return easier != null && easier.Difficulty == s.Difficulty - 1 && Cleared(a, easier);
+        }
+
+        private static Dictionary<string, object> StageMaster(StageDef s)
+        {
+            return W.D("id", s.Id, "area_id", s.AreaId, "difficulty", s.Difficulty, "mission_id_list", new List<object> { 1, 2, 3 },
+                "person_exp", s.PersonExp, "mission_comp_incentive", Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1), "boss_name_animation", true);
+        }
+
+        private static List<object> MissionStatus(Account a, StageDef s)
+        {
+            var r = a.Results.FirstOrDefault(x => x.StageId == s.Id && x.Difficulty == s.Difficulty);
+            return Enumerable.Range(1, 3).Select(m => (object)W.D("quest_mission_m_id", m, "cleared", r != null && r.Missions[m - 1])).ToList();
+        }
+
+        private static List<object> AreaProgress(GameState st, Account a)
+        {
+            return st.M.Stages.Where(s => s.Difficulty > 0).GroupBy(s => new { s.AreaId, s.Difficulty }).Where(g => Unlocked(st, a, g.First()))
+                .Select(g => (object)W.D("stage_id", g.Where(s => Unlocked(st, a, s)).Max(s => s.Id), "area_id", g.Key.AreaId, "difficulty", g.Key.Difficulty,
+                    "total_mission_count", 3 * g.Count(), "cleared_mission_count", a.Results.Where(r => g.Any(s => s.Id == r.StageId && s.Difficulty == r.Difficulty)).Sum(r => r.Missions.Count(m => m))))
+                .ToList();
+        }
+
+        private static Dictionary<string, object> StartInfo(GameState st, StageDef s, Account a, List<object> boost)
+        {
+            var groups = st.M.EnemyGroups(s);
+            var drops = new List<object>();
+            foreach (Dictionary<string, object> g in groups) {
+                foreach (Dictionary<string, object> e in (List<object>)g["enemy_list"]) {
+                    drops.Add(W.D("enemy_m_id", e["id"], "coin", s.Coin / 3, "item_m_id", Convert.ToInt64(e["id"]) == 3 ? s.DropItemId : 0));
+                }
+            }
+            return W.D("area_id", s.AreaId, "stage_id", s.Id, "difficulty", s.Difficulty, "enemy_group_list", groups, "enemy_drop", drops,
+                "stage_drop", s.DropItemId.ToString(), "mission_id_list", new List<object> { 1, 2, 3 }, "last_mission_statuses", MissionStatus(a, s),
+                "person_exp", s.PersonExp, "mission_comp_incentive", Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1),
+                "boss_name_animation", true, "boost", boost);
+        }
+
+        private static Account Partner(Call c, int personId)
+        {
+            return c.S.Person(personId) ?? c.S.Accounts.First(x => x != c.A);
+        }
+
+        private static void RegisterQuests()
+        {
+            On("/quest/status", c => W.D("difficulty_progresses", AreaProgress(c.S, c.A)));
+            On("/quest/area", c => {
+                var a = c.A;
+                int area = c.Int("area_id", 1), difficulty = c.Int("difficulty", 1);
+                var stages = c.S.M.Stages.Where(s => s.AreaId == area && s.Difficulty == difficulty).ToList();
+                if (stages.Count == 0 || !Unlocked(c.S, a, stages[0])) { throw new ApiException(ErrorCode.QUEST_AREA_IS_LOCKED); }
+                return W.D("cleared_results", a.Results.Where(r => stages.Any(s => s.Id == r.StageId && s.Difficulty == r.Difficulty))
+                        .Select(r => (object)W.D("stage_id", r.StageId, "mission_status_list", MissionStatus(a, c.S.M.Stage(r.StageId, r.Difficulty)))).ToList(),
+                    "unlocked_stages", stages.Where(s => Unlocked(c.S, a, s)).Select(s => (object)StageMaster(s)).ToList(),
+                    "difficulty_progresses", AreaProgress(c.S, a), "present_count", a.Presents.Count,
+                    "informations", new List<object> { W.D("target", "gacha", "image", "home_info_gacha") });
+            });
+            On("/quest/special_area", c => {
+                var a = c.A;
+                var stages = c.S.M.Stages.Where(s => s.Difficulty == 0).Select(s => (object)W.D(
+                    "master", W.D("id", s.Id, "mission_id_list", new List<object> { 1, 2, 3 }, "special_area_id", 101, "person_exp", s.PersonExp,
+                        "mission_comp_incentive", Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1), "ticket_use_amount", 1),
+                    "challenge_state", Cleared(a, s) ? 3 : (a.Progress != null && Masters.I(a.Progress["stage_id"]) == s.Id ? 2 : 1),
+                    "mission_status_list", MissionStatus(a, s))).ToList();
+                return W.D("event_all", new List<object> { W.D("master", c.S.M.SpecialArea(), "play_count", a.SpecialPlayCount,
+                    "span_end_at", (int)(c.S.Now / 86400 * 86400 + 86400), "stages", stages, "playable", a.SpecialPlayCount < 3, "active_campaign", null) });
+            });
+            On("/quest/partner_search", c => {
+                var a = c.A;
+                var others = c.S.Accounts.Where(x => x != a).ToList();
+                return W.D("dummy_persons", new List<object>(),
+                    "friends", others.Where(x => a.Friends.Contains(x.PersonId)).Select(x => (object)W.SimplePerson(c.S, x)).ToList(),
+                    "partners", others.Where(x => !a.Friends.Contains(x.PersonId)).Take(5).Select(x => (object)W.SimplePerson(c.S, x)).ToList());
+            });
+            On("/quest/stage_start", c => {
+                var a = c.A;
+                var s = c.S.M.Stage(c.Int("stage_id"), c.Int("difficulty", 1));
+                if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
+                if (!Unlocked(c.S, a, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
+                if (a.Accessories.Count >= 100) { throw new ApiException(ErrorCode.ACCESSORY_IS_FULL); }
+                if (s.Difficulty == 0) {
+                    if (a.SpecialPlayCount >= 3) { throw new ApiException(ErrorCode.SPECIAL_EVENT_NOT_OPENED); }
+                    int have;
+                    a.Items.TryGetValue(21, out have);
+                    if (have < 1) { throw new ApiException(ErrorCode.REQUIRE_TICKET); }
+                    c.S.UseItem(a, 21, 1);
+                    a.SpecialPlayCount++;
+                }
+                else {
+                    int stamina = c.S.StaminaNow(a);
+                    if (stamina < StaminaPerStage) { throw new ApiException(ErrorCode.STAMINA_NOT_ENOUGH); }
+                    c.S.SetStamina(a, stamina - StaminaPerStage);
+                }
+                // Boosts cost one stone per level.
+                var boost = new List<object>();
+                var level = Json.ParseObject(c.Str("boost_info"));
+                int type = 1;
+                foreach (var key in new[] { "optime_boost", "skill_boost", "hp_boost", "chain_boost" }) {
+                    int lv = level.ContainsKey(key) ? Masters.I(level[key]) : 0;
+                    if (lv > 0) {
+                        c.S.Pay(a, 3, 0, lv);
+                        boost.Add(W.D("boost_type", type, "boost_value", 10 * lv));
+                    }
+                    type++;
+                }
+                var partner = Partner(c, c.Int("partner_person_id"));
+                a.SessionId = c.S.NextId();
+                a.Progress = W.D("id", (int)a.SessionId, "stage_id", s.Id, "area_id", s.AreaId, "difficulty", s.Difficulty,
+                    "party_id", (int)c.Long("party_id", a.CurrentPartyId), "battle_id", 0, "partner_person_id", partner.PersonId, "continue_count", 0,
+                    "partner_character", W.Character(c.S, partner, W.Leader(partner)), "result", "");
+                a.Progress["_boost"] = boost;
+                return W.D("start_info", StartInfo(c.S, s, a, boost), "session_id", a.SessionId);
+            });
+            On("/quest/stage_progress", c => {
+                var a = c.A;
+                if (a.Progress == null) { throw new ApiException(ErrorCode.QUEST_NOT_STARTED); }
+                if (c.Bool("is_continued")) {
+                    c.S.Pay(a, 3, 0, Masters.I(c.S.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'ContinueStoneCount'")[0]["constant_value"]));
+                    a.Progress["continue_count"] = Masters.I(a.Progress["continue_count"]) + 1;
+                }
+                a.Progress["battle_id"] = c.Int("battle_id", Masters.I(a.Progress["battle_id"]));
+                a.Progress["result"] = c.Str("result");
+                return W.D("progress", Progress(a));
+            });
+            On("/quest/resume", c => {
+                var a = c.A;
+                if (a.Progress == null) { throw new ApiException(ErrorCode.ILLEGAL_RESUME_DATA); }
+                var s = c.S.M.Stage(Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
+                var partner = Partner(c, Masters.I(a.Progress["partner_person_id"]));
+                return W.D("start_info", StartInfo(c.S, s, a, (List<object>)a.Progress["_boost"]), "partner_character", a.Progress["partner_character"],
+                    "continue_count", a.Progress["continue_count"], "battle_id", a.Progress["battle_id"], "party_id", a.Progress["party_id"],
+                    "session_id", a.SessionId, "result", a.Progress["result"], "is_friend", a.Friends.Contains(partner.PersonId));
+            });
+            On("/quest/stage_failed", c => {
+                var a = c.A;
+                a.Progress = null;
+                return W.D("person", W.Person(c.S, a));
+            });
+            On("/quest/stage_end", c => StageEnd(c));
+            On("/quest/scenario_stage", c => {
+                // A stage that is only a scenario: seeing it clears it.
+                var a = c.A;
+                var s = c.S.M.Stage(c.Int("stage_id"), c.Int("difficulty", 1));
+                if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
+                foreach (var id in c.Longs("scenario_ids")) { if (!a.SeenScenarios.Contains((int)id)) { a.SeenScenarios.Add((int)id); } }
+                bool first = !Cleared(a, s);
+                if (first) { a.Results.Add(new StageResult { StageId = s.Id, Difficulty = s.Difficulty }); c.S.Give(a, 3, 0, 1); }
+                return W.D("stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null, "area_first_clear_incentive", null);
+            });
+            On("/quest/scenario_seen", c => {
+                foreach (var id in c.Longs("scenario_ids")) { if (!c.A.SeenScenarios.Contains((int)id)) { c.A.SeenScenarios.Add((int)id); } }
+                return Ok();
+            });
+            On("/quest/stage_ranking", c => {
+                var s = c.S.M.Stage(c.Int("stage_id"), c.Int("difficulty", 1));
+                var me = c.A;
+                Func<Account, int> score = x => { var r = s == null ? null : x.Results.FirstOrDefault(y => y.StageId == s.Id && y.Difficulty == s.Difficulty); return r == null ? 0 : r.Highscore; };
+                return W.D("my_highscore", score(me), "friend_result", c.S.Accounts.Where(x => me.Friends.Contains(x.PersonId))
+                    .Select(x => (object)W.D("friend_person", W.SimplePerson(c.S, x), "highscore", score(x))).ToList());
+            });
+            On("/quest/world_ranking", c => {
+                var ranked = c.S.Accounts.OrderByDescending(x => x.Results.Sum(r => r.Highscore)).ThenBy(x => x.PersonId).ToList();
+                var rows = ranked.Select((x, i) => (object)W.D("person", W.SimplePerson(c.S, x), "highscore", x.Results.Sum(r => r.Highscore), "rank", i + 1)).ToList();
+                return W.D("top_result", rows.Take(10).ToList(), "nearly_result", rows.Skip(Math.Max(0, ranked.IndexOf(c.A) - 2)).Take(5).ToList());
+            });
+            On("/quest/stage_validator", c => {
+                var other = c.S.Person(c.Int("person_id")) ?? c.A;
+                var s = c.S.M.Stage(c.Int("stage_id"), c.Int("difficulty", 1));
+                if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
+                if (!Unlocked(c.S, other, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
+                return Ok();
+            });
+            On("/tutorial/quest", c => {
+                // The tutorial's party: the tutorial characters in their first job, and the first stage's enemies.
+                var st = c.S;
+                var guest = new Account { Name = "" };
+                var chars = st.M.Db.Query("SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m").Select(r => {
+                    var ch = new Chara { StackId = 0, CharacterId = Masters.I(r["character_m_id"]), CurrentJob = Masters.I(r["rarity3_job_m_id"]), InitialJob = Masters.I(r["rarity3_job_m_id"]) };
+                    ch.Jobs.Add(new JobState { JobId = ch.CurrentJob });
+                    return (object)W.Character(st, guest, ch);
+                }).ToList();
+                return W.D("characters", chars, "enemy_groups", st.M.EnemyGroups(st.M.Stages.First()));
+            });
+        }
+
+        private static Dictionary<string, object> Progress(Account a)
+        {
+            return a.Progress.Where(kv => !kv.Key.StartsWith("_")).ToDictionary(kv => kv.Key, kv => kv.Value);
+        }
+
+        private static Dictionary<string, object> StageEnd(Call c)
+        {
+            var st = c.S;
+            var a = c.A;
+            if (a.Progress == null || c.Long("session_id", a.SessionId) != a.SessionId) { throw new ApiException(ErrorCode.QUEST_NOT_STARTED); }
+            var s = st.M.Stage(Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
+            var detail = Json.ParseObject(c.Str("result"));
+            Func<string, int> d = k => detail.ContainsKey(k) ? Masters.I(detail[k]) : 0;
+            bool cleared = !c.Has("cleared") || c.Bool("cleared");
+            var partner = Partner(c, Masters.I(a.Progress["partner_person_id"]));
+            var progress = Progress(a);
+            a.Progress = null;
+            if (!cleared) { return W.D("history", History(st, a, s, progress, partner, false, 0, 0, 0), "person", W.Person(st, a)); }
+
+            var result = a.Results.FirstOrDefault(r => r.StageId == s.Id && r.Difficulty == s.Difficulty);
+            bool first = result == null;
+            if (first) { result = new StageResult { StageId = s.Id, Difficulty = s.Difficulty }; a.Results.Add(result); }
+            bool areaFirst = first && st.M.Stages.Where(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty).All(x => Cleared(a, x));
+            // Missions: clear, clear within the target turns, a chain of 5 or more.
+            var achieved = new List<object>();
+            var now = new[] { true, d("total_turn") > 0 && d("total_turn") <= 10, d("max_chains") >= 5 };
+            for (int i = 0; i < 3; i++) {
+                if (now[i] && !result.Missions[i]) { result.Missions[i] = true; achieved.Add(i + 1); }
+            }
+            bool missionComplete = achieved.Count > 0 && result.Missions.All(m => m);
+            int lastHigh = result.Highscore;
+            result.Highscore = Math.Max(result.Highscore, d("total_score"));
+            a.MaxChains = Math.Max(a.MaxChains, d("max_chains"));
+            a.MaxPanels = Math.Max(a.MaxPanels, d("max_panels"));
+            a.MaxPercent = Math.Max(a.MaxPercent, d("max_percent"));
+
+            // Rewards: person exp, coin, the boss's item, exp for each character of the party.
+            int coin = s.Coin;
+            a.Coin += coin;
+            st.AddItem(a, s.DropItemId, 1);
+            st.AddPersonExp(a, s.PersonExp);
+            int charaExp = 10 * s.PersonExp;
+            int levelUps = 0;
+            var party = a.Parties.FirstOrDefault(p => p.Id == Masters.I(progress["party_id"])) ?? a.Parties.First(p => p.Id == a.CurrentPartyId);
+            foreach (var m in party.Members) {
+                var chara = a.Characters.FirstOrDefault(x => x.StackId == m.StackId);
+                if (chara == null) { continue; }
+                int before = chara.Jobs.First(j => j.JobId == chara.CurrentJob).Level;
+                st.AddJobExp(chara, charaExp);
+                levelUps += chara.Jobs.First(j => j.JobId == chara.CurrentJob).Level - before;
+            }
+            if (first) { st.Give(a, 3, 0, 1); }
+            if (areaFirst) { st.Give(a, 3, 0, 5); }
+            if (missionComplete) { st.Give(a, 3, 0, 1); }
+            var next = st.M.Stages.Where(x => x.Difficulty == s.Difficulty).SkipWhile(x => x != s).Skip(1).FirstOrDefault();
+            return W.D("history", History(st, a, s, progress, partner, true, coin, charaExp, levelUps), "master_bonuses", new List<object>(),
+                "mission_comp_incentive", missionComplete ? Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1) : null,
+                "area_first_clear_incentive", areaFirst ? Masters.Incentive(s.AreaId, "QUEST_AREA_FIRST_CLEAR", 3, 0, 5) : null,
+                "stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null,
+                "achieved_mission_ids", achieved, "first_encounters", new List<object>(), "encounter_achieved_count", 0,
+                "person", W.Person(st, a), "stage_unlocked", first && next != null,
+                "next_area", first && next != null && next.AreaId != s.AreaId ? (object)next.AreaId : null,
+                "next_difficulty", first && next != null && next.AreaId != s.AreaId ? (object)next.Difficulty : null,
+                "last_highscore", lastHigh, "my_highscore", result.Highscore,
+                "friend_result", st.Accounts.Where(x => a.Friends.Contains(x.PersonId)).Select(x => (object)W.D("friend_person", W.SimplePerson(st, x),
+                    "highscore", x.Results.Where(r => r.StageId == s.Id && r.Difficulty == s.Difficulty).Select(r => r.Highscore).FirstOrDefault())).ToList(),
+                "friend_person_ids", a.Friends.Cast<object>().ToList());
+        }
+
+        private static Dictionary<string, object> History(GameState st, Account a, StageDef s, Dictionary<string, object> progress, Account partner, bool cleared, int coin, int exp, int levelUps)
+        {
+            return W.D("id", progress["id"], "person_id", a.PersonId, "area_id", s.AreaId, "stage_id", s.Id, "difficulty", s.Difficulty,
+                "party_id", progress["party_id"], "mission_status", "", "result", progress["result"], "enemy_drop", new List<object>(),
+                "character_exp", exp, "level_up_count", levelUps, "stage_drop", cleared ? s.DropItemId.ToString() : null, "cleared", cleared,
+                "score", null, "total_coin", coin, "friend_person", W.SimplePerson(st, partner), "random_drop", null,
+                "partner_character", progress["partner_character"]);
+        }
+    }
+}

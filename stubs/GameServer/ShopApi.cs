@@ -1,0 +1,115 @@
+// Stand-in for the game's server: presents, the shop (medal and coin contents), the item exchange,
+// the stone shop's product list and history, and the test paths. Store purchases stay unpaid: a
+// receipt is never verified, so the purchase paths answer PURCHASE_VERIFY_ERROR.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Peldaria;
+
+namespace GameServer
+{
+    public static partial class Api
+    {
+        private static Dictionary<string, object> ShopContent(ShopDef d, long now)
+        {
+            return W.D("id", d.Id, "content", W.Content(d.ContentType, d.ContentId, d.Amount), "cost_type", d.CostType, "cost", d.Cost,
+                "display_order", d.Id, "release_end", now + 30L * 86400);
+        }
+
+        private static Dictionary<string, object> ExchangeShop(Call c)
+        {
+            return W.D("master", c.S.M.ExchangeShopMaster(c.S.Now), "item_list", c.S.M.Exchange.Select(x => {
+                int done;
+                c.A.ExchangeCount.TryGetValue(x.Id, out done);
+                return (object)W.D("master", W.D("require_count", x.Require, "content", W.Content(x.ContentType, x.ContentId, x.Amount), "id", x.Id,
+                    "count_limit", x.Limit, "title", "EXCHANGE_CONTENT_" + x.Id, "description", "EXCHANGE_CONTENT_" + x.Id), "exchange_count", done);
+            }).ToList());
+        }
+
+        private static Dictionary<string, object> Exchange(Call c)
+        {
+            var a = c.A;
+            var x = c.S.M.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
+            if (x == null) { throw new ApiException(ErrorCode.INVALID_EXCHANGE_TARGET); }
+            int amount = Math.Max(1, c.Int("amount", 1));
+            int done;
+            a.ExchangeCount.TryGetValue(x.Id, out done);
+            if (x.Limit > 0 && done + amount > x.Limit) { throw new ApiException(ErrorCode.EXCHANGE_LIMIT_REACHED); }
+            int have;
+            a.Items.TryGetValue(x.ItemId, out have);
+            if (have < x.Require * amount) { throw new ApiException(ErrorCode.ITEM_NOT_ENOUGH); }
+            c.S.UseItem(a, x.ItemId, x.Require * amount);
+            c.S.Give(a, x.ContentType, x.ContentId, x.Amount * amount);
+            a.ExchangeCount[x.Id] = done + amount;
+            return W.D("items", W.Items(a), "shop", ExchangeShop(c));
+        }
+
+        private static List<object> Products(Call c)
+        {
+            return c.S.M.Products.Select(p => (object)W.D("product_id", p.Key, "price", 100 * p.Value, "amount", p.Value, "name", "PRODUCT_" + p.Key,
+                "release_end", c.S.Now + 30L * 86400)).ToList();
+        }
+
+        private static void RegisterShop()
+        {
+            On("/present/list", c => W.D("presents", c.A.Presents.OrderByDescending(p => p.CreatedAt).Select(p => (object)W.Present(p)).ToList()));
+            On("/present/open", c => {
+                var a = c.A;
+                var ids = c.Longs("present_ids");
+                var opened = a.Presents.Where(p => ids.Count == 0 || ids.Contains(p.Id)).ToList();
+                if (opened.Count == 0) { throw new ApiException(ErrorCode.ALREADY_GET_PRESENT); }
+                var got = new List<Chara>();
+                foreach (var p in opened) {
+                    c.S.Give(a, p.ContentType, p.ContentId, p.Amount);
+                    if (p.ContentType == 1) { got.Add(a.Characters.First(x => x.CharacterId == p.ContentId)); }
+                    a.Presents.Remove(p);
+                }
+                return W.D("items", W.Items(a), "characters", Chars(c, got.Distinct()), "person", W.Person(c.S, a));
+            });
+
+            On("/shop/content_list", c => {
+                var shops = c.Longs("shop_ids");
+                return W.D("shop_contents", c.S.M.Shop.Where(d => shops.Count == 0 || shops.Contains(d.CostType))
+                    .Select(d => (object)ShopContent(d, c.S.Now)).ToList());
+            });
+            On("/shop/buy", c => {
+                var a = c.A;
+                var d = c.S.M.Shop.FirstOrDefault(x => x.Id == c.Int("shop_content_id"));
+                if (d == null) { throw new ApiException(ErrorCode.BAD_REQUEST); }
+                int amount = Math.Max(1, c.Int("amount", 1));
+                if (d.ContentType == 8 && a.Accessories.Count + amount > 100) { throw new ApiException(ErrorCode.ACCESSORY_IS_FULL); }
+                c.S.Pay(a, d.CostType == 1 ? 6 : 5, 0, d.Cost * amount);
+                c.S.Give(a, d.ContentType, d.ContentId, d.Amount * amount);
+                a.ShopHistory.Insert(0, W.D("id", c.S.NextId(), "person_id", a.PersonId, "shop_id", d.CostType, "content_type", d.ContentType,
+                    "content_id", d.ContentId, "buy_amount", amount, "total_buy_amount", d.Amount * amount, "total_cost", d.Cost * amount,
+                    "cost_type", d.CostType, "cost", d.Cost));
+                return Ok();
+            });
+            On("/shop/history", c => W.D("history", c.A.ShopHistory.Cast<object>().ToList()));
+            On("/shop/stone_detail", c => W.D("details", new List<object>(), "free_stone", c.A.Stone));
+            On("/shop/stone_history", c => W.D("history", new List<object>(), "purchased_stone", c.A.PurchasedStone, "free_stone", c.A.Stone));
+
+            On("/item/exchange_list", c => W.D("shop_list", new List<object> { ExchangeShop(c) }));
+            On("/item/exchange", c => Exchange(c));
+            On("/item/exchange_job_tree", c => {
+                var d = Exchange(c);
+                var chara = c.A.Characters.First();
+                return W.D("character", W.Character(c.S, c.A, chara), "shop", d["shop"]);
+            });
+
+            On("/purchase/product_list", c => W.D("product_list", Products(c)));
+            On("/purchase/set_adult", c => { c.A.IsAdult = c.Bool("is_adult") || !c.Has("is_adult"); return Ok(); });
+            On("/purchase/google_pre", c => W.D("payload", Call.NewKey()));
+            On("/purchase/apple", c => { throw new ApiException(ErrorCode.PURCHASE_VERIFY_ERROR); });
+            On("/purchase/google", c => { throw new ApiException(ErrorCode.PURCHASE_VERIFY_ERROR); });
+
+            On("/test/add_coin", c => { c.A.Coin += c.Int("amount", 10000); return W.D("person", new List<object> { W.Person(c.S, c.A) }); });
+            On("/test/add_stone", c => { c.A.Stone += c.Int("amount", 100); return W.D("person", new List<object> { W.Person(c.S, c.A) }); });
+            On("/test/add_item", c => { c.S.AddItem(c.A, c.Int("item_m_id", 1), c.Int("amount", 1)); return W.D("items", W.Items(c.A)); });
+            On("/test/add_accessory", c => { c.S.AddAccessory(c.A, c.Int("accessory_m_id", 1)); return W.D("accessories", c.A.Accessories.Select(x => (object)W.Accessory(x)).ToList()); });
+            On("/test/get_private_login_info", c => W.D("person_id", c.A.PersonId, "uuid", c.A.Uuid, "common_key", c.A.CommonKey, "auth_count", c.A.AuthCount));
+            On("/test/set_virtual_timer", c => { c.S.TimeOffset = c.Long("offset"); return Ok(); });
+            On("/test/unlink_game_center", c => { c.A.DataLinkIds.Remove(1); return Ok(); });
+        }
+    }
+}

@@ -1,0 +1,281 @@
+// Stand-in for the game's server: friends and CP, missions and the bingo card, chat channels, data
+// links (linking, transfer), and multiplayer quests (offer, start, clear, fail, continue).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Peldaria;
+
+namespace GameServer
+{
+    public class MissionState { public int Id; public int Status; public int Current; public int Total; }
+    public class MultiStage { public int Code; public int Master; public StageDef Stage; public List<int> Members = new List<int>(); public bool Started; public bool Ended; }
+
+    public static partial class Api
+    {
+        private static readonly Dictionary<int, MultiStage> Multi = new Dictionary<int, MultiStage>();
+
+        /// <summary>Mission 1: clear a stage; 2: have two characters; 3: draw a gacha three times.</summary>
+        public static List<MissionState> Missions(GameState s, Account a)
+        {
+            var current = new[] { a.Results.Count, a.Characters.Count, a.GachaHistory.Count };
+            var total = new[] { 1, 2, 3 };
+            return Enumerable.Range(1, 3).Select(id => {
+                int done;
+                a.MissionDone.TryGetValue(id, out done);
+                int cur = Math.Min(current[id - 1], total[id - 1]);
+                return new MissionState { Id = id, Current = cur, Total = total[id - 1], Status = done > 0 ? 4 : (cur >= total[id - 1] ? 3 : 2) };
+            }).ToList();
+        }
+
+        private static List<object> MissionList(Call c)
+        {
+            return Missions(c.S, c.A).Select(m => (object)W.D("person_id", c.A.PersonId, "mission_m_id", m.Id, "time_limit", 0, "status", m.Status,
+                "value", W.D("current", m.Current, "total", m.Total))).ToList();
+        }
+
+        private static readonly int[][] BingoLines = { new[] { 0, 1, 2 }, new[] { 3, 4, 5 }, new[] { 6, 7, 8 }, new[] { 0, 3, 6 }, new[] { 1, 4, 7 }, new[] { 2, 5, 8 }, new[] { 0, 4, 8 }, new[] { 2, 4, 6 } };
+
+        private static Dictionary<string, object> BingoPanel(Account a, int coord)
+        {
+            return W.D("coord", coord, "is_opened", a.OpenedPanels.Contains(coord), "number", coord + 1, "incentive", Masters.Incentive(coord + 1, "BINGO_PANEL", 5, 0, 500));
+        }
+
+        private static Dictionary<string, object> BingoCard(Account a)
+        {
+            return W.D("bingo_card_m", W.D("id", 1, "lines", Enumerable.Range(0, 8).Select(i => (object)W.D("line", i, "incentive", Masters.Incentive(100 + i, "BINGO_LINE", 3, 0, 1))).ToList()),
+                "incentive", Masters.Incentive(200, "BINGO_COMPLETE", 3, 0, 10),
+                "lines", Enumerable.Range(0, 8).Select(i => (object)W.D("is_opened", BingoLines[i].All(a.OpenedPanels.Contains), "index", i)).ToList(),
+                "panels", Enumerable.Range(0, 9).Select(i => (object)BingoPanel(a, i)).ToList());
+        }
+
+        private static Dictionary<string, object> FriendInfo(GameState s, Account me, Account other)
+        {
+            return W.D("person", W.SimplePerson(s, other), "created_at", me.CreatedAt, "is_cp_sent_daily", me.CpSentToday.Contains(other.PersonId));
+        }
+
+        private static List<object> Requests(GameState s, Func<FriendRequest, bool> which, Func<FriendRequest, int> person)
+        {
+            return s.FriendRequests.Where(which).Select(r => (object)W.D("friend_request_id", r.Id, "person", W.SimplePerson(s, s.Person(person(r))), "requested_at", r.At)).ToList();
+        }
+
+        private static Account Other(Call c, string key)
+        {
+            var other = c.S.Person(c.Int(key));
+            if (other == null || other == c.A) { throw new ApiException(ErrorCode.INVALID_FRIEND_ID); }
+            return other;
+        }
+
+        private static void MakeFriends(Account x, Account y) { x.Friends.Add(y.PersonId); y.Friends.Add(x.PersonId); }
+
+        private static void RegisterSocial()
+        {
+            On("/friend/get_friend_list", c => W.D("friend_list", c.A.Friends.Select(id => (object)FriendInfo(c.S, c.A, c.S.Person(id))).ToList()));
+            On("/friend/get_friend_request_list_from_me", c => W.D("friend_request_list", Requests(c.S, r => r.From == c.A.PersonId, r => r.To)));
+            On("/friend/get_friend_request_list_to_me", c => W.D("friend_request_list", Requests(c.S, r => r.To == c.A.PersonId, r => r.From)));
+            On("/friend/send_friend_request", c => {
+                var a = c.A;
+                var other = Other(c, "to_person_id");
+                if (a.Friends.Contains(other.PersonId)) { throw new ApiException(ErrorCode.ALREADY_FRIENDS); }
+                if (c.S.FriendRequests.Any(r => r.From == a.PersonId && r.To == other.PersonId)) { throw new ApiException(ErrorCode.FRIEND_REQUEST_ALREADY_SENT); }
+                if (a.Friends.Count >= 30) { throw new ApiException(ErrorCode.MY_FRIEND_LIST_FULL); }
+                var back = c.S.FriendRequests.FirstOrDefault(r => r.From == other.PersonId && r.To == a.PersonId);
+                if (back != null) { c.S.FriendRequests.Remove(back); MakeFriends(a, other); return Ok(); }
+                c.S.FriendRequests.Add(new FriendRequest { Id = c.S.NextId(), From = a.PersonId, To = other.PersonId, At = c.S.Now });
+                // The resident players answer every request at once.
+                if (other.SessionKey == "" && other.CommonKey == "") {
+                    c.S.FriendRequests.RemoveAll(r => r.From == a.PersonId && r.To == other.PersonId);
+                    MakeFriends(a, other);
+                }
+                return Ok();
+            });
+            On("/friend/accept_friend_request", c => { var r = TakeRequest(c, true); MakeFriends(c.A, c.S.Person(r.From)); return Ok(); });
+            On("/friend/reject_friend_request", c => { TakeRequest(c, true); return Ok(); });
+            On("/friend/withdraw_friend_request", c => { TakeRequest(c, false); return Ok(); });
+            On("/friend/remove_friend", c => {
+                var other = Other(c, "target_friend_id");
+                if (!c.A.Friends.Contains(other.PersonId)) { throw new ApiException(ErrorCode.NOT_FRIENDS); }
+                c.A.Friends.Remove(other.PersonId);
+                other.Friends.Remove(c.A.PersonId);
+                return Ok();
+            });
+            On("/friend/send_cp_to_friend", c => {
+                var other = Other(c, "target_friend_id");
+                if (!c.A.Friends.Contains(other.PersonId)) { throw new ApiException(ErrorCode.NOT_FRIENDS); }
+                if (c.A.CpSentToday.Contains(other.PersonId)) { throw new ApiException(ErrorCode.ALREADY_SENT_CP_TODAY); }
+                c.A.CpSentToday.Add(other.PersonId);
+                other.MissionPoint += 10;
+                return Ok();
+            });
+            On("/friend/send_cp_all_friends", c => {
+                foreach (var id in c.A.Friends.Where(id => !c.A.CpSentToday.Contains(id)).ToList()) {
+                    c.A.CpSentToday.Add(id);
+                    c.S.Person(id).MissionPoint += 10;
+                }
+                return W.D("friend_list", c.A.Friends.Select(id => (object)FriendInfo(c.S, c.A, c.S.Person(id))).ToList());
+            });
+
+            On("/mission/list", c => W.D("mission_progress_list", MissionList(c)));
+            On("/mission/get_card", c => {
+                // Completed missions give their points when the card is shown.
+                var a = c.A;
+                foreach (var m in Missions(c.S, a).Where(m => m.Status == 3)) {
+                    a.MissionDone[m.Id] = 1;
+                    a.MissionPoint += Masters.I(c.S.M.Db.Query("SELECT mission_point FROM mission_m WHERE id = " + m.Id)[0]["mission_point"]);
+                }
+                return W.D("card", BingoCard(a), "mission_progress_list", MissionList(c), "challenge_point", a.MissionPoint);
+            });
+            On("/mission/open_panel", c => {
+                var a = c.A;
+                int cost = Masters.I(c.S.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'COST_OPEN_BINGO_PANEL'")[0]["constant_value"]);
+                if (a.MissionPoint < cost) { throw new ApiException(ErrorCode.MISSION_POINT_IS_NOT_ENOUGH); }
+                var closed = Enumerable.Range(0, 9).Where(i => !a.OpenedPanels.Contains(i)).ToList();
+                if (closed.Count == 0) { throw new ApiException(ErrorCode.BAD_REQUEST); }
+                a.MissionPoint -= cost;
+                var before = Enumerable.Range(0, 8).Where(i => BingoLines[i].All(a.OpenedPanels.Contains)).ToList();
+                int coord = closed[c.S.Rng.Next(closed.Count)];
+                a.OpenedPanels.Add(coord);
+                c.S.Give(a, 5, 0, 500);
+                var lines = Enumerable.Range(0, 8).Where(i => !before.Contains(i) && BingoLines[i].All(a.OpenedPanels.Contains)).ToList();
+                foreach (var l in lines) { c.S.Give(a, 3, 0, 1); }
+                bool complete = a.OpenedPanels.Count == 9;
+                var card = BingoCard(a);
+                if (complete) { c.S.Give(a, 3, 0, 10); a.OpenedPanels.Clear(); }
+                return W.D("card", card, "result", W.D("opened_panel", BingoPanel(a, coord), "incentive", Masters.Incentive(coord + 1, "BINGO_PANEL", 5, 0, 500),
+                    "opened_lines", lines.Select(i => (object)W.D("is_opened", true, "index", i)).ToList(),
+                    "bingo_incentives", lines.Select(i => (object)Masters.Incentive(100 + i, "BINGO_LINE", 3, 0, 1)).ToList(), "is_complete", complete),
+                    "next_card", BingoCard(a));
+            });
+
+            On("/chat/initialize", c => W.D("world_channel_id", "world-1"));
+            On("/chat/enter", c => W.D("world_channel_id", "world-1"));
+            On("/chat/fix_direct_chat", c => Ok());
+
+            On("/data_link/link_status", c => W.D("data_links", W.DataLinks(c.A), "is_valid_rennoto_id", c.A.DataLinkIds.ContainsKey(3)));
+            On("/data_link/link_game_center", c => Link(c, 1));
+            On("/data_link/link_google_play", c => Link(c, 2));
+            On("/data_link/link_rennoto_id", c => Link(c, 3));
+            On("/data_link/link_facebook", c => Link(c, 4));
+            On("/data_link/unlink_google_play", c => { c.A.DataLinkIds.Remove(2); return Ok(); });
+            On("/data_link/unlink_rennoto_id", c => { c.A.DataLinkIds.Remove(3); return Ok(); });
+            On("/data_link/unlink_facebook", c => { c.A.DataLinkIds.Remove(4); return Ok(); });
+            On("/data_link/cancel_transfer", c => Ok());
+            On("/data_link/transfer", c => {
+                // Takes over the account that another option named (its person), or the caller's own.
+                var options = c.List("options").OfType<Dictionary<string, object>>().ToList();
+                var chosen = options.FirstOrDefault(o => o.ContainsKey("selected") && true.Equals(o["selected"])) ?? options.FirstOrDefault();
+                Account target = c.A;
+                if (chosen != null && chosen.ContainsKey("person") && chosen["person"] is Dictionary<string, object>) {
+                    target = c.S.Person(Masters.I(((Dictionary<string, object>)chosen["person"])["id"])) ?? c.A;
+                }
+                if (c.RandomString == null) { throw new ApiException(ErrorCode.INVALID_SIGNATURE); }
+                target.CommonKey = Call.NewKey();
+                target.AuthCount = 0;
+                target.SessionKey = "";
+                return W.D("user_id", target.PersonId, "common_key", c.Mask(target.CommonKey));
+            });
+
+            On("/multiquest/user_init", c => Ok());
+            On("/multiquest/offer", c => {
+                var a = c.A;
+                var s = c.S.M.Stage(c.Int("stage_id"), c.Int("difficulty", 1));
+                if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
+                if (!Unlocked(c.S, a, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
+                var m = new MultiStage { Code = (int)c.S.NextId(), Master = a.PersonId, Stage = s };
+                m.Members.Add(a.PersonId);
+                Multi[m.Code] = m;
+                return W.D("stage", MultiStageWire(c, m), "enemy_group_list", c.S.M.EnemyGroups(s), "invitation_path", "/multi/" + m.Code);
+            });
+            On("/multiquest/stage_start", c => {
+                var m = MultiOf(c);
+                if (m.Started) { throw new ApiException(ErrorCode.MULTIQUEST_STARTED); }
+                foreach (var id in c.Longs("party_ids")) { if (!m.Members.Contains((int)id) && c.S.Person((int)id) != null) { m.Members.Add((int)id); } }
+                if (!m.Members.Contains(c.A.PersonId)) { m.Members.Add(c.A.PersonId); }
+                int stamina = c.S.StaminaNow(c.A);
+                if (stamina < StaminaPerStage) { throw new ApiException(ErrorCode.STAMINA_NOT_ENOUGH); }
+                c.S.SetStamina(c.A, stamina - StaminaPerStage);
+                m.Started = true;
+                return W.D("start_info", StartInfo(c.S, m.Stage, c.A, new List<object>()),
+                    "mission_results", m.Members.Select(id => (object)W.D("person_id", id, "mission_status_list", MissionStatus(c.S.Person(id), m.Stage))).ToList());
+            });
+            On("/multiquest/quest_continue", c => { MultiOf(c); c.S.Pay(c.A, 3, 0, 1); return Ok(); });
+            On("/multiquest/stage_failed", c => { var m = MultiOf(c); m.Ended = true; return W.D("person", W.Person(c.S, c.A)); });
+            On("/multiquest/stage_clear", c => {
+                var a = c.A;
+                var m = MultiOf(c);
+                var s = m.Stage;
+                bool first = !Cleared(a, s);
+                if (first) { a.Results.Add(new StageResult { StageId = s.Id, Difficulty = s.Difficulty }); c.S.Give(a, 3, 0, 1); }
+                a.Coin += s.Coin;
+                c.S.AddPersonExp(a, s.PersonExp);
+                var party = a.Parties.First(p => p.Id == a.CurrentPartyId);
+                foreach (var pm in party.Members) { c.S.AddJobExp(a.Character(pm.StackId), 10 * s.PersonExp); }
+                m.Ended = true;
+                var remain = c.Longs("remain_person_ids").Select(x => (int)x).ToList();
+                return W.D("history", W.D("id", m.Code, "person_id", a.PersonId, "result", c.Str("result"), "cleared", true, "score", null,
+                        "total_coin", s.Coin, "character_exp", 10 * s.PersonExp, "bonus_exp_rate", 100, "bonus_coin_rate", 100, "enemy_group_ids", null,
+                        "enemy_drop", new List<object>(), "stage_drop", s.DropItemId.ToString(),
+                        "partners", m.Members.Where(id => id != a.PersonId).Select(id => (object)W.SimplePerson(c.S, c.S.Person(id))).ToList(),
+                        "random_drop", null, "initial_person_list", m.Members.Cast<object>().ToList()),
+                    "master_bonuses", new List<object>(), "achieved_mission_ids", new List<object>(), "first_encounters", new List<object>(),
+                    "encounter_achieved_count", 0, "person", W.Person(c.S, a), "stage_unlocked", first, "next_area", null, "next_difficulty", null,
+                    "mission_comp_incentive", null, "area_first_clear_incentive", null,
+                    "stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null,
+                    "friend_person_ids", remain.Where(id => a.Friends.Contains(id)).Cast<object>().ToList(), "first_encount_summery_count", 0);
+            });
+        }
+
+        private static FriendRequest TakeRequest(Call c, bool toMe)
+        {
+            var a = c.A;
+            long id = c.Long("friend_request_id", c.Long("request_id"));
+            int person = c.Int("person_id", c.Int("to_person_id", c.Int("from_person_id")));
+            var r = c.S.FriendRequests.FirstOrDefault(x => (toMe ? x.To == a.PersonId : x.From == a.PersonId)
+                && (x.Id == id || (toMe ? x.From : x.To) == person));
+            if (r == null) { throw new ApiException(ErrorCode.INVALID_FRIEND_ID); }
+            c.S.FriendRequests.Remove(r);
+            return r;
+        }
+
+        private static Dictionary<string, object> Link(Call c, int serviceType)
+        {
+            string sns = c.Str("sns_id");
+            if (sns.Length == 0) { throw new ApiException(ErrorCode.DATA_LINK_ERROR); }
+            var a = c.A;
+            // An id linked to another account offers the choice of the two (options).
+            var other = c.S.Accounts.FirstOrDefault(x => x != a && x.DataLinkIds.ContainsKey(serviceType) && x.DataLinkIds[serviceType] == sns);
+            var options = new List<object>();
+            if (other != null) {
+                foreach (var x in new[] { a, other }) {
+                    options.Add(W.D("player_id", x.PersonId.ToString(), "terminal_id", "", "service_id", sns, "service_type", serviceType,
+                        "data_link_type", 1, "option_type", x == a ? 1 : 2, "game_data", "", "data_link_id", x.PersonId, "to_be_isolated", false,
+                        "selected", false, "updated", (int)c.S.Now, "person", W.Person(c.S, x)));
+                }
+            }
+            else {
+                a.DataLinkIds[serviceType] = sns;
+            }
+            var d = W.D("options", options, "purchased_stone", a.PurchasedStone);
+            if (serviceType == 3 || serviceType == 4) { d["incentive"] = null; }
+            return d;
+        }
+
+        private static MultiStage MultiOf(Call c)
+        {
+            MultiStage m;
+            if (!Multi.TryGetValue(c.Int("multi_stage_code"), out m)) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
+            if (m.Ended) { throw new ApiException(ErrorCode.MULTIQUEST_ALREADY_ENDED); }
+            return m;
+        }
+
+        private static Dictionary<string, object> MultiStageWire(Call c, MultiStage m)
+        {
+            return W.D("code", m.Code, "master_person_id", m.Master, "stage_id", m.Stage.Id, "area_id", m.Stage.AreaId, "difficulty", m.Stage.Difficulty,
+                "party", m.Members.Select(id => {
+                    var p = c.S.Person(id);
+                    var leader = W.Leader(p);
+                    return (object)W.D("person_id", id, "character_m_id", leader.CharacterId, "job_m_id", leader.CurrentJob, "luck", 1,
+                        "accessory_m_id", p.Accessories.Where(x => x.Id == leader.AccessoryId).Select(x => x.AccessoryId).FirstOrDefault());
+                }).ToList(), "enemy_group_ids", null, "enemy_drop", new List<object>());
+        }
+    }
+}

@@ -1,0 +1,232 @@
+// Stand-in for the game's server: the in-memory state that the API calls read and change (accounts,
+// their person, characters, party, items, accessories, presents, friends, missions, quest
+// progress), and its wire forms: the JSON objects the client's Peldaria.* classes read.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+    public class JobState { public int JobId; public int Exp; public int Level = 1; public int Luck = 1; public long CreatedAt; public bool ArousalUnlocked; }
+    public class Chara { public long StackId; public int CharacterId; public int CurrentJob; public int InitialJob; public long AccessoryId; public List<JobState> Jobs = new List<JobState>(); }
+    public class PartyMember { public long StackId; public int JobId; public long AccessoryId; }
+    public class Party { public long Id; public int PageId; public List<PartyMember> Members = new List<PartyMember>(); }
+    public class Accessory { public long Id; public int AccessoryId; public long AddedAt; public List<int[]> Effects = new List<int[]>(); }
+    public class Present { public int Id; public int ContentType; public int ContentId; public int Amount; public string Title; public int Route; public long CreatedAt; }
+    public class FriendRequest { public long Id; public int From; public int To; public long At; }
+    public class StageResult { public int StageId; public int Difficulty; public bool[] Missions = new bool[3]; public int Highscore; }
+
+    public class Account
+    {
+        public int PersonId;
+        public string Uuid = "";
+        public string CommonKey = "";
+        public string SessionKey = "";
+        public int AuthCount;
+        public string Name = "";
+        public int Exp, Stone, PurchasedStone, Coin, Medal, MissionPoint, ChallengePoint;
+        public int Stamina; public long StaminaFullAt;
+        public long CreatedAt, LastLoginAt;
+        public string Comment = "";
+        public int Language = 2;
+        public bool IsAdult, ReviewDone, PushEnable = true;
+        public int MaxPercent, MaxChains, MaxPanels;
+        public int? TutorialCharacterId;
+        public List<Chara> Characters = new List<Chara>();
+        public List<Party> Parties = new List<Party>();
+        public long CurrentPartyId;
+        public Dictionary<int, int> Items = new Dictionary<int, int>();
+        public Dictionary<int, long> ItemAddedAt = new Dictionary<int, long>();
+        public List<Accessory> Accessories = new List<Accessory>();
+        public List<Present> Presents = new List<Present>();
+        public HashSet<int> Friends = new HashSet<int>();
+        public HashSet<int> CpSentToday = new HashSet<int>();
+        public List<StageResult> Results = new List<StageResult>();
+        public List<int> SeenScenarios = new List<int>();
+        public Dictionary<string, object> Progress;
+        public long SessionId;
+        public int LoginBonusDay; public long LoginBonusAt;
+        public Dictionary<int, int> MissionDone = new Dictionary<int, int>();
+        public HashSet<int> OpenedPanels = new HashSet<int>();
+        public List<Dictionary<string, object>> GachaHistory = new List<Dictionary<string, object>>();
+        public List<Dictionary<string, object>> ShopHistory = new List<Dictionary<string, object>>();
+        public Dictionary<int, int> ExchangeCount = new Dictionary<int, int>();
+        public List<int[]> DataLinks = new List<int[]>();
+        public Dictionary<int, string> DataLinkIds = new Dictionary<int, string>();
+        public HashSet<int> ReadMails = new HashSet<int>();
+        public int SpecialPlayCount;
+
+        public Chara Character(long stackId)
+        {
+            var c = Characters.FirstOrDefault(x => x.StackId == stackId);
+            if (c == null) { throw new ApiException(Peldaria.ErrorCode.BAD_REQUEST); }
+            return c;
+        }
+    }
+
+    public class GameState
+    {
+        public readonly Masters M;
+        public readonly List<Account> Accounts = new List<Account>();
+        public readonly List<FriendRequest> FriendRequests = new List<FriendRequest>();
+        public readonly string Symbol = Guid.NewGuid().ToString("N").Substring(0, 12);
+        public long TimeOffset;
+        private long nextId = 1000;
+        public Account LastLogin;
+        /// <summary>Draws (gacha, drops) come from a fixed seed, so runs repeat.</summary>
+        public readonly Random Rng = new Random(1);
+
+        public GameState(ClientDb db)
+        {
+            M = new Masters(db);
+            // Two resident players, so friends, helpers and rankings have someone to show.
+            foreach (var name in new[] { "Alda", "Brem" }) {
+                var a = NewAccount(name);
+                a.Exp = 1000;
+                a.Comment = "Hello";
+            }
+        }
+
+        public long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds() + TimeOffset; } }
+        public long NextId() { return ++nextId; }
+
+        public Account Person(int id)
+        {
+            return Accounts.FirstOrDefault(a => a.PersonId == id);
+        }
+
+        public Account NewAccount(string name)
+        {
+            var a = new Account { PersonId = 100001 + Accounts.Count, Name = name, Coin = 10000, Stone = 50, Medal = 0,
+                CreatedAt = Now, LastLoginAt = Now, Stamina = M.StaminaMax, MaxPercent = 100, MaxChains = 10, MaxPanels = 10 };
+            Accounts.Add(a);
+            var main = AddCharacter(a, M.MainCharacterId, M.CharacterJobs[M.MainCharacterId][0]);
+            var party = new Party { Id = NextId(), PageId = 1 };
+            party.Members.Add(new PartyMember { StackId = main.StackId, JobId = main.CurrentJob });
+            a.Parties.Add(party);
+            for (int page = 2; page <= 3; page++) { a.Parties.Add(new Party { Id = NextId(), PageId = page }); }
+            a.CurrentPartyId = party.Id;
+            AddItem(a, 1, 5);
+            AddItem(a, 30, 3);
+            a.Presents.Add(new Present { Id = (int)NextId(), ContentType = 3, Amount = 10, Title = "PRESENT_TITLE_WELCOME", Route = 4, CreatedAt = Now });
+            a.Presents.Add(new Present { Id = (int)NextId(), ContentType = 2, ContentId = 20, Amount = 1, Title = "PRESENT_TITLE_WELCOME", Route = 4, CreatedAt = Now });
+            return a;
+        }
+
+        /// <summary>A new character, or, when it is already held, the job added to the one held.</summary>
+        public Chara AddCharacter(Account a, int characterId, int jobId)
+        {
+            var c = a.Characters.FirstOrDefault(x => x.CharacterId == characterId);
+            if (c == null) {
+                c = new Chara { StackId = NextId(), CharacterId = characterId, CurrentJob = jobId, InitialJob = jobId };
+                a.Characters.Add(c);
+            }
+            var job = c.Jobs.FirstOrDefault(j => j.JobId == jobId);
+            if (job == null) {
+                c.Jobs.Add(new JobState { JobId = jobId, CreatedAt = Now });
+            }
+            else {
+                job.Luck++;
+            }
+            return c;
+        }
+
+        public void AddItem(Account a, int itemId, int amount)
+        {
+            int have;
+            a.Items.TryGetValue(itemId, out have);
+            a.Items[itemId] = have + amount;
+            a.ItemAddedAt[itemId] = Now;
+        }
+
+        public void UseItem(Account a, int itemId, int amount)
+        {
+            int have;
+            a.Items.TryGetValue(itemId, out have);
+            if (have < amount) { throw new ApiException(Peldaria.ErrorCode.BAD_REQUEST); }
+            if (have == amount) { a.Items.Remove(itemId); } else { a.Items[itemId] = have - amount; }
+        }
+
+        public Accessory AddAccessory(Account a, int accessoryId)
+        {
+            var acc = new Accessory { Id = NextId(), AccessoryId = accessoryId, AddedAt = Now };
+            var m = M.Accessories[accessoryId];
+            acc.Effects.Add(new[] { 1, Masters.I(m["passive_effect_m_id1"]), Masters.I(m["effect1_value1"]), Masters.I(m["effect1_value2"]) });
+            if (Masters.I(m["passive_effect_m_id2"]) != 0) {
+                acc.Effects.Add(new[] { 2, Masters.I(m["passive_effect_m_id2"]), Masters.I(m["effect2_value1"]), Masters.I(m["effect2_value2"]) });
+            }
+            a.Accessories.Add(acc);
+            return acc;
+        }
+
+        /// <summary>Gives a content (ContentType) to the account: stone, coin, medal, item, character, accessory.</summary>
+        public void Give(Account a, int contentType, int contentId, int amount)
+        {
+            switch (contentType) {
+            case 1: AddCharacter(a, contentId, M.CharacterJobs[contentId][0]); break;
+            case 2: AddItem(a, contentId, amount); break;
+            case 3: a.Stone += amount; break;
+            case 5: a.Coin += amount; break;
+            case 6: a.Medal += amount; break;
+            case 7: a.MissionPoint += amount; break;
+            case 8: for (int i = 0; i < Math.Max(1, amount); i++) { AddAccessory(a, contentId); } break;
+            }
+        }
+
+        public void Pay(Account a, int costType, int costId, int amount)
+        {
+            switch (costType) {
+            case 3:
+                if (a.Stone + a.PurchasedStone < amount) { throw new ApiException(Peldaria.ErrorCode.STONE_USE_ERROR); }
+                int free = Math.Min(a.Stone, amount);
+                a.Stone -= free;
+                a.PurchasedStone -= amount - free;
+                break;
+            case 5:
+                if (a.Coin < amount) { throw new ApiException(Peldaria.ErrorCode.BAD_REQUEST); }
+                a.Coin -= amount;
+                break;
+            case 6:
+                if (a.Medal < amount) { throw new ApiException(Peldaria.ErrorCode.BAD_REQUEST); }
+                a.Medal -= amount;
+                break;
+            case 2: UseItem(a, costId, amount); break;
+            }
+        }
+
+        /// <summary>Stamina regenerates one point each StaminaSeconds up to the maximum.</summary>
+        public int StaminaNow(Account a)
+        {
+            if (a.Stamina >= M.StaminaMax) { return a.Stamina; }
+            if (a.StaminaFullAt <= Now) { return M.StaminaMax; }
+            long left = (a.StaminaFullAt - Now + M.StaminaSeconds - 1) / M.StaminaSeconds;
+            return (int)Math.Max(0, M.StaminaMax - left);
+        }
+
+        public void SetStamina(Account a, int value)
+        {
+            a.Stamina = value;
+            a.StaminaFullAt = value >= M.StaminaMax ? Now : Now + (long)(M.StaminaMax - value) * M.StaminaSeconds;
+        }
+
+        public void AddPersonExp(Account a, int exp)
+        {
+            int before = M.PersonLevel(a.Exp);
+            a.Exp += exp;
+            int after = M.PersonLevel(a.Exp);
+            if (after > before) {
+                a.Stone += after - before;
+                SetStamina(a, Math.Max(StaminaNow(a), M.StaminaMax));
+            }
+        }
+
+        public void AddJobExp(Chara c, int exp)
+        {
+            var job = c.Jobs.First(j => j.JobId == c.CurrentJob);
+            var def = M.Jobs[job.JobId];
+            int max = M.ExpPerLevel(def.Rarity) * (M.MaxLevel(def.Rarity) - 1);
+            job.Exp = Math.Min(max, job.Exp + exp);
+            job.Level = 1 + job.Exp / M.ExpPerLevel(def.Rarity);
+        }
+    }
+}

@@ -10,7 +10,7 @@ using UnityEngine;
 namespace Utage
 {
     /// <summary>Scenario sheets exported from the scenario files, by sheet name.</summary>
-    public class AdvScenarioDataExported : ScriptableObject
+    public class AdvScenarioDataExported : UnityEngine.Object
     {
         [SerializeField] List<StringGridDictionaryKeyValue> dictionary = new List<StringGridDictionaryKeyValue>();
 
@@ -40,7 +40,7 @@ namespace Utage
     }
 
     /// <summary>The engine's setting data (here: the texture setting).</summary>
-    public class AdvSettingDataManager : ScriptableObject
+    public class AdvSettingDataManager : UnityEngine.Object
     {
         [SerializeField] AdvTextureSetting textureSetting = new AdvTextureSetting();
 

@@ -78,6 +78,10 @@ public abstract class UIRect : MonoBehaviour
         ResetAndUpdateAnchors();
     }
 
+    /// <summary>Drops what was worked out from the anchor targets; the stand-in keeps nothing between
+    /// updates, so the anchors take effect again only on the next ResetAndUpdateAnchors.</summary>
+    public void ResetAnchors() { }
+
     /// <summary>Places the rectangle by its anchors now.</summary>
     public void ResetAndUpdateAnchors()
     {

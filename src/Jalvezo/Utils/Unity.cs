@@ -15,7 +15,7 @@ namespace Jalvezo.Utils
         * 
         * 親も含めて全ての子のレイヤーを完全に指定する
         * */
-        public static void SetLayer(Transform target, int layer)
+        public static void SetLayer(this Transform target, int layer)
         {
             target.gameObject.layer = layer;
 
@@ -30,7 +30,7 @@ namespace Jalvezo.Utils
             }
         }
 
-        public static void SetLayer<T>(Transform target, int layer)
+        public static void SetLayer<T>(this Transform target, int layer)
             where T : Component
         {
             // Only objects carrying T change layer, including the target itself if it has one; the
@@ -99,7 +99,7 @@ namespace Jalvezo.Utils
         /**
          * 親子関係を配置を変えずに適用する
          * */
-        public static void AddChild(GameObject parent, GameObject child)
+        public static void AddChild(this GameObject parent, GameObject child)
         {
             // Assigning parent keeps the world pose and rewrites the local values, so they are
             // saved here and restored afterwards to keep the local pose instead.
@@ -116,7 +116,7 @@ namespace Jalvezo.Utils
             child.layer = parent.layer;
         }
 
-        public static Vector3 GetNGUIPosition(GameObject target, Camera camera, float virtualWidth = VirtualWidth)
+        public static Vector3 GetNGUIPosition(this GameObject target, Camera camera, float virtualWidth = VirtualWidth)
         {
             Vector3 targetPosition = camera.WorldToScreenPoint(target.transform.position);
 
@@ -187,7 +187,7 @@ namespace Jalvezo.Utils
             return targetPositon;
         }
 
-        public static Vector3 GetNGUIScreenPosition(UIRect target, float virtualWidth = VirtualWidth)
+        public static Vector3 GetNGUIScreenPosition(this UIRect target, float virtualWidth = VirtualWidth)
         {
             return GetNGUIPosition(target.transform.position, target.anchorCamera, virtualWidth);
         }

@@ -43,6 +43,9 @@ namespace UnityEngine
         static readonly List<LoadRequest> loads = new List<LoadRequest>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static readonly List<Type> fillStack = new List<Type>();
+        // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
+        static int fillBudget;
+        const int FillDepth = 3, FillBudget = 300;
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -595,7 +598,8 @@ namespace UnityEngine
         internal static void FillSerializedFields(Component c)
         {
             Type type = c.GetType();
-            if (type.Assembly == StubsAssembly || fillStack.Contains(type) || fillStack.Count >= 4) return;
+            if (type.Assembly == StubsAssembly || fillStack.Contains(type) || fillStack.Count >= FillDepth) return;
+            if (fillStack.Count == 0) fillBudget = FillBudget;
             fillStack.Add(type);
             try
             {
@@ -608,7 +612,8 @@ namespace UnityEngine
                         object v = f.GetValue(c);
                         if (typeof(Object).IsAssignableFrom(ft))
                         {
-                            if (Object.IsAlive(v as Object)) continue;
+                            if (Object.IsAlive(v as Object) || fillBudget <= 0) continue;
+                            fillBudget--;
                             Object p = Placeholder(ft, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
                         }

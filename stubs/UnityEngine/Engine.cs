@@ -697,6 +697,7 @@ namespace UnityEngine
             loadedLevelName = "";
             loadedLevel = -1;
             Time.Reset();
+            Application.targetFrameRate = 0;
             Random.InitState(0);
             Resources.ClearCache();
             PlayerPrefs.Reload();

@@ -1,12 +1,13 @@
 // Stand-in for the Unity SQLite wrapper's result row: values by column name, and typed getters
-// that fall back to a default for a missing column or a NULL.
+// that fall back to a default for a missing column or a NULL; column names match as SQLite does, without case.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text;
 
 public class DataRow
 {
-	private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+	private readonly Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
 	/// <summary>
 	/// The stored value, or null when the column is missing or NULL.
@@ -53,12 +54,20 @@ public class DataRow
 		return Convert.ToInt64(value, CultureInfo.InvariantCulture);
 	}
 
+	/// <summary>
+	/// Text as stored; a number as its invariant text; a blob read as UTF-8 text.
+	/// </summary>
 	public string GetString(string column, string defaultValue = null)
 	{
 		object value = this[column];
 		if (value == null)
 		{
 			return defaultValue;
+		}
+		var blob = value as byte[];
+		if (blob != null)
+		{
+			return Encoding.UTF8.GetString(blob);
 		}
 		return Convert.ToString(value, CultureInfo.InvariantCulture);
 	}

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using Xunit;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
+
+namespace Game.Tests
+{
+    public class MultiplayerTests
+    {
+        /// <summary>The WSNet endpoints of the server stand-in on an HttpListener at 127.0.0.1, on a free port.</summary>
+        sealed class WsNetServer : IDisposable
+        {
+            readonly HttpListener listener = new HttpListener();
+            public readonly int Port;
+
+            public WsNetServer()
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                Port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+                listener.Start();
+                new Thread(() =>
+                {
+                    while (listener.IsListening)
+                    {
+                        HttpListenerContext ctx;
+                        try { ctx = listener.GetContext(); } catch (Exception) { return; }
+                        ThreadPool.QueueUserWorkItem(_ =>
+                        {
+                            if (!WsNetEndpoints.TryHandle(ctx)) { ctx.Response.StatusCode = 404; ctx.Response.Close(); }
+                        });
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public void Dispose() { listener.Stop(); }
+        }
+
+        static NetworkingPeer NewWsNetPeer(string master)
+        {
+            // WsNetPeer is WSNet's own (internal) peer; it is a NetworkingPeer, driven here as PUN drives it.
+            Type type = typeof(Jalvezo.Common.PhotonService).Assembly.GetType("WSNet.WsNetPeer", true);
+            var peer = (NetworkingPeer)Activator.CreateInstance(type, new object[] { null });
+            peer.MasterServerAddress = master;
+            peer.mAppId = "test";
+            peer.CustomAuthenticationValues = new AuthenticationValues { UserId = "7", Token = "token" };
+            return peer;
+        }
+
+        static void Pump(Func<bool> done, params NetworkingPeer[] peers)
+        {
+            for (int i = 0; i < 500 && !done(); i++)
+            {
+                EngineHost.Step();
+                foreach (var peer in peers) while (peer.DispatchIncomingCommands()) { }
+                Thread.Sleep(10);
+            }
+            Assert.True(done(), "timed out");
+        }
+
+        [Fact]
+        public void WsNetPeerGetsARoomFromTheLobbyAndTalksToItOverAWebSocket()
+        {
+            EngineHost.Reset();
+            using (var server = new WsNetServer())
+            {
+                string master = "http://127.0.0.1:" + server.Port;
+                var responses = new List<OperationResponse>();
+                var events = new List<object[]>();
+                PhotonNetwork.OnOperationResponseCall = r => responses.Add(r);
+                PhotonNetwork.OnEventCall = (code, content, sender) => events.Add(new object[] { code, content, sender });
+
+                // On the master server the lobby is HTTP: creating a game answers with the room's server and name.
+                var host = NewWsNetPeer(master);
+                host.Connect(master, "test");
+                Pump(() => host.State == PeerState.JoinedLobby, host);
+                host.OpCustom(OperationCode.CreateGame, new Dictionary<byte, object>(), true);
+                Pump(() => responses.Count > 0, host);
+                Assert.Equal(0, responses[0].ReturnCode);
+                string address = (string)responses[0][ParameterCode.Address];
+                string roomName = (string)responses[0][ParameterCode.RoomName];
+
+                // The room itself is a WebSocket exchanging MsgPack messages: authenticate, join, raise an event.
+                host.mRoomToGetInto = new Room(roomName, null);
+                host.Connect(address, "test");
+                Pump(() => host.State == PeerState.ConnectedToGameserver, host);
+                var gameProps = new Hashtable { { GamePropertyKey.MaxPlayers, (byte)4 }, { ":rc", 1234 }, { "cm", new object[] { "hi", 3 } } };
+                host.OpCustom(OperationCode.JoinGame, new Dictionary<byte, object> { { ParameterCode.GameProperties, gameProps } }, true);
+                host.OpCustom(OperationCode.RaiseEvent, new Dictionary<byte, object> { { ParameterCode.Code, (byte)7 }, { ParameterCode.Data, "hello" }, { 246, (byte)1 } }, true);
+                Pump(() => events.Exists(e => (byte)e[0] == 7), host);
+                var raised = events.Find(e => (byte)e[0] == 7);
+                Assert.Equal("hello", raised[1]);
+                Assert.Equal(1, raised[2]);
+                Assert.Equal(1, Convert.ToInt32(responses.Find(r => r.OperationCode == OperationCode.JoinGame)[ParameterCode.ActorNr]));
+
+                // A second client in the lobby gets the room in its list, with its properties.
+                var seeker = NewWsNetPeer(master);
+                seeker.Connect(master, "test");
+                Pump(() => Array.Exists(seeker.mGameListCopy, r => r.name == roomName), host, seeker);
+                RoomInfo listed = Array.Find(seeker.mGameListCopy, r => r.name == roomName);
+                Assert.Equal(1, listed.playerCount);
+                Assert.Equal(4, listed.maxPlayers);
+                Assert.Equal(1234, Convert.ToInt32(listed.customProperties[":rc"]));
+                Assert.Equal(new object[] { "hi", 3 }, (object[])listed.customProperties["cm"]);
+
+                host.State = PeerState.Disconnecting;
+                host.Disconnect();
+                Pump(() => host.State == PeerState.Disconnected, host, seeker);
+                seeker.State = PeerState.Disconnecting;
+                seeker.Disconnect();
+                Pump(() => seeker.State == PeerState.Disconnected, seeker);
+                PhotonNetwork.OnOperationResponseCall = null;
+                PhotonNetwork.OnEventCall = null;
+            }
+        }
+    }
+}

@@ -46,7 +46,7 @@ namespace Game.Tests
         static NetworkingPeer NewWsNetPeer(string master)
         {
             // WsNetPeer is WSNet's own (internal) peer; it is a NetworkingPeer, driven here as PUN drives it.
-            Type type = typeof(Jalvezo.Common.PhotonService).Assembly.GetType("WSNet.WsNetPeer", true);
+            Type type = Type.GetType("WSNet.WsNetPeer, Game", true);
             var peer = (NetworkingPeer)Activator.CreateInstance(type, new object[] { null });
             peer.MasterServerAddress = master;
             peer.mAppId = "test";

@@ -371,10 +371,24 @@ public class PhotonView : UnityEngine.MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Calls the method on this object's components. A scene's view sits on the object whose
+    /// components take its RPCs; when this object has none that do (a view standing alone, as the
+    /// blank placeholder of an unwired scene field), the live components that declare it take it.
+    /// </summary>
     internal void ExecuteRpc(string methodName, object[] args, PhotonMessageInfo info)
     {
+        if (!InvokeOn(gameObject.GetComponents<UnityEngine.MonoBehaviour>(), methodName, args, info)
+            && !InvokeOn((UnityEngine.MonoBehaviour[])UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>(), methodName, args, info))
+        {
+            Debug.LogError("PhotonView with ID " + viewID + ": no [PunRPC] method " + methodName + " on " + gameObject.name);
+        }
+    }
+
+    private static bool InvokeOn(UnityEngine.MonoBehaviour[] behaviours, string methodName, object[] args, PhotonMessageInfo info)
+    {
         bool found = false;
-        foreach (UnityEngine.MonoBehaviour mb in gameObject.GetComponents<UnityEngine.MonoBehaviour>())
+        foreach (UnityEngine.MonoBehaviour mb in behaviours)
         {
             for (Type t = mb.GetType(); t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
             {
@@ -393,10 +407,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
                 break;
             }
         }
-        if (!found)
-        {
-            Debug.LogError("PhotonView with ID " + viewID + ": no [PunRPC] method " + methodName + " on " + gameObject.name);
-        }
+        return found;
     }
 }
 

@@ -124,6 +124,8 @@ public class RoomInfo
     public int playerCount { get { return playerCountField; } set { playerCountField = value; } }
     public bool removedFromList { get; internal set; }
 
+    protected virtual int PlayerCountShown { get { return playerCountField; } }
+
     public virtual Hashtable customProperties { get { return customPropertiesField; } }
 
     public virtual bool open { get { return openField; } set { openField = value; } }
@@ -165,7 +167,7 @@ public class RoomInfo
 
     public override string ToString()
     {
-        return string.Format("Room: '{0}' {1},{2} {3}/{4} players.", nameField, visibleField ? "visible" : "hidden", openField ? "open" : "closed", playerCountField, maxPlayersField);
+        return string.Format("Room: '{0}' {1},{2} {3}/{4} players.", nameField, visible ? "visible" : "hidden", open ? "open" : "closed", PlayerCountShown, maxPlayers);
     }
 }
 
@@ -199,6 +201,8 @@ public class Room : RoomInfo
     {
         get { return cloud != null ? cloud.Players.Count : playerCountField; }
     }
+
+    protected override int PlayerCountShown { get { return playerCount; } }
 
     public override bool open
     {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Jackpot;
 using Jackpot.Accounts;
-using Jackpot.Core;
 using Jackpot.Messaging;
 using Jackpot.Network;
 using Peldaria;

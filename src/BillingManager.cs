@@ -63,7 +63,7 @@ public class BillingManager
         command.LoadProducts ();
     }
 
-    public void Purchase (Product product, Action<BillingResult> callback = null)
+    public void Purchase (Jackpot.Billing.Product product, Action<BillingResult> callback = null)
     {
         resultCallback = callback;
         

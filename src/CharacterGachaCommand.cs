@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Peldaria;
 using Jackpot;
-using Jackpot.UI;
 using Jalvezo.Common;
 
 /// <summary>

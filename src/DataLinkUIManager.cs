@@ -1,9 +1,5 @@
 using System;
 using Jackpot;
-using Jackpot.Managers;
-using Jackpot.Scene;
-using Jackpot.UI;
-using Jackpot.Utils;
 using Peldaria;
 using Jalvezo.Common.DictionaryKeys;
 using DataLink = Jalvezo.Common.DictionaryKeys.DataLink;

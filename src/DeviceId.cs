@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Runtime.InteropServices;
 using Jackpot;
-using Jackpot.Json;
 
 /// <summary>
 /// デバイスID

@@ -1,5 +1,4 @@
 using Jackpot;
-using Jackpot.Synchronize;
 using Peldaria;
 using Jalvezo.Common;
 

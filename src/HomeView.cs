@@ -1,5 +1,4 @@
 using UnityEngine;
-using Jackpot.Utils.Unity;
 
 /// <summary>
 /// ホームシーンのビュークラス

@@ -1,6 +1,4 @@
 using Jackpot;
-using Jackpot.Synchronize;
-using Jackpot.Utils.Unity;
 using Peldaria;
 using Jalvezo.Common;
 

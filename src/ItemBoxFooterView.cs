@@ -9,7 +9,7 @@ public class ItemBoxFooterView : MonoBehaviour {
     /// </summary>
     public void OnBackBtn() {
         // Back from the item box always goes to the shop.
-        Jackpot.SceneManager.GotoSceneWithMenuSetAsync(SceneName.Shop);
+        SceneManager.GotoSceneWithMenuSetAsync(SceneName.Shop);
     }
 
     #endregion event_button

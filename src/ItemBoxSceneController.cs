@@ -1,7 +1,6 @@
 using UnityEngine;
 using Peldaria;
 using Jackpot;
-using Jackpot.Synchronize;
 using Jalvezo.Common;
 
 public class ItemBoxSceneController : BaseSceneController

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Jackpot;
-using Jackpot.Common;
 using Jalvezo.Common;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using Peldaria;
 using Jalvezo.Utils;
 using Jackpot;
-using Jackpot.Common;
 using Logger = Jalvezo.Common.Logger;
 
 public class JobChangeController : MonoBehaviour {

@@ -3,7 +3,6 @@ using Peldaria;
 using Jalvezo.Utils;
 using Jalvezo.Common;
 using Jackpot;
-using Jackpot.Common;
 
 /// <summary>
 /// 各アイテムのデータ表示とボタンイベントを管理する

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Jackpot.Foundation.Patterns.Command;
 using Peldaria;
 using Jalvezo.Common;
 using UnityEngine;

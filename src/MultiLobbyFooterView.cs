@@ -1,4 +1,3 @@
-using Jackpot.Foundation.Patterns.MVVM;
 using Peldaria;
 using Jalvezo.Common;
 using UnityEngine;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Jackpot.Foundation.Extensions;
-using Jackpot.Foundation.Patterns.MVVM;
 using Jalvezo.Common;
 using Jalvezo.Utils;
 using UnityEngine;

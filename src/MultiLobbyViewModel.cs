@@ -1,5 +1,4 @@
 using Jackpot;
-using Jackpot.Foundation.Patterns.MVVM;
 using UnityEngine;
 
 /// <summary>

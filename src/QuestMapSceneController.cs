@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Daughters;
 using Jackpot;
+using Tuple = Jackpot.Tuple;
 using Peldaria;
 using Jalvezo.Common;
 using UnityEngine;
@@ -313,9 +314,9 @@ public class QuestMapSceneController : BaseSceneController
     /// エリアとステージでの遷移を辞書にして返す
     /// </summary>
     /// <returns></returns>
-    private Dictionary<Tuple<int, int>, Func<bool>> GetTutorialActions()
+    private Dictionary<Jackpot.Tuple<int, int>, Func<bool>> GetTutorialActions()
     {
-        return new Dictionary<Tuple<int, int>, Func<bool>>
+        return new Dictionary<Jackpot.Tuple<int, int>, Func<bool>>
         {
             // ３色チュートリアルへ
             {

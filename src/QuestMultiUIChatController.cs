@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Jackpot.Foundation.Extensions;
 using Jalvezo.Common;
 using Jalvezo.Utils;
 

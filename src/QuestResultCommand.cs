@@ -1,7 +1,6 @@
 using UnityEngine;
 using Jalvezo.Common;
 using Peldaria;
-using Jackpot.StateMachine;
 
 /// <summary>
 /// No members; creating one has no side effects.

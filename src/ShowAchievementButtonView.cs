@@ -1,6 +1,5 @@
 using UnityEngine;
 using Peldaria;
-using ABPref = Jackpot.AppBootPreferences;
 
 /// <summary>
 /// Button that opens the platform achievement list, signing in first when needed.

@@ -1,7 +1,7 @@
 using System;
 using Jackpot;
 using Peldaria;
-using Jalvezo.Common.DictionaryKeys;
+using static Jalvezo.Common.DictionaryKeys;
 using DataLink = Jalvezo.Common.DictionaryKeys.DataLink;
 
 /// <summary>

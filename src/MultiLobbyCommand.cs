@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Peldaria;
 using Jalvezo.Common;
+using ErrorCode = ExitGames.Client.Photon.ErrorCode;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using Peldaria;
 using Jalvezo.Common;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// マルチロビーのヘッダ部分

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Jalvezo.Common;
 using Jalvezo.Utils;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// マルチロビーの部屋一覧ビュー

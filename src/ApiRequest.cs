@@ -6,6 +6,7 @@ using Jackpot.Messaging;
 using Jackpot.Network;
 using Peldaria;
 using Jalvezo.Common;
+using User = Jalvezo.Common.User;
 
 public static class ApiRequest
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Peldaria;
 using Jackpot;
+using Jalvezo.Common;
 
 public class ItemBoxCommand {
 

@@ -284,7 +284,7 @@ public class QuestCharacterData : QuestUnitData
 		}
 		else
 		{
-			PersonBattleParty currentPartyBattle = User.Instance.PersonInfo.CurrentParty;
+			PersonBattleParty currentPartyBattle = Jalvezo.Common.User.Instance.PersonInfo.CurrentParty;
 			PartyCharacter currentPartyCharacter = currentPartyBattle.characters.Find((PartyCharacter chara) => { return chara.stack_id == this.StackId; });
 			Job = currentPartyCharacter.JobInfo;
 			Accessory = currentPartyCharacter.AccessoryInfo;

@@ -4,6 +4,7 @@ using Jackpot.Messaging;
 using Jalvezo.Common;
 using Peldaria;
 using Jalvezo.Extensions;
+using User = Jalvezo.Common.User;
 
 public class QuestMultiRoomSceneController : BaseSceneController
 {

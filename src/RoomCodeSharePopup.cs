@@ -7,6 +7,7 @@ using Peldaria;
 using Jackpot.Social.Invitation;
 using DictMultiRoom = Jalvezo.Common.DictionaryKeys.MultiRoom;
 using DictQuestPrior = Jalvezo.Common.DictionaryKeys.QuestPrior;
+using User = Jalvezo.Common.User;
 
 /// <summary>
 /// Shares the room code via world chat (rate-limited), direct chat, LINE or Facebook.

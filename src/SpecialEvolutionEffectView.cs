@@ -3,6 +3,7 @@ using System.Linq;
 using Peldaria;
 using UnityEngine;
 using Jalvezo.Common;
+using Daughters;
 using Jalvezo.Utils;
 
 /// <summary>

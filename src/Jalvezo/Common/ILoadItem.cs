@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Peldaria;
 using UnityEngine;
-using UnityEngine.Networking;
 using Jalvezo.ModelManage;
 
 namespace Jalvezo.Common {

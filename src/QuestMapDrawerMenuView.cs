@@ -4,7 +4,6 @@ using Jackpot;
 using Peldaria;
 using Jalvezo.Common;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Drawer that slides in from the side with room join by code and an offer list; taps are accepted

@@ -25,7 +25,7 @@ public class FacebookListSceneController : BaseSceneController
     {
         DataLinkUIManager.Instance.DirectLinkForEnterFacebookList(DataLinkResult =>
             {
-                if (DataLinkResult.Error != DataLinkError.None || DataLinkResult.Facebook == null)
+                if (DataLinkResult.Error != DataLinkErrorType.None || DataLinkResult.Facebook == null)
                 {
                     SceneManager.IsReadyLoad = true;
                     return;

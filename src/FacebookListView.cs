@@ -84,7 +84,7 @@ public class FacebookListView : FriendListViewBase
     {
         DataLinkUIManager.Instance.DirectLink(DataLinkServiceType.Facebook, (DataLinkResult result) =>
             {
-                if (result.Error != DataLinkError.None || result.Facebook == null)
+                if (result.Error != DataLinkErrorType.None || result.Facebook == null)
                 {
                     return;
                 }

@@ -1,0 +1,6 @@
+/// <summary>Whether push notifications are on, as the push settings screen shows it.</summary>
+public enum PushSettingState
+{
+	Disabled,
+	Enabled,
+}

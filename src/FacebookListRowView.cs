@@ -33,7 +33,7 @@ public class FacebookListRowView : MonoBehaviour
     /// Each row owns its own view model and command. Binding before UpdateUserInfo makes the first
     /// values draw the row straight away.
     /// </summary>
-    public void Initialize(FacebookUser facebookUser, ProfileSceneController.WhereOpenedProfile whereOpen = ProfileSceneController.WhereOpenedProfile.None)
+    public void Initialize(FacebookUser facebookUser, ProfileSceneController.WhereOpenedProfile whereOpen = ProfileSceneController.WhereOpenedProfile.Default)
     {
         this.whereOpen = whereOpen;
         this.facebookUser = facebookUser;

@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using System.IO;
-using System.Net.Http;
 using System.Text;
-using System.Threading.Tasks;
+using Jackpot.Network;
 using Jalvezo.Common;
 using Peldaria;
 
@@ -19,26 +17,28 @@ public static class ClientDbDownloader
 	private const int IvLength = 16;
 	private const int KeyLength = 16;
 
-	private static readonly HttpClient client = new HttpClient();
-
 	/// <summary>
-	/// Downloads the database of the given master version and saves it; with decrypt set, also
-	/// decrypts it (as ExecDecrypt) before calling back. The callback runs on the main thread;
-	/// a failed download goes to the title with the connection error.
+	/// Downloads the database of the given master version (GET through HTTPRequest, whose handlers
+	/// run on the main thread) and saves it; with decrypt set, also decrypts it (as ExecDecrypt)
+	/// before calling back. A failed download goes back to the title with the connection error.
 	/// </summary>
 	public static void Exec(Action callback, bool decrypt, int version)
 	{
 		string url = "http://" + APIConfig.ServerHost + "/" + ApiDictionary.Version + ClientDbPath + "?version=" + version;
-		Task<byte[]> download = client.GetByteArrayAsync(url);
-		Jackpot.MainThreadDispatcher.Initialize();
-		Jackpot.MainThreadDispatcher.Post(WaitDownload(download, () => {
-			File.WriteAllBytes(ClientDbFileSystem.EncryptedFilePath, download.Result);
+		var request = new HTTPRequest(url, HTTPMethod.Get, HTTPRequestType.Binary);
+		request.ResponseHandler += (sender, response) => {
+			File.WriteAllBytes(ClientDbFileSystem.EncryptedFilePath, response.Bytes);
 			if (decrypt) {
 				ExecDecrypt(callback);
 			} else if (callback != null) {
 				callback();
 			}
-		}));
+		};
+		request.ErrorHandler += (sender, response) => {
+			UnityEngine.Debug.LogError("ClientDbDownloader: " + (response.HasErrorText ? response.ErrorText : "timeout"));
+			SceneManager.GoBackTitle((int)ErrorCode.WWW_ERROR);
+		};
+		request.Send();
 	}
 
 	/// <summary>Decrypts the saved encrypted database to the decrypted path, then calls back.</summary>
@@ -78,18 +78,5 @@ public static class ClientDbDownloader
 		byte[] key = new byte[KeyLength];
 		Array.Copy(source, key, Math.Min(source.Length, KeyLength));
 		return key;
-	}
-
-	private static IEnumerator WaitDownload(Task<byte[]> download, Action onDownloaded)
-	{
-		while (!download.IsCompleted) {
-			yield return null;
-		}
-		if (download.Status != TaskStatus.RanToCompletion) {
-			UnityEngine.Debug.LogError("ClientDbDownloader: " + (download.Exception == null ? "cancelled" : download.Exception.GetBaseException().Message));
-			SceneManager.GoBackTitle((int)ErrorCode.WWW_ERROR);
-			yield break;
-		}
-		onDownloaded();
 	}
 }

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using Jackpot;
 using Jackpot.Accounts;
-using Jackpot.Core;
 using Jackpot.Messaging;
 using Jackpot.Network;
 using Peldaria;
 using Jalvezo.Common;
+using User = Jalvezo.Common.User;
 
 public static class ApiRequest
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using Peldaria;
 using Jalvezo.Utils;
 using Jackpot;
-using Jackpot.Common;
 
 public class JobChangeController : MonoBehaviour {
 

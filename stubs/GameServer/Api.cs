@@ -68,7 +68,8 @@ namespace GameServer
                 var d = W.Me(c.S, a);
                 d["session_key"] = c.Mask(a.SessionKey);
                 d["quest_progress"] = a.Progress;
-                string host = Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "127.0.0.1:8642";
+                // Chat and the WSNet lobby are served on this same host and port (WsNet/WsNetEndpoints.cs).
+                string host = c.Host;
                 d["chat_app_code"] = "game-chat";
                 d["chat_ws_server"] = "ws://" + host + "/chat";
                 d["wsnet_lobby_server"] = "http://" + host + "/wsnet/lobby";

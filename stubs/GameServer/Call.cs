@@ -27,6 +27,9 @@ namespace GameServer
         /// <summary>The random string of a create, login or transfer request (X-MASK-DATA).</summary>
         public string RandomString;
 
+        /// <summary>host:port the client called (its ServerHost).</summary>
+        public string Host = "127.0.0.1";
+
         public Call(GameState state, string body, NameValueCollection headers, string pathAndQuery)
         {
             S = state;

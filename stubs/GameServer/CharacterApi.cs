@@ -97,8 +97,13 @@ namespace GameServer
                     if (chara.Jobs.All(j => j.JobId != job)) { throw new ApiException(ErrorCode.PARTY_ARGS_ILLEGAL); }
                     chara.CurrentJob = job;
                     long acc = m.ContainsKey("accessory_id") && m["accessory_id"] != null ? Convert.ToInt64(m["accessory_id"]) : 0;
+                    if (acc != 0 && a.Accessories.All(x => x.Id != acc)) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
                     members.Add(new PartyMember { StackId = stack, JobId = job, AccessoryId = acc });
-                    if (acc != 0) { chara.AccessoryId = acc; }
+                }
+                // What the party wears is what its characters wear: an accessory on one character at a time.
+                foreach (var m in members) {
+                    foreach (var other in a.Characters.Where(x => x.AccessoryId == m.AccessoryId && m.AccessoryId != 0)) { other.AccessoryId = 0; }
+                    a.Character(m.StackId).AccessoryId = m.AccessoryId;
                 }
                 if (members.Count == 0 || members.Select(m => m.StackId).Distinct().Count() != members.Count) { throw new ApiException(ErrorCode.PARTY_ARGS_ILLEGAL); }
                 party.Members = members;

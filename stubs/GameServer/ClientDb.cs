@@ -13,7 +13,7 @@ using Peldaria;
 
 namespace GameServer
 {
-    public sealed class ClientDb
+    public sealed class ClientDb : IDisposable
     {
         public byte[] FileBytes { get; private set; }
         private readonly string path;
@@ -22,6 +22,11 @@ namespace GameServer
         {
             this.path = path;
             FileBytes = File.ReadAllBytes(path);
+        }
+
+        public void Dispose()
+        {
+            try { File.Delete(path); } catch (IOException) { }
         }
 
         public static string ReadSql(string name)

@@ -78,6 +78,13 @@ namespace GameServer
                     Reply(ctx, 200, "application/octet-stream", EncryptedClientDb);
                     return;
                 }
+                if (ctx.Request.HttpMethod == "GET") {
+                    // Web views (notices, gacha contents, web pages) load pages with a GET.
+                    string page;
+                    lock (State) { page = Pages.Get(State, path, ctx.Request.QueryString); }
+                    Reply(ctx, page == null ? 404 : 200, "text/html; charset=utf-8", Encoding.UTF8.GetBytes(page ?? "<html><body>not found</body></html>"));
+                    return;
+                }
                 Api.Handler handler;
                 if (!Api.Routes.TryGetValue(path, out handler)) {
                     Reply(ctx, 404, "text/plain", Encoding.UTF8.GetBytes("no such api: " + path));
@@ -87,7 +94,7 @@ namespace GameServer
                 using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) {
                     body = reader.ReadToEnd();
                 }
-                var call = new Call(State, body, ctx.Request.Headers, ctx.Request.Url.PathAndQuery);
+                var call = new Call(State, body, ctx.Request.Headers, ctx.Request.Url.PathAndQuery) { Host = ctx.Request.Url.Authority };
                 Dictionary<string, object> answer;
                 ErrorCode code = ErrorCode.SUCCESS;
                 string text;
@@ -130,6 +137,7 @@ namespace GameServer
         {
             stopping = true;
             try { listener.Stop(); listener.Close(); } catch (Exception) { }
+            State.M.Db.Dispose();
         }
     }
 

@@ -12,8 +12,6 @@ namespace GameServer
 
     public static partial class Api
     {
-        private static readonly Dictionary<int, MultiStage> Multi = new Dictionary<int, MultiStage>();
-
         /// <summary>Mission 1: clear a stage; 2: have two characters; 3: draw a gacha three times.</summary>
         public static List<MissionState> Missions(GameState s, Account a)
         {
@@ -182,7 +180,7 @@ namespace GameServer
                 if (!Unlocked(c.S, a, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
                 var m = new MultiStage { Code = (int)c.S.NextId(), Master = a.PersonId, Stage = s };
                 m.Members.Add(a.PersonId);
-                Multi[m.Code] = m;
+                c.S.Multi[m.Code] = m;
                 return W.D("stage", MultiStageWire(c, m), "enemy_group_list", c.S.M.EnemyGroups(s), "invitation_path", "/multi/" + m.Code);
             });
             On("/multiquest/stage_start", c => {
@@ -262,7 +260,7 @@ namespace GameServer
         private static MultiStage MultiOf(Call c)
         {
             MultiStage m;
-            if (!Multi.TryGetValue(c.Int("multi_stage_code"), out m)) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
+            if (!c.S.Multi.TryGetValue(c.Int("multi_stage_code"), out m)) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
             if (m.Ended) { throw new ApiException(ErrorCode.MULTIQUEST_ALREADY_ENDED); }
             return m;
         }

@@ -69,6 +69,7 @@ namespace GameServer
         public readonly Masters M;
         public readonly List<Account> Accounts = new List<Account>();
         public readonly List<FriendRequest> FriendRequests = new List<FriendRequest>();
+        public readonly Dictionary<int, MultiStage> Multi = new Dictionary<int, MultiStage>();
         public readonly string Symbol = Guid.NewGuid().ToString("N").Substring(0, 12);
         public long TimeOffset;
         private long nextId = 1000;

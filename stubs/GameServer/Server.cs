@@ -16,6 +16,7 @@ namespace GameServer
     public sealed class Server : IDisposable
     {
         private readonly HttpListener listener;
+        private readonly Front front;
         private readonly Thread thread;
         private readonly MethodInfo wsNetHook;
         private volatile bool stopping;
@@ -39,9 +40,13 @@ namespace GameServer
             // The WSNet part lives in WsNet/WsNetEndpoints.cs when present.
             Type ws = typeof(Server).Assembly.GetType("WsNetEndpoints") ?? typeof(Server).Assembly.GetType("GameServer.WsNet.WsNetEndpoints");
             wsNetHook = ws == null ? null : ws.GetMethod("TryHandle", new Type[] { typeof(HttpListenerContext) });
+            // The HttpListener answers on an internal port; the public port's front passes it plain
+            // and TLS connections alike.
+            int inner = Front.FreePort();
             listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Prefixes.Add("http://127.0.0.1:" + inner + "/");
             listener.Start();
+            front = new Front(port, inner);
             thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
             thread.Start();
         }
@@ -94,7 +99,7 @@ namespace GameServer
                 using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) {
                     body = reader.ReadToEnd();
                 }
-                var call = new Call(State, body, ctx.Request.Headers, ctx.Request.Url.PathAndQuery) { Host = ctx.Request.Url.Authority };
+                var call = new Call(State, body, ctx.Request.Headers, ctx.Request.Url.PathAndQuery) { Host = ctx.Request.Headers["Host"] ?? ctx.Request.Url.Authority };
                 Dictionary<string, object> answer;
                 ErrorCode code = ErrorCode.SUCCESS;
                 string text;
@@ -136,6 +141,7 @@ namespace GameServer
         public void Dispose()
         {
             stopping = true;
+            front.Dispose();
             try { listener.Stop(); listener.Close(); } catch (Exception) { }
             State.M.Db.Dispose();
         }

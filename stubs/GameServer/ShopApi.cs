@@ -68,8 +68,11 @@ namespace GameServer
             });
 
             On("/shop/content_list", c => {
+                // A shop (shop_m) sells the contents paid in its shop_type (ShopType: medal or coin).
                 var shops = c.Longs("shop_ids");
-                return W.D("shop_contents", c.S.M.Shop.Where(d => shops.Count == 0 || shops.Contains(d.CostType))
+                var types = c.S.M.Db.Query("SELECT id, shop_type FROM shop_m").Where(r => shops.Count == 0 || shops.Contains(Convert.ToInt64(r["id"])))
+                    .Select(r => Masters.I(r["shop_type"])).ToList();
+                return W.D("shop_contents", c.S.M.Shop.Where(d => types.Contains(d.CostType))
                     .Select(d => (object)ShopContent(d, c.S.Now)).ToList());
             });
             On("/shop/buy", c => {

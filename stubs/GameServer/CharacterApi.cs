@@ -51,6 +51,7 @@ namespace GameServer
                 var targetDef = c.S.M.Jobs[target];
                 var parent = chara.Jobs.Select(j => c.S.M.Jobs[j.JobId]).FirstOrDefault(d => d.Rarity == targetDef.Rarity - 1);
                 if (parent == null) { throw new ApiException(ErrorCode.NOT_FOUND_BASE_JOB); }
+                if (chara.Jobs.First(j => j.JobId == parent.Id).Level < c.S.M.MaxLevel(parent.Rarity)) { throw new ApiException(ErrorCode.NOT_ENOUGH_MAX_JOB); }
                 c.S.UseItem(a, 10, targetDef.Rarity - 3);
                 c.S.Pay(a, 5, 0, 1000 * parent.Rarity);
                 chara.Jobs.Add(new JobState { JobId = target, CreatedAt = c.S.Now });

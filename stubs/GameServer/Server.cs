@@ -38,7 +38,7 @@ namespace GameServer
             State = new GameState(db);
             EncryptedClientDb = ClientDb.Encrypt(db.FileBytes);
             // The WSNet part lives in WsNet/WsNetEndpoints.cs when present.
-            Type ws = typeof(Server).Assembly.GetType("WsNetEndpoints") ?? typeof(Server).Assembly.GetType("GameServer.WsNet.WsNetEndpoints");
+            Type ws = Array.Find(typeof(Server).Assembly.GetTypes(), t => t.Name == "WsNetEndpoints");
             wsNetHook = ws == null ? null : ws.GetMethod("TryHandle", new Type[] { typeof(HttpListenerContext) });
             // The HttpListener answers on an internal port; the public port's front passes it plain
             // and TLS connections alike.

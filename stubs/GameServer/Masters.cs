@@ -154,11 +154,11 @@ namespace GameServer
 
         private static Dictionary<string, object> Enemy(long id, int model, int hp, int attack, int turn)
         {
-            var action = W.D("id", id, "name", "ENEMY_ACTION_" + id, "description", "ENEMY_ACTION_" + id, "trigger", 1, "trigger_value", turn,
+            var action = W.D("id", id, "name", "ENEMY_ACTION_" + id, "description", "ENEMY_ACTION_" + id, "trigger", 99, "trigger_value", 0,
                 "target_type", 1, "target_value", 1, "effect_type_values", new List<object> { W.D("type", 1, "value1", attack, "value2", 0) },
                 "effect_name", "attack", "panel_effect_m_id", 0);
             return W.D("id", id, "model_id", model, "hp", hp, "attack", attack, "defence", 10, "turn", turn,
-                "efficient_knight", 0, "efficient_wizard", 0, "efficient_gunner", 0, "actions", new List<object> { action });
+                "efficient_knight", 3, "efficient_wizard", model == 2 ? 4 : 3, "efficient_gunner", model == 3 ? 2 : 3, "actions", new List<object> { action });
         }
 
         public Dictionary<string, object> SpecialArea()

@@ -54,10 +54,10 @@ INSERT INTO character_model_m (id, face_object, face_texture, hair_object, hair_
 INSERT INTO job_model_m (job_m_id, name, thumbnail_front, thumbnail_back, female_thumbnail_front, female_thumbnail_back, normal_attack_type) VALUES
  (101, 'JOB_NAME_101', 'job_101_f', 'job_101_b', 'job_101_ff', 'job_101_fb', 1),
  (102, 'JOB_NAME_102', 'job_102_f', 'job_102_b', 'job_102_ff', 'job_102_fb', 2),
- (103, 'JOB_NAME_103', 'job_103_f', 'job_103_b', 'job_103_ff', 'job_103_fb', 3),
+ (103, 'JOB_NAME_103', 'job_103_f', 'job_103_b', 'job_103_ff', 'job_103_fb', 2),
  (201, 'JOB_NAME_201', 'job_201_f', 'job_201_b', 'job_201_ff', 'job_201_fb', 1),
  (202, 'JOB_NAME_202', 'job_202_f', 'job_202_b', 'job_202_ff', 'job_202_fb', 2),
- (203, 'JOB_NAME_203', 'job_203_f', 'job_203_b', 'job_203_ff', 'job_203_fb', 3),
+ (203, 'JOB_NAME_203', 'job_203_f', 'job_203_b', 'job_203_ff', 'job_203_fb', 2),
  (301, 'JOB_NAME_301', 'job_301_f', 'job_301_b', 'job_301_ff', 'job_301_fb', 1);
 INSERT INTO job_model_manage_m (job_m_id, gender, json) VALUES
  (101, 1, '{}'), (101, 2, '{}'), (102, 1, '{}'), (102, 2, '{}'), (103, 1, '{}'), (103, 2, '{}'),
@@ -115,16 +115,16 @@ INSERT INTO accessory_composition_price_m (rarity, price, consume_material_rate)
 
 -- Quests: area 1 and 2 (normal), area 101 (special). Stage ids are area * 100 + n.
 INSERT INTO quest_area_m (id, name, kind, minimap, background) VALUES
- (1, 'QUEST_AREA_NAME_1', 1, 'minimap_1', 'bg_area_1'),
- (2, 'QUEST_AREA_NAME_2', 1, 'minimap_2', 'bg_area_2'),
- (101, 'QUEST_AREA_NAME_101', 2, 'minimap_101', 'bg_area_101');
+ (1, 'QUEST_AREA_NAME_1', 5, 'minimap_1', 'bg_area_1'),
+ (2, 'QUEST_AREA_NAME_2', 5, 'minimap_2', 'bg_area_2'),
+ (101, 'QUEST_AREA_NAME_101', 3, 'minimap_101', 'bg_area_101');
 INSERT INTO quest_area_lock_m (max_playable_area_id, next_update_description, next_area_description, next_area_message, image) VALUES
  (2, 'QUEST_AREA_LOCK_UPDATE', 'QUEST_AREA_LOCK_NEXT', 'QUEST_AREA_LOCK_MESSAGE', 'area_lock');
 INSERT INTO quest_stage_const_m (area_id, stage_id, difficulty, recommended_job, target_turn, locking_stage_id, multiplay_only, rare_item_ids, scenario_only, panel_type, single_only) VALUES
- (1, 101, 1, 1, 5, 0, 0, '10', 0, 3, 0), (1, 102, 1, 2, 6, 0, 0, '10', 0, 3, 0), (1, 103, 1, 3, 8, 0, 0, '10', 0, 3, 0),
- (1, 101, 2, 1, 6, 0, 0, '10', 0, 3, 0), (1, 102, 2, 2, 7, 0, 0, '10', 0, 3, 0), (1, 103, 2, 3, 9, 0, 0, '10', 0, 3, 0),
- (2, 201, 1, 1, 6, 0, 0, '10', 0, 3, 0), (2, 202, 1, 2, 8, 0, 0, '10', 0, 3, 0),
- (101, 10101, 0, 1, 5, 0, 0, '20', 0, 3, 0);
+ (1, 101, 1, 1, 5, 0, 0, '10', 0, 1, 0), (1, 102, 1, 2, 6, 0, 0, '10', 0, 1, 0), (1, 103, 1, 3, 8, 0, 0, '10', 0, 1, 0),
+ (1, 101, 2, 1, 6, 0, 0, '10', 0, 1, 0), (1, 102, 2, 2, 7, 0, 0, '10', 0, 1, 0), (1, 103, 2, 3, 9, 0, 0, '10', 0, 1, 0),
+ (2, 201, 1, 1, 6, 0, 0, '10', 0, 1, 0), (2, 202, 1, 2, 8, 0, 0, '10', 0, 1, 0),
+ (101, 10101, 0, 1, 5, 0, 0, '20', 0, 1, 0);
 INSERT INTO quest_stage_model_m (area_id, id, ground_model, ui_texture, normal_bgm, boss_bgm, ambient_sound, name, cleared_image, cleared_message) VALUES
  (1, 101, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_101', 'cleared_1', 'QUEST_STAGE_CLEARED_101'),
  (1, 102, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_102', 'cleared_1', 'QUEST_STAGE_CLEARED_102'),

@@ -231,11 +231,21 @@ namespace GameServer
             bool first = result == null;
             if (first) { result = new StageResult { StageId = s.Id, Difficulty = s.Difficulty }; a.Results.Add(result); }
             bool areaFirst = first && st.M.Stages.Where(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty).All(x => Cleared(a, x));
-            // Missions: clear, clear within the target turns, a chain of 5 or more.
+            // The stage's missions (quest_mission_m) by their type (QuestMissionCode) against the result.
             var achieved = new List<object>();
-            var now = new[] { true, d("total_turn") > 0 && d("total_turn") <= 10, d("max_chains") >= 5 };
-            for (int i = 0; i < 3; i++) {
-                if (now[i] && !result.Missions[i]) { result.Missions[i] = true; achieved.Add(i + 1); }
+            int continues = Masters.I(progress["continue_count"]);
+            foreach (var m in st.M.Db.Query("SELECT id, type, count FROM quest_mission_m WHERE id IN (1, 2, 3) ORDER BY id")) {
+                int id = Masters.I(m["id"]), count = Masters.I(m["count"]);
+                bool met;
+                switch (Masters.I(m["type"])) {
+                case 1: met = d("total_score") >= count; break;
+                case 2: met = d("total_turn") > 0 && d("total_turn") <= count; break;
+                case 7: met = continues == 0; break;
+                case 8: met = d("max_panels") >= count; break;
+                case 9: met = d("max_chains") >= count; break;
+                default: met = true; break;
+                }
+                if (met && !result.Missions[id - 1]) { result.Missions[id - 1] = true; achieved.Add(id); }
             }
             bool missionComplete = achieved.Count > 0 && result.Missions.All(m => m);
             int lastHigh = result.Highscore;

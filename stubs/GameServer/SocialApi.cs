@@ -12,16 +12,23 @@ namespace GameServer
 
     public static partial class Api
     {
-        /// <summary>Mission 1: clear a stage; 2: have two characters; 3: draw a gacha three times.</summary>
+        /// <summary>The missions of mission_m by their type (MissionType): clear stages (23), make a party
+        /// of that many (2), power a job up (3); complete_condition is the count to reach.</summary>
         public static List<MissionState> Missions(GameState s, Account a)
         {
-            var current = new[] { a.Results.Count, a.Characters.Count, a.GachaHistory.Count };
-            var total = new[] { 1, 2, 3 };
-            return Enumerable.Range(1, 3).Select(id => {
+            return s.M.Db.Query("SELECT id, type, complete_condition FROM mission_m ORDER BY id").Select(r => {
+                int id = Masters.I(r["id"]), total;
+                int.TryParse(Convert.ToString(r["complete_condition"]), out total);
+                int value = 0;
+                switch (Masters.I(r["type"])) {
+                case 23: value = a.Results.Count; break;
+                case 2: value = a.Parties.Max(p => p.Members.Count); break;
+                case 3: value = a.Characters.SelectMany(ch => ch.Jobs).Count(j => j.Level > 1); break;
+                }
                 int done;
                 a.MissionDone.TryGetValue(id, out done);
-                int cur = Math.Min(current[id - 1], total[id - 1]);
-                return new MissionState { Id = id, Current = cur, Total = total[id - 1], Status = done > 0 ? 4 : (cur >= total[id - 1] ? 3 : 2) };
+                int cur = Math.Min(value, total);
+                return new MissionState { Id = id, Current = cur, Total = total, Status = done > 0 ? 4 : (cur >= total ? 3 : 2) };
             }).ToList();
         }
 

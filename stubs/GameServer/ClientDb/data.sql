@@ -133,7 +133,7 @@ INSERT INTO quest_stage_model_m (area_id, id, ground_model, ui_texture, normal_b
  (2, 202, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_202', 'cleared_2', 'QUEST_STAGE_CLEARED_202'),
  (101, 10101, 'ground_3', 'ui_3', 'bgm_normal', 'bgm_boss', 'ambient_3', 'QUEST_STAGE_NAME_10101', 'cleared_3', 'QUEST_STAGE_CLEARED_10101');
 INSERT INTO quest_mission_m (id, type, count, content_type, content_id, content_amount) VALUES
- (1, 1, 0, 5, 0, 100), (2, 2, 5, 3, 0, 1), (3, 3, 3, 2, 1, 1);
+ (1, 7, 0, 5, 0, 100), (2, 2, 10, 3, 0, 1), (3, 9, 5, 2, 1, 1);
 INSERT INTO quest_enemy_model_m (id, name, size, scale) VALUES
  (1, 'ENEMY_NAME_1', 1, 100), (2, 'ENEMY_NAME_2', 2, 100), (3, 'ENEMY_NAME_3', 3, 120);
 INSERT INTO enemy_model_manage_m (id, json) VALUES (1, '{}'), (2, '{}'), (3, '{}');
@@ -149,9 +149,9 @@ INSERT INTO scenario_asset_m (id, scenario_file_name, scenario_key_name, texture
 
 -- Missions (mission_m) shown on the bingo card.
 INSERT INTO mission_m (id, mission_group, type, start_trigger, trigger_condition, complete_condition, mission_point, description, achievement_id) VALUES
- (1, 1, 1, 0, 0, '1', 10, 'MISSION_DESCRIPTION_1', ''),
- (2, 1, 2, 0, 0, '1', 10, 'MISSION_DESCRIPTION_2', ''),
- (3, 1, 3, 0, 0, '3', 20, 'MISSION_DESCRIPTION_3', '');
+ (1, 3, 23, 1, 0, '1', 10, 'MISSION_DESCRIPTION_1', ''),
+ (2, 3, 2, 1, 0, '2', 10, 'MISSION_DESCRIPTION_2', ''),
+ (3, 3, 3, 1, 0, '1', 20, 'MISSION_DESCRIPTION_3', '');
 
 INSERT INTO shop_m (id, shop_type, shop_title, description) VALUES (1, 1, 'SHOP_TITLE_MEDAL', 'SHOP_DESCRIPTION_MEDAL'), (2, 2, 'SHOP_TITLE_COIN', 'SHOP_DESCRIPTION_COIN');
 INSERT INTO trigger_present_condition_m (id, title, present_type, target_value, target_rarity, give_coin_amount, difficulty, area_id, stage_id) VALUES

@@ -202,7 +202,14 @@ namespace GameServer
 
         public List<long> Longs(string key)
         {
-            return List(key).Select(o => o is string ? long.Parse((string)o) : Convert.ToInt64(o)).ToList();
+            var result = new List<long>();
+            foreach (var o in List(key)) {
+                long l;
+                if (o is string ? long.TryParse((string)o, out l) : (o != null && !(o is IDictionary<string, object>) && !(o is List<object>))) {
+                    result.Add(o is string ? l : Convert.ToInt64(o));
+                }
+            }
+            return result;
         }
     }
 }

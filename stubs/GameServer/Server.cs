@@ -112,6 +112,12 @@ namespace GameServer
                         code = e.Code;
                         answer = new Dictionary<string, object>();
                     }
+                    catch (Exception e) {
+                        // A request the handler cannot read (a missing id, a malformed list) is a bad request.
+                        Console.Error.WriteLine("GameServer: " + path + ": " + e.Message);
+                        code = ErrorCode.BAD_REQUEST;
+                        answer = new Dictionary<string, object>();
+                    }
                     answer["timestamp"] = State.Now;
                     answer["error_code"] = (long)code;
                     text = Json.Write(answer);

@@ -205,8 +205,11 @@ namespace GameServer
             var result = new List<long>();
             foreach (var o in List(key)) {
                 long l;
-                if (o is string ? long.TryParse((string)o, out l) : (o != null && !(o is IDictionary<string, object>) && !(o is List<object>))) {
-                    result.Add(o is string ? l : Convert.ToInt64(o));
+                if (o is string) {
+                    if (long.TryParse((string)o, out l)) { result.Add(l); }
+                }
+                else if (o is long || o is double || o is bool) {
+                    result.Add(Convert.ToInt64(o));
                 }
             }
             return result;

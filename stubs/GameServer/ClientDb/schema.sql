@@ -101,7 +101,8 @@ CREATE TABLE sound_bank_event_m (
   id INTEGER,
   name TEXT,
   bank_id INTEGER,
-  bank_path TEXT
+  bank_path TEXT,
+  event_name TEXT -- SoundBankEventMasterConnection's WHERE
 );
 CREATE TABLE asset_bundle_m (
   id TEXT,

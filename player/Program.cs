@@ -1,0 +1,158 @@
+// The start: does what the Unity host does for the game and nothing of the game's own logic. It points the
+// game at its server (the setting GAME_SERVER_HOST), holds the scene table (each scene's only content: its
+// controller), loads IntroScene, runs the frame loop at 30 frames a second, and reads typed commands:
+//   tap NAME    a tap on the active object of that name
+//   screen      prints the active widgets: each label's text, each sprite, each button
+//   frames N    runs N frames
+//   quit
+// Usage: player [--server PORT]   (--server starts the game's server stand-in in this process on that port)
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+namespace Player
+{
+    public static class Program
+    {
+        // Scene name (SceneName.cs) -> its controller class; a scene whose class is not in the build is skipped.
+        static readonly string[,] SceneTable =
+        {
+            { "SampleScene1", "SampleScene1Controller" }, { "SampleScene2", "SampleScene2Controller" },
+            { "IntroScene", "IntroSceneController" }, { "TitleScene", "TitleSceneController" },
+            { "HomeScene", "HomeSceneController" }, { "QuestMapScene", "QuestMapSceneController" },
+            { "WorldMapScene", "WorldMapSceneController" }, { "SpecialQuestMapScene", "SpecialQuestMapSceneController" },
+            { "QuestDepartureSoloScene", "QuestDepartureSoloSceneController" },
+            { "QuestDepartureMultiScene", "QuestDepartureMultiSceneController" },
+            { "QuestMultiScene", "QuestMultiSceneCtrl" }, { "QuestMultiRoomScene", "QuestMultiRoomSceneController" },
+            { "QuestMultiLobbyScene", "QuestMultiLobbySceneController" }, { "GachaSelectScene", "GachaSelectSceneController" },
+            { "CharacterGachaScene", "CharacterGachaSceneController" },
+            { "CharacterGachaSingleEffectScene", "CharacterGachaSingleEffectSceneController" },
+            { "CharacterGachaMultipleEffectScene", "CharacterGachaMultipleEffectSceneController" },
+            { "AccessoryGachaScene", "AccessoryGachaSceneController" },
+            { "AccessoryGachaSingleEffectScene", "AccessoryGachaEffectSceneController" },
+            { "AccessoryGachaMultipleEffectScene", "AccessoryGachaEffectSceneController" },
+            { "SpecialCharacterGachaScene", "SpecialCharacterGachaSceneController" }, { "PartyScene", "PartySceneController" },
+            { "FriendScene", "FriendSceneController" }, { "ScenarioScene", "ScenarioSceneController" },
+            { "Quest", "QuestSceneCtrl" }, { "MissionBingoScene", "MissionBingoSceneController" },
+            { "MissionRewardScene", "MissionRewardSceneController" }, { "MissionDetailScene", "MissionDetailSceneController" },
+            { "PresentBoxScene", "PresentBoxSceneController" }, { "ItemBoxScene", "ItemBoxSceneController" },
+            { "AccessoryBoxScene", "AccessoryBoxSceneController" }, { "HudScene", "HudSceneController" },
+            { "ProfileScene", "ProfileSceneController" }, { "JobTreeScene", "JobTreeSceneController" },
+            { "EvolutionEffectScene", "EvolutionEffectSceneController" },
+            { "SpecialEvolutionEffectScene", "SpecialEvolutionEffectSceneController" },
+            { "PowerupScene", "PowerupSceneController" }, { "QuestResultScene", "QuestResultSceneController" },
+            { "SettingsScene", "SettingsSceneController" }, { "ShopScene", "ShopSceneController" },
+            { "MenuScene", "MenuSceneController" }, { "AccessoryCompositionScene", "AccessoryCompositionSceneController" },
+            { "AccessoryCompositionSelectScene", "AccessoryCompositionSelectSceneController" },
+            { "FriendListScene", "FriendListSceneController" }, { "FacebookListScene", "FacebookListSceneController" },
+            { "FriendRequestScene", "FriendRequestSceneController" },
+            { "FriendSearchResultScene", "FriendSearchResultSceneController" },
+            { "CharacterDetailScene", "CharacterDetailSceneController" }, { "AccessoryEquipScene", "AccessoryEquipSceneController" },
+            { "PartyEditScene", "PartyEditSceneController" }, { "MasterBonusScene", "MasterBonusSceneController" },
+            { "MaintenanceScene", "MaintenanceSceneController" }, { "RefundScene", "RefundSceneController" },
+            { "DownloadScene", "DownloadSceneController" }, { "JobChangeScene", "JobChangeSceneController" },
+            { "CharacterListScene", "CharacterListSceneController" },
+            { "TutorialScenarioScene", "TutorialScenarioSceneController" },
+            { "ExchangeShopScene", "ExchangeShopSceneController" }, { "QuestClearLimitScene", "QuestClearLimitSceneController" },
+            { "ScenarioArchiveScene", "ScenarioArchiveSceneController" }, { "ChatCustomizeScene", "ChatCustomizeSceneController" },
+        };
+
+        public static int Main(string[] args)
+        {
+            IDisposable server = null;
+            int at = Array.IndexOf(args, "--server");
+            if (at >= 0)
+            {
+                int port = int.Parse(args[at + 1]);
+                server = GameServer.Server.Start(port);
+                Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + port);
+            }
+            RegisterScenes();
+            Application.LoadLevel("IntroScene");
+
+            var commands = new Queue<string>();
+            var reader = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null) lock (commands) commands.Enqueue(line);
+                lock (commands) commands.Enqueue("quit");
+            });
+            reader.IsBackground = true;
+            reader.Start();
+
+            while (!EngineHost.QuitRequested)
+            {
+                string command = null;
+                lock (commands) if (commands.Count > 0) command = commands.Dequeue();
+                if (command == null) { Frame(); continue; }
+                if (!Run(command.Trim())) break;
+            }
+            if (server != null) server.Dispose();
+            return 0;
+        }
+
+        // Adds every scene of the table whose controller class is in the game's build.
+        public static void RegisterScenes()
+        {
+            var game = Assembly.Load("Game");
+            for (int i = 0; i < SceneTable.GetLength(0); i++)
+            {
+                var controller = game.GetType(SceneTable[i, 1]);
+                if (controller != null) EngineHost.RegisterScene(SceneTable[i, 0], controller);
+            }
+        }
+
+        static void Frame()
+        {
+            EngineHost.Step();
+            Thread.Sleep(33);
+        }
+
+        static bool Run(string command)
+        {
+            var parts = command.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return true;
+            switch (parts[0])
+            {
+                case "quit":
+                    return false;
+                case "frames":
+                    int n;
+                    if (parts.Length < 2 || !int.TryParse(parts[1], out n)) n = 1;
+                    for (int i = 0; i < n && !EngineHost.QuitRequested; i++) Frame();
+                    return true;
+                case "tap":
+                    var target = parts.Length < 2 ? null : GameObject.Find(parts[1]);
+                    if (target == null) Console.WriteLine("no active object named " + (parts.Length < 2 ? "" : parts[1]));
+                    else UICamera.Tap(target);
+                    return true;
+                case "screen":
+                    Console.Write(Screen());
+                    return true;
+                default:
+                    Console.WriteLine("commands: tap NAME, screen, frames N, quit");
+                    return true;
+            }
+        }
+
+        // The active widgets, one a line: each label's text, each sprite, each button (an object whose component answers OnClick).
+        public static string Screen()
+        {
+            var text = new System.Text.StringBuilder();
+            text.AppendLine("[" + Application.loadedLevelName + "]");
+            foreach (var label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+                if (!string.IsNullOrEmpty(label.text)) text.AppendLine("label  " + label.name + ": " + label.text);
+            foreach (var sprite in UnityEngine.Object.FindObjectsOfType<UISprite>())
+                if (!string.IsNullOrEmpty(sprite.spriteName)) text.AppendLine("sprite " + sprite.name + ": " + sprite.spriteName);
+            var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            foreach (var button in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
+                .Where(b => b.GetType().GetMethod("OnClick", flags, null, Type.EmptyTypes, null) != null)
+                .Select(b => b.gameObject).Distinct())
+                text.AppendLine("button " + button.name);
+            return text.ToString();
+        }
+    }
+}

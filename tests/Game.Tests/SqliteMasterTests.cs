@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.Data.Sqlite;
@@ -9,6 +10,13 @@ namespace Game.Tests
 {
     public class SqliteMasterTests
     {
+        // MasterConnection's own file-path constructor; Load(where) is protected, so this opens it.
+        class BonusConnection : MasterConnection<ItemCharacterBonusMaster>
+        {
+            public BonusConnection(string path) : base(path) { }
+            public List<ItemCharacterBonusMaster> Where(string clause) { return Load(clause).ToList(); }
+        }
+
         [Fact]
         public void LoadAllReadsTheRowsItsWhereClauseSelects()
         {
@@ -24,10 +32,12 @@ namespace Game.Tests
             }
             try
             {
-                var db = new SqliteDatabase();
-                db.Open(path);
-                var bonuses = ItemCharacterBonusMaster.LoadAll(db, "item_m_id = 3").ToList();
-                db.Close();
+                List<ItemCharacterBonusMaster> bonuses;
+                using (var connection = new BonusConnection(path))
+                {
+                    Assert.Equal(3, connection.GetAll().Length);
+                    bonuses = connection.Where("item_m_id = 3");
+                }
 
                 Assert.Equal(new[] { 10, 11 }, bonuses.Select(b => b.character_m_id));
                 Assert.All(bonuses, b => Assert.Equal(3, b.item_m_id));

@@ -138,6 +138,7 @@ namespace UnityEngine
             Component c;
             try { c = (Component)Activator.CreateInstance(type, true); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
+            catch (MissingMethodException e) { Debug.LogException(e); return null; }
             c.m_GameObject = go;
             go.m_Components.Add(c);
             if (fill) FillSerializedFields(c);
@@ -263,6 +264,7 @@ namespace UnityEngine
         {
             try { return m.Invoke(target, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+            catch (ArgumentException e) { Debug.LogError("Failed to call function " + m.Name + " of class " + target.GetType().Name + ": " + e.Message); return null; }
         }
 
         static object[] Args(MethodInfo m, object value)
@@ -322,7 +324,7 @@ namespace UnityEngine
             while (true)
             {
                 if (co.m_Done) return;
-                if (co.m_Stack.Count == 0) { Finish(co); return; }
+                if (co.m_Stack.Count == 0) { Finish(co); ResumeWaiters(co); return; }
                 IEnumerator top = co.m_Stack.Peek();
                 bool moved;
                 try { moved = top.MoveNext(); }
@@ -338,6 +340,13 @@ namespace UnityEngine
                 if (ws != null) co.m_ResumeTime = Time.time_ + ws.m_Seconds;
                 return;
             }
+        }
+
+        // A coroutine that waits on another (yield return StartCoroutine(...)) goes on as soon as that one ends.
+        static void ResumeWaiters(Coroutine finished)
+        {
+            foreach (Coroutine co in coroutines.ToArray())
+                if (!co.m_Done && co.m_Waiting == finished && !co.m_Owner.m_Destroyed && co.m_Owner.m_GameObject.IsLive) Advance(co);
         }
 
         static void Finish(Coroutine co)

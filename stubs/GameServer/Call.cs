@@ -27,6 +27,9 @@ namespace GameServer
         /// <summary>The random string of a create, login or transfer request (X-MASK-DATA).</summary>
         public string RandomString;
 
+        /// <summary>host:port the client called (its ServerHost).</summary>
+        public string Host = "127.0.0.1";
+
         public Call(GameState state, string body, NameValueCollection headers, string pathAndQuery)
         {
             S = state;
@@ -199,7 +202,17 @@ namespace GameServer
 
         public List<long> Longs(string key)
         {
-            return List(key).Select(o => o is string ? long.Parse((string)o) : Convert.ToInt64(o)).ToList();
+            var result = new List<long>();
+            foreach (var o in List(key)) {
+                long l;
+                if (o is string) {
+                    if (long.TryParse((string)o, out l)) { result.Add(l); }
+                }
+                else if (o is long || o is double || o is bool) {
+                    result.Add(Convert.ToInt64(o));
+                }
+            }
+            return result;
         }
     }
 }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Jackpot;
+using Jalvezo.Common;
 
 public partial class ScenarioSceneController : ModalSceneController
 {

@@ -173,14 +173,14 @@ public class NguiTagValidator
 
         // [,]に囲まれた文字列のリスト
         List<string> nguiColorcodeTags = new List<string>();
-        // The initial value is only a ref target for TryParseHexString, and the parsed colour is
+        // The initial value is only an out target for TryParseHexString, and the parsed colour is
         // not used.
         Color convColor = Color.black;
         // 取得した文字列をループ
         foreach (var val in value1)
         {
             // 16進RGB文字列かチェック
-            if (Color.TryParseHexString(val, ref convColor))
+            if (Color.TryParseHexString(val, out convColor))
             {
                 // []に囲まれた16進文字列を登録
                 // TryGetColorから取得できるのは16進文字列のみで[,]の情報がないため、後で削除するための文字列を作って登録しておく

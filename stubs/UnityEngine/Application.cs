@@ -58,7 +58,8 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
-        public static void Quit() { EngineHost.QuitRequested = true; }
+        // Sends OnApplicationQuit; the host ends the run when it sees EngineHost.QuitRequested.
+        public static void Quit() { Engine.Quit(); }
 
         public static string loadedLevelName { get { return Engine.loadedLevelName; } }
         public static int loadedLevel { get { return Engine.loadedLevel; } }

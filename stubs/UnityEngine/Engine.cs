@@ -724,6 +724,12 @@ namespace UnityEngine
 
         internal static bool IsLoading { get { return loads.Count > 0; } }
 
+        internal static void Quit()
+        {
+            EngineHost.QuitRequested = true;
+            foreach (MonoBehaviour mb in LiveBehaviours()) Call(mb, "OnApplicationQuit");
+        }
+
         // Loads happen at the start of the next frame (at once when the host asks outside a frame).
         internal static AsyncOperation RequestLoad(string name, int index, bool additive, bool async)
         {
@@ -755,7 +761,8 @@ namespace UnityEngine
         {
             if (!req.additive)
                 foreach (GameObject go in objects.ToArray())
-                    if (!go.m_Destroyed && go.transform.m_Parent == null && !go.m_KeepOnLoad) DestroyGameObject(go);
+                    if (!go.m_Destroyed && go.transform.m_Parent == null && !go.m_KeepOnLoad
+                        && (go.hideFlags & HideFlags.DontSave) != HideFlags.DontSave) DestroyGameObject(go);
             var root = new GameObject(req.name);
             if (req.controller != null) AddComponent(root, req.controller, true);
             if (!req.additive)

@@ -30,7 +30,7 @@ namespace Jackpot.Network
 		protected override void OnBeforeSend()
 		{
 			SetHeader(PwHeaders.RequestId, RequestId.ToString());
-			SetHeader(PwHeaders.MaskData, MaskData.Create(APIConfig.rsaPublicKey, RandomString).ToString());
+			SetHeader(PwHeaders.MaskData, Accounts.MaskData.Create(APIConfig.rsaPublicKey, RandomString).ToString());
 			var key = System.Text.Encoding.UTF8.GetBytes(RandomString);
 			SetHeader(PwHeaders.Signature, RequestSignature.Create(key, Uri.ToString(), RequestId, GetBodyText()).ToString());
 		}

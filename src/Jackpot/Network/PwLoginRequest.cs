@@ -31,7 +31,7 @@ namespace Jackpot.Network
 			SetHeader(PwHeaders.UserId, commonKey == null ? string.Empty : commonKey.UserId.ToString());
 			SetHeader(PwHeaders.RequestId, RequestId.ToString());
 			SetHeader(PwHeaders.AuthCount, AuthCount.Resolve().ToString());
-			SetHeader(PwHeaders.MaskData, MaskData.Create(APIConfig.rsaPublicKey, RandomString).ToString());
+			SetHeader(PwHeaders.MaskData, Accounts.MaskData.Create(APIConfig.rsaPublicKey, RandomString).ToString());
 			if (commonKey != null)
 			{
 				SetHeader(PwHeaders.Signature, RequestSignature.Create(commonKey, Uri.ToString(), RequestId, GetBodyText()).ToString());

@@ -3,8 +3,9 @@ using System.Collections.Generic;
 namespace Jackpot.Network
 {
 	/// <summary>
-	/// An API call without signature: POST of the parameters as a JSON object, plus the client's
-	/// master version.
+	/// An API call without signature: POST of the parameters as a JSON object.
+	/// MasterVersionKey names the body entry of the client's master version, which a retry drops
+	/// (RetryRequestFactory); the server does not need it, so requests here do not send it.
 	/// </summary>
 	public class PwUnsignedRequest : HTTPRequest
 	{
@@ -29,17 +30,8 @@ namespace Jackpot.Network
 			{
 				foreach (var parameter in parameters)
 				{
-					if (parameter.Key != PwUnsignedRequest.MasterVersionKey)
-					{
-						request.AddBody(parameter.Key, parameter.Value);
-					}
+					request.AddBody(parameter.Key, parameter.Value);
 				}
-			}
-			// The master version the client holds (none before the client database is read).
-			object masterVersion = Jalvezo.Common.User.Instance.MasterVersion;
-			if (masterVersion != null && !masterVersion.Equals(0) && !masterVersion.Equals(string.Empty))
-			{
-				request.AddBody(PwUnsignedRequest.MasterVersionKey, masterVersion);
 			}
 		}
 	}

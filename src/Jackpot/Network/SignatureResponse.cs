@@ -73,7 +73,7 @@ namespace Jackpot.Network
 				return null;
 			}
 			object masked;
-			string value = Data.TryGetValue(name, out masked) ? MaskData.Unmask(randomString, masked as string) : null;
+			string value = Data.TryGetValue(name, out masked) ? Accounts.MaskData.Unmask(randomString, masked as string) : null;
 			if (value == null)
 			{
 				Fail(ErrorCode.INVALID_TOKEN, name + " missing or unreadable");

@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Jackpot;
+using Jackpot.Network;
+using Peldaria;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The Jackpot framework as the game meets it: bindables behind the game's view models, and HTTP
+    // requests whose handlers run on the main thread in the frame loop.
+    [Collection("Engine")]
+    public class JackpotTests : IDisposable
+    {
+        public JackpotTests() { EngineHost.Reset(); }
+
+        public void Dispose() { EngineHost.Reset(); }
+
+        [Fact]
+        public void CommandsChangingViewModelsNotifyTheirListeners()
+        {
+            var idViewModel = new IdInputViewModel();
+            var idCommand = new IdInputCommand(idViewModel);
+            var idChanges = new List<string>();
+            idViewModel.Id.Bind((sender, e) =>
+            {
+                Assert.Equal(PropertyChangedEventKind.Update, e.Kind);
+                idChanges.Add(e.OldValue + ">" + e.NewValue);
+            });
+            idCommand.ConcatId("12");
+            idCommand.ConcatId("3");
+            idCommand.UpdateId("123");                       // the same value: nobody is told
+            Assert.Equal(new[] { ">12", "12>123" }, idChanges);
+
+            var missionViewModel = new MissionDetailViewModel();
+            var missionCommand = new MissionDetailCommand(missionViewModel);
+            ListChangedEventArgs<MissionProgress> listChange = null;
+            object listSender = null;
+            missionViewModel.MissionList.Bind((sender, e) => { listSender = sender; listChange = e; });
+            var missions = new List<MissionProgress> { new MissionProgress(), new MissionProgress() };
+            missionCommand.UpdateList(missions);
+            Assert.Same(missionViewModel.MissionList, listSender);
+            Assert.True(listChange.KindIsAnyOf(ListChangedEventKind.Edit));
+            Assert.Equal(new[] { 0, 1 }, listChange.Indexes);
+            Assert.Equal(missions, missionViewModel.MissionList.AsList());
+        }
+
+        [Fact]
+        public void AnApiRequestReachesTheServerAndItsHandlerRunsInTheFrameLoop()
+        {
+            int port = FreePort();
+            string received = null;
+            using (var server = new HttpListener())
+            {
+                server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                server.Start();
+                var serving = Task.Run(() =>
+                {
+                    for (int i = 0; i < 2; i++)
+                    {
+                        var context = server.GetContext();
+                        using (var reader = new StreamReader(context.Request.InputStream)) received = reader.ReadToEnd();
+                        var reply = context.Response;
+                        if (context.Request.Url.AbsolutePath == "/v8/tools/get_master_version")
+                        {
+                            reply.Headers["X-SV-SYMBOL"] = "sym";
+                            reply.ContentType = "application/json";
+                            var body = Encoding.UTF8.GetBytes("{\"timestamp\":1700000000,\"error_code\":0,\"version\":7}");
+                            reply.OutputStream.Write(body, 0, body.Length);
+                        }
+                        else
+                        {
+                            reply.StatusCode = 404;
+                        }
+                        reply.Close();
+                    }
+                });
+
+                var request = new PwUnsignedRequest("http://127.0.0.1:" + port + "/v8/tools/get_master_version",
+                    new Dictionary<string, object> { { "platform", 1 } });
+                HTTPResponse response = null;
+                int handlerThread = 0;
+                int handlerFrame = -1;
+                request.ResponseHandler += (sender, r) =>
+                {
+                    Assert.Same(request, sender);
+                    response = r;
+                    handlerThread = Thread.CurrentThread.ManagedThreadId;
+                    handlerFrame = Time.frameCount;
+                };
+                request.Send();
+                Assert.Null(response);                       // never on the caller's stack
+                StepUntil(() => response != null);
+
+                Assert.Equal(Thread.CurrentThread.ManagedThreadId, handlerThread);
+                Assert.True(handlerFrame >= 0);
+                Assert.Equal(HTTPStatus.OK, response.Status);
+                Assert.Equal("sym", response.Headers["x-sv-symbol"]);
+                Assert.Contains("\"version\":7", response.Text);
+                Assert.Equal("{\"platform\":1}", received);
+
+                var missing = new HTTPRequest("http://127.0.0.1:" + port + "/v8/nothing", HTTPMethod.Get, HTTPRequestType.Text);
+                HTTPResponse error = null;
+                missing.ResponseHandler += (sender, r) => Assert.Fail("a 404 is no response");
+                missing.ErrorHandler += (sender, r) => error = r;
+                missing.Send();
+                StepUntil(() => error != null);
+                Assert.Equal(HTTPStatus.NotFound, error.Status);
+                Assert.True(error.HasErrorText);
+                Assert.True(serving.Wait(5000));
+            }
+        }
+
+        static void StepUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 500 && !done(); i++)
+            {
+                EngineHost.Step();
+                if (!done()) Thread.Sleep(10);
+            }
+            Assert.True(done(), "nothing arrived within 500 frames");
+        }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+    }
+}

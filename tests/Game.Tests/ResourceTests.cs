@@ -8,6 +8,23 @@ namespace Game.Tests
     public class ResourceTests
     {
         [Fact]
+        public void AQueuedLoadItemCompletesInTheFrameLoop()
+        {
+            EngineHost.Reset();
+            Texture2D loaded = null;
+            var succeeded = false;
+            var item = new BackgroundTextureLoadItem(ResourceFormat.Bundle, "bg_home", texture => loaded = texture);
+            item.Load(LifeTimeEnum.OnLevelChange, CategoryEnum.Texture, PriorityEnum.Asynchronous, () => succeeded = true, () => { });
+            Assert.False(succeeded);
+
+            EngineHost.Step();
+
+            Assert.True(succeeded);
+            Assert.NotNull(loaded);
+            Assert.Same(loaded, TextureLoader.Load(TextureFileSystem.GetBackgroundTexturePath(ResourceFormat.Bundle, "bg_home")));
+        }
+
+        [Fact]
         public void AnAsynchronousPoolableLoadSpawnsInTheNextFrameAndUnspawnedInstancesAreReused()
         {
             EngineHost.Reset();

@@ -4,6 +4,7 @@ using Jackpot;
 using Peldaria;
 using Jalvezo.Common;
 using Jalvezo.Utils;
+using Utils = Jalvezo.Utils;
 using UnityEngine;
 
 /// <summary>

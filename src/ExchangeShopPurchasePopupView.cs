@@ -3,6 +3,7 @@ using Daughters;
 using Peldaria;
 using Jalvezo.Common;
 using Jalvezo.Utils;
+using Utils = Jalvezo.Utils;
 using UnityEngine;
 
 /// <summary>

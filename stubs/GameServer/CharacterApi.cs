@@ -51,6 +51,7 @@ namespace GameServer
                 var targetDef = c.S.M.Jobs[target];
                 var parent = chara.Jobs.Select(j => c.S.M.Jobs[j.JobId]).FirstOrDefault(d => d.Rarity == targetDef.Rarity - 1);
                 if (parent == null) { throw new ApiException(ErrorCode.NOT_FOUND_BASE_JOB); }
+                if (chara.Jobs.First(j => j.JobId == parent.Id).Level < c.S.M.MaxLevel(parent.Rarity)) { throw new ApiException(ErrorCode.NOT_ENOUGH_MAX_JOB); }
                 c.S.UseItem(a, 10, targetDef.Rarity - 3);
                 c.S.Pay(a, 5, 0, 1000 * parent.Rarity);
                 chara.Jobs.Add(new JobState { JobId = target, CreatedAt = c.S.Now });
@@ -97,8 +98,13 @@ namespace GameServer
                     if (chara.Jobs.All(j => j.JobId != job)) { throw new ApiException(ErrorCode.PARTY_ARGS_ILLEGAL); }
                     chara.CurrentJob = job;
                     long acc = m.ContainsKey("accessory_id") && m["accessory_id"] != null ? Convert.ToInt64(m["accessory_id"]) : 0;
+                    if (acc != 0 && a.Accessories.All(x => x.Id != acc)) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
                     members.Add(new PartyMember { StackId = stack, JobId = job, AccessoryId = acc });
-                    if (acc != 0) { chara.AccessoryId = acc; }
+                }
+                // What the party wears is what its characters wear: an accessory on one character at a time.
+                foreach (var m in members) {
+                    foreach (var other in a.Characters.Where(x => x.AccessoryId == m.AccessoryId && m.AccessoryId != 0)) { other.AccessoryId = 0; }
+                    a.Character(m.StackId).AccessoryId = m.AccessoryId;
                 }
                 if (members.Count == 0 || members.Select(m => m.StackId).Distinct().Count() != members.Count) { throw new ApiException(ErrorCode.PARTY_ARGS_ILLEGAL); }
                 party.Members = members;

@@ -16,6 +16,7 @@ namespace GameServer
     public sealed class Server : IDisposable
     {
         private readonly HttpListener listener;
+        private readonly Front front;
         private readonly Thread thread;
         private readonly MethodInfo wsNetHook;
         private volatile bool stopping;
@@ -37,11 +38,15 @@ namespace GameServer
             State = new GameState(db);
             EncryptedClientDb = ClientDb.Encrypt(db.FileBytes);
             // The WSNet part lives in WsNet/WsNetEndpoints.cs when present.
-            Type ws = typeof(Server).Assembly.GetType("WsNetEndpoints") ?? typeof(Server).Assembly.GetType("GameServer.WsNet.WsNetEndpoints");
+            Type ws = Array.Find(typeof(Server).Assembly.GetTypes(), t => t.Name == "WsNetEndpoints");
             wsNetHook = ws == null ? null : ws.GetMethod("TryHandle", new Type[] { typeof(HttpListenerContext) });
+            // The HttpListener answers on an internal port; the public port's front passes it plain
+            // and TLS connections alike.
+            int inner = Front.FreePort();
             listener = new HttpListener();
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Prefixes.Add("http://127.0.0.1:" + inner + "/");
             listener.Start();
+            front = new Front(port, inner);
             thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
             thread.Start();
         }
@@ -78,6 +83,13 @@ namespace GameServer
                     Reply(ctx, 200, "application/octet-stream", EncryptedClientDb);
                     return;
                 }
+                if (ctx.Request.HttpMethod == "GET") {
+                    // Web views (notices, gacha contents, web pages) load pages with a GET.
+                    string page;
+                    lock (State) { page = Pages.Get(State, path, ctx.Request.QueryString); }
+                    Reply(ctx, page == null ? 404 : 200, "text/html; charset=utf-8", Encoding.UTF8.GetBytes(page ?? "<html><body>not found</body></html>"));
+                    return;
+                }
                 Api.Handler handler;
                 if (!Api.Routes.TryGetValue(path, out handler)) {
                     Reply(ctx, 404, "text/plain", Encoding.UTF8.GetBytes("no such api: " + path));
@@ -87,7 +99,7 @@ namespace GameServer
                 using (var reader = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) {
                     body = reader.ReadToEnd();
                 }
-                var call = new Call(State, body, ctx.Request.Headers, ctx.Request.Url.PathAndQuery);
+                var call = new Call(State, body, ctx.Request.Headers, ctx.Request.Url.PathAndQuery) { Host = ctx.Request.Headers["Host"] ?? ctx.Request.Url.Authority };
                 Dictionary<string, object> answer;
                 ErrorCode code = ErrorCode.SUCCESS;
                 string text;
@@ -98,6 +110,12 @@ namespace GameServer
                     }
                     catch (ApiException e) {
                         code = e.Code;
+                        answer = new Dictionary<string, object>();
+                    }
+                    catch (Exception e) {
+                        // A request the handler cannot read (a missing id, a malformed list) is a bad request.
+                        Console.Error.WriteLine("GameServer: " + path + ": " + e.Message);
+                        code = ErrorCode.BAD_REQUEST;
                         answer = new Dictionary<string, object>();
                     }
                     answer["timestamp"] = State.Now;
@@ -129,7 +147,9 @@ namespace GameServer
         public void Dispose()
         {
             stopping = true;
+            front.Dispose();
             try { listener.Stop(); listener.Close(); } catch (Exception) { }
+            State.M.Db.Dispose();
         }
     }
 

@@ -10,11 +10,13 @@ public static class AndroidGeneralBinding
 
 	public static string GetBundleIdentifier()
 	{
-		return Application.identifier;
+		return Application.bundleIdentifier;
 	}
 
 	public static string GetApplicationName()
 	{
-		return Application.productName;
+		var product = (System.Reflection.AssemblyProductAttribute)System.Attribute.GetCustomAttribute(
+			typeof(AndroidGeneralBinding).Assembly, typeof(System.Reflection.AssemblyProductAttribute));
+		return product != null ? product.Product : typeof(AndroidGeneralBinding).Assembly.GetName().Name;
 	}
 }

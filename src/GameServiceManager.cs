@@ -1,10 +1,10 @@
 using System;
-using Jackpot;
 using Jackpot.Social.GameService;
 
 /// <summary>
 /// The platform's game service (Game Center / Google Play Games): sign-in state, the player's id,
-/// and the authentication result as events (SocialManagerBase and AchievementUtil listen to them).
+/// and the authentication result as events (SocialManagerBase and AchievementUtil listen to them),
+/// handed on from Jackpot's PlatformGameService.
 /// </summary>
 public class GameServiceManager
 {
@@ -23,12 +23,27 @@ public class GameServiceManager
 	public event Action SuccessAuthenticationEvent;
 	public event Action<GameServiceError> FailAuthenticationEvent;
 
-	public bool IsInitialized { get; private set; }
+	private GameServiceManager()
+	{
+		// The platform's authentication result is handed on to the game's listeners.
+		PlatformGameService.Instance.SuccessAuthenticationEvent += () => {
+			if (SuccessAuthenticationEvent != null) {
+				SuccessAuthenticationEvent();
+			}
+		};
+		PlatformGameService.Instance.FailAuthenticationEvent += error => {
+			if (FailAuthenticationEvent != null) {
+				FailAuthenticationEvent(error);
+			}
+		};
+	}
+
+	public bool IsInitialized { get { return PlatformGameService.Instance.IsInitialized; } }
 
 	/// <summary>Called once at start (IntroSceneController).</summary>
 	public void Initialize()
 	{
-		IsInitialized = true;
+		PlatformGameService.Instance.Initialize();
 	}
 
 	public bool IsSignedIn()
@@ -41,19 +56,9 @@ public class GameServiceManager
 		return PlatformGameService.Instance.PlayerIdentifier();
 	}
 
-	/// <summary>Asks the platform to sign in; the result arrives as an event on the next frame.</summary>
+	/// <summary>Asks the platform to sign in; the result arrives as SuccessAuthenticationEvent or FailAuthenticationEvent.</summary>
 	public void Authenticate()
 	{
 		PlatformGameService.Instance.Authenticate();
-		MainThreadDispatcher.Initialize();
-		MainThreadDispatcher.Post(() => {
-			if (PlatformGameService.Instance.IsSignedIn()) {
-				if (SuccessAuthenticationEvent != null) {
-					SuccessAuthenticationEvent();
-				}
-			} else if (FailAuthenticationEvent != null) {
-				FailAuthenticationEvent(new GameServiceError("not signed in to the game service"));
-			}
-		});
 	}
 }

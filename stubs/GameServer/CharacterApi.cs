@@ -29,8 +29,8 @@ namespace GameServer
                     coin += 100 * amount;
                 }
                 c.S.Pay(a, 5, 0, coin);
-                c.S.AddJobExp(chara, exp);
-                return W.D("character", W.Character(c.S, a, chara), "master_bonus", null, "current_coin", a.Coin);
+                var bonus = c.S.AddJobExp(a, chara, exp);
+                return W.D("character", W.Character(c.S, a, chara), "master_bonus", bonus == null ? null : W.Accessory(bonus), "current_coin", a.Coin);
             });
             On("/character/add_exp_by_stone", c => {
                 var a = c.A;
@@ -38,8 +38,8 @@ namespace GameServer
                 if (c.Has("job_m_id")) { SwitchJob(chara, c.Int("job_m_id")); }
                 int steps = Math.Max(1, c.Int("level_step", 1));
                 c.S.Pay(a, 3, 0, steps);
-                c.S.AddJobExp(chara, steps * c.S.M.ExpPerLevel(c.S.M.Jobs[chara.CurrentJob].Rarity));
-                return W.D("character", W.Character(c.S, a, chara), "master_bonus", null, "remain_stone", a.Stone + a.PurchasedStone);
+                var bonus = c.S.AddJobExp(a, chara, steps * c.S.M.ExpPerLevel(c.S.M.Jobs[chara.CurrentJob].Rarity));
+                return W.D("character", W.Character(c.S, a, chara), "master_bonus", bonus == null ? null : W.Accessory(bonus), "remain_stone", a.Stone + a.PurchasedStone);
             });
             On("/character/evolve", c => {
                 var a = c.A;

@@ -261,19 +261,22 @@ namespace GameServer
             st.AddPersonExp(a, s.PersonExp);
             int charaExp = 10 * s.PersonExp;
             int levelUps = 0;
+            var mastered = new List<object>();
             var party = a.Parties.FirstOrDefault(p => p.Id == Masters.I(progress["party_id"])) ?? a.Parties.First(p => p.Id == a.CurrentPartyId);
             foreach (var m in party.Members) {
                 var chara = a.Characters.FirstOrDefault(x => x.StackId == m.StackId);
                 if (chara == null) { continue; }
                 int before = chara.Jobs.First(j => j.JobId == chara.CurrentJob).Level;
-                st.AddJobExp(chara, charaExp);
+                if (st.AddJobExp(a, chara, charaExp) != null) {
+                    mastered.Add(W.D("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", st.M.JobMaster(chara.CurrentJob)["master_bonus"]));
+                }
                 levelUps += chara.Jobs.First(j => j.JobId == chara.CurrentJob).Level - before;
             }
             if (first) { st.Give(a, 3, 0, 1); }
             if (areaFirst) { st.Give(a, 3, 0, 5); }
             if (missionComplete) { st.Give(a, 3, 0, 1); }
             var next = st.M.Stages.Where(x => x.Difficulty == s.Difficulty).SkipWhile(x => x != s).Skip(1).FirstOrDefault();
-            return W.D("history", History(st, a, s, progress, partner, true, coin, charaExp, levelUps), "master_bonuses", new List<object>(),
+            return W.D("history", History(st, a, s, progress, partner, true, coin, charaExp, levelUps), "master_bonuses", mastered,
                 "mission_comp_incentive", missionComplete ? Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1) : null,
                 "area_first_clear_incentive", areaFirst ? Masters.Incentive(s.AreaId, "QUEST_AREA_FIRST_CLEAR", 3, 0, 5) : null,
                 "stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null,

@@ -213,7 +213,13 @@ namespace GameServer
                 a.Coin += s.Coin;
                 c.S.AddPersonExp(a, s.PersonExp);
                 var party = a.Parties.First(p => p.Id == a.CurrentPartyId);
-                foreach (var pm in party.Members) { c.S.AddJobExp(a.Character(pm.StackId), 10 * s.PersonExp); }
+                var mastered = new List<object>();
+                foreach (var pm in party.Members) {
+                    var chara = a.Character(pm.StackId);
+                    if (c.S.AddJobExp(a, chara, 10 * s.PersonExp) != null) {
+                        mastered.Add(W.D("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", c.S.M.JobMaster(chara.CurrentJob)["master_bonus"]));
+                    }
+                }
                 m.Ended = true;
                 var remain = c.Longs("remain_person_ids").Select(x => (int)x).ToList();
                 return W.D("history", W.D("id", m.Code, "person_id", a.PersonId, "result", c.Str("result"), "cleared", true, "score", null,
@@ -221,7 +227,7 @@ namespace GameServer
                         "enemy_drop", new List<object>(), "stage_drop", s.DropItemId.ToString(),
                         "partners", m.Members.Where(id => id != a.PersonId).Select(id => (object)W.SimplePerson(c.S, c.S.Person(id))).ToList(),
                         "random_drop", null, "initial_person_list", m.Members.Cast<object>().ToList()),
-                    "master_bonuses", new List<object>(), "achieved_mission_ids", new List<object>(), "first_encounters", new List<object>(),
+                    "master_bonuses", mastered, "achieved_mission_ids", new List<object>(), "first_encounters", new List<object>(),
                     "encounter_achieved_count", 0, "person", W.Person(c.S, a), "stage_unlocked", first, "next_area", null, "next_difficulty", null,
                     "mission_comp_incentive", null, "area_first_clear_incentive", null,
                     "stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null,

@@ -221,13 +221,21 @@ namespace GameServer
             }
         }
 
-        public void AddJobExp(Chara c, int exp)
+        /// <summary>Adds exp to the character's current job; a job that reaches its max level is
+        /// mastered and gives its master bonus (the job master's accessory), which is returned.</summary>
+        public Accessory AddJobExp(Account a, Chara c, int exp)
         {
             var job = c.Jobs.First(j => j.JobId == c.CurrentJob);
             var def = M.Jobs[job.JobId];
-            int max = M.ExpPerLevel(def.Rarity) * (M.MaxLevel(def.Rarity) - 1);
+            int maxLevel = M.MaxLevel(def.Rarity);
+            bool wasMax = job.Level >= maxLevel;
+            int max = M.ExpPerLevel(def.Rarity) * (maxLevel - 1);
             job.Exp = Math.Min(max, job.Exp + exp);
             job.Level = 1 + job.Exp / M.ExpPerLevel(def.Rarity);
+            if (wasMax || job.Level < maxLevel) {
+                return null;
+            }
+            return AddAccessory(a, 1);
         }
     }
 }

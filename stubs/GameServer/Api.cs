@@ -108,7 +108,7 @@ namespace GameServer
             On("/person/my_notification", c => {
                 var a = c.A;
                 return W.D("challenge_point", a.MissionPoint, "new_request_count", c.S.FriendRequests.Count(r => r.To == a.PersonId && r.Id > c.Long("checked_request_id")),
-                    "special_gacha_end_at", null, "mission_any_completed", Missions(c.S, a).Any(m => m.Status == 3),
+                    "special_gacha_end_at", c.S.M.Gachas.Any(g => g.Type == 3) ? (object)(c.S.Now / 86400 * 86400 + 7 * 86400) : null, "mission_any_completed", Missions(c.S, a).Any(m => m.Status == 3),
                     "special_event_icon", 5, "opened_exchange_shops", new List<object> { c.S.M.ExchangeShopMaster(c.S.Now) });
             });
             On("/person/profile", c => {

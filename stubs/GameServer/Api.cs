@@ -53,7 +53,7 @@ namespace GameServer
             On("/account/create", c => {
                 if (c.RandomString == null) { throw new ApiException(ErrorCode.INVALID_SIGNATURE); }
                 string name = c.Str("name").Trim();
-                if (name.Length == 0 || name.Length > 12) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
+                if (name.Length == 0 || name.Length > 10) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
                 var a = c.S.NewAccount(name);
                 a.CommonKey = Call.NewKey();
                 a.AuthCount = 0;
@@ -77,7 +77,7 @@ namespace GameServer
             });
             On("/account/validate_name", c => {
                 string name = c.Str("name").Trim();
-                if (name.Length == 0 || name.Length > 12) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
+                if (name.Length == 0 || name.Length > 10) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
                 return W.D("name", name);
             });
             On("/account/refund", c => W.D("details", new List<object>(), "free_stone", c.A.Stone, "purchased_stone", c.A.PurchasedStone,
@@ -86,7 +86,7 @@ namespace GameServer
             On("/person/me", c => W.Me(c.S, c.A));
             On("/person/update_profile", c => {
                 string name = c.Str("name", c.A.Name).Trim();
-                if (name.Length == 0 || name.Length > 12) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
+                if (name.Length == 0 || name.Length > 10) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
                 c.A.Name = name;
                 return Ok();
             });

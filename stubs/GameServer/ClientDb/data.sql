@@ -1101,4 +1101,14 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('TUTORIAL_DIALOG_TITLE_1', 'Tutorial dialog title 1', 'Tutorial dialog title 1'),
  ('TUTORIAL_DIALOG_SUBTITLE_1', 'Tutorial dialog subtitle 1', 'Tutorial dialog subtitle 1'),
  ('TUTORIAL_DIALOG_DESCRIPTION_1', 'Tutorial dialog description 1', 'Tutorial dialog description 1'),
- ('TUTORIAL_SCREEN_1', 'Tutorial screen 1', 'Tutorial screen 1');
+ ('TUTORIAL_SCREEN_1', 'Tutorial screen 1', 'Tutorial screen 1'),
+ ('default_name_0', 'Arin', 'Arin'),
+ ('default_name_1', 'Bela', 'Bela'),
+ ('default_name_2', 'Cato', 'Cato'),
+ ('default_name_3', 'Dara', 'Dara'),
+ ('default_name_4', 'Elin', 'Elin'),
+ ('default_name_5', 'Fenn', 'Fenn'),
+ ('default_name_6', 'Gwen', 'Gwen'),
+ ('default_name_7', 'Hale', 'Hale'),
+ ('default_name_8', 'Iris', 'Iris'),
+ ('default_name_9', 'Joss', 'Joss');

@@ -22,10 +22,13 @@ namespace GameServer
             }
             var stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
-            using (Server.Start(port)) {
-                Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/" + Peldaria.ApiDictionary.Version);
-                stop.WaitOne();
-            }
+            // A terminated process still stops and removes its database file.
+            var term = System.Runtime.InteropServices.PosixSignalRegistration.Create(System.Runtime.InteropServices.PosixSignal.SIGTERM, c => { c.Cancel = true; stop.Set(); });
+            var server = Server.Start(port);
+            Console.WriteLine("GameServer listening on http://127.0.0.1:" + port + "/" + Peldaria.ApiDictionary.Version);
+            stop.WaitOne();
+            server.Dispose();
+            term.Dispose();
             return 0;
         }
     }

@@ -46,7 +46,14 @@ namespace GameServer
             listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + inner + "/");
             listener.Start();
-            front = new Front(port, inner);
+            try {
+                front = new Front(port, inner);
+            }
+            catch (Exception) {
+                listener.Close();
+                State.M.Db.Dispose();
+                throw;
+            }
             thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
             thread.Start();
         }
@@ -146,6 +153,7 @@ namespace GameServer
 
         public void Dispose()
         {
+            if (stopping) { return; }
             stopping = true;
             front.Dispose();
             try { listener.Stop(); listener.Close(); } catch (Exception) { }

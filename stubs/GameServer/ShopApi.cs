@@ -95,8 +95,11 @@ namespace GameServer
             On("/item/exchange_list", c => W.D("shop_list", new List<object> { ExchangeShop(c) }));
             On("/item/exchange", c => Exchange(c));
             On("/item/exchange_job_tree", c => {
+                // The exchange of a character's job tree (external_job_tree): the character it gives.
+                var x = c.S.M.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
+                if (x == null || x.ContentType != 11) { throw new ApiException(ErrorCode.INVALID_EXCHANGE_TARGET); }
                 var d = Exchange(c);
-                var chara = c.A.Characters.First();
+                var chara = c.A.Characters.First(ch => ch.CharacterId == x.ContentId);
                 return W.D("character", W.Character(c.S, c.A, chara), "shop", d["shop"]);
             });
 

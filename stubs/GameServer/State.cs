@@ -164,7 +164,12 @@ namespace GameServer
         public void Give(Account a, int contentType, int contentId, int amount)
         {
             switch (contentType) {
-            case 1: AddCharacter(a, contentId, M.CharacterJobs[contentId][0]); break;
+            case 1:
+            case 11:
+            case 12:
+                // A character, its job tree taken by exchange (external_job_tree), or a lent character.
+                AddCharacter(a, contentId, M.CharacterJobs[contentId][0]);
+                break;
             case 2: AddItem(a, contentId, amount); break;
             case 3: a.Stone += amount; break;
             case 5: a.Coin += amount; break;

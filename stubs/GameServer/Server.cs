@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the HTTP front (HttpListener on 127.0.0.1). Each request goes
+// Stand-in for the game's server: the HTTP side (HttpListener on an internal loopback port, behind Front). Each request goes
 // first to the WSNet endpoints, then to the client database download, then to the API handler of
 // its path under /<ApiDictionary.Version>. Every API answer is a JSON object carrying `timestamp`
 // and `error_code`, with the X-SV-SYMBOL header the client's responses require.

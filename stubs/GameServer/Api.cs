@@ -53,7 +53,7 @@ namespace GameServer
             On("/account/create", c => {
                 if (c.RandomString == null) { throw new ApiException(ErrorCode.INVALID_SIGNATURE); }
                 string name = c.Str("name").Trim();
-                if (name.Length == 0 || name.Length > 12) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
+                if (name.Length == 0 || name.Length > 10) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
                 var a = c.S.NewAccount(name);
                 a.CommonKey = Call.NewKey();
                 a.AuthCount = 0;
@@ -77,7 +77,7 @@ namespace GameServer
             });
             On("/account/validate_name", c => {
                 string name = c.Str("name").Trim();
-                if (name.Length == 0 || name.Length > 12) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
+                if (name.Length == 0 || name.Length > 10) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
                 return W.D("name", name);
             });
             On("/account/refund", c => W.D("details", new List<object>(), "free_stone", c.A.Stone, "purchased_stone", c.A.PurchasedStone,
@@ -86,7 +86,7 @@ namespace GameServer
             On("/person/me", c => W.Me(c.S, c.A));
             On("/person/update_profile", c => {
                 string name = c.Str("name", c.A.Name).Trim();
-                if (name.Length == 0 || name.Length > 12) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
+                if (name.Length == 0 || name.Length > 10) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
                 c.A.Name = name;
                 return Ok();
             });
@@ -108,7 +108,7 @@ namespace GameServer
             On("/person/my_notification", c => {
                 var a = c.A;
                 return W.D("challenge_point", a.MissionPoint, "new_request_count", c.S.FriendRequests.Count(r => r.To == a.PersonId && r.Id > c.Long("checked_request_id")),
-                    "special_gacha_end_at", null, "mission_any_completed", Missions(c.S, a).Any(m => m.Status == 3),
+                    "special_gacha_end_at", c.S.M.Gachas.Any(g => g.Type == 3) ? (object)(c.S.Now / 86400 * 86400 + 7 * 86400) : null, "mission_any_completed", Missions(c.S, a).Any(m => m.Status == 3),
                     "special_event_icon", 5, "opened_exchange_shops", new List<object> { c.S.M.ExchangeShopMaster(c.S.Now) });
             });
             On("/person/profile", c => {

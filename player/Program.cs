@@ -6,6 +6,7 @@
 //   frames N    runs N frames
 //   quit
 // Usage: player [--server PORT]   (--server starts the game's server stand-in in this process on that port)
+extern alias gameserver;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -67,7 +68,7 @@ namespace Player
             if (at >= 0)
             {
                 int port = int.Parse(args[at + 1]);
-                server = GameServer.Server.Start(port);
+                server = gameserver::GameServer.Server.Start(port);
                 Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + port);
             }
             RegisterScenes();

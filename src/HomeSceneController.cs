@@ -4,6 +4,7 @@ using Jalvezo.Common;
 
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public class HomeSceneController : BaseSceneController {
 

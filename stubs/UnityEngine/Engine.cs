@@ -28,6 +28,9 @@ namespace UnityEngine
 
         // Set by Application.Quit.
         public static bool QuitRequested { get; internal set; }
+
+        // True for a blank object that stands for a scene-file object or an asset the project does not ship.
+        public static bool IsPlaceholder(GameObject go) { return (object)go != null && go.m_IsPlaceholder; }
     }
 
     internal static class Engine

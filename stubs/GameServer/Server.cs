@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the HTTP front (HttpListener on 127.0.0.1). Each request goes
+// Stand-in for the game's server: the HTTP side (HttpListener on an internal loopback port, behind Front). Each request goes
 // first to the WSNet endpoints, then to the client database download, then to the API handler of
 // its path under /<ApiDictionary.Version>. Every API answer is a JSON object carrying `timestamp`
 // and `error_code`, with the X-SV-SYMBOL header the client's responses require.
@@ -46,7 +46,14 @@ namespace GameServer
             listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + inner + "/");
             listener.Start();
-            front = new Front(port, inner);
+            try {
+                front = new Front(port, inner);
+            }
+            catch (Exception) {
+                listener.Close();
+                State.M.Db.Dispose();
+                throw;
+            }
             thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
             thread.Start();
         }
@@ -146,6 +153,7 @@ namespace GameServer
 
         public void Dispose()
         {
+            if (stopping) { return; }
             stopping = true;
             front.Dispose();
             try { listener.Stop(); listener.Close(); } catch (Exception) { }

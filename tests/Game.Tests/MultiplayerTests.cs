@@ -100,6 +100,12 @@ namespace Game.Tests
                 Assert.Equal(1, raised[2]);
                 Assert.Equal(1, Convert.ToInt32(responses.Find(r => r.OperationCode == OperationCode.JoinGame)[ParameterCode.ActorNr]));
 
+                // The socket drops; the peer reconnects silently with its key and the room goes on.
+                host.GetType().GetMethod("TestReconnect").Invoke(host, null);
+                Thread.Sleep(300);
+                host.OpCustom(OperationCode.RaiseEvent, new Dictionary<byte, object> { { ParameterCode.Code, (byte)8 }, { ParameterCode.Data, "again" }, { 246, (byte)1 } }, true);
+                Pump(() => events.Exists(e => (byte)e[0] == 8), host);
+
                 // A second client in the lobby gets the room in its list, with its properties.
                 var seeker = NewWsNetPeer(master);
                 seeker.Connect(master, "test");

@@ -12,18 +12,23 @@ namespace GameServer
 
     public static partial class Api
     {
-        private static readonly Dictionary<int, MultiStage> Multi = new Dictionary<int, MultiStage>();
-
-        /// <summary>Mission 1: clear a stage; 2: have two characters; 3: draw a gacha three times.</summary>
+        /// <summary>The missions of mission_m by their type (MissionType): clear stages (23), make a party
+        /// of that many (2), power a job up (3); complete_condition is the count to reach.</summary>
         public static List<MissionState> Missions(GameState s, Account a)
         {
-            var current = new[] { a.Results.Count, a.Characters.Count, a.GachaHistory.Count };
-            var total = new[] { 1, 2, 3 };
-            return Enumerable.Range(1, 3).Select(id => {
+            return s.M.Db.Query("SELECT id, type, complete_condition FROM mission_m ORDER BY id").Select(r => {
+                int id = Masters.I(r["id"]), total;
+                int.TryParse(Convert.ToString(r["complete_condition"]), out total);
+                int value = 0;
+                switch (Masters.I(r["type"])) {
+                case 23: value = a.Results.Count; break;
+                case 2: value = a.Parties.Max(p => p.Members.Count); break;
+                case 3: value = a.Characters.SelectMany(ch => ch.Jobs).Count(j => j.Level > 1); break;
+                }
                 int done;
                 a.MissionDone.TryGetValue(id, out done);
-                int cur = Math.Min(current[id - 1], total[id - 1]);
-                return new MissionState { Id = id, Current = cur, Total = total[id - 1], Status = done > 0 ? 4 : (cur >= total[id - 1] ? 3 : 2) };
+                int cur = Math.Min(value, total);
+                return new MissionState { Id = id, Current = cur, Total = total, Status = done > 0 ? 4 : (cur >= total ? 3 : 2) };
             }).ToList();
         }
 
@@ -182,7 +187,7 @@ namespace GameServer
                 if (!Unlocked(c.S, a, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
                 var m = new MultiStage { Code = (int)c.S.NextId(), Master = a.PersonId, Stage = s };
                 m.Members.Add(a.PersonId);
-                Multi[m.Code] = m;
+                c.S.Multi[m.Code] = m;
                 return W.D("stage", MultiStageWire(c, m), "enemy_group_list", c.S.M.EnemyGroups(s), "invitation_path", "/multi/" + m.Code);
             });
             On("/multiquest/stage_start", c => {
@@ -208,7 +213,13 @@ namespace GameServer
                 a.Coin += s.Coin;
                 c.S.AddPersonExp(a, s.PersonExp);
                 var party = a.Parties.First(p => p.Id == a.CurrentPartyId);
-                foreach (var pm in party.Members) { c.S.AddJobExp(a.Character(pm.StackId), 10 * s.PersonExp); }
+                var mastered = new List<object>();
+                foreach (var pm in party.Members) {
+                    var chara = a.Character(pm.StackId);
+                    if (c.S.AddJobExp(a, chara, 10 * s.PersonExp) != null) {
+                        mastered.Add(W.D("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", c.S.M.JobMaster(chara.CurrentJob)["master_bonus"]));
+                    }
+                }
                 m.Ended = true;
                 var remain = c.Longs("remain_person_ids").Select(x => (int)x).ToList();
                 return W.D("history", W.D("id", m.Code, "person_id", a.PersonId, "result", c.Str("result"), "cleared", true, "score", null,
@@ -216,7 +227,7 @@ namespace GameServer
                         "enemy_drop", new List<object>(), "stage_drop", s.DropItemId.ToString(),
                         "partners", m.Members.Where(id => id != a.PersonId).Select(id => (object)W.SimplePerson(c.S, c.S.Person(id))).ToList(),
                         "random_drop", null, "initial_person_list", m.Members.Cast<object>().ToList()),
-                    "master_bonuses", new List<object>(), "achieved_mission_ids", new List<object>(), "first_encounters", new List<object>(),
+                    "master_bonuses", mastered, "achieved_mission_ids", new List<object>(), "first_encounters", new List<object>(),
                     "encounter_achieved_count", 0, "person", W.Person(c.S, a), "stage_unlocked", first, "next_area", null, "next_difficulty", null,
                     "mission_comp_incentive", null, "area_first_clear_incentive", null,
                     "stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null,
@@ -262,7 +273,7 @@ namespace GameServer
         private static MultiStage MultiOf(Call c)
         {
             MultiStage m;
-            if (!Multi.TryGetValue(c.Int("multi_stage_code"), out m)) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
+            if (!c.S.Multi.TryGetValue(c.Int("multi_stage_code"), out m)) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
             if (m.Ended) { throw new ApiException(ErrorCode.MULTIQUEST_ALREADY_ENDED); }
             return m;
         }

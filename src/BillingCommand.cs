@@ -11,7 +11,7 @@ using Jalvezo.Common;
 public class BillingCommand : BillingCommandBase {
 	private readonly BillingViewModel viewModel;
 
-	public BillingCommand(BillingViewModel viewModel) : base(Logger.Get<BillingCommand>()) {
+	public BillingCommand(BillingViewModel viewModel) : base(Jackpot.Logger.Get<BillingCommand>()) {
 		this.viewModel = viewModel;
 	}
 

@@ -19,19 +19,27 @@ namespace Jackpot
 		public static ApplicationCache Instance { get { return instance; } }
 
 		/// <summary>
-		/// The value under key, or default(T) when there is none or it is of another type.
+		/// The value under key, or default(T) when there is none.
 		/// </summary>
 		public T Get<T>(string key)
+		{
+			return Get(key, default(T));
+		}
+
+		/// <summary>
+		/// The value under key, or defaultValue when there is none or it is of another type.
+		/// </summary>
+		public T Get<T>(string key, T defaultValue)
 		{
 			object value;
 			lock (values)
 			{
 				if (!values.TryGetValue(key, out value))
 				{
-					return default(T);
+					return defaultValue;
 				}
 			}
-			return value is T ? (T)value : default(T);
+			return value is T ? (T)value : defaultValue;
 		}
 
 		public void Set<T>(string key, T value)

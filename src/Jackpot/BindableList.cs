@@ -9,7 +9,7 @@ namespace Jackpot
 	/// A list that tells its listeners what changed: Add, Remove, Update (items changed in place)
 	/// or Edit (the whole content replaced). Listeners get the list itself as sender.
 	/// </summary>
-	public class BindableList<T> : IEnumerable<T>
+	public class BindableList<T> : IList<T>
 	{
 		private readonly Notifier<ListChangedEventArgs<T>> notifier;
 		private readonly List<T> items;
@@ -64,9 +64,18 @@ namespace Jackpot
 			notifier.Unbind(handler);
 		}
 
-		public void UnbindAll()
+		public bool IsBinding(EventHandler<ListChangedEventArgs<T>> handler)
 		{
-			notifier.UnbindAll();
+			return notifier.IsBinding(handler);
+		}
+
+		/// <summary>
+		/// Tells the listeners the content anew (Edit), though nothing changed.
+		/// </summary>
+		public void ForceUpdate()
+		{
+			var all = items.ToArray();
+			Notify(ListChangedEventKind.Edit, Enumerable.Range(0, all.Length).ToArray(), all, all);
 		}
 
 		/// <summary>
@@ -92,16 +101,10 @@ namespace Jackpot
 			Notify(ListChangedEventKind.Add, new[] { items.Count - 1 }, new T[0], new[] { item });
 		}
 
-		public void AddRange(IEnumerable<T> newItems)
+		public void Insert(int index, T item)
 		{
-			var added = newItems.ToArray();
-			if (added.Length == 0)
-			{
-				return;
-			}
-			int start = items.Count;
-			items.AddRange(added);
-			Notify(ListChangedEventKind.Add, Enumerable.Range(start, added.Length).ToArray(), new T[0], added);
+			items.Insert(index, item);
+			Notify(ListChangedEventKind.Add, new[] { index }, new T[0], new[] { item });
 		}
 
 		public bool Remove(T item)
@@ -174,14 +177,6 @@ namespace Jackpot
 			Update(item => true, update);
 		}
 
-		/// <summary>
-		/// Tells the listeners that the item at index changed in place.
-		/// </summary>
-		public void Update(int index)
-		{
-			NotifyUpdate(new List<int> { index });
-		}
-
 		public int IndexOf(T item)
 		{
 			return items.IndexOf(item);
@@ -200,6 +195,16 @@ namespace Jackpot
 		public int FindIndex(Predicate<T> match)
 		{
 			return items.FindIndex(match);
+		}
+
+		public void CopyTo(T[] array, int arrayIndex)
+		{
+			items.CopyTo(array, arrayIndex);
+		}
+
+		bool ICollection<T>.IsReadOnly
+		{
+			get { return false; }
 		}
 
 		/// <summary>

@@ -61,9 +61,17 @@ namespace Jackpot
 			notifier.Unbind(handler);
 		}
 
-		public void UnbindAll()
+		public bool IsBinding(EventHandler<PropertyChangedEventArgs<T>> handler)
 		{
-			notifier.UnbindAll();
+			return notifier.IsBinding(handler);
+		}
+
+		/// <summary>
+		/// Tells the listeners the value anew (Update), though it did not change.
+		/// </summary>
+		public void ForceUpdate()
+		{
+			notifier.Notify(this, new PropertyChangedEventArgs<T>(PropertyChangedEventKind.Update, value, value));
 		}
 
 		public override string ToString()

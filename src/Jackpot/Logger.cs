@@ -23,6 +23,7 @@ namespace Jackpot
 		void Warn(string format, params object[] args);
 		void Error(string format, params object[] args);
 		void Fatal(string format, params object[] args);
+		void Fatal(Exception exception);
 	}
 
 	/// <summary>
@@ -63,6 +64,7 @@ namespace Jackpot
 			public void Warn(string format, params object[] args) { Write(LogLevel.Warn, format, args); }
 			public void Error(string format, params object[] args) { Write(LogLevel.Error, format, args); }
 			public void Fatal(string format, params object[] args) { Write(LogLevel.Fatal, format, args); }
+			public void Fatal(Exception exception) { Write(LogLevel.Fatal, "{0}", new object[] { exception }); }
 
 			private void Write(LogLevel messageLevel, string format, object[] args)
 			{

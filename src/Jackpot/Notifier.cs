@@ -40,9 +40,9 @@ namespace Jackpot
 			handlers.Remove(handler);
 		}
 
-		public void UnbindAll()
+		public bool IsBinding(EventHandler<TArgs> handler)
 		{
-			handlers.Clear();
+			return handlers.Contains(handler);
 		}
 
 		public void Notify(object sender, TArgs args)

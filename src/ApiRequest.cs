@@ -6,6 +6,7 @@ using User = Jalvezo.Common.User;
 using Jackpot.Network;
 using Peldaria;
 using Jalvezo.Common;
+using User = Jalvezo.Common.User;
 
 public static class ApiRequest
 {

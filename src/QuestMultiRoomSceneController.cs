@@ -3,6 +3,7 @@ using Jackpot;
 using Jalvezo.Common;
 using Peldaria;
 using Jalvezo.Extensions;
+using User = Jalvezo.Common.User;
 
 public class QuestMultiRoomSceneController : BaseSceneController
 {

@@ -33,6 +33,7 @@ namespace GameServer
         public readonly List<GachaDef> Gachas = new List<GachaDef> {
             new GachaDef { Id = 1, Type = 1, Title = "GACHA_TITLE_1", CostType = 3, Price = 5, BulkCount = 10, BulkPrice = 45, CharacterIds = new[] { 2, 3, 4, 5 }, AccessoryIds = new int[0] },
             new GachaDef { Id = 2, Type = 2, Title = "GACHA_TITLE_2", CostType = 5, Price = 1000, BulkCount = 10, BulkPrice = 9000, CharacterIds = new int[0], AccessoryIds = new[] { 1, 2, 3 } },
+            new GachaDef { Id = 4, Type = 3, Title = "GACHA_TITLE_4", CostType = 3, Price = 10, BulkCount = 10, BulkPrice = 90, CharacterIds = new[] { 4, 5 }, AccessoryIds = new int[0] },
             new GachaDef { Id = 3, Type = 4, Title = "GACHA_TITLE_3", CostType = 2, CostId = 20, Price = 1, BulkCount = 1, BulkPrice = 1, CharacterIds = new[] { 3, 5 }, AccessoryIds = new int[0] },
         };
         public readonly List<ShopDef> Shop = new List<ShopDef> {
@@ -43,6 +44,7 @@ namespace GameServer
         public readonly List<ExchangeDef> Exchange = new List<ExchangeDef> {
             new ExchangeDef { Id = 1, ShopId = 1, ItemId = 30, Require = 3, ContentType = 2, ContentId = 20, Amount = 1, Limit = 5 },
             new ExchangeDef { Id = 2, ShopId = 1, ItemId = 30, Require = 1, ContentType = 5, ContentId = 0, Amount = 500, Limit = 0 },
+            new ExchangeDef { Id = 3, ShopId = 1, ItemId = 30, Require = 5, ContentType = 11, ContentId = 5, Amount = 1, Limit = 1 },
         };
         /// <summary>Products of the stone shop (store ids), stone per product.</summary>
         public readonly List<KeyValuePair<string, int>> Products = new List<KeyValuePair<string, int>> {
@@ -154,11 +156,11 @@ namespace GameServer
 
         private static Dictionary<string, object> Enemy(long id, int model, int hp, int attack, int turn)
         {
-            var action = W.D("id", id, "name", "ENEMY_ACTION_" + id, "description", "ENEMY_ACTION_" + id, "trigger", 1, "trigger_value", turn,
+            var action = W.D("id", id, "name", "ENEMY_ACTION_" + id, "description", "ENEMY_ACTION_" + id, "trigger", 99, "trigger_value", 0,
                 "target_type", 1, "target_value", 1, "effect_type_values", new List<object> { W.D("type", 1, "value1", attack, "value2", 0) },
                 "effect_name", "attack", "panel_effect_m_id", 0);
             return W.D("id", id, "model_id", model, "hp", hp, "attack", attack, "defence", 10, "turn", turn,
-                "efficient_knight", 0, "efficient_wizard", 0, "efficient_gunner", 0, "actions", new List<object> { action });
+                "efficient_knight", 3, "efficient_wizard", model == 2 ? 4 : 3, "efficient_gunner", model == 3 ? 2 : 3, "actions", new List<object> { action });
         }
 
         public Dictionary<string, object> SpecialArea()

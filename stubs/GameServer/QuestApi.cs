@@ -231,11 +231,21 @@ namespace GameServer
             bool first = result == null;
             if (first) { result = new StageResult { StageId = s.Id, Difficulty = s.Difficulty }; a.Results.Add(result); }
             bool areaFirst = first && st.M.Stages.Where(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty).All(x => Cleared(a, x));
-            // Missions: clear, clear within the target turns, a chain of 5 or more.
+            // The stage's missions (quest_mission_m) by their type (QuestMissionCode) against the result.
             var achieved = new List<object>();
-            var now = new[] { true, d("total_turn") > 0 && d("total_turn") <= 10, d("max_chains") >= 5 };
-            for (int i = 0; i < 3; i++) {
-                if (now[i] && !result.Missions[i]) { result.Missions[i] = true; achieved.Add(i + 1); }
+            int continues = Masters.I(progress["continue_count"]);
+            foreach (var m in st.M.Db.Query("SELECT id, type, count FROM quest_mission_m WHERE id IN (1, 2, 3) ORDER BY id")) {
+                int id = Masters.I(m["id"]), count = Masters.I(m["count"]);
+                bool met;
+                switch (Masters.I(m["type"])) {
+                case 1: met = d("total_score") >= count; break;
+                case 2: met = d("total_turn") > 0 && d("total_turn") <= count; break;
+                case 7: met = continues == 0; break;
+                case 8: met = d("max_panels") >= count; break;
+                case 9: met = d("max_chains") >= count; break;
+                default: met = true; break;
+                }
+                if (met && !result.Missions[id - 1]) { result.Missions[id - 1] = true; achieved.Add(id); }
             }
             bool missionComplete = achieved.Count > 0 && result.Missions.All(m => m);
             int lastHigh = result.Highscore;
@@ -251,19 +261,22 @@ namespace GameServer
             st.AddPersonExp(a, s.PersonExp);
             int charaExp = 10 * s.PersonExp;
             int levelUps = 0;
+            var mastered = new List<object>();
             var party = a.Parties.FirstOrDefault(p => p.Id == Masters.I(progress["party_id"])) ?? a.Parties.First(p => p.Id == a.CurrentPartyId);
             foreach (var m in party.Members) {
                 var chara = a.Characters.FirstOrDefault(x => x.StackId == m.StackId);
                 if (chara == null) { continue; }
                 int before = chara.Jobs.First(j => j.JobId == chara.CurrentJob).Level;
-                st.AddJobExp(chara, charaExp);
+                if (st.AddJobExp(a, chara, charaExp) != null) {
+                    mastered.Add(W.D("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", st.M.JobMaster(chara.CurrentJob)["master_bonus"]));
+                }
                 levelUps += chara.Jobs.First(j => j.JobId == chara.CurrentJob).Level - before;
             }
             if (first) { st.Give(a, 3, 0, 1); }
             if (areaFirst) { st.Give(a, 3, 0, 5); }
             if (missionComplete) { st.Give(a, 3, 0, 1); }
             var next = st.M.Stages.Where(x => x.Difficulty == s.Difficulty).SkipWhile(x => x != s).Skip(1).FirstOrDefault();
-            return W.D("history", History(st, a, s, progress, partner, true, coin, charaExp, levelUps), "master_bonuses", new List<object>(),
+            return W.D("history", History(st, a, s, progress, partner, true, coin, charaExp, levelUps), "master_bonuses", mastered,
                 "mission_comp_incentive", missionComplete ? Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1) : null,
                 "area_first_clear_incentive", areaFirst ? Masters.Incentive(s.AreaId, "QUEST_AREA_FIRST_CLEAR", 3, 0, 5) : null,
                 "stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null,

@@ -68,8 +68,11 @@ namespace GameServer
             });
 
             On("/shop/content_list", c => {
+                // A shop (shop_m) sells the contents paid in its shop_type (ShopType: medal or coin).
                 var shops = c.Longs("shop_ids");
-                return W.D("shop_contents", c.S.M.Shop.Where(d => shops.Count == 0 || shops.Contains(d.CostType))
+                var types = c.S.M.Db.Query("SELECT id, shop_type FROM shop_m").Where(r => shops.Count == 0 || shops.Contains(Convert.ToInt64(r["id"])))
+                    .Select(r => Masters.I(r["shop_type"])).ToList();
+                return W.D("shop_contents", c.S.M.Shop.Where(d => types.Contains(d.CostType))
                     .Select(d => (object)ShopContent(d, c.S.Now)).ToList());
             });
             On("/shop/buy", c => {
@@ -92,8 +95,11 @@ namespace GameServer
             On("/item/exchange_list", c => W.D("shop_list", new List<object> { ExchangeShop(c) }));
             On("/item/exchange", c => Exchange(c));
             On("/item/exchange_job_tree", c => {
+                // The exchange of a character's job tree (external_job_tree): the character it gives.
+                var x = c.S.M.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
+                if (x == null || x.ContentType != 11) { throw new ApiException(ErrorCode.INVALID_EXCHANGE_TARGET); }
                 var d = Exchange(c);
-                var chara = c.A.Characters.First();
+                var chara = c.A.Characters.First(ch => ch.CharacterId == x.ContentId);
                 return W.D("character", W.Character(c.S, c.A, chara), "shop", d["shop"]);
             });
 

@@ -69,6 +69,7 @@ namespace GameServer
         public readonly Masters M;
         public readonly List<Account> Accounts = new List<Account>();
         public readonly List<FriendRequest> FriendRequests = new List<FriendRequest>();
+        public readonly Dictionary<int, MultiStage> Multi = new Dictionary<int, MultiStage>();
         public readonly string Symbol = Guid.NewGuid().ToString("N").Substring(0, 12);
         public long TimeOffset;
         private long nextId = 1000;
@@ -163,7 +164,12 @@ namespace GameServer
         public void Give(Account a, int contentType, int contentId, int amount)
         {
             switch (contentType) {
-            case 1: AddCharacter(a, contentId, M.CharacterJobs[contentId][0]); break;
+            case 1:
+            case 11:
+            case 12:
+                // A character, its job tree taken by exchange (external_job_tree), or a lent character.
+                AddCharacter(a, contentId, M.CharacterJobs[contentId][0]);
+                break;
             case 2: AddItem(a, contentId, amount); break;
             case 3: a.Stone += amount; break;
             case 5: a.Coin += amount; break;
@@ -220,13 +226,21 @@ namespace GameServer
             }
         }
 
-        public void AddJobExp(Chara c, int exp)
+        /// <summary>Adds exp to the character's current job; a job that reaches its max level is
+        /// mastered and gives its master bonus (the job master's accessory), which is returned.</summary>
+        public Accessory AddJobExp(Account a, Chara c, int exp)
         {
             var job = c.Jobs.First(j => j.JobId == c.CurrentJob);
             var def = M.Jobs[job.JobId];
-            int max = M.ExpPerLevel(def.Rarity) * (M.MaxLevel(def.Rarity) - 1);
+            int maxLevel = M.MaxLevel(def.Rarity);
+            bool wasMax = job.Level >= maxLevel;
+            int max = M.ExpPerLevel(def.Rarity) * (maxLevel - 1);
             job.Exp = Math.Min(max, job.Exp + exp);
             job.Level = 1 + job.Exp / M.ExpPerLevel(def.Rarity);
+            if (wasMax || job.Level < maxLevel) {
+                return null;
+            }
+            return AddAccessory(a, 1);
         }
     }
 }

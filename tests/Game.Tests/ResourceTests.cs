@@ -5,6 +5,8 @@ using Xunit;
 
 namespace Game.Tests
 {
+    // Runs frames of the process-wide engine stand-in, so it shares the Engine collection.
+    [Collection("Engine")]
     public class ResourceTests
     {
         [Fact]

@@ -52,9 +52,9 @@ public class AssetBundleMasterConnection:MasterConnection<AssetBundleMaster>
     {
         // Rows of every download type except these two are returned.
         return Load(string.Concat(
-            "download_type", " != ", (int) DownloadType.Additional,
+            "download_type", " != ", (int) DownloadType.additional,
             " AND ",
-            "download_type", " != ", (int) DownloadType.StageDepended));
+            "download_type", " != ", (int) DownloadType.stage_depended));
     }
 
     /// <summary>

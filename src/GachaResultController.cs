@@ -47,7 +47,7 @@ public class GachaResultController : MonoBehaviour
         }
         else
         {
-            var voiceEvent = this.IsGetCharacter ? CharacterVoiceManager.Events.Greeting : CharacterVoiceManager.Events.CallJob;
+            var voiceEvent = this.IsGetCharacter ? CharacterVoiceManager.Events.Greeting : CharacterVoiceManager.Events.GetJob;
             CharacterVoiceManager.Instance.Play(voiceEvent, this.CharacterId);
         }
 

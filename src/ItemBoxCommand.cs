@@ -7,7 +7,7 @@ using Jalvezo.Common;
 public class ItemBoxCommand {
 
     private static readonly ItemBoxSortUtil.Type DefaultSortType = ItemBoxSortUtil.Type.Newest;
-    private static readonly ItemBoxWhereUtil.Type DefaultWhereType = ItemBoxWhereUtil.Type.ALL;
+    private static readonly ItemBoxWhereUtil.Type DefaultWhereType = ItemBoxWhereUtil.Type.All;
 
     public ItemBoxViewModel boxVM;
 

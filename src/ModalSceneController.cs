@@ -34,6 +34,12 @@ public class ModalSceneController : BaseSceneController
 		SceneManager.CloseModalScene();
 	}
 
+	/// <summary>Closes this modal, e.g. when its effect has finished (a callback's target).</summary>
+	protected void SceneClose()
+	{
+		CloseModal();
+	}
+
 	protected override void OnEscape()
 	{
 		CloseModal();

@@ -39,7 +39,7 @@ public class SoundBankMasterConnection : MasterConnection<SoundBankMaster>
 	/// </summary>
 	public IEnumerable<SoundBankMaster> GetNotAdditionalOrStageDepended(PlatformType platformType)
 	{
-        return this.Load("platform = " + (int)platformType + " AND download_type != " + (int)DownloadType.ADDITIONAL + " AND download_type != " + (int)DownloadType.STAGE_DEPENDENT);
+        return this.Load("platform = " + (int)platformType + " AND download_type != " + (int)DownloadType.additional + " AND download_type != " + (int)DownloadType.stage_depended);
 	}
 
 	public IEnumerable<SoundBankMaster> GetScenarioBank(PlatformType platformType, int areaId)

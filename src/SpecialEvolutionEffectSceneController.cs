@@ -153,7 +153,7 @@ public class SpecialEvolutionEffectSceneController : ModalSceneController
 				sceneParam.JobMasterId,
 				texture,
 				sceneParam.NextJobModel,
-				SceneManager.CloseModalScene);
+				() => SceneManager.CloseModalScene());
 		});
 
 		var loadItems = new List<ILoadItem> { loadItem };

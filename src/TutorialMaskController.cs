@@ -74,7 +74,7 @@ public class TutorialMaskController : MonoBehaviour
     /// </summary>
     /// <param name="rect">穴を開ける範囲</param>
     /// <param name="isRatio">座標の情報が比率ならtrue、ピクセル数ならfalse</param>
-    public void InitHole(Rect rect, bool isRatio)
+    public void InitHole(Rect rect, bool isRatio = false)
     {
         // Ratio space runs 0..1 across the mask, with 0.5 at its centre.
         rect = isRatio ? rect : PixelToRatio(rect);

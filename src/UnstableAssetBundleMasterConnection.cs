@@ -53,7 +53,7 @@ public class UnstableAssetBundleMasterConnection : MasterConnection<UnstableAsse
 
     public IEnumerable<UnstableAssetBundleMaster> GetNotAdditionalOrStageDepended()
     {
-        return this.Load("download_type != " + (int)DownloadType.ADDITIONAL + " AND download_type != " + (int)DownloadType.STAGE_DEPENDENT);
+        return this.Load("download_type != " + (int)DownloadType.additional + " AND download_type != " + (int)DownloadType.stage_depended);
     }
 
     /// <summary>

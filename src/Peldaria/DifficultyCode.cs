@@ -5,6 +5,7 @@ namespace Peldaria
 	/// </summary>
 	public enum DifficultyCode
 	{
+		none = -1, // no difficulty: nothing shown (QuestDepartureDifficultyView)
 		special, // スペシャル
 		normal, // ノーマル
 		hard, // ハード

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections;
 using UnityEngine;
 using Peldaria;
+using Jalvezo.Common;
 
 /// <summary>
 /// Stage list for one area. Rows are rebuilt on every open and update, and removed on close.

@@ -1,4 +1,3 @@
-namespace Jalvezo {
 using UnityEngine;
 using Jalvezo.Common;
 
@@ -27,5 +26,4 @@ public class EffectLifeController : MonoBehaviour {
         }
         GameObject.Destroy(controller.gameObject);
     }
-}
 }

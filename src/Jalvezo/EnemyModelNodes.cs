@@ -1,4 +1,3 @@
-namespace Jalvezo {
 using UnityEngine;
 
 /// <summary>
@@ -34,5 +33,4 @@ public class EnemyModelNodes : MonoBehaviour, IModelNode {
     /// through the public fields.
     /// </summary>
     public GameObject Hud       { get { return HUDNode;     } }
-}
 }

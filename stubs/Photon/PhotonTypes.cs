@@ -440,9 +440,14 @@ public static class CustomTypes
 
 public static class PhotonExtensions
 {
+    /// <summary>
+    /// The object's view. Scene files, which would hold the views of scene objects, are not
+    /// shipped, so an object without one gets it here, as its scene would have given it.
+    /// </summary>
     public static PhotonView GetPhotonView(this GameObject go)
     {
-        return go.GetComponent<PhotonView>();
+        PhotonView view = go.GetComponent<PhotonView>();
+        return view != null ? view : go.AddComponent<PhotonView>();
     }
 
     public static bool AlmostEquals(this float target, float second, float floatDiff)

@@ -1,11 +1,13 @@
 using System;
 using System.Threading;
+using UnityEngine;
 
 namespace WSNet
 {
     /// <summary>
     /// Calls back once when the application has stayed paused (in the background) longer than the
-    /// limit. The host reports pauses through OnApplicationPause, as Unity does to its objects.
+    /// limit. Unity reports pauses to its objects' OnApplicationPause; a hidden object that lives
+    /// across scenes hands them on here.
     /// </summary>
     internal class BackgroundDetector
     {
@@ -18,6 +20,9 @@ namespace WSNet
         {
             this.onBackground = onBackground;
             this.limitMs = limitMs;
+            GameObject go = new GameObject("WSNetBackgroundDetector");
+            go.AddComponent<PauseListener>().Detector = this;
+            UnityEngine.Object.DontDestroyOnLoad(go);
         }
 
         public void OnApplicationPause(bool paused)
@@ -48,6 +53,19 @@ namespace WSNet
                 timer = null;
             }
             onBackground();
+        }
+
+        internal class PauseListener : MonoBehaviour
+        {
+            public BackgroundDetector Detector;
+
+            void OnApplicationPause(bool paused)
+            {
+                if (Detector != null)
+                {
+                    Detector.OnApplicationPause(paused);
+                }
+            }
         }
     }
 }

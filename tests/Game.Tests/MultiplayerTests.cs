@@ -115,6 +115,12 @@ namespace Game.Tests
                 Assert.Equal(4, listed.maxPlayers);
                 Assert.Equal(1234, Convert.ToInt32(listed.customProperties[":rc"]));
                 Assert.Equal(new object[] { "hi", 3 }, (object[])listed.customProperties["cm"]);
+                // Joining it through the lobby answers with its server.
+                responses.Clear();
+                seeker.OpCustom(OperationCode.JoinGame, new Dictionary<byte, object> { { ParameterCode.RoomName, roomName } }, true);
+                Pump(() => responses.Count > 0, seeker);
+                Assert.Equal(0, responses[0].ReturnCode);
+                Assert.Equal(address, responses[0][ParameterCode.Address]);
 
                 host.State = PeerState.Disconnecting;
                 host.Disconnect();

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Jackpot;
+using Jackpot.Messaging;
 using Jalvezo.Common;
 using Peldaria;
 using Jalvezo.Extensions;

@@ -14,8 +14,6 @@ namespace Jackpot.Billing
 	{
 		private static readonly BillingService instance = new BillingService();
 
-		private bool initialized;
-
 		private BillingService()
 		{
 		}
@@ -52,12 +50,14 @@ namespace Jackpot.Billing
 			FailurePurchase = failurePurchase;
 			RefreshReceipt = refreshReceipt;
 			PublicKeyAndroid = publicKeyAndroid;
-			initialized = true;
 		}
 
+		/// <summary>
+		/// Whether the store takes purchases on this device (whether or not Initialize has run).
+		/// </summary>
 		public bool IsBillingSupported()
 		{
-			return initialized && StoreService.IsAvailable;
+			return StoreService.IsAvailable;
 		}
 
 		/// <summary>

@@ -37,7 +37,7 @@ namespace Jackpot.Billing
 			var service = BillingService.Instance;
 			if (!service.IsBillingSupported() || queryRequest == null)
 			{
-				Fail(QueryError.InvalidOperation("billing is not ready"));
+				Fail(QueryError.InvalidOperation("billing is not supported, or no query request"));
 				return;
 			}
 			if (service.IsPurchasing)

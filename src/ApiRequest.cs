@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Jackpot;
 using Jackpot.Accounts;
 using Jackpot.Messaging;
+using User = Jalvezo.Common.User;
 using Jackpot.Network;
 using Peldaria;
 using Jalvezo.Common;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Jackpot;
-using Jackpot.Messaging;
 using Jalvezo.Common;
 using Peldaria;
 using Jalvezo.Extensions;

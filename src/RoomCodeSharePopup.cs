@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using Jackpot.Messaging;
 using Jalvezo.Common;
 using Peldaria;
 using Jackpot.Social.Invitation;

@@ -10,9 +10,14 @@ namespace Peldaria
 	public static class Localizer
 	{
 		/// <summary>
-		/// The key's text in the person's language (Japanese before any person data arrived),
-		/// formatted with the arguments. A key that the dictionary lacks, or a missing client
-		/// database, gives the key itself.
+		/// The language texts are given in: the signed-in person's (User keeps it in step with the
+		/// person data), Japanese until person data arrives.
+		/// </summary>
+		public static LanguageCode Language = LanguageCode.ja;
+
+		/// <summary>
+		/// The key's text in Language, formatted with the arguments. A key that the dictionary
+		/// lacks, or a missing client database, gives the key itself.
 		/// </summary>
 		public static string Translate(this string key, params object[] args)
 		{
@@ -47,7 +52,7 @@ namespace Peldaria
 			{
 				return key;
 			}
-			var text = User.Instance.Language == LanguageCode.ja ? entry.ja : entry.en;
+			var text = Language == LanguageCode.ja ? entry.ja : entry.en;
 			return text ?? key;
 		}
 	}

@@ -1,5 +1,9 @@
+using System;
+using System.IO;
 using Daughters;
 using Jalvezo.Common;
+using Microsoft.Data.Sqlite;
+using Peldaria;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +48,39 @@ namespace Game.Tests
             var again = ResourceManagerBridge.LoadPoolable("Default/Prefabs/UI/Common/Balloon", LifeTimeEnum.OnLevelChange, CategoryEnum.General, null, true);
             Assert.Same(spawned, again);
             Assert.True(again.activeSelf);
+        }
+
+        [Fact]
+        public void TranslateReadsTheKeysTextFromTheClientDatabaseDictionary()
+        {
+            var path = ClientDbFileSystem.DecryptedFilePath;
+            var backup = path + ".bak-" + Guid.NewGuid().ToString("N");
+            if (File.Exists(path)) File.Move(path, backup);
+            try
+            {
+                using (var setup = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
+                {
+                    setup.Open();
+                    var command = setup.CreateCommand();
+                    command.CommandText =
+                        "CREATE TABLE dictionary_m (common_keyword TEXT, en TEXT, ja TEXT);" +
+                        "INSERT INTO dictionary_m VALUES ('COMMON_OK', 'OK', 'はい'), ('QUEST_PRIOR_AREA_NO', 'Area {0}', 'エリア{0}');";
+                    command.ExecuteNonQuery();
+                }
+
+                Localizer.Language = LanguageCode.ja;
+                Assert.Equal("はい", Localizer.Translate(DictionaryKeys.Common.Ok));
+                Assert.Equal("エリア7", DictionaryKeys.QuestPrior.AreaNo.Translate(7));
+                Localizer.Language = LanguageCode.en;
+                Assert.Equal("Area 7", DictionaryKeys.QuestPrior.AreaNo.Translate(7));
+                Assert.Equal("NO_SUCH_KEY", Localizer.Translate("NO_SUCH_KEY"));
+            }
+            finally
+            {
+                Localizer.Language = LanguageCode.ja;
+                File.Delete(path);
+                if (File.Exists(backup)) File.Move(backup, path);
+            }
         }
     }
 }

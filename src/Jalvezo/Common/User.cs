@@ -61,7 +61,20 @@ namespace Jalvezo.Common
 
 		public int PersonId { get; set; }
 
-		public PrivatePerson PersonInfo { get; set; }
+		/// <summary>
+		/// Setting it also sets the language the game's texts are given in.
+		/// </summary>
+		public PrivatePerson PersonInfo
+		{
+			get { return personInfo; }
+			set
+			{
+				personInfo = value;
+				Localizer.Language = Language;
+			}
+		}
+
+		private PrivatePerson personInfo;
 
 		public List<PersonBattleParty> Parties { get; set; }
 

@@ -9,14 +9,9 @@ using Jalvezo.Utils;
 
 public interface IUnit
 {
-    IModelNode UnitNode { get; }
     QuestUnitData UnitData { get; }
-    GameObject GameObject { get; }
     int Attack { get; }
     int MaxHp { get; }
-    int TotalHp { get; }
-    int CurrentHp { get; }
-    int JudgeHp { get; }
 }
 
 public class QuestEnemyUnit : MonoBehaviour, IUnit, IQuestUnit

@@ -11,14 +11,14 @@ public class PersonExpBarTransition : ExpBarTransition
 {
 	private List<PersonLevelMaster> levelMasters;
 
-	public void InitTransition(int currentTotalExp, int gainExp, Action callbackPerUpdate, Action<int> levelUpEvent,
-		Action endEvent)
+	public void InitTransition(int currentTotalExp, int gainExp, Action endEvent, Action<int> levelUpEvent,
+		Action transitionEndEvent)
 	{
 		using (var connection = new PersonLevelMasterConnection())
 		{
 			levelMasters = connection.GetAll().OrderByDescending(master => master.level_exp).ToList();
 		}
-		base.InitTransition(currentTotalExp, gainExp, callbackPerUpdate, levelUpEvent, endEvent);
+		base.InitTransition(currentTotalExp, gainExp, endEvent, levelUpEvent, transitionEndEvent);
 	}
 
 	/// <summary>

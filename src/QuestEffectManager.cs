@@ -348,7 +348,7 @@ public class QuestEffectManager : MonoBehaviour
     /// <param name="isWorldDefaultRotation">回転をワールドのデフォルトの値に変更するか</param>
     public GameObject Play(string path, GameObject target, Vector3 pos, Action handler = null, int layer = 0, bool isDestroy = true, bool isWorldDefaultScale = false, bool isWorldDefaultRotation = false)
     {
-        var obj = EffectManager.Instance.Play(path, target, pos, handler: handler, isDestroy: isDestroy);
+        var obj = EffectManager.Instance.Play(path, target, pos, endHandler: handler, isDestroy: isDestroy);
 
         // The layer is only reapplied when it differs, which avoids walking the whole hierarchy on
         // every play. The default layer of 0 sends effects to the default layer unless a caller
@@ -823,7 +823,7 @@ public class QuestEffectManager : MonoBehaviour
     /// <param name="coinAnimationEndHandler">コインが出し終わった時のハンドラー</param>
     /// <param name="endHandler">全てのエフェクトが終了したときのハンドラ</param>
     /// <returns>再生されたエフェクト</returns>
-    public GameObject EnemyDropCoinEffect(QuestEnemyUnit unit, int coin, Vector3 endPoint, System.Action<int> coinAnimationEndHandler, Action endHandler)
+    public GameObject EnemyDropCoinEffect(QuestEnemyUnit unit, int coin, Vector3 endPoint, System.Action<int> coinAnimationEndHandler, Action endHandler = null)
     {
         var path = EffectFileSystem.GetPrefabPath(ResourceFormat.Bundle, EnemyDropCoin);
         // isDestroy is false here, so the coin effect is not removed automatically by the effect
@@ -924,7 +924,7 @@ public class QuestEffectManager : MonoBehaviour
     public GameObject UIEnemyActionNameEffect(GameObject target, Action handler)
     {
         var path = EffectFileSystem.GetPrefabPath(ResourceFormat.Local, UIEnemyActionName);
-        var obj = EffectManager.Instance.Play(path, target, Vector3.zero, handler: handler, isDestroy : true);
+        var obj = EffectManager.Instance.Play(path, target, Vector3.zero, endHandler: handler, isDestroy : true);
         return obj;
     }
 
@@ -937,7 +937,7 @@ public class QuestEffectManager : MonoBehaviour
     public GameObject UIEnemyActionDescriptionEffect(GameObject target, Action handler)
     {
         var path = EffectFileSystem.GetPrefabPath(ResourceFormat.Local, UIEnemyActionDescription);
-        var obj = EffectManager.Instance.Play(path, target, Vector3.zero, handler: handler, isDestroy : true);
+        var obj = EffectManager.Instance.Play(path, target, Vector3.zero, endHandler: handler, isDestroy : true);
         return obj;
     }
 
@@ -962,7 +962,7 @@ public class QuestEffectManager : MonoBehaviour
     public GameObject UIStartManaburstEffect(GameObject target, Action handler)
     {
         var path = EffectFileSystem.GetPrefabPath(ResourceFormat.Local, UIStartManaburst);
-        var obj = EffectManager.Instance.Play(path, target, Vector3.zero, handler: handler, isDestroy : true);
+        var obj = EffectManager.Instance.Play(path, target, Vector3.zero, endHandler: handler, isDestroy : true);
         return obj;
     }
 
@@ -1028,7 +1028,7 @@ public class QuestEffectManager : MonoBehaviour
                 break;
         }
 
-        GameObject obj = EffectManager.Instance.Play(path, target, pos, handler: handler, isDestroy : true);
+        GameObject obj = EffectManager.Instance.Play(path, target, pos, endHandler: handler, isDestroy : true);
 
         return obj;
     }
@@ -1054,7 +1054,7 @@ public class QuestEffectManager : MonoBehaviour
                 break;
         }
 
-        GameObject obj = EffectManager.Instance.Play(path, target, pos, handler: handler, isDestroy : true);
+        GameObject obj = EffectManager.Instance.Play(path, target, pos, endHandler: handler, isDestroy : true);
 
         return obj;
     }
@@ -1297,7 +1297,7 @@ public class QuestEffectManager : MonoBehaviour
     /// <param name="position">エフェクトの再生開始座標</param>
     /// <param name="rotateZ">Z軸の回転</param>
     /// <returns>再生されたエフェクト</returns>
-    public GameObject UIArrowEffect(GameObject parent, Vector3 position, float rotateZ)
+    public GameObject UIArrowEffect(GameObject parent, Vector3 position, float rotateZ = 0f)
     {
         var path = EffectFileSystem.GetPrefabPath(ResourceFormat.Local, UIArrow);
         GameObject obj = Play(path, parent, position, null, uiLayer, isDestroy : true);

@@ -283,13 +283,13 @@ public class QuestEnemyUnitCtrl : MonoBehaviour {
 					QuestEnemyUnit.QuestEnemyPositionType positon = QuestEnemyUnit.QuestEnemyPositionType.Center;
 						switch (j) {
 						case 0:
-							positon =  enemy.Data.ModelMaster.size.Equals(maxSize) ? QuestEnemyUnit.QuestEnemyPositionType.BackRight : 	QuestEnemyUnit.QuestEnemyPositionType.CenterRight;
+							positon =  enemy.Data.ModelMaster.size.Equals(maxSize) ? QuestEnemyUnit.QuestEnemyPositionType.RightBack : 	QuestEnemyUnit.QuestEnemyPositionType.CenterRight;
 							break;
 						case 1:
 							positon =  enemy.Data.ModelMaster.size.Equals(maxSize) ? QuestEnemyUnit.QuestEnemyPositionType.Right : 		QuestEnemyUnit.QuestEnemyPositionType.CenterLeft;
 							break;
 						case 2:
-							positon =  enemy.Data.ModelMaster.size.Equals(maxSize) ? QuestEnemyUnit.QuestEnemyPositionType.FrontRight : 	QuestEnemyUnit.QuestEnemyPositionType.FrontLeft;
+							positon =  enemy.Data.ModelMaster.size.Equals(maxSize) ? QuestEnemyUnit.QuestEnemyPositionType.Right : 	QuestEnemyUnit.QuestEnemyPositionType.Left;
 							break;
 						}
 					enumArray.Add(positon);

@@ -111,7 +111,7 @@ public class QuestMapEffectManager
     /// The stage flag passed in may be overridden here. SetMultiAndStageRelease runs before Save so
     /// the stored state holds the final values.
     /// </summary>
-    public void Update(int? unlockedAreaId, int? unlockedDifficulty, bool isStageUnlocked)
+    public void Update(int? unlockedAreaId, int? unlockedDifficulty = null, bool isStageUnlocked = false)
     {
         this.UnlockedAreaId = unlockedAreaId;
         this.UnlockedDifficulty = unlockedDifficulty;

@@ -837,7 +837,7 @@ public class QuestSceneCtrl : BaseSceneController
 		// The person data is refreshed before leaving; extra-difficulty quests go back to the
 		// special quest map.
 		ApiRequest.Call<PersonMeResponse>(null, (Dictionary<string, object> response) => {
-			if(startInfo.difficulty != DifficultyCode.extra)
+			if(startInfo.difficulty != DifficultyCode.special)
 			{
 				SceneManager.GotoSceneWithMenuSet(SceneName.QuestMap, null);
 			}

@@ -19,7 +19,7 @@ public class QuestTutorialMaskController
     /// Each step's Next is wired to start the following step, and the last step's Next calls
     /// finishHandler. The list is cleared afterwards, so steps stacked later start a new chain.
     /// </summary>
-    public void Exec(Action finishHandler)
+    public void Exec(Action finishHandler = null)
     {
         if (0 < datas.Count) {
             QuestTutorialMaskData latestData = datas[0];
@@ -169,7 +169,7 @@ public class QuestTutorialMaskData
     void ShowMaskWithHole()
     {
         maskController.gameObject.SetActive(true);
-        maskController.InitHole(HoleRect);
+        maskController.InitHole(HoleRect, false);
         maskController.InitDescriptionUI(Description, PositionType, 0f, ShowArrow);
         maskController.SetEnabledEntireMaskCollider(true);
         maskController.SetEvent(Next);
@@ -182,7 +182,7 @@ public class QuestTutorialMaskData
     void ShowMaskWithHoleTouchEnable()
     {
         maskController.gameObject.SetActive(true);
-        maskController.InitHole(HoleRect);
+        maskController.InitHole(HoleRect, false);
         maskController.InitDescriptionUI(Description, PositionType, 0f, ShowArrow);
         maskController.SetEnabledEntireMaskCollider(false);
         maskController.SetEvent(Next);

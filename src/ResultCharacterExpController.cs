@@ -225,7 +225,7 @@ public class ResultCharacterExpController : MonoBehaviour
         // Only one level-up effect and sound play however many levels were skipped.
         if (levelUpCount > 0)
         {
-            GameObject effect = EffectManager.Instance.Play(LevelUpEffectPrefab, expBar.transform.parent.gameObject, LevelUpEffectOffset, force: true);   
+            GameObject effect = EffectManager.Instance.Play(LevelUpEffectPrefab, expBar.transform.parent.gameObject, LevelUpEffectOffset);   
             EffectManager.Instance.Play(levelupAura);
             SoundManager.Instance.PostEvent(SoundEvents.Se.Result.PlayLevelUp);
         }
@@ -241,7 +241,7 @@ public class ResultCharacterExpController : MonoBehaviour
         level++;
         SetLevelText();
 
-        var effect = EffectManager.Instance.Play(LevelUpEffectPrefab, expBar.transform.parent.gameObject, LevelUpEffectOffset, force: true);
+        var effect = EffectManager.Instance.Play(LevelUpEffectPrefab, expBar.transform.parent.gameObject, LevelUpEffectOffset);
         EffectManager.Instance.Play(levelupAura);
         SoundManager.Instance.PostEvent(SoundEvents.Se.Result.PlayLevelUp);
     }
@@ -277,7 +277,7 @@ public class ResultCharacterExpController : MonoBehaviour
     /// </summary>
     private void ShowExpEffect()
     {
-        var effect = EffectManager.Instance.Play(ExpEffectPrefab, expBar.transform.parent.gameObject, ExpEffectOffset, force: true);
+        var effect = EffectManager.Instance.Play(ExpEffectPrefab, expBar.transform.parent.gameObject, ExpEffectOffset);
         // The exp text is set only when the spawned effect carries a LabelEffectController.
         LabelEffectController ctrl = effect.GetComponent<LabelEffectController>();
         if (ctrl != null)
@@ -289,7 +289,7 @@ public class ResultCharacterExpController : MonoBehaviour
     /// </summary>
     private void ShowEffectActivateEffect()
     {
-        EffectManager.Instance.Play(EffectActivateEffectPrefab, expBar.transform.parent.gameObject, EffectActivateEffectOffset, force: true);
+        EffectManager.Instance.Play(EffectActivateEffectPrefab, expBar.transform.parent.gameObject, EffectActivateEffectOffset);
         SoundManager.Instance.PostEvent(SoundEvents.Se.Result.PlaySkillBonus);
     }
 

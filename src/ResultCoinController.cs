@@ -140,7 +140,7 @@ public class ResultCoinController : MonoBehaviour
     /// </summary>
     private void ShowEffectActivateEffect()
     {
-        EffectManager.Instance.Play(EffectActivateEffectPrefab, gameObject, EffectActivateEffectOffset, force: true);
+        EffectManager.Instance.Play(EffectActivateEffectPrefab, gameObject, EffectActivateEffectOffset);
         SoundManager.Instance.PostEvent(SoundEvents.Se.Result.PlaySkillBonus);
     }
     #region

@@ -213,7 +213,7 @@ public class ResultMissionController : QuestResultBaseController
                 }
             });
         });
-        EffectManager.Instance.Play(ClearEffet, item.gameObject, force: true);
+        EffectManager.Instance.Play(ClearEffet, item.gameObject);
         // The sound event name is the prefix plus the order number (1, 2, 3), so there is one
         // sound per position.
         SoundManager.Instance.PostEvent(SoundEvents.Se.Result.PlayMissionClearPrefix + count);
@@ -225,7 +225,7 @@ public class ResultMissionController : QuestResultBaseController
         compRewardContainer.SetActive(true);
         TimeManager.Instance.Add(CompleteEffetViewDelay, () =>
         {
-            GameObject reward = EffectManager.Instance.Play(RewordEffet, compRewardContainer.gameObject, startEvent: null, force: false);
+            GameObject reward = EffectManager.Instance.Play(RewordEffet, compRewardContainer.gameObject);
             CommonRewardEffectController ctrl = reward.GetComponent<CommonRewardEffectController>();
             ctrl.SetData(completeReward, doubleText: true);
         });

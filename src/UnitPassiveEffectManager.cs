@@ -18,11 +18,11 @@ public class UnitPassiveEffectManager
 		ChainToHeal,
 	}
 
-	private IQuestUnit unit;
+	private IUnit unit;
 
 	private readonly Dictionary<EffectionType, List<PassiveEffectBase>> effects = new Dictionary<EffectionType, List<PassiveEffectBase>>();
 
-	public void Init(IQuestUnit unit)
+	public void Init(IUnit unit)
 	{
 		this.unit = unit;
 		ClearEffects();

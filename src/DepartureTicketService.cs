@@ -68,9 +68,9 @@ public static class DepartureTicketService
 
 	private static void GotoSoloQuest(QuestDepartureTicket ticket)
 	{
-		// Helpers of type Other or Supporter make the solo run a trial. Every other relation type
+		// Helpers of type Adventurer or Supporter make the solo run a trial. Every other relation type
 		// passes false.
-		var isTrial = ticket.Helper.Type == Helper.RelationType.Other || ticket.Helper.Type == Helper.RelationType.Supporter;
+		var isTrial = ticket.Helper.Type == Helper.RelationType.Adventurer || ticket.Helper.Type == Helper.RelationType.Supporter;
 		var param = QuestSceneCtrl.CreateParams(ticket.AreaId, ticket.StageId, ticket.Difficulty, ticket.Party, ticket.Helper.Id, ticket.Helper.Leader, isTrial, new QuestBoostLevel(ticket.BoostContents));
 		SceneManager.GotoQuest(param);
 	}
@@ -101,7 +101,7 @@ public static class DepartureTicketService
 		// Only NG_WORD gets a custom handler here, and it opens the toast form of the notice.
 		var errorActionList = new Dictionary<ErrorCode, System.Action>()
 		{
-			{ ErrorCode.NG_WORD, () => NgWordErrorNotice.Open(NgWordErrorNotice.PopupType.Toast)},
+			{ ErrorCode.NG_WORD, () => NgWordErrorNotice.Open(NgWordErrorNotice.PopupType.Toast, null)},
 		};
 		ApiRequest.Call<MultiQuestOfferResponse>(sendData, (res) =>
 		{
@@ -111,7 +111,7 @@ public static class DepartureTicketService
 			var roomParam = ticket.CreateRoomParameter(offerResponse.stage.code);
 			// The room is created only after the connection succeeds. The room scene opens only
 			// after both steps succeed.
-			PhotonService.Instance.Connect(onConnected: () =>
+			PhotonService.Instance.Connect(onSuccessed: () =>
 			{
 				PhotonService.Instance.CreateRoom(owner, titleChara, offerResponse.enemy_group_list,
 				roomParam, onSucceeded: () =>

@@ -247,7 +247,7 @@ public class OfferAreaListView : MonoBehaviour {
 	/// </summary>
 	void LoadQuestBg(List<OfferAreaRowView> rowViews, Action callback) {
 		var load = Jalvezo.Common.LoadSequence.Create (Daughters.LifeTimeEnum.OnLevelChange, 
-			Daughters.CategoryEnum.QuestMap, useNetwork:true);
+			Daughters.CategoryEnum.QuestMap, visibleLoadView:true);
 
 		foreach (var view in rowViews) {
 			load.AddLoadItem (view.GetTextureLoadItem ());

@@ -26,7 +26,7 @@ public class QuestDepartureDifficultyView : MonoBehaviour
 		hard.gameObject.SetActive(difficulty == DifficultyCode.hard);
 		veryHard.gameObject.SetActive(difficulty == DifficultyCode.veryhard);
 		
-		if (difficulty == DifficultyCode.special)
+		if (difficulty == DifficultyCode.none)
 			difficultyLabel.text = string.Empty;
 		else
 			difficultyLabel.text = Localizer.Translate(DictionaryKeys.QuestPrior.DifficultyNameByCode[(int)difficulty]);

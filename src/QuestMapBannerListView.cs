@@ -59,7 +59,7 @@ public class QuestMapBannerListView : MonoBehaviour {
 	}
 
 	private void LoadBannerAssets(List<Peldaria.HomeInformationMaster> infomations, Action onLoadFinish) {
-		var load = LoadSequence.Create (LifeTimeEnum.Short, CategoryEnum.QuestMap, useNetwork: true);
+		var load = LoadSequence.Create (LifeTimeEnum.Short, CategoryEnum.QuestMap, visibleLoadView: true);
 
 		for (int i = 0; i < infomations.Count && i < this.banners.Count; i++) {
 			// Copying the index keeps each lambda from capturing the shared loop variable.

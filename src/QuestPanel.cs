@@ -27,7 +27,7 @@ public class QuestPanel : MonoBehaviour
 	private										QuestPanelColorType		panelColorType				= QuestPanelColorType.None;
 	private										QuestPanelStateType		panelStateType				= QuestPanelStateType.Normal;
 	private										QuestCharacterUnit		onUnit						= null;
-	private										QuestPanelIndex			index						= null;
+	private										QuestPanelIndex			index						= new QuestPanelIndex();
 	private										GameObject				onUnitTypeEffect			= null;
 	private										GameObject				validChainEffect			= null;
 	private										GameObject				stateTypeEffect				= null;

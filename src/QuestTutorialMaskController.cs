@@ -169,7 +169,7 @@ public class QuestTutorialMaskData
     void ShowMaskWithHole()
     {
         maskController.gameObject.SetActive(true);
-        maskController.InitHole(HoleRect, false);
+        maskController.InitHole(HoleRect);
         maskController.InitDescriptionUI(Description, PositionType, 0f, ShowArrow);
         maskController.SetEnabledEntireMaskCollider(true);
         maskController.SetEvent(Next);
@@ -182,7 +182,7 @@ public class QuestTutorialMaskData
     void ShowMaskWithHoleTouchEnable()
     {
         maskController.gameObject.SetActive(true);
-        maskController.InitHole(HoleRect, false);
+        maskController.InitHole(HoleRect);
         maskController.InitDescriptionUI(Description, PositionType, 0f, ShowArrow);
         maskController.SetEnabledEntireMaskCollider(false);
         maskController.SetEvent(Next);

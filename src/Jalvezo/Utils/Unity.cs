@@ -176,7 +176,7 @@ namespace Jalvezo.Utils
         /*
          * 指定のz座標に配置されたワールド座標を取得する
          * */
-        public static Vector3 GetWorldPositionByNGUI(Vector3 targetPositon, Camera camera, float z, float virtualWidth = VirtualWidth)
+        public static Vector3 GetWorldPositionByNGUI(this Vector3 targetPositon, Camera camera, float z, float virtualWidth = VirtualWidth)
         {
             var ratio = Screen.width / virtualWidth;
             targetPositon *= ratio;

@@ -40,6 +40,13 @@ public class BaseSceneController : MonoBehaviour
 		set { isShowFooter = value; }
 	}
 
+	/// <summary>Whether a tap shows the touch effect while this scene runs (the battle turns it off).</summary>
+	protected bool IsEnableTouchEffect
+	{
+		get { return TouchEffectManager.Instance.IsActive; }
+		set { if (value) TouchEffectManager.Instance.Activate(); else TouchEffectManager.Instance.Deactivate(); }
+	}
+
 	/// <summary>Keeps this scene's root object across scene loads.</summary>
 	protected void DontDestroyOnLoad()
 	{

@@ -114,7 +114,7 @@ public static class DepartureTicketService
 			PhotonService.Instance.Connect(onSuccessed: () =>
 			{
 				PhotonService.Instance.CreateRoom(owner, titleChara, offerResponse.enemy_group_list,
-				roomParam, onSucceeded: () =>
+				roomParam, onSuccessed: () =>
 			{
 				GotoMultiQuestRoom(ticket.Party.page_id, offerResponse.InvitationUrl);
 			}, onFailed: OnFailedCreateRoom);

@@ -89,7 +89,7 @@ public class QuestDepartureSoloPartyView : MonoBehaviour
 	{
 		// The popup receives the current stone balance. The chosen contents are stored and the
 		// popup closes.
-		CustomStackPopupManager.Instance.Open("Default/Prefabs/UI/Common/BoostContentListPopupView").GetComponent<QuestBoostContentListPopupView>().Initialize(ticketCommand.GetBoostContents(), User.Instance.PersonInfo.stone, isFixedBoost: false, delegate(List<QuestBoostContent> boostContents)
+		CustomStackPopupManager.Instance.Open("Default/Prefabs/UI/Common/BoostContentListPopupView").GetComponent<QuestBoostContentListPopupView>().Initialize(ticketCommand.GetBoostContents(), User.Instance.PersonInfo.stone, isReadonly: false, delegate(List<QuestBoostContent> boostContents)
 		{
 			ticketCommand.UpdateBoostContents(boostContents);
 			CustomStackPopupManager.Instance.Close();

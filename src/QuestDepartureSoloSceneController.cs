@@ -45,8 +45,7 @@ public class QuestDepartureSoloSceneController : BaseSceneController
         (
             null,
             _ => observer.FinishAsyncProcess(),
-            null,
-            isShowCommonErrorDialog: false
+            null
         );
 
         // 編成モデルの先行DL
@@ -126,7 +125,7 @@ public class QuestDepartureSoloSceneController : BaseSceneController
 
         // The partner search response saved during SceneLoadEvent is read back here rather than
         // requested again.
-        var response = ApiResponseHelper.GetResponseInstance<QuestPartnerSearchResponse>(isResponse: true);
+        var response = ApiResponseHelper.GetResponseInstance<QuestPartnerSearchResponse>();
         var helpers = CreateHelper(response);
 
         var contents = DepartureTicketService.CreateBoostContents();

@@ -329,9 +329,9 @@ public partial class QuestResultSceneController : BaseSceneController
     
     private static void OnClearApiResponse(QuestResultSceneParams sceneParam, QuestClearResponse response)
     {
-        // Map unlock effects are queued only for non-NORMAL difficulty. NORMAL clears show their
+        // Map unlock effects are queued only for non-special difficulty. Special clears show their
         // effect through the special quest map params in GotoQuestMap.
-        if (sceneParam.Difficulty != DifficultyCode.NORMAL) {
+        if (sceneParam.Difficulty != DifficultyCode.special) {
             QuestMapEffectManager.Instance.Update (response.nextArea, response.nextDifficulty, response.stageUnlocked);
         }
         
@@ -433,9 +433,9 @@ public partial class QuestResultSceneController : BaseSceneController
         ApiRequest.Call<PersonMeResponse>(null, response =>
         {
             SoundManager.Instance.PostEvent(SoundEvents.Bgm.Quest.StopWin);
-            // NORMAL difficulty goes to the special quest map with the clear incentives, and the
+            // Special difficulty goes to the special quest map with the clear incentives, and the
             // other difficulties go to the regular map.
-            if (this.sceneParam.Difficulty != DifficultyCode.NORMAL) {
+            if (this.sceneParam.Difficulty != DifficultyCode.special) {
                 SceneManager.GotoSceneWithMenuSet (SceneName.QuestMap);
             } else {
                 var param = SpecialQuestMapSceneController.CreateClearEffectParams (this.sceneParam.AreaId, this.sceneParam.StageId, this.response.areaClearIncentive, this.response.stageClearIncentive);

@@ -302,7 +302,7 @@ public class ResultFriendRequestController : QuestResultBaseController
     {
         GameObject obj = EffectManager.Instance.Play(
             CommonRewardEffectPath,
-            effectEmitter[effectCount], startEvent: null, force: false);
+            effectEmitter[effectCount]);
         CommonRewardEffectController ctrl = obj.GetComponent<CommonRewardEffectController>();
         ctrl.SetData(stoneId, Localizer.Translate(DictionaryKeys.Quest.FriendBonus), newEncountIncentiveCount, doubleText: true);
         // OnUpdate compares this count with NewUserCount to decide when to show the button.
@@ -340,8 +340,7 @@ public class ResultFriendRequestController : QuestResultBaseController
                 {
                     SendRequest();
                 },
-                onError,
-                skipErrorAlert: false);
+                onError);
         }
         else
         {

@@ -5,7 +5,7 @@ namespace MiniJSON {
 		/// <summary>
 		/// Returns default only when the key is absent; a non-string value gives null.
 		/// </summary>
-		public static string GetString(Dictionary<string, object> json, string key, string defaultValue = "") {
+		public static string GetString(this Dictionary<string, object> json, string key, string defaultValue = "") {
 			if (json.ContainsKey(key)) {
 				return ObjectToString( json[key] );
 			}
@@ -92,7 +92,7 @@ namespace MiniJSON {
 			}
 		}
 		
-		public static List<object> GetList(Dictionary<string, object> json, string key) {
+		public static List<object> GetList(this Dictionary<string, object> json, string key) {
 			return GetList(json, key, new List<object>(0));
 		}
 		

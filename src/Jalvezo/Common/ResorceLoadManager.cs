@@ -158,6 +158,14 @@ namespace Jalvezo.Common
 			return result;
 		}
 
+		/// <summary>
+		/// Load items that only download the models (ExecDownload): nothing is placed.
+		/// </summary>
+		public static List<CharacterLoadItem> GetCharacterModelLoadItems(ResourceFormat format, List<CharacterModelInfo> infoList)
+		{
+			return GetCharacterModelLoadItems(format, infoList, null, false, 0, 0);
+		}
+
 		public static List<CharacterLoadItem> GetCharacterModelLoadItems(
 			ResourceFormat format,
 			List<CharacterModelInfo> infoList,

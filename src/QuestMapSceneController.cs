@@ -200,7 +200,7 @@ public class QuestMapSceneController : BaseSceneController
         var descPartyCharacter = User.Instance.Parties[0].leader;
 
         // クエストマップはほとんど全てのプレイヤーが訪れるのでロードをBulkDownloadServiceやネットワークに移譲して並列化する
-        var loadSequence = LoadSequence.Create(LifeTimeEnum.Short, CategoryEnum.Profile, isImmediately: true);
+        var loadSequence = LoadSequence.Create(LifeTimeEnum.Short, CategoryEnum.Profile);
         {
             loadSequence.AddLoadItem(LoadItemHelper.GetPartyCharacterLoadItem(ResourceFormat.Bundle, descPartyCharacter));
             loadSequence.AddDownloadFiles(BulkDownloadService.GetQuestAreaFiles(CurrentQuest.Instance.AreaId));

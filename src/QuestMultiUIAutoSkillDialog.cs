@@ -1,5 +1,6 @@
 using DictionaryKeys = Jalvezo.Common.DictionaryKeys;
 using PhotonService = Jalvezo.Common.PhotonService;
+using Peldaria;
 
 /// <summary>
 /// マルチ用オートスキル確認ダイアログ

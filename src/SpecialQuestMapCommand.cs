@@ -75,7 +75,7 @@ public class SpecialQuestMapCommand
     /// </summary>
     private void RequestUpdateUser()
     {
-        ApiRequest.Call<PersonMeResponse>(null);
+        ApiRequest.Call<PersonMeResponse>(null, _ => { });
     }
 
     /// <summary>

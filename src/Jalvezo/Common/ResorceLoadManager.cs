@@ -291,6 +291,14 @@ namespace Jalvezo.Common
 				);
 		}
 
+		/// <summary>
+		/// A load item that only downloads the character's model (ExecDownload): nothing is placed.
+		/// </summary>
+		public static CharacterLoadItem GetPartyCharacterLoadItem(ResourceFormat format, PartyCharacter character)
+		{
+			return GetPartyCharacterLoadItem(format, character, null, false, 0, 0);
+		}
+
 		public static CharacterLoadItem GetPartyCharacterLoadItem(
 			ResourceFormat format,
 			PartyCharacter character,

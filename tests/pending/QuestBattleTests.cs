@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Microsoft.Data.Sqlite;
+using Peldaria;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The rules a quest stage rests on, through the game's own battle code: a chain's damage, a
+    /// buff's turns, an abnormal state's end and an enemy's choice of action. The masters (the
+    /// battle constants, the enemy models) come from the client database the server stand-in ships.
+    /// Kept out of Game.Tests until the battle files (QuestUnitData, QuestCharacterUnit,
+    /// QuestEnemyUnit, QuestChainManager, QuestDamageManager) are off the Compile Remove list.
+    /// </summary>
+    [Collection("Engine")]
+    public class QuestBattleTests
+    {
+        static readonly object dbLock = new object();
+
+        /// <summary>Writes the server stand-in's client database where the masters read it.</summary>
+        static void EnsureClientDb()
+        {
+            lock (dbLock)
+            {
+                var path = Jalvezo.Common.ClientDbFileSystem.DecryptedFilePath;
+                if (File.Exists(path) && new FileInfo(path).Length > 0) return;
+                var dir = new DirectoryInfo(AppContext.BaseDirectory);
+                while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "stubs", "GameServer", "ClientDb"))) dir = dir.Parent;
+                var sqlDir = Path.Combine(dir.FullName, "stubs", "GameServer", "ClientDb");
+                using (var connection = new SqliteConnection("Data Source=" + path + ";Pooling=False"))
+                {
+                    connection.Open();
+                    var command = connection.CreateCommand();
+                    command.CommandText = File.ReadAllText(Path.Combine(sqlDir, "schema.sql")) + File.ReadAllText(Path.Combine(sqlDir, "data.sql"));
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+
+        class AttackerData : QuestCharacterData
+        {
+            public AttackerData(JobKind kind)
+            {
+                Job = new Job { master = new JobMaster { kind = kind } };
+                PassiveEffectManager = new UnitPassiveEffectManager();
+            }
+        }
+
+        static QuestEnemyUnit Enemy(int hp, int defence, QuestEnemyAttributeEfficient efficientKnight, params QuestEnemyAction[] actions)
+        {
+            var master = new QuestEnemyMaster { hp = hp, defence = defence, turn = 1, efficient_knight = efficientKnight, actions = new List<QuestEnemyAction>(actions) };
+            var enemy = new GameObject("enemy").AddComponent<QuestEnemyUnit>();
+            enemy.Data = new QuestEnemyData(master);
+            return enemy;
+        }
+
+        static QuestEnemyAction Action(QuestEnemyAttackTrigger trigger, int triggerValue = 0)
+        {
+            return new QuestEnemyAction { trigger = trigger, trigger_value = triggerValue };
+        }
+
+        [Fact]
+        public void AChainRaisesTheRateAndTheDamageFollowsTheEnemysWeakness()
+        {
+            EnsureClientDb();
+            var constants = QuestConstantManager.Instance;
+            var chain = QuestChainManager.Instance;
+            chain.Init();
+            int panels = constants.BasePanelCountMin;
+
+            // Two characters in a chain, each painting the base count of panels.
+            chain.CurrentUnitCounter = panels;
+            chain.Chain(null, false);
+            chain.CurrentUnitCounter = panels;
+            chain.EndOperation(null, false);
+
+            // Each link adds the chain rate (rate factor 1 at the base count) and the mana of its panels.
+            Assert.Equal(1f + 2 * constants.AttackChainRate, chain.TotalChainRate, 3);
+            Assert.Equal(1f + 2 * panels * constants.AttackTotalManaRate, chain.TotalManaRate, 3);
+            Assert.Equal(2, chain.ChainCounter);
+
+            // A knight's hit on a knight-weak enemy: attack base times the weak rate, less its defence.
+            var damage = QuestDamageManager.Instance;
+            damage.Init();
+            var knight = new GameObject("knight").AddComponent<QuestCharacterUnit>();
+            knight.Data = new AttackerData(JobKind.attacker);
+            var weak = Enemy(1000, 20, QuestEnemyAttributeEfficient.weak, Action(QuestEnemyAttackTrigger.always));
+            var plain = Enemy(1000, 20, QuestEnemyAttributeEfficient.normal, Action(QuestEnemyAttackTrigger.always));
+
+            Assert.Equal(QuestDamageType.Critical, QuestDamageManager.DamageType(knight, weak));
+            Assert.Equal(Mathf.RoundToInt(400 * constants.EnemyWeakRate - 20), damage.DamageCharacterToEnemy(knight, weak, 400));
+            Assert.Equal(Mathf.RoundToInt(400 * constants.EnemyNeutralRate - 20), damage.DamageCharacterToEnemy(knight, plain, 400));
+            // However strong the defence, a hit deals at least 1.
+            Assert.Equal(1, damage.DamageCharacterToEnemy(knight, Enemy(1000, 100000, QuestEnemyAttributeEfficient.normal, Action(QuestEnemyAttackTrigger.always)), 400));
+        }
+
+        [Fact]
+        public void ABuffCountsItsTurnsDownAndStopsRaisingTheRate()
+        {
+            var data = new QuestUnitData();
+            data.AttackBuffStatus = new QuestUnitStatus(0.5f, 2);
+            data.DefenseBuffStatus = new QuestUnitStatus(-0.2f, 1);
+            Assert.Equal(0.5f, data.AttackRate, 3);
+            Assert.True(data.IsDebuff);
+
+            data.DecrementTurnToAllStatus();
+            Assert.Equal(0.5f, data.AttackRate, 3);
+            Assert.Equal(0f, data.DefenseRate, 3);
+            Assert.False(data.IsDebuff);
+
+            data.DecrementTurnToAllStatus();
+            Assert.Equal(0f, data.AttackRate, 3);
+            Assert.Equal(0, data.AttackBuffStatus.turn);
+        }
+
+        [Fact]
+        public void AnAbnormalStateEndsAfterItsTurnsAndSaysSoOnce()
+        {
+            var data = new QuestUnitData();
+            var stunChanges = new List<bool>();
+            data.ChangeStunStatusHandler = isStun => stunChanges.Add(isStun);
+
+            data.SetAbnormalStatus(QuestProbabiliityType.Stun, 2);
+            data.SetAbnormalStatus(QuestProbabiliityType.Seal, 1);
+            Assert.True(data.IsStun);
+            Assert.True(data.IsAbnormal);
+
+            data.DecrementTurnToAbnormalStatus();
+            Assert.True(data.IsStun);
+            Assert.False(data.IsSeal);
+
+            data.DecrementTurnToAbnormalStatus();
+            data.DecrementTurnToAbnormalStatus();
+            Assert.False(data.IsAbnormal);
+            Assert.Equal(new[] { true, false }, stunChanges);
+        }
+
+        [Fact]
+        public void AnEnemyChoosesItsActionByTriggerAndHp()
+        {
+            EnsureClientDb();
+            var preemptive = Action(QuestEnemyAttackTrigger.preemptive);
+            var atHalf = Action(QuestEnemyAttackTrigger.at_hp_low, 50);
+            var belowThird = Action(QuestEnemyAttackTrigger.in_hp_low, 30);
+            var always = Action(QuestEnemyAttackTrigger.always);
+
+            // A preemptive action comes before anything else.
+            Assert.Same(preemptive, Enemy(1000, 0, QuestEnemyAttributeEfficient.normal, always, atHalf, preemptive).GetExecuteAction());
+
+            var enemy = Enemy(1000, 0, QuestEnemyAttributeEfficient.normal, always, atHalf, belowThird);
+            Assert.Same(always, enemy.GetExecuteAction());
+            enemy.Data.CurrentHP = 500;
+            Assert.Same(atHalf, enemy.GetExecuteAction());
+            enemy.Data.AtHpLowAction.Remove(atHalf);
+            Assert.Same(always, enemy.GetExecuteAction());
+            enemy.Data.CurrentHP = 300;
+            Assert.Same(belowThird, enemy.GetExecuteAction());
+        }
+    }
+}

@@ -44,7 +44,7 @@ public class QuestDepartureMultiSceneController : BaseSceneController
 
 		// 使用するバンドルアセットのロード
 		var sequence = LoadSequence.Create(LifeTimeEnum.Short, 
-			CategoryEnum.QuestDeparture, isSetAlwaysLoadCategory: true);
+			CategoryEnum.QuestDeparture);
 		// Bundles are queued for every character in every party, not only the current one.
 		foreach(var party in User.Instance.Parties)
 		{
@@ -128,13 +128,13 @@ public class QuestDepartureMultiSceneController : BaseSceneController
 		this.statusView.Initialize(ticketVM);
 		this.footerView.Initialize(ticketCommand, ticket);
 		this.bottomEditView.Initialize(bottomPopupArea, editVM, editCommand, onEquippedAccessoryParty, onEquippedAccessoryParty);
-		this.bgView.Initialize(ticket.AreaId, ticket.StageId, onLoad:() => {
+		this.bgView.Initialize(ticket.AreaId, ticket.StageId, () => {
 			// 背景の準備が完了したら、フェードインシーケンスを開始する
 			SceneManager.IsReadyFadeIn = true;
 		});
 		// The party is selected only after the models are ready, starting from the user's current
 		// party page.
-		this.modelView.Initialize(editVM, editCommand, ticketCommand, ticketVM, parties, cursorView.ModelShowcases, onInitialized: () => {
+		this.modelView.Initialize(editVM, editCommand, ticketCommand, ticketVM, parties, cursorView.ModelShowcases, () => {
 			ticketCommand.UpdateParty(User.Instance.PersonInfo.CurrentParty.page_id);
 		});
 	}
@@ -161,7 +161,7 @@ public class QuestDepartureMultiSceneController : BaseSceneController
 		var parties = User.Instance.Parties;
 		// The page id is taken before realignment so the same party is selected again afterwards.
 		var currentPartyNo = ticketCommand.GetCloneParty().page_id;
-		modelView.RealignmentModels(parties, onInitialized: () => {
+		modelView.RealignmentModels(parties, () => {
 			ticketCommand.UpdateParty(currentPartyNo);
 			// Fade-in is released only after the models are realigned.
 			SceneManager.IsReadyFadeIn = true;

@@ -949,7 +949,7 @@ public class QuestSceneCtrl : BaseSceneController
 		DeadCauseManager.Instance.Init(info,true);
 	}
 	
-	protected void InitializeOnAwake(QuestStageStartInfo startInfo, List<QuestCharacterData> characters, QuestScenarioController scenarioController, QuestResumeData resumeData)
+	protected void InitializeOnAwake(QuestStageStartInfo startInfo, List<QuestCharacterData> characters, QuestScenarioController scenarioController, QuestResumeData resumeData = null)
 	{
 		this.startInfo = startInfo;
 		this.scenarioController = scenarioController;

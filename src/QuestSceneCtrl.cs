@@ -837,7 +837,7 @@ public class QuestSceneCtrl : BaseSceneController
 		// The person data is refreshed before leaving; extra-difficulty quests go back to the
 		// special quest map.
 		ApiRequest.Call<PersonMeResponse>(null, (Dictionary<string, object> response) => {
-			if(startInfo.difficulty != DifficultyCode.extra)
+			if(startInfo.difficulty != DifficultyCode.special)
 			{
 				SceneManager.GotoSceneWithMenuSet(SceneName.QuestMap, null);
 			}
@@ -949,7 +949,7 @@ public class QuestSceneCtrl : BaseSceneController
 		DeadCauseManager.Instance.Init(info,true);
 	}
 	
-	protected void InitializeOnAwake(QuestStageStartInfo startInfo, List<QuestCharacterData> characters, QuestScenarioController scenarioController, QuestResumeData resumeData)
+	protected void InitializeOnAwake(QuestStageStartInfo startInfo, List<QuestCharacterData> characters, QuestScenarioController scenarioController, QuestResumeData resumeData = null)
 	{
 		this.startInfo = startInfo;
 		this.scenarioController = scenarioController;

@@ -158,6 +158,14 @@ namespace Jalvezo.Common
 			return result;
 		}
 
+		/// <summary>
+		/// Load items that only download the models (ExecDownload): nothing is placed.
+		/// </summary>
+		public static List<CharacterLoadItem> GetCharacterModelLoadItems(ResourceFormat format, List<CharacterModelInfo> infoList)
+		{
+			return GetCharacterModelLoadItems(format, infoList, null, false, 0, 0);
+		}
+
 		public static List<CharacterLoadItem> GetCharacterModelLoadItems(
 			ResourceFormat format,
 			List<CharacterModelInfo> infoList,
@@ -281,6 +289,14 @@ namespace Jalvezo.Common
 					},
 					onFailure
 				);
+		}
+
+		/// <summary>
+		/// A load item that only downloads the character's model (ExecDownload): nothing is placed.
+		/// </summary>
+		public static CharacterLoadItem GetPartyCharacterLoadItem(ResourceFormat format, PartyCharacter character)
+		{
+			return GetPartyCharacterLoadItem(format, character, null, false, 0, 0);
 		}
 
 		public static CharacterLoadItem GetPartyCharacterLoadItem(

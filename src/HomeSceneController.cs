@@ -1,6 +1,7 @@
 using Jackpot;
 using Peldaria;
 using Jalvezo.Common;
+using UnityEngine;
 
 using System;
 using System.Collections.Generic;

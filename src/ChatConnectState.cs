@@ -1,0 +1,9 @@
+/// <summary>
+/// The chat screen's connection to the chat server.
+/// </summary>
+public enum ChatConnectState
+{
+    Disconnected,
+    Connecting,
+    Connected,
+}

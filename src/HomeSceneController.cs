@@ -5,6 +5,7 @@ using UnityEngine;
 
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public class HomeSceneController : BaseSceneController {
 

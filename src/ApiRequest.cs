@@ -6,7 +6,6 @@ using User = Jalvezo.Common.User;
 using Jackpot.Network;
 using Peldaria;
 using Jalvezo.Common;
-using User = Jalvezo.Common.User;
 
 public static class ApiRequest
 {

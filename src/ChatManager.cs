@@ -32,6 +32,7 @@ public class ChatManager
 
 	private event Action<IEnumerable<Channel>> ChannelInfoUpdated;
 	private event Action<IEnumerable<User>> UserInfoUpdated;
+	private event Action Disconnected;
 
 	public bool IsConnected { get { return client.IsConnected; } }
 
@@ -57,6 +58,9 @@ public class ChatManager
 		client.Disconnect();
 		channels.Clear();
 		worldChannel = null;
+		if (Disconnected != null) {
+			Disconnected();
+		}
 	}
 
 	/// <summary>The world channel the person is in, or null.</summary>
@@ -148,6 +152,46 @@ public class ChatManager
 	public void RemoveReceiveUpdateUserInfoEvent(Action<IEnumerable<User>> handler)
 	{
 		UserInfoUpdated -= handler;
+	}
+
+	/// <summary>The chat screens hear of each talk received (in any channel the person is in).</summary>
+	public void AddReceiveTalkEvent(Action<Talk> handler)
+	{
+		client.TalkReceived += handler;
+	}
+
+	public void RemoveReceiveTalkEvent(Action<Talk> handler)
+	{
+		client.TalkReceived -= handler;
+	}
+
+	/// <summary>The chat screens hear when the connection is closed.</summary>
+	public void AddReceiveDisconnectedEvent(Action handler)
+	{
+		Disconnected += handler;
+	}
+
+	public void RemoveReceiveDisconnectedEvent(Action handler)
+	{
+		Disconnected -= handler;
+	}
+
+	/// <summary>Opens (or finds) the direct channel with another user and keeps it.</summary>
+	public void OpenDirectChannel(string otherUserId, Action<Channel> onOpened, Action<MessagingError> onError)
+	{
+		client.OpenDirectChannel(otherUserId, channel => {
+			channels[channel.Id] = channel;
+			RaiseChannelInfoUpdated();
+			if (onOpened != null) {
+				onOpened(channel);
+			}
+		}, error => Fail(error, onError));
+	}
+
+	/// <summary>The last talks of a channel, at most max, oldest first.</summary>
+	public void GetTalks(string channelId, int max, Action<List<Talk>> onTalks, Action<MessagingError> onError)
+	{
+		client.GetTalks(channelId, max, onTalks, error => Fail(error, onError));
 	}
 
 	private void SyncChannels(Action onSuccess, Action<MessagingError> onError)

@@ -40,7 +40,7 @@ public class ChatManager
 	public bool IsMaintenance { get; private set; }
 
 	/// <summary>Connects (if not connected) and reads the channels the person is in.</summary>
-	public void Connect(Action onConnected, Action<MessagingError> onError)
+	public void Connect(Action onConnected, Action<MessagingError> onError = null)
 	{
 		string uri = ApplicationCache.Instance.Get<string>(ChatConfig.WebSocketUriKey);
 		string appCode = ApplicationCache.Instance.Get<string>(ChatConfig.AppCodeCacheKey);

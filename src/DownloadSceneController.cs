@@ -151,7 +151,7 @@ public class DownloadSceneController : BaseSceneController
         {
             // Passes the full list rather than remainFiles; on success it chains into the tutorial
             // file check, and on retry it re-runs this same check.
-            DownloadCommand.DownloadFiles(files, ProcessLoadTutorial, ProcessLoadBeforeTutorial, () => SceneManager.GoBackTitle(), null, isTutorial: true);
+            DownloadCommand.DownloadFiles(files, ProcessLoadTutorial, ProcessLoadBeforeTutorial, () => SceneManager.GoBackTitle(), null, isShowProgress: true);
         }
     }
 
@@ -170,7 +170,7 @@ public class DownloadSceneController : BaseSceneController
         {
             // On success it moves on to the updated-file check, so update files are fetched here
             // before the screen opens and the rest are fetched on it.
-            DownloadCommand.DownloadFiles(files, ProcessLoadUpdatedFile, ProcessLoadUpdate, () => SceneManager.GoBackTitle(), null, isTutorial: true);
+            DownloadCommand.DownloadFiles(files, ProcessLoadUpdatedFile, ProcessLoadUpdate, () => SceneManager.GoBackTitle(), null, isShowProgress: true);
         }
     }
 

@@ -131,7 +131,7 @@ public class ItemBoxCommand {
     private IEnumerable<ItemCell> CreateCells(IEnumerable<PersonItem> items) {
         var cells = new List<ItemCell>();
         foreach(var item in items) {
-            cells.Add(new ItemCell(item));
+            cells.Add(new ItemCell(item, 0));
         }
         return cells;
     }

@@ -67,7 +67,7 @@ public class OtherPersonDetailToastView : MonoBehaviour
     [SerializeField]
     private UILabel disableSkillMessage;
 
-    public void Initialize(string personName, Peldaria.PersonCharacter leader, bool hasAutoSkillDisplay)
+    public void Initialize(string personName, Peldaria.PersonCharacter leader, bool hasAutoSkillDisplay = true)
     {
         this.userName.text = personName;
 

@@ -261,7 +261,7 @@ public class SettingsCommand
 
 		// Errors show no popup and the response is ignored, so a failed update leaves the server
 		// unchanged without telling the player.
-		ApiRequest.Call<PersonUpdateSettingResponse>(requestDic, response => { }, isExistShowErrorPopup: false);
+		ApiRequest.Call<PersonUpdateSettingResponse>(requestDic, response => { }, isBackend: true);
 	}
 
 	/// <summary>

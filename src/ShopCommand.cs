@@ -64,7 +64,7 @@ public class ShopCommand
 			ApiRequest.Call<ShopContentListResponse>(requestDic, response =>
 			{
 				Arrange(new ShopContentListResponse(response));
-			}, isExistShowErrorPopup: false);
+			}, isBackend: true);
 		}
 	}
 
@@ -111,7 +111,7 @@ public class ShopCommand
 				CustomStackPopupManager.Instance.Close();
 				onClosePurchasePopup();
 			}));
-		}, isExistShowErrorPopup: false);
+		}, isBackend: true);
 	}
 
 	/// <summary>

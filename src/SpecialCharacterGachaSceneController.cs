@@ -113,7 +113,7 @@ public class SpecialCharacterGachaSceneController : BaseSceneController
     /// </summary>
     protected override void OnAwake()
     {
-		SceneManager.ShowMenuSet(isClose: true, isHideButtons: true, animate: false);
+		SceneManager.ShowMenuSet(true, true, false);
 
 		// Controller初期化と渡すView依存のViewModelクラスを画面ごとに作る
 		var ret = ApplicationCache.Instance.Get<GachaParams>(SpecialGachaResponseKey);

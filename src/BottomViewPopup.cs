@@ -141,7 +141,7 @@ public class BottomViewPopup : MonoBehaviour
     /// </summary>
     /// <param name="openedEvent">Opened event.</param>
     /// <param name="closedEvent">Closed event.</param>
-    public bool SetEvent(Action openedEvent, Action closedEvent) {
+    public bool SetEvent(Action openedEvent = null, Action closedEvent = null) {
         if (target == null) {
             Debug.LogError("BottonViewPopup.SetEvent : Don't set target content!");
             return false;

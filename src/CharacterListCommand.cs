@@ -51,9 +51,7 @@ public class CharacterListCommand
 				}
 			);
 		},
-		() =>
-		{
-		});
+		null);
 	}
 
 	/// <summary>

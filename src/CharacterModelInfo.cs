@@ -27,7 +27,7 @@ public class CharacterModelInfo : System.IEquatable<CharacterModelInfo>
         JobId = character.job_m_id;
         PreRegistration = character.CharacterInfo.pre_registration;
     }
-    public CharacterModelInfo(Gender gender, int characterModelId, int jobId, bool preRegistration)
+    public CharacterModelInfo(Gender gender, int characterModelId, int jobId, bool preRegistration = false)
     {
         Gender = gender;
         CharacterModelId = characterModelId;

@@ -64,7 +64,7 @@ public class FacebookListSceneController : BaseSceneController
         // isRemove takes the cached response, so the list is rebuilt only when a new response has
         // arrived since the last read.
         FacebookPersonsResponse facebookPersonsResponse =
-            ApiResponseHelper.GetResponseInstance<FacebookPersonsResponse>(isRemove: true);
+            ApiResponseHelper.GetResponseInstance<FacebookPersonsResponse>(true);
         if (facebookPersonsResponse != null)
         {
             command.UpdateFriendList(

@@ -57,7 +57,7 @@ public class FacebookListView : FriendListViewBase
 
         // Takes the response cached by SceneLoadEvent. If there is none, or no Facebook friends
         // are loaded, the data link prompt is shown instead of the list.
-        var persons = ApiResponseHelper.GetResponseInstance<FacebookPersonsResponse>(isRemove: true);
+        var persons = ApiResponseHelper.GetResponseInstance<FacebookPersonsResponse>(true);
         List<FacebookUser> linkedFriendList = null;
         if (persons != null)
         {

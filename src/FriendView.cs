@@ -115,7 +115,7 @@ public class FriendView : MonoBehaviour
             {
                 obj.GetComponent<SocialPopup>().Init(url);
             },
-            () => { },
+            null,
             null);
     }
 }

@@ -4,7 +4,6 @@ using Jackpot;
 using Jackpot.Social.GameService;
 using Peldaria;
 using Jalvezo.Common;
-using GameServiceManager = Jackpot.Social.GameService.PlatformGameService;
 
 /// <summary>
 /// Game Center linking. SignOut does nothing, so after a mismatch the platform session stays signed

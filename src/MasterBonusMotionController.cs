@@ -2,6 +2,7 @@ using JobMasterBonus = Peldaria.JobMasterBonus;
 using DictionaryKeys = Jalvezo.Common.DictionaryKeys;
 using SoundEvents = Jalvezo.Common.SoundEvents;
 
+using Jalvezo.Utils;
 using UnityEngine;
 
 public class MasterBonusMotionController : MonoBehaviour

@@ -51,7 +51,7 @@ namespace Jalvezo.Common
 		/// <param name="activate">activate GameObject or not</param>
 		/// <param name="onSuccess">load success callback with GameObject</param>
 		/// <param name="onFailure">load failure callback</param>
-		public static UnityEngine.GameObject Load(string path, Daughters.LifeTimeEnum lifetime, Daughters.CategoryEnum category, UnityEngine.Transform parent, bool activate, Action<UnityEngine.GameObject> onSuccess = null, Action onFailure = null)
+		public static UnityEngine.GameObject Load(string path, Daughters.LifeTimeEnum lifetime, Daughters.CategoryEnum category, UnityEngine.Transform parent, bool activate = true, Action<UnityEngine.GameObject> onSuccess = null, Action onFailure = null)
 		{
 			UnityEngine.GameObject go = ResourceManagerBridge.LoadPoolable (path, lifetime, category, parent, activate);
 

@@ -142,10 +142,10 @@ namespace Jalvezo.Common
 		public static List<CharacterLoadItem> GetCharacterModelLoadItems(
 			ResourceFormat format,
 			List<CharacterModelInfo> infoList,
-			Transform parent,
-			bool activate,
-			int layer,
-			int outlineLayer,
+			Transform parent = null,
+			bool activate = false,
+			int layer = -1,
+			int outlineLayer = -1,
 			Action<GameObject, CharacterModelInfo> onSuccess = null,
 			Action onFailure = null,
 			bool isPartialLoad = false)
@@ -217,10 +217,10 @@ namespace Jalvezo.Common
 		public static List<CharacterLoadItem> GetPersonBattlePartyLoadItems(
 			ResourceFormat format,
 			List<PersonBattleParty> parties,
-			Transform parent,
-			bool activate,
-			int layer,
-			int outlineLayer,
+			Transform parent = null,
+			bool activate = false,
+			int layer = -1,
+			int outlineLayer = -1,
 			Action<GameObject, PartyCharacter> onSuccess = null,
 			Action onFailure = null)
 		{
@@ -264,10 +264,10 @@ namespace Jalvezo.Common
 		public static CharacterLoadItem GetPartyCharacterLoadItem(
 			ResourceFormat format,
 			PartyCharacter character,
-			Transform parent,
-			bool activate,
-			int layer,
-			int outlineLayer,
+			Transform parent = null,
+			bool activate = false,
+			int layer = -1,
+			int outlineLayer = -1,
 			Action<GameObject, PartyCharacter> onSuccess = null,
 			Action onFailure = null)
 		{

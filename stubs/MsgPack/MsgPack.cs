@@ -180,7 +180,7 @@ namespace MsgPack
 
     /// <summary>
     /// Packs plain .NET values (numbers, bool, string, byte[], arrays and lists, dictionaries) and
-    /// unpacks them boxed: integers as int (long or ulong when they don't fit), maps as Photon
+    /// unpacks them boxed: integers as long (ulong when they don't fit), maps as Photon
     /// Hashtables, arrays as object[], strings as string, binaries as byte[].
     /// </summary>
     public class BoxingPacker
@@ -269,7 +269,6 @@ namespace MsgPack
                 case MessagePackType.Boolean:
                     return r.ValueBoolean;
                 case MessagePackType.Integer:
-                    if (r.IsSigned()) return r.ValueSigned;
                     if (r.IsSigned64()) return r.ValueSigned64;
                     return r.ValueUnsigned64;
                 case MessagePackType.Float:

@@ -30,6 +30,37 @@ namespace Photon
             public int MasterClientId;
         }
 
+        private static readonly MsgPack.BoxingPacker packer = new MsgPack.BoxingPacker();
+
+        /// <summary>
+        /// A property value as the room's clients get it back from the server: values under keys
+        /// starting with ':' (the plain ones the lobby filters by) travel as MessagePack, so their
+        /// integers come back as long; the others keep their types.
+        /// </summary>
+        internal static object OverTheWire(object key, object value)
+        {
+            string s = key as string;
+            if (s == null || !s.StartsWith(":") || value == null) return value;
+            return packer.Unpack(packer.Pack(value));
+        }
+
+        internal static void Store(Hashtable target, Hashtable props)
+        {
+            if (props == null) return;
+            foreach (System.Collections.DictionaryEntry e in props)
+            {
+                if (e.Value == null) target.Remove(e.Key);
+                else target[e.Key] = OverTheWire(e.Key, e.Value);
+            }
+        }
+
+        internal static Hashtable OverTheWire(Hashtable props)
+        {
+            Hashtable h = new Hashtable();
+            foreach (System.Collections.DictionaryEntry e in props) h[e.Key] = OverTheWire(e.Key, e.Value);
+            return h;
+        }
+
         private static readonly object sync = new object();
         private static readonly Dictionary<string, CloudRoom> rooms = new Dictionary<string, CloudRoom>();
         private static int roomSerial;
@@ -57,10 +88,7 @@ namespace Photon
                 room.IsOpen = options.isOpen;
                 room.IsVisible = options.isVisible;
                 room.PropsListedInLobby = options.customRoomPropertiesForLobby;
-                if (options.customRoomProperties != null)
-                {
-                    foreach (System.Collections.DictionaryEntry e in options.customRoomProperties) room.Properties[e.Key] = e.Value;
-                }
+                Store(room.Properties, options.customRoomProperties);
             }
             rooms[name] = room;
             return room;
@@ -69,10 +97,7 @@ namespace Photon
         internal static CloudPlayer AddPlayer(CloudRoom room, string name, Hashtable props)
         {
             CloudPlayer p = new CloudPlayer { ID = room.NextActor++, Name = name };
-            if (props != null)
-            {
-                foreach (System.Collections.DictionaryEntry e in props) p.Properties[e.Key] = e.Value;
-            }
+            Store(p.Properties, props);
             room.Players.Add(p);
             if (room.Players.Count == 1) room.MasterClientId = p.ID;
             return p;
@@ -108,7 +133,7 @@ namespace Photon
                 {
                     foreach (System.Collections.DictionaryEntry e in filter)
                     {
-                        if (!object.Equals(r.Properties[e.Key], e.Value)) { match = false; break; }
+                        if (!object.Equals(r.Properties[e.Key], OverTheWire(e.Key, e.Value))) { match = false; break; }
                     }
                 }
                 if (!match) continue;

@@ -132,6 +132,16 @@ public class RoomInfo
     public virtual bool visible { get { return visibleField; } set { visibleField = value; } }
     public virtual byte maxPlayers { get { return maxPlayersField; } set { maxPlayersField = value; } }
 
+    internal static Hashtable StringKeys(Hashtable props)
+    {
+        Hashtable h = new Hashtable();
+        foreach (System.Collections.DictionaryEntry e in props)
+        {
+            if (e.Key is string) h[e.Key] = e.Value;
+        }
+        return h;
+    }
+
     /// <summary>Takes the byte keys as room state and the string keys as custom properties.</summary>
     protected internal void InternalCacheProperties(Hashtable props)
     {
@@ -226,16 +236,10 @@ public class Room : RoomInfo
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
         if (propertiesToSet == null) return;
-        Hashtable target = customProperties;
-        foreach (System.Collections.DictionaryEntry e in propertiesToSet)
-        {
-            if (!(e.Key is string)) continue;
-            if (e.Value == null) target.Remove(e.Key);
-            else target[e.Key] = e.Value;
-        }
+        Hashtable changed = Photon.PhotonCloud.OverTheWire(StringKeys(propertiesToSet));
+        Photon.PhotonCloud.Store(customProperties, changed);
         if (cloud != null)
         {
-            Hashtable changed = (Hashtable)propertiesToSet.Clone();
             PhotonNetwork.networkingPeer.Post(() => NetworkingPeer.SendMonoMessage("OnPhotonCustomRoomPropertiesChanged", changed));
         }
     }
@@ -273,16 +277,11 @@ public class PhotonPlayer
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
         if (propertiesToSet == null) return;
-        foreach (System.Collections.DictionaryEntry e in propertiesToSet)
-        {
-            if (!(e.Key is string)) continue;
-            if (e.Value == null) customProperties.Remove(e.Key);
-            else customProperties[e.Key] = e.Value;
-        }
+        Hashtable changed = Photon.PhotonCloud.OverTheWire(RoomInfo.StringKeys(propertiesToSet));
+        Photon.PhotonCloud.Store(customProperties, changed);
         if (PhotonNetwork.inRoom)
         {
             PhotonNetwork.networkingPeer.PushPlayerProperties(this);
-            Hashtable changed = (Hashtable)propertiesToSet.Clone();
             PhotonPlayer self = this;
             PhotonNetwork.networkingPeer.Post(() => NetworkingPeer.SendMonoMessage("OnPhotonPlayerPropertiesChanged", new object[] { self, changed }));
         }

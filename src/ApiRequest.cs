@@ -2,10 +2,10 @@ using System.Collections.Generic;
 using Jackpot;
 using Jackpot.Accounts;
 using Jackpot.Messaging;
+using User = Jalvezo.Common.User;
 using Jackpot.Network;
 using Peldaria;
 using Jalvezo.Common;
-using User = Jalvezo.Common.User;
 
 public static class ApiRequest
 {

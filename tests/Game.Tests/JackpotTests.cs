@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Jackpot;
+using Jackpot.Accounts;
 using Jackpot.Network;
 using Peldaria;
 using UnityEngine;
@@ -63,16 +64,22 @@ namespace Game.Tests
                 server.Start();
                 var serving = Task.Run(() =>
                 {
-                    for (int i = 0; i < 2; i++)
+                    for (int i = 0; i < 3; i++)
                     {
                         var context = server.GetContext();
                         using (var reader = new StreamReader(context.Request.InputStream)) received = reader.ReadToEnd();
                         var reply = context.Response;
-                        if (context.Request.Url.AbsolutePath == "/v8/tools/get_master_version")
+                        if (context.Request.Url.AbsolutePath.StartsWith("/v8/"))
                         {
+                            string json = "{\"timestamp\":1700000000,\"error_code\":0,\"version\":7}";
                             reply.Headers["X-SV-SYMBOL"] = "sym";
+                            // wire.md: a signed reply carries HMAC-SHA256(session key, request id + "\n" + body)
+                            string requestId = context.Request.Headers["X-REQUEST-ID"];
+                            if (requestId != null)
+                                using (var hmac = new System.Security.Cryptography.HMACSHA256(Encoding.UTF8.GetBytes(SessionKeyText)))
+                                    reply.Headers["X-SIGNATURE"] = Convert.ToHexString(hmac.ComputeHash(Encoding.UTF8.GetBytes(requestId + "\n" + json))).ToLowerInvariant();
                             reply.ContentType = "application/json";
-                            var body = Encoding.UTF8.GetBytes("{\"timestamp\":1700000000,\"error_code\":0,\"version\":7}");
+                            var body = Encoding.UTF8.GetBytes(json);
                             reply.OutputStream.Write(body, 0, body.Length);
                         }
                         else
@@ -86,12 +93,14 @@ namespace Game.Tests
                 var request = new PwUnsignedRequest("http://127.0.0.1:" + port + "/v8/tools/get_master_version",
                     new Dictionary<string, object> { { "platform", 1 } });
                 HTTPResponse response = null;
+                PwUnsignedResponse apiResponse = null;
                 int handlerThread = 0;
                 int handlerFrame = -1;
                 request.ResponseHandler += (sender, r) =>
                 {
                     Assert.Same(request, sender);
                     response = r;
+                    apiResponse = new PwUnsignedResponse(r);
                     handlerThread = Thread.CurrentThread.ManagedThreadId;
                     handlerFrame = Time.frameCount;
                 };
@@ -105,8 +114,28 @@ namespace Game.Tests
                 Assert.Equal("sym", response.Headers["x-sv-symbol"]);
                 Assert.Contains("\"version\":7", response.Text);
                 Assert.Equal("{\"platform\":1}", received);
+                Assert.True(apiResponse.IsSuccess);
+                Assert.Equal(7L, apiResponse.Data["version"]);
+                Assert.Equal("sym", ApplicationCache.Instance.Get<string>(APIConfig.SvSymbolCacheKey));
 
-                var missing = new HTTPRequest("http://127.0.0.1:" + port + "/v8/nothing", HTTPMethod.Get, HTTPRequestType.Text);
+                // A signed call: the reply must be signed with the session key and this request's id.
+                SessionKey.Store(new SessionKey(SessionKeyText));
+                var signed = new PwSignatureRequest("http://127.0.0.1:" + port + "/v8/person/me", null);
+                PwSignatureResponse signedResponse = null;
+                PwSignatureResponse forOtherRequest = null;
+                signed.ResponseHandler += (sender, r) =>
+                {
+                    signedResponse = new PwSignatureResponse(r, ((PwSignatureRequest)sender).RequestId);
+                    forOtherRequest = new PwSignatureResponse(r, new RequestId());
+                };
+                signed.Send();
+                StepUntil(() => signedResponse != null);
+                Assert.True(signedResponse.IsSuccess);
+                Assert.True(forOtherRequest.IsFailure);
+                Assert.Equal(ErrorCode.INVALID_SIGNATURE, forOtherRequest.AppErrorCode);
+                SessionKey.Clear();
+
+                var missing = new HTTPRequest("http://127.0.0.1:" + port + "/nothing", HTTPMethod.Get, HTTPRequestType.Text);
                 HTTPResponse error = null;
                 missing.ResponseHandler += (sender, r) => Assert.Fail("a 404 is no response");
                 missing.ErrorHandler += (sender, r) => error = r;
@@ -117,6 +146,8 @@ namespace Game.Tests
                 Assert.True(serving.Wait(5000));
             }
         }
+
+        const string SessionKeyText = "0123456789abcdefghijABCDEFGHIJ01";
 
         static void StepUntil(Func<bool> done)
         {

@@ -92,8 +92,11 @@ namespace Game.Tests
 
             var controller = UnityEngine.Object.FindObjectOfType<MaintenanceSceneController>();
             Assert.NotNull(controller);
-            var label = controller.GetComponentInChildren<MaintenanceView>().GetComponentsInChildren<UILabel>();
-            Assert.Contains(label, l => l.text == "back at 15:00");
+            // The view and its label are the scene's serialized fields (placeholders in the stand-in).
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            var view = (MaintenanceView)typeof(MaintenanceSceneController).GetField("view", flags).GetValue(controller);
+            var label = (UILabel)typeof(MaintenanceView).GetField("descriptionLabel", flags).GetValue(view);
+            Assert.Equal("back at 15:00", label.text);
         }
 
         static int FreePort()

@@ -23,7 +23,7 @@ public class StoneUseConfirmPopupController : MonoBehaviour
 	private Action acceptHandler;
 	private Action denyHandler;
 
-	public static StoneUseConfirmPopupController Open(string message, int useStone, Action acceptHandler, Action denyHandler)
+	public static StoneUseConfirmPopupController Open(string message, int useStone, Action acceptHandler, Action denyHandler = null)
 	{
 		var popup = CustomStackPopupManager.Instance.Open(PrefabPath);
 		var controller = popup.GetComponent<StoneUseConfirmPopupController>();

@@ -56,7 +56,7 @@ public class CustomFadeTransitionQuest : CustomFadeTransition
         time += Time.deltaTime;
         // Tips appear only after their assets finish loading, which may happen after the fade-out
         // already ended.
-        if (isLoaded && !tipsViewContainer.GetActive())
+        if (isLoaded && !NGUITools.GetActive(tipsViewContainer))
         {
             tipsViewContainer.SetActive(true);
         }

@@ -8,9 +8,9 @@ public class LoginBonusCommand
 		ApiRequest.Call<LoginBonusGetResponse>(null, response =>
 		{
 			var loginBonusGetResponse = new LoginBonusGetResponse(response);
-			// Stores the server timestamp as the last time the bonus was received, and saves it
+			// Stores the server time of this response as the last time the bonus was received, and saves it
 			// before the callback runs.
-			PlayerPrefsUtil.SetString(PrefKey.LAST_LOGIN_BONUS_GET_TIME, loginBonusGetResponse.timestamp.ToString());
+			PlayerPrefsUtil.SetString(PrefKey.LAST_LOGIN_BONUS_GET_TIME, DateUtil.Now.ToString());
 			PlayerPrefsUtil.Save();
 			if (onLoginBonusResponse!= null)
 			{

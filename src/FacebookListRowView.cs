@@ -80,9 +80,7 @@ public class FacebookListRowView : MonoBehaviour
         CharacterThumbnailController.Create(
             user.Person.person_info.leader,
             CharacterThumbnailController.ThumbnailType.Middle,
-            this.thumbnailContainer,
-            enableAddLink: true,
-            thumbnailArea: 1).DisableShowDetail();
+            this.thumbnailContainer).DisableShowDetail();
 
         this.personName.text = user.Person.person_info.name;
         this.facebookName.text = user.Name;

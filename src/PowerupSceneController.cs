@@ -206,18 +206,18 @@ public class PowerupSceneController : ModalSceneController
         var charaLoadItem = LoadItemHelper.GetCharacterModelLoadItem(
             ResourceFormat.Bundle,
             modelInfo,
-            parentTrans             : null,
-            isSkinned               : true,
-            layer                   : LayerMask.NameToLayer("Unit"),
-            frustumLayer            : LayerMask.NameToLayer("Unit"),
-            onModelLoaded           : (obj, info) =>
+            null,
+            true,
+            LayerMask.NameToLayer("Unit"),
+            LayerMask.NameToLayer("Unit"),
+            (obj, info) =>
             {
                 // The layer is set on skinned meshes under the model, so the Unit camera draws it.
                 obj.transform.SetLayer<SkinnedMeshRenderer>(LayerMask.NameToLayer("Unit"));
                 this.sceneParam.Model = obj;
             });
 
-        var sequence = LoadSequence.Create(LifeTimeEnum.Short, CategoryEnum.Default, isEnableRetry: true);
+        var sequence = LoadSequence.Create(LifeTimeEnum.Short, CategoryEnum.Default, true);
         sequence.AddLoadItem(charaLoadItem);
         // OnInitEnd is called here, not through onEndFetch, so the argument is used only when the
         // model exists.

@@ -156,7 +156,7 @@ public class RoomCodeSharePopup : MonoBehaviour
         var defaultMessage = string.Empty;
         // Special difficulty has its own message keys and no difficulty name. Other codes index
         // DifficultyNameByCode.
-        if (difficulty != DifficultyCode.Special)
+        if (difficulty != DifficultyCode.special)
         {
             var difficultyName = Localizer.Translate(DictQuestPrior.DifficultyNameByCode[(int)difficulty]);
             var key = isBoost ? DictQuestPrior.ReceptionBoostDefaultOfferMessage : DictQuestPrior.ReceptionDefaultOfferMessage;

@@ -205,7 +205,7 @@ namespace Jalvezo.Common
             msg.Execute();
         }
 
-        public void Disconnect(Action callback)
+        public void Disconnect(Action callback = null)
         {
             // When not connected, the callback runs synchronously and may be null.
             if (!this.HasConnected)

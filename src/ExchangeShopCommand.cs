@@ -130,7 +130,7 @@ public class ExchangeShopCommand
     public void UpdateShop(ExchangeShop shop)
     {
         // Locates the shop by master id; the index passed assumes the shop is already in the list.
-        viewModel.ShopList.Update(viewModel.ShopList.AsList().FindIndex(s => s.master.id == shop.master.id), shop);
+        viewModel.ShopList[viewModel.ShopList.AsList().FindIndex(s => s.master.id == shop.master.id)] = shop;
     }
 
     /// <summary>

@@ -67,7 +67,7 @@ public class FriendListCommand
 
             // Only this row is updated in place, marking the daily cheer as sent so its button
             // disables.
-            viewModel.FriendList.Update(index, (item) =>
+            viewModel.FriendList.Update(i => i == viewModel.FriendList[index], (item) =>
             {
                 item.is_cp_sent_daily = true;
             });

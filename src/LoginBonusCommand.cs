@@ -10,7 +10,7 @@ public class LoginBonusCommand
 			var loginBonusGetResponse = new LoginBonusGetResponse(response);
 			// Stores the server timestamp as the last time the bonus was received, and saves it
 			// before the callback runs.
-			PlayerPrefsUtil.SetString(PrefKey.LAST_LOGIN_BONUS_GET_TIME, loginBonusGetResponse.timestamp.ToString());
+			PlayerPrefsUtil.SetString(PrefKey.LAST_LOGIN_BONUS_GET_TIME, response["timestamp"].ToString());
 			PlayerPrefsUtil.Save();
 			if (onLoginBonusResponse!= null)
 			{

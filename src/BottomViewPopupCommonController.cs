@@ -2,48 +2,43 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The common content of a bottom view popup: a message and two buttons, allow and deny, each
-/// calling the action set for it.
+/// The plain content of a bottom popup: a message with an allow and a deny button, each calling
+/// its handler.
 /// </summary>
 public class BottomViewPopupCommonController : MonoBehaviour
 {
-    [SerializeField]
-    private UILabel messageLabel;
+	[SerializeField]
+	private UILabel messageLabel;
 
-    private Action allowEvent;
+	private Action allowEvent;
+	private Action denyEvent;
 
-    private Action denyEvent;
+	public void Init(string message, Action allowEvent, Action denyEvent)
+	{
+		messageLabel.text = message;
+		this.allowEvent = allowEvent;
+		this.denyEvent = denyEvent;
+	}
 
-    public void Init(string message, Action allowEvent, Action denyEvent)
-    {
-        this.messageLabel.text = message;
-        this.allowEvent = allowEvent;
-        this.denyEvent = denyEvent;
-    }
+	public void SetAllowButtonClickEvent(Action allowEvent)
+	{
+		this.allowEvent = allowEvent;
+	}
 
-    public void SetAllowButtonClickEvent(Action allowEvent)
-    {
-        this.allowEvent = allowEvent;
-    }
+	public void SetDenyButtonClickEvent(Action denyEvent)
+	{
+		this.denyEvent = denyEvent;
+	}
 
-    public void SetDenyButtonClickEvent(Action denyEvent)
-    {
-        this.denyEvent = denyEvent;
-    }
+	public void OnClickAllowButton()
+	{
+		if (allowEvent != null)
+			allowEvent();
+	}
 
-    public void OnClickAllowButton()
-    {
-        if (allowEvent != null)
-        {
-            allowEvent();
-        }
-    }
-
-    public void OnClickDenyButton()
-    {
-        if (denyEvent != null)
-        {
-            denyEvent();
-        }
-    }
+	public void OnClickDenyButton()
+	{
+		if (denyEvent != null)
+			denyEvent();
+	}
 }

@@ -1,84 +1,64 @@
 using System;
-using Jalvezo.Common;
-using Peldaria;
 using UnityEngine;
+using Jalvezo.Common;
 
 /// <summary>
-/// Asks before stones are spent (a draw, a stamina recovery, a continue): the message, the stones
-/// had and those left after. With too few stones it offers the stone shop instead. Yes runs the
-/// caller's accept action (which closes the popup with Close), No its deny action and closes.
+/// Asks before spending stones (continue, stamina recovery, a gacha): the message, the stones it
+/// costs and those owned. Yes runs the accept handler (only with enough stones), No the deny
+/// handler and closes.
 /// </summary>
 public class StoneUseConfirmPopupController : MonoBehaviour
 {
-    private static readonly string PrefabPath = "Default/Prefabs/UI/Common/StoneUseConfirmPopup";
+	private static readonly string PrefabPath = "Default/Prefabs/UI/Common/StoneUseConfirmPopup";
 
-    [SerializeField]
-    private UILabel messageLabel;
+	[SerializeField]
+	private UILabel messageLabel;
+	[SerializeField]
+	private UILabel useStoneLabel;
+	[SerializeField]
+	private UILabel ownStoneLabel;
+	[SerializeField]
+	private GameObject yesButton;
 
-    [SerializeField]
-    private UILabel haveStoneLabel;
+	private Action acceptHandler;
+	private Action denyHandler;
 
-    [SerializeField]
-    private UILabel afterStoneLabel;
+	public static StoneUseConfirmPopupController Open(string message, int useStone, Action acceptHandler, Action denyHandler = null)
+	{
+		var popup = CustomStackPopupManager.Instance.Open(PrefabPath);
+		var controller = popup.GetComponent<StoneUseConfirmPopupController>();
+		if (controller == null)
+			controller = popup.AddComponent<StoneUseConfirmPopupController>();
+		controller.Init(message, useStone, acceptHandler, denyHandler);
+		return controller;
+	}
 
-    private Action acceptHandler;
+	public static void Close()
+	{
+		CustomStackPopupManager.Instance.Close();
+	}
 
-    private Action denyHandler;
+	private void Init(string message, int useStone, Action acceptHandler, Action denyHandler)
+	{
+		int ownStone = User.Instance.PersonInfo.joker_stone_medal;
+		messageLabel.text = message;
+		useStoneLabel.text = useStone.ToString();
+		ownStoneLabel.text = ownStone.ToString();
+		yesButton.SetActive(useStone <= ownStone);
+		this.acceptHandler = acceptHandler;
+		this.denyHandler = denyHandler;
+	}
 
-    public static void Open(string message, int price, Action acceptHandler, Action denyHandler = null)
-    {
-        var have = User.Instance.PersonInfo.stone;
-        if (have < price)
-        {
-            CommonPopup.Instance.Open(
-                Localizer.Translate(DictionaryKeys.Common.ErrorLackStone),
-                DictionaryKeys.Common.No,
-                () =>
-                {
-                    CommonPopup.Instance.Close();
-                    if (denyHandler != null)
-                    {
-                        denyHandler();
-                    }
-                },
-                DictionaryKeys.Common.Yes,
-                () =>
-                {
-                    CommonPopup.Instance.Close();
-                    StoneShopPopupManager.Instance.Open(null);
-                });
-            return;
-        }
-        CustomPopup.Open(PrefabPath, obj =>
-        {
-            var popup = obj.GetComponent<StoneUseConfirmPopupController>();
-            popup.acceptHandler = acceptHandler;
-            popup.denyHandler = denyHandler;
-            popup.messageLabel.text = message;
-            popup.haveStoneLabel.text = have.ToString();
-            popup.afterStoneLabel.text = (have - price).ToString();
-        });
-    }
+	public void OnClickYes()
+	{
+		if (acceptHandler != null)
+			acceptHandler();
+	}
 
-    public static void Close()
-    {
-        CustomPopup.Close();
-    }
-
-    public void OnClickYes()
-    {
-        if (acceptHandler != null)
-        {
-            acceptHandler();
-        }
-    }
-
-    public void OnClickNo()
-    {
-        if (denyHandler != null)
-        {
-            denyHandler();
-        }
-        Close();
-    }
+	public void OnClickNo()
+	{
+		if (denyHandler != null)
+			denyHandler();
+		Close();
+	}
 }

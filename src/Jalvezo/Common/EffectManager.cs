@@ -65,7 +65,7 @@ namespace Jalvezo.Common
 		/// <param name="parent">親にするオブジェクト.</param>
 		/// <param name="endHandler">再生完了時に呼ばれるメソッド.</param>
 		/// <returns></returns>
-		public GameObject Play(string path, GameObject parent, Action endHandler, bool isDestroy = true)
+		public GameObject Play(string path, GameObject parent, Action endHandler = null, bool isDestroy = true)
 		{
 			return this.PlayA(path, parent, null, endHandler, isDestroy);
 		}

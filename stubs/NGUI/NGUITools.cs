@@ -25,7 +25,7 @@ public static class NGUITools
         if (go != null) go.SetActive(state);
     }
 
-    public static bool GetActive(GameObject go)
+    public static bool GetActive(this GameObject go)
     {
         return go != null && go.activeInHierarchy;
     }

@@ -193,7 +193,7 @@ namespace Jalvezo.Utils
         }
 
         // editor only
-        public static void ResetShaderForEditor(GameObject obj)
+        public static void ResetShaderForEditor(this GameObject obj)
         {
         }
 

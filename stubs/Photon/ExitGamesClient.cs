@@ -8,11 +8,17 @@ using System.Text;
 
 namespace ExitGames.Client.Photon
 {
-    /// <summary>Photon's Hashtable: a missing key reads as null; enumerates DictionaryEntry.</summary>
-    public class Hashtable : System.Collections.Hashtable
+    /// <summary>Photon's Hashtable: a missing key reads as null; enumerates DictionaryEntry, and its
+    /// entries as key/value pairs for LINQ.</summary>
+    public class Hashtable : System.Collections.Hashtable, IEnumerable<KeyValuePair<object, object>>
     {
         public Hashtable() { }
         public Hashtable(int capacity) : base(capacity) { }
+
+        IEnumerator<KeyValuePair<object, object>> IEnumerable<KeyValuePair<object, object>>.GetEnumerator()
+        {
+            foreach (System.Collections.DictionaryEntry e in this) yield return new KeyValuePair<object, object>(e.Key, e.Value);
+        }
 
         public override object this[object key]
         {

@@ -53,7 +53,7 @@ namespace Jalvezo.Common
 		/// <param name="position">初期位置.</param>
 		/// <param name="endHandler">再生完了時に呼ばれるメソッド.</param>
 		/// <returns></returns>
-		public GameObject Play(string path, GameObject parent, Vector3? position = null, Action endHandler = null, bool isDestroy = true)
+		public GameObject Play(string path, GameObject parent, Vector3? position, Action endHandler = null, bool isDestroy = true)
 		{
 			return this.PlayA(path, parent, position, endHandler, isDestroy);
 		}

@@ -1,7 +1,7 @@
 // The start: does what the Unity host does for the game and nothing of the game's own logic. It points the
 // game at its server (the setting GAME_SERVER_HOST), holds the scene table (each scene's only content: its
 // controller), loads IntroScene, runs the frame loop at 30 frames a second, and reads typed commands:
-//   tap NAME    a tap on the active object of that name
+//   tap NAME    a tap on the active object of that name (NAME.OnClickX: on its button wired to that handler)
 //   screen      prints the active widgets: each label's text, each sprite, each button
 //   frames N    runs N frames
 //   quit
@@ -126,9 +126,13 @@ namespace Player
                     for (int i = 0; i < n && !EngineHost.QuitRequested; i++) Frame();
                     return true;
                 case "tap":
-                    var target = parts.Length < 2 ? null : GameObject.Find(parts[1]);
-                    if (target == null) Console.WriteLine("no active object named " + (parts.Length < 2 ? "" : parts[1]));
-                    else UICamera.Tap(target);
+                    // NAME, or NAME.OnClickX for a button whose click the scene file would have wired to that handler.
+                    var name = parts.Length < 2 ? "" : parts[1];
+                    int dot = name.IndexOf('.');
+                    var target = GameObject.Find(dot < 0 ? name : name.Substring(0, dot));
+                    if (target == null) Console.WriteLine("no active object named " + name);
+                    else if (dot < 0) UICamera.Tap(target);
+                    else target.SendMessage(name.Substring(dot + 1));
                     return true;
                 case "screen":
                     Console.Write(Screen());
@@ -139,7 +143,7 @@ namespace Player
             }
         }
 
-        // The active widgets, one a line: each label's text, each sprite, each button (an object whose component answers OnClick).
+        // The active widgets, one a line: each label's text, each sprite, each button (a component's OnClick handler).
         public static string Screen()
         {
             var text = new System.Text.StringBuilder();
@@ -148,11 +152,10 @@ namespace Player
                 if (!string.IsNullOrEmpty(label.text)) text.AppendLine("label  " + label.name + ": " + label.text);
             foreach (var sprite in UnityEngine.Object.FindObjectsOfType<UISprite>())
                 if (!string.IsNullOrEmpty(sprite.spriteName)) text.AppendLine("sprite " + sprite.name + ": " + sprite.spriteName);
-            var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            foreach (var button in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()
-                .Where(b => b.GetType().GetMethod("OnClick", flags, null, Type.EmptyTypes, null) != null)
-                .Select(b => b.gameObject).Distinct())
-                text.AppendLine("button " + button.name);
+            foreach (var behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
+                foreach (var click in behaviour.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .Where(m => m.Name.StartsWith("OnClick") && m.GetParameters().Length == 0).Select(m => m.Name).Distinct())
+                    text.AppendLine("button " + behaviour.name + (click == "OnClick" ? "" : "." + click));
             return text.ToString();
         }
     }

@@ -14,12 +14,10 @@ namespace Game.Tests
 {
     /// <summary>
     /// The base layer through the game's own callers: the client database download and a scene's
-    /// life cycle. Kept out of Game.Tests until ClientDbDownloader, BaseSceneController and
-    /// MaintenanceSceneController are off the Compile Remove list (they wait on SceneManager, which
-    /// names every scene controller). Move this file into tests/Game.Tests then.
+    /// life cycle.
     /// </summary>
     [Collection("Engine")]
-    public class BaseLayerPendingTests : IDisposable
+    public class BaseLayerSceneTests : IDisposable
     {
         public BaseLayerPendingTests()
         {

@@ -12,8 +12,6 @@ namespace Game.Tests
     /// The rules a quest stage rests on, through the game's own battle code: a chain's damage, a
     /// buff's turns, an abnormal state's end and an enemy's choice of action. The masters (the
     /// battle constants, the enemy models) come from the client database the server stand-in ships.
-    /// Kept out of Game.Tests until the battle files (QuestUnitData, QuestCharacterUnit,
-    /// QuestEnemyUnit, QuestChainManager, QuestDamageManager) are off the Compile Remove list.
     /// </summary>
     [Collection("Engine")]
     public class QuestBattleTests

@@ -19,7 +19,7 @@ namespace Game.Tests
     [Collection("Engine")]
     public class BaseLayerSceneTests : IDisposable
     {
-        public BaseLayerPendingTests()
+        public BaseLayerSceneTests()
         {
             EngineHost.Reset();
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "base-" + Guid.NewGuid().ToString("N")));

@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Jackpot;
 using Jackpot.Accounts;
+using Jackpot.Billing;
 using Jackpot.Network;
 using Peldaria;
 using UnityEngine;
@@ -145,6 +146,57 @@ namespace Game.Tests
                 Assert.True(error.HasErrorText);
                 Assert.True(serving.Wait(5000));
             }
+        }
+
+        [Fact]
+        public void AStonePurchaseThroughBillingManagerEndsUnpaid()
+        {
+            int port = FreePort();
+            var paths = new List<string>();
+            using (var server = new HttpListener())
+            {
+                server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                server.Start();
+                var serving = Task.Run(() =>
+                {
+                    var context = server.GetContext();
+                    paths.Add(context.Request.Url.AbsolutePath);
+                    Reply(context, "{\"timestamp\":1700000000,\"error_code\":0,\"product_list\":[" +
+                        "{\"product_id\":\"stone_1\",\"price\":120,\"amount\":1,\"name\":\"STONE_1\",\"release_end\":0}]}", SessionKeyText);
+                });
+                Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + port);
+                CommonKey.Store(new CommonKey(100001, "common"), string.Empty, true);
+                SessionKey.Store(new SessionKey(SessionKeyText));
+
+                BillingResult loaded = null;
+                BillingManager.Instance.LoadProducts(r => loaded = r);
+                StepUntil(() => loaded != null);
+                Assert.Equal(BillingErrorType.None, loaded.Error);
+                Assert.Equal("stone_1", loaded.Products[0].Id);
+
+                BillingResult bought = null;
+                BillingManager.Instance.Purchase(loaded.Products[0], r => bought = r);
+                StepUntil(() => bought != null);
+                Assert.Equal(BillingErrorType.PurchaseFailed, bought.Error);
+                Assert.Equal(BillingState.PurchaseFailed, BillingManager.Instance.State);
+                Assert.Equal(new[] { "/v8/purchase/product_list" }, paths);   // no receipt ever went to the server
+                Assert.True(serving.Wait(5000));
+            }
+        }
+
+
+        // The server's side of a signed reply (wire.md): X-SV-SYMBOL, and X-SIGNATURE over request id and body.
+        static void Reply(HttpListenerContext context, string json, string sessionKey)
+        {
+            var reply = context.Response;
+            reply.Headers["X-SV-SYMBOL"] = "sym";
+            string requestId = context.Request.Headers["X-REQUEST-ID"];
+            using (var hmac = new System.Security.Cryptography.HMACSHA256(Encoding.UTF8.GetBytes(sessionKey)))
+                reply.Headers["X-SIGNATURE"] = Convert.ToHexString(hmac.ComputeHash(Encoding.UTF8.GetBytes(requestId + "\n" + json))).ToLowerInvariant();
+            reply.ContentType = "application/json";
+            var body = Encoding.UTF8.GetBytes(json);
+            reply.OutputStream.Write(body, 0, body.Length);
+            reply.Close();
         }
 
         const string SessionKeyText = "0123456789abcdefghijABCDEFGHIJ01";

@@ -60,9 +60,9 @@ INSERT INTO job_model_m (job_m_id, name, thumbnail_front, thumbnail_back, female
  (203, 'JOB_NAME_203', 'job_203_f', 'job_203_b', 'job_203_ff', 'job_203_fb', 2),
  (301, 'JOB_NAME_301', 'job_301_f', 'job_301_b', 'job_301_ff', 'job_301_fb', 1);
 INSERT INTO job_model_manage_m (job_m_id, gender, json) VALUES
- (101, 1, '{}'), (101, 2, '{}'), (102, 1, '{}'), (102, 2, '{}'), (103, 1, '{}'), (103, 2, '{}'),
- (201, 1, '{}'), (201, 2, '{}'), (202, 1, '{}'), (202, 2, '{}'), (203, 1, '{}'), (203, 2, '{}'),
- (301, 1, '{}'), (301, 2, '{}');
+ (101, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (101, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (102, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (102, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (103, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (103, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'),
+ (201, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (201, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (202, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (202, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (203, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (203, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'),
+ (301, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (301, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}');
 INSERT INTO character_parameter_m (character_m_id, job_m_id, hp_base, hp_max, attack_base, attack_max, action_skill_m_id, auto_skill_m_id, initial_luck) VALUES
  (1, 101, 1000, 3000, 100, 400, 1, 1, 1), (1, 102, 800, 2600, 120, 450, 2, 2, 1), (1, 103, 900, 2800, 110, 420, 3, 3, 1),
  (1, 201, 1400, 4200, 150, 600, 1, 1, 1), (1, 301, 1800, 5400, 200, 800, 4, 1, 1),
@@ -136,7 +136,7 @@ INSERT INTO quest_mission_m (id, type, count, content_type, content_id, content_
  (1, 7, 0, 5, 0, 100), (2, 2, 10, 3, 0, 1), (3, 9, 5, 2, 1, 1);
 INSERT INTO quest_enemy_model_m (id, name, size, scale) VALUES
  (1, 'ENEMY_NAME_1', 1, 100), (2, 'ENEMY_NAME_2', 2, 100), (3, 'ENEMY_NAME_3', 3, 120);
-INSERT INTO enemy_model_manage_m (id, json) VALUES (1, '{}'), (2, '{}'), (3, '{}');
+INSERT INTO enemy_model_manage_m (id, json) VALUES (1, '{"modelType":"Simple","shadowType":"Middle","path":{}}'), (2, '{"modelType":"Simple","shadowType":"Middle","path":{}}'), (3, '{"modelType":"Simple","shadowType":"Middle","path":{}}');
 INSERT INTO quest_enemy_cutin_m (action_id, image, message, sound_event) VALUES (3, 'cutin_3', 'ENEMY_ACTION_CUTIN_3', 'se_cutin');
 INSERT INTO quest_boost_m (boost_type, level, title, description, stone, value) VALUES
  (1, 1, 'QUEST_BOOST_TITLE_1', 'QUEST_BOOST_DESCRIPTION_1', 1, 10), (2, 1, 'QUEST_BOOST_TITLE_2', 'QUEST_BOOST_DESCRIPTION_2', 1, 10);

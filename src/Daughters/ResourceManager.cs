@@ -105,15 +105,7 @@ public class ResourceManager : MonoBehaviour
 				Callback = callback,
 				Order = requestCount++,
 			};
-			if (priority == PriorityEnum.Synchronous)
-			{
-				Complete(request);
-			}
-			else
-			{
-				EnsureCreation();
-				queue.Add(request);
-			}
+			Submit(request);
 		}
 	}
 
@@ -133,15 +125,23 @@ public class ResourceManager : MonoBehaviour
 				Callback = callback,
 				Order = requestCount++,
 			};
-			if (priority == PriorityEnum.Synchronous)
-			{
-				Complete(request);
-			}
-			else
-			{
-				EnsureCreation();
-				queue.Add(request);
-			}
+			Submit(request);
+		}
+	}
+
+	/// <summary>
+	/// A Synchronous request completes at once; any other waits in the queue for the frame loop.
+	/// </summary>
+	private static void Submit(Request request)
+	{
+		if (request.Priority == PriorityEnum.Synchronous)
+		{
+			Complete(request);
+		}
+		else
+		{
+			EnsureCreation();
+			queue.Add(request);
 		}
 	}
 

@@ -1,8 +1,4 @@
-extern alias gameserver;
-extern alias player;
 using System;
-using System.Net;
-using System.Net.Sockets;
 using Jalvezo.Common;
 using UnityEngine;
 using Xunit;
@@ -21,35 +17,16 @@ namespace Game.Tests
         [Fact]
         public void TheBootReachesTheTitleAndItsTapLogsIntoANewAccount()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "boot-test-" + Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + port);
-            using (var server = gameserver::GameServer.Server.Start(port))
+            using (var server = GameRun.StartServer())
             {
-                player::Player.Program.RegisterScenes();
                 Application.LoadLevel("IntroScene");
-                RunUntil(() => Application.loadedLevelName == "TitleScene");
+                GameRun.Until(() => Application.loadedLevelName == "TitleScene");
                 Assert.True(ClientDbFileSystem.ExistsValidDB());
 
-                GameObject.Find("view").SendMessage("OnClickScreen");
-                RunUntil(() => GameObject.Find("CommonPopup(Clone)") != null);
-                GameObject.Find("CommonPopup(Clone)").SendMessage("OnClickRight");
-                RunUntil(() => server.State.LastLogin != null);
+                GameRun.Tap("view.OnClickScreen");
+                GameRun.Tap("CommonPopup(Clone).OnClickRight");
+                GameRun.Until(() => server.State.LastLogin != null);
                 Assert.Equal(User.Instance.PersonId, server.State.LastLogin.PersonId);
-            }
-        }
-
-        static void RunUntil(Func<bool> done)
-        {
-            var end = DateTime.UtcNow.AddSeconds(20);
-            while (!done())
-            {
-                Assert.True(DateTime.UtcNow < end, "timed out");
-                EngineHost.Step();
-                System.Threading.Thread.Sleep(5);
             }
         }
     }

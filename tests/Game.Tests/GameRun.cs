@@ -1,0 +1,48 @@
+extern alias gameserver;
+extern alias player;
+using System;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Test helper: the game's server stand-in on a free port with a fresh data folder, the player's
+    // scene table, and frames run until a condition holds.
+    public static class GameRun
+    {
+        public static gameserver::GameServer.Server StartServer()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + port);
+            player::Player.Program.RegisterScenes();
+            return gameserver::GameServer.Server.Start(port);
+        }
+
+        public static void Until(Func<bool> done, int seconds = 20)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!done())
+            {
+                Assert.True(DateTime.UtcNow < end, "timed out in " + Application.loadedLevelName);
+                EngineHost.Step();
+                System.Threading.Thread.Sleep(5);
+            }
+        }
+
+        // A tap on the active object of that name; "NAME.OnClickX" calls the handler its button would be wired to.
+        public static void Tap(string name)
+        {
+            int dot = name.IndexOf('.');
+            Until(() => GameObject.Find(dot < 0 ? name : name.Substring(0, dot)) != null);
+            var target = GameObject.Find(dot < 0 ? name : name.Substring(0, dot));
+            if (dot < 0) UICamera.Tap(target);
+            else target.SendMessage(name.Substring(dot + 1));
+        }
+    }
+}

@@ -46,9 +46,10 @@ namespace UnityEngine
         static readonly List<LoadRequest> loads = new List<LoadRequest>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static readonly List<Type> fillStack = new List<Type>();
+        static readonly List<MonoBehaviour> pendingWake = new List<MonoBehaviour>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
-        const int FillDepth = 3, FillBudget = 300;
+        const int FillDepth = 4, FillBudget = 300;
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -144,14 +145,24 @@ namespace UnityEngine
             catch (MissingMethodException e) { Debug.LogException(e); return null; }
             c.m_GameObject = go;
             go.m_Components.Add(c);
-            if (fill) FillSerializedFields(c);
             MonoBehaviour mb = c as MonoBehaviour;
-            if ((object)mb != null && go.IsLive)
-            {
-                Awaken(mb);
-                if (mb.m_Enabled && go.IsLive && !mb.m_Destroyed) CallEnable(mb);
-            }
+            // A placeholder made for another component's field wakes after that component, parent first, as
+            // the objects of a scene file do.
+            bool nested = fill && fillStack.Count > 0;
+            int mark = pendingWake.Count;
+            if (nested && (object)mb != null) pendingWake.Add(mb);
+            if (fill) FillSerializedFields(c);
+            if (nested) return c;
+            Wake(mb);
+            while (pendingWake.Count > mark) { MonoBehaviour p = pendingWake[mark]; pendingWake.RemoveAt(mark); Wake(p); }
             return c;
+        }
+
+        static void Wake(MonoBehaviour mb)
+        {
+            if ((object)mb == null || !mb.m_GameObject.IsLive || mb.m_Destroyed) return;
+            Awaken(mb);
+            if (mb.m_Enabled && mb.m_GameObject.IsLive && !mb.m_Destroyed) CallEnable(mb);
         }
 
         static Component FindOwn(GameObject go, Type type)
@@ -606,7 +617,8 @@ namespace UnityEngine
         }
 
         // Gives a new component's unset serialized fields what a scene file would: blank placeholder objects
-        // named after the field for object references, "" for strings, empty arrays and lists.
+        // named after the field for object references and for each slot of a sized array of them, "" for strings,
+        // empty arrays and lists.
         internal static void FillSerializedFields(Component c)
         {
             Type type = c.GetType();
@@ -628,6 +640,13 @@ namespace UnityEngine
                             fillBudget--;
                             Object p = Placeholder(ft, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
+                        }
+                        else if (v is Array && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                        {
+                            // A sized array of references: a scene file fills each slot.
+                            var slots = (Array)v;
+                            for (int i = 0; i < slots.Length && fillBudget > 0; i++)
+                                if (!Object.IsAlive(slots.GetValue(i) as Object)) { fillBudget--; slots.SetValue(Placeholder(ft.GetElementType(), f.Name + i, c.transform), i); }
                         }
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");
@@ -706,6 +725,7 @@ namespace UnityEngine
             destroys.Clear();
             scenes.Clear();
             fillStack.Clear();
+            pendingWake.Clear();
             loadedLevelName = "";
             loadedLevel = -1;
             Time.Reset();

@@ -1112,3 +1112,12 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('default_name_7', 'Hale', 'Hale'),
  ('default_name_8', 'Iris', 'Iris'),
  ('default_name_9', 'Joss', 'Joss');
+-- Download lists (BulkDownloadService): each stage's sounds and the stage-depended bundles its models name.
+INSERT INTO sound_bank_m (id, platform, path, version, short_name, file_size, download_type, file_hash, file_mtime, editor, comment) VALUES
+ (1, 2, 'Sound/bgm_normal.bnk', 1, 'bgm_normal', 1, 3, '', 0, '', ''), (2, 2, 'Sound/bgm_boss.bnk', 1, 'bgm_boss', 1, 3, '', 0, '', ''),
+ (3, 2, 'Sound/ambient_1.bnk', 1, 'ambient_1', 1, 3, '', 0, '', ''), (4, 2, 'Sound/ambient_2.bnk', 1, 'ambient_2', 1, 3, '', 0, '', ''),
+ (5, 2, 'Sound/ambient_3.bnk', 1, 'ambient_3', 1, 3, '', 0, '', '');
+INSERT INTO asset_bundle_m (id, asset_bundle_name, version, ios_file_size, ios_checksum, android_file_size, android_checksum, dependencies, download_type) VALUES
+ ('1', 'Stage/ground_1', '1', 1, '', 1, '', '', 3), ('2', 'Stage/ui_1', '1', 1, '', 1, '', '', 3), ('3', 'Stage/bg_area_1', '1', 1, '', 1, '', '', 3),
+ ('4', 'Stage/ground_2', '1', 1, '', 1, '', '', 3), ('5', 'Stage/ui_2', '1', 1, '', 1, '', '', 3), ('6', 'Stage/bg_area_2', '1', 1, '', 1, '', '', 3),
+ ('7', 'Stage/ground_3', '1', 1, '', 1, '', '', 3), ('8', 'Stage/ui_3', '1', 1, '', 1, '', '', 3), ('9', 'Stage/bg_area_101', '1', 1, '', 1, '', '', 3);

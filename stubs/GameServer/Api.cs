@@ -123,13 +123,13 @@ namespace GameServer
 
             On("/login_bonus/get", c => {
                 var a = c.A;
-                // One bonus a day: coin, 1000 times the day of the seven-day round.
+                // One bonus a day, into the present box (route login_bonus): coin, 1000 times the day of the seven-day round.
                 long today = c.S.Now / 86400;
                 Dictionary<string, object> normal = null;
                 if (a.LoginBonusAt != today) {
                     a.LoginBonusAt = today;
                     a.LoginBonusDay = a.LoginBonusDay % 7 + 1;
-                    c.S.Give(a, 5, 0, 1000 * a.LoginBonusDay);
+                    a.Presents.Add(new Present { Id = (int)c.S.NextId(), ContentType = 5, Amount = 1000 * a.LoginBonusDay, Title = "LOGIN_BONUS_TITLE", Route = 1, CreatedAt = c.S.Now });
                     normal = Masters.Incentive(a.LoginBonusDay, "LOGIN_BONUS_TITLE", 5, 0, 1000 * a.LoginBonusDay);
                 }
                 var round = Enumerable.Range(1, 7).Select(day => (object)W.D("day", day, "content", Masters.Incentive(day, "LOGIN_BONUS_TITLE", 5, 0, 1000 * day))).ToList();

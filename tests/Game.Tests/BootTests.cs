@@ -1,4 +1,6 @@
+extern alias gameserver;
 using System;
+using System.Linq;
 using Jalvezo.Common;
 using UnityEngine;
 using Xunit;
@@ -6,7 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
     // The boot as the player runs it: IntroScene, the master version, the client database download
-    // and decrypt, the title, then the account made and logged in from the title's tap.
+    // and decrypt, the title and its login, the update download, the quest map with the header and
+    // footer, then the footer's home button to HomeScene.
     [Collection("Engine")]
     public class BootTests : IDisposable
     {
@@ -14,19 +17,39 @@ namespace Game.Tests
 
         public void Dispose() { EngineHost.Reset(); }
 
+        internal static string Label(string name)
+        {
+            var label = GameObject.Find(name);
+            return label == null ? null : label.GetComponent<UILabel>().text;
+        }
+
+        // A returning device: its saved tutorial state is past the first quest and the name input.
+        internal static gameserver::GameServer.Account BootToTheMenuSet(gameserver::GameServer.Server server)
+        {
+            Application.LoadLevel("IntroScene");
+            GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
+            Assert.True(ClientDbFileSystem.ExistsValidDB());
+            AccountTutorialUtil.SaveStatus(AccountTutorialUtil.TutorialState.AgreedPolicy | AccountTutorialUtil.TutorialState.ShowQuestTutorial | AccountTutorialUtil.TutorialState.SetName);
+            GameRun.Tap("view.OnClickScreen");
+            GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
+            Assert.Equal(User.Instance.PersonId, server.State.LastLogin.PersonId);
+            return server.State.LastLogin;
+        }
+
         [Fact]
-        public void TheBootReachesTheTitleAndItsTapLogsIntoANewAccount()
+        public void TheBootReachesHomeWithTheServersPersonInTheHeader()
         {
             using (var server = GameRun.StartServer())
             {
-                Application.LoadLevel("IntroScene");
-                GameRun.Until(() => Application.loadedLevelName == "TitleScene");
-                Assert.True(ClientDbFileSystem.ExistsValidDB());
+                var person = BootToTheMenuSet(server);
+                GameRun.Tap("footerController/view.OnClickHomeButton");
+                GameRun.Until(() => Application.loadedLevelName == "HomeScene");
 
-                GameRun.Tap("view.OnClickScreen");
-                GameRun.Tap("CommonPopup(Clone).OnClickRight");
-                GameRun.Until(() => server.State.LastLogin != null);
-                Assert.Equal(User.Instance.PersonId, server.State.LastLogin.PersonId);
+                Assert.Equal(person.Name, Label("playerNameLabel"));
+                Assert.Equal(person.Coin.ToString(), Label("coinLabel"));
+                Assert.Equal(person.Stone.ToString(), Label("stoneLabel"));
+                int icons = Enumerable.Range(0, 5).Count(i => GameObject.Find("staminaIcons" + i) != null);
+                Assert.Equal(Math.Min(5, server.State.StaminaNow(person)), icons);
             }
         }
     }

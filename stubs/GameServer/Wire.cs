@@ -108,9 +108,12 @@ namespace GameServer
 
         public static List<object> QuestStatus(GameState s, Account a)
         {
-            // The furthest stage cleared in each area and difficulty.
-            return L(a.Results.GroupBy(r => new { Area = s.M.Stage(r.StageId, r.Difficulty).AreaId, r.Difficulty }),
+            // The furthest stage cleared in each area and difficulty; the first area's normal is open from the start (stage 0).
+            var status = L(a.Results.GroupBy(r => new { Area = s.M.Stage(r.StageId, r.Difficulty).AreaId, r.Difficulty }),
                 g => D("difficulty", g.Key.Difficulty, "area_id", g.Key.Area, "stage_id", g.Max(r => r.StageId)));
+            var first = s.M.Stages.First(st => st.Difficulty == 1);
+            if (!a.Results.Any(r => r.Difficulty == 1 && s.M.Stage(r.StageId, 1).AreaId == first.AreaId)) { status.Insert(0, D("difficulty", 1, "area_id", first.AreaId, "stage_id", 0)); }
+            return status;
         }
 
         public static List<object> DataLinks(Account a)

@@ -41,7 +41,7 @@ public abstract class UIRect : MonoBehaviour
         get { return leftAnchor.target != null || rightAnchor.target != null || topAnchor.target != null || bottomAnchor.target != null; }
     }
 
-    /// <summary>The camera that draws this rectangle: the UICamera's camera, else the main camera.</summary>
+    /// <summary>The camera that draws this rectangle: the UICamera's camera, else the main camera, else any camera.</summary>
     public Camera anchorCamera
     {
         get
@@ -50,6 +50,7 @@ public abstract class UIRect : MonoBehaviour
             {
                 var cam = UICamera.FindCameraForLayer(gameObject.layer);
                 mAnchorCamera = cam != null ? cam.cachedCamera : Camera.main;
+                if (mAnchorCamera == null && Camera.allCameras.Length > 0) mAnchorCamera = Camera.allCameras[0];
             }
             return mAnchorCamera;
         }

@@ -46,9 +46,11 @@ namespace UnityEngine
         static readonly List<LoadRequest> loads = new List<LoadRequest>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static readonly List<Type> fillStack = new List<Type>();
+        // The game's components of one top-level fill by type: as in a scene file, fields of other objects refer to the one.
+        static readonly Dictionary<Type, Object> fillShared = new Dictionary<Type, Object>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
-        const int FillDepth = 3, FillBudget = 300;
+        const int FillDepth = 6, FillBudget = 2000;
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -611,8 +613,10 @@ namespace UnityEngine
         {
             Type type = c.GetType();
             if (type.Assembly == StubsAssembly || fillStack.Contains(type) || fillStack.Count >= FillDepth) return;
-            if (fillStack.Count == 0) fillBudget = FillBudget;
+            if (fillStack.Count == 0) { fillBudget = FillBudget; fillShared.Clear(); }
+            if (!fillShared.ContainsKey(type)) fillShared[type] = c;
             fillStack.Add(type);
+            var own = new List<Type>();
             try
             {
                 for (Type t = type; t != null && t.Assembly != StubsAssembly; t = t.BaseType)
@@ -625,7 +629,10 @@ namespace UnityEngine
                         if (typeof(Object).IsAssignableFrom(ft))
                         {
                             if (Object.IsAlive(v as Object) || fillBudget <= 0) continue;
+                            Object shared;
+                            if (!own.Contains(ft) && fillShared.TryGetValue(ft, out shared) && Object.IsAlive(shared)) { f.SetValue(c, shared); continue; }
                             fillBudget--;
+                            own.Add(ft);
                             Object p = Placeholder(ft, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
                         }

@@ -81,8 +81,18 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in m_Components) if (Matches(c, type)) return c;
+            if (m_IsPlaceholder && !m_Destroyed && type.IsAbstract) type = Concrete(type);
             if (m_IsPlaceholder && !m_Destroyed && CanBlank(type)) return AddComponent(type);
             return null;
+        }
+
+        // A placeholder asked for an abstract component answers with its first concrete direct subclass by name.
+        static Type Concrete(Type type)
+        {
+            Type found = type;
+            foreach (Type t in type.Assembly.GetTypes())
+                if (t.BaseType == type && !t.IsAbstract && (found == type || string.CompareOrdinal(t.Name, found.Name) < 0)) found = t;
+            return found;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(string type)

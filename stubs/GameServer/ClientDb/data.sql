@@ -131,7 +131,8 @@ INSERT INTO quest_stage_model_m (area_id, id, ground_model, ui_texture, normal_b
  (1, 103, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_103', 'cleared_1', 'QUEST_STAGE_CLEARED_103'),
  (2, 201, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_201', 'cleared_2', 'QUEST_STAGE_CLEARED_201'),
  (2, 202, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_202', 'cleared_2', 'QUEST_STAGE_CLEARED_202'),
- (101, 10101, 'ground_3', 'ui_3', 'bgm_normal', 'bgm_boss', 'ambient_3', 'QUEST_STAGE_NAME_10101', 'cleared_3', 'QUEST_STAGE_CLEARED_10101');
+ (101, 10101, 'ground_3', 'ui_3', 'bgm_normal', 'bgm_boss', 'ambient_3', 'QUEST_STAGE_NAME_10101', 'cleared_3', 'QUEST_STAGE_CLEARED_10101'),
+ (99, 99, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_99', 'cleared_1', 'QUEST_STAGE_CLEARED_99');
 INSERT INTO quest_mission_m (id, type, count, content_type, content_id, content_amount) VALUES
  (1, 7, 0, 5, 0, 100), (2, 2, 10, 3, 0, 1), (3, 9, 5, 2, 1, 1);
 INSERT INTO quest_enemy_model_m (id, name, size, scale) VALUES
@@ -160,6 +161,7 @@ INSERT INTO loading_m (id, title, description, asset) VALUES (1, 'LOADING_TITLE_
  (2, 'LOADING_TITLE_2', 'LOADING_DESCRIPTION_2', 'loading_2'), (3, 'LOADING_TITLE_3', 'LOADING_DESCRIPTION_3', 'loading_3');
 INSERT INTO eula_m (category, description) VALUES ('terms', 'EULA_TERMS'), ('privacy', 'EULA_PRIVACY');
 INSERT INTO effect_path_tree_m (id, category1, category2) VALUES (1, 'effect', 'common');
+INSERT INTO effect_path_tree_m (id, category1, category2) VALUES (103, 'effect', 'skill'), (106, 'effect', 'unit'), (107, 'effect', 'quest'), (109, 'effect', 'panel'), (110, 'effect', 'ui'), (203, 'effect', 'gacha'), (208, 'effect', 'result');
 INSERT INTO sns_share_word_m (id, share_type, platform, share_word, graphic) VALUES (1, 1, 1, 'SNS_SHARE_WORD_1', 'share_1');
 INSERT INTO tutorial_dialog_m (id, type, title, sub_title, description, prefab, next_id) VALUES (1, 1, 'TUTORIAL_DIALOG_TITLE_1', 'TUTORIAL_DIALOG_SUBTITLE_1', 'TUTORIAL_DIALOG_DESCRIPTION_1', 'TutorialDialog', 0);
 INSERT INTO tutorial_screen_m (id, phase, mark_key, description, tap_kind, for_return, next_id) VALUES (1, 1, 'home_quest', 'TUTORIAL_SCREEN_1', 1, 0, 0);
@@ -1112,3 +1114,71 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('default_name_7', 'Hale', 'Hale'),
  ('default_name_8', 'Iris', 'Iris'),
  ('default_name_9', 'Joss', 'Joss');
+INSERT INTO asset_bundle_m (id, asset_bundle_name, version, ios_file_size, ios_checksum, android_file_size, android_checksum, dependencies, download_type) VALUES
+  ('1090001020', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090001020/1090001020.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101010', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101010/1090101010.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101040', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101040/1090101040.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101050', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101050/1090101050.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101060', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101060/1090101060.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101070', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101070/1090101070.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101080', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101080/1090101080.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101100', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101100/1090101100.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101120', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101120/1090101120.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101130', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101130/1090101130.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101140', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101140/1090101140.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101150', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101150/1090101150.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101160', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101160/1090101160.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101170', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101170/1090101170.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101180', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101180/1090101180.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101190', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101190/1090101190.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101200', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101200/1090101200.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101210', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101210/1090101210.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101220', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101220/1090101220.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101230', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101230/1090101230.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101010', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101010/1030101010.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101020', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101020/1030101020.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101030', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101030/1030101030.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101040', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101040/1030101040.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101050', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101050/1030101050.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101060', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101060/1030101060.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101070', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101070/1030101070.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101080', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101080/1030101080.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101120', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101120/1030101120.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101130', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101130/1030101130.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101140', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101140/1030101140.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101150', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101150/1030101150.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101170', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101170/1030101170.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101180', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101180/1030101180.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101190', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101190/1030101190.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101200', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101200/1030101200.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101210', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101210/1030101210.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101220', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101220/1030101220.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101010', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101010/1100101010.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101040', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101040/1100101040.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101050', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101050/1100101050.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101060', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101060/1100101060.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101070', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101070/1100101070.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101080', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101080/1100101080.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101090', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101090/1100101090.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101100', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101100/1100101100.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101130', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101130/1100101130.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101140', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101140/1100101140.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101180', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101180/1100101180.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101190', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101190/1100101190.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101200', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101200/1100101200.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101210', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101210/1100101210.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101220', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101220/1100101220.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101230', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101230/1100101230.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101010', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101010/1060101010.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101020', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101020/1060101020.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101030', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101030/1060101030.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101040', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101040/1060101040.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101050', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101050/1060101050.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101060', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101060/1060101060.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101070', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101070/1060101070.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101080', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101080/1060101080.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101090', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101090/1060101090.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101100', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101100/1060101100.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101110', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101110/1060101110.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101120', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101120/1060101120.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101130', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101130/1060101130.prefab.unity3d', '1', 0, '', 0, '', '', 0);

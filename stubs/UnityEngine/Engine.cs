@@ -48,7 +48,7 @@ namespace UnityEngine
         static readonly List<Type> fillStack = new List<Type>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
-        const int FillDepth = 3, FillBudget = 300;
+        const int FillDepth = 6, FillBudget = 300;
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -628,6 +628,14 @@ namespace UnityEngine
                             fillBudget--;
                             Object p = Placeholder(ft, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
+                        }
+                        else if (v is Array && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                        {
+                            // An array the code sized for the scene file to fill: each empty entry gets a placeholder.
+                            var items = (Array)v;
+                            for (int i = 0; i < items.Length; i++)
+                                if (!Object.IsAlive(items.GetValue(i) as Object) && fillBudget-- > 0)
+                                    items.SetValue(Placeholder(ft.GetElementType(), f.Name + i, c.transform), i);
                         }
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");

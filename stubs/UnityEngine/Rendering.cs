@@ -227,7 +227,9 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
+        Mesh mesh;
+        // A blank placeholder's renderer (missing art) holds a blank mesh.
+        public Mesh sharedMesh { get { if (mesh == null && EngineHost.IsPlaceholder(gameObject)) mesh = new Mesh(); return mesh; } set { mesh = value; } }
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
         public bool updateWhenOffscreen { get; set; }
@@ -423,7 +425,8 @@ namespace UnityEngine
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
             for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+                // The one pixel of a blank placeholder (missing art, real size unknown) stands for the whole block.
+                for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[colors.Length == 1 ? 0 : j * blockWidth + i]);
         }
         public Color32[] GetPixels32()
         {

@@ -129,7 +129,7 @@ namespace Player
                     // NAME, or NAME.OnClickX for a button whose click the scene file would have wired to that handler.
                     var name = parts.Length < 2 ? "" : parts[1];
                     int dot = name.IndexOf('.');
-                    var target = GameObject.Find(dot < 0 ? name : name.Substring(0, dot));
+                    var target = Target(name);
                     if (target == null) Console.WriteLine("no active object named " + name);
                     else if (dot < 0) UICamera.Tap(target);
                     else target.SendMessage(name.Substring(dot + 1));
@@ -141,6 +141,16 @@ namespace Player
                     Console.WriteLine("commands: tap NAME, screen, frames N, quit");
                     return true;
             }
+        }
+
+        // The active object of that name; for NAME.OnClickX the newest one with that handler (a modal over its scene).
+        public static GameObject Target(string name)
+        {
+            int dot = name.IndexOf('.');
+            if (dot < 0) return GameObject.Find(name);
+            var found = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(b => b.name == name.Substring(0, dot)
+                && b.GetType().GetMethod(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+            return found == null ? null : found.gameObject;
         }
 
         // The active widgets, one a line: each label's text, each sprite, each button (a component's OnClick handler).

@@ -1,15 +1,16 @@
 /// <summary>
 /// A scene opened over the current ones with SceneManager.OpenModalScene. It registers itself with
-/// SceneManager on creation, hides the scenes behind it once its fade-in ends, and closes with the
+/// SceneManager on creation, hides the scenes behind it as it opens, and closes with the
 /// back key (CloseModal).
 /// </summary>
 public class ModalSceneController : BaseSceneController
 {
-	private bool hidOthers;
-
 	protected override void Awake()
 	{
+		// The scenes behind are hidden as soon as the modal is there (under the fade), so they get
+		// no second end of fade.
 		SceneManager.RegisterModalScene(this);
+		SceneManager.HideOthers();
 		base.Awake();
 	}
 
@@ -17,16 +18,6 @@ public class ModalSceneController : BaseSceneController
 	protected override void ApplyMenuSet()
 	{
 		SceneManager.ShowMenuSet(IsShowHeader, IsShowFooter, false);
-	}
-
-	protected override void EndFade()
-	{
-		if (!hidOthers) {
-			hidOthers = true;
-			SceneManager.HideOthers();
-			ApplyMenuSet();
-		}
-		base.EndFade();
 	}
 
 	protected virtual void CloseModal()

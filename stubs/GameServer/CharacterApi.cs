@@ -26,8 +26,8 @@ namespace GameServer
                     if (!c.S.M.Items.TryGetValue(item, out im)) { throw new ApiException(ErrorCode.MATERIAL_ITEM_MISMATCH); }
                     c.S.UseItem(a, item, amount);
                     exp += Masters.I(im["effect_value"]) * amount;
-                    coin += 100 * amount;
                 }
+                coin = exp * c.S.M.CoinRate / 100;
                 c.S.Pay(a, 5, 0, coin);
                 var bonus = c.S.AddJobExp(a, chara, exp);
                 return W.D("character", W.Character(c.S, a, chara), "master_bonus", bonus == null ? null : W.Accessory(bonus), "current_coin", a.Coin);
@@ -36,9 +36,16 @@ namespace GameServer
                 var a = c.A;
                 var chara = c.Has("stack_id") ? a.Character(c.Long("stack_id")) : a.Characters.First(x => x.Jobs.Any(j => j.JobId == c.Int("job_m_id")));
                 if (c.Has("job_m_id")) { SwitchJob(chara, c.Int("job_m_id")); }
-                int steps = Math.Max(1, c.Int("level_step", 1));
-                c.S.Pay(a, 3, 0, steps);
-                var bonus = c.S.AddJobExp(a, chara, steps * c.S.M.ExpPerLevel(c.S.M.Jobs[chara.CurrentJob].Rarity));
+                // Each level costs its exp in stones (JOB_STONE_TO_EXP exp a stone, rounded up), as the client reckons.
+                var job = chara.Jobs.First(j => j.JobId == chara.CurrentJob);
+                int exp = 0, stones = 0;
+                for (int level = job.Level + 1; level <= Math.Min(job.Level + Math.Max(1, c.Int("level_step", 1)), c.S.M.MaxLevel(c.S.M.Jobs[job.JobId].Rarity)); level++) {
+                    int step = c.S.M.TotalExp(level) - Math.Max(job.Exp, c.S.M.TotalExp(level - 1));
+                    exp += step;
+                    stones += (step + c.S.M.ExpPerStone - 1) / c.S.M.ExpPerStone;
+                }
+                c.S.Pay(a, 3, 0, stones);
+                var bonus = c.S.AddJobExp(a, chara, exp);
                 return W.D("character", W.Character(c.S, a, chara), "master_bonus", bonus == null ? null : W.Accessory(bonus), "remain_stone", a.Stone + a.PurchasedStone);
             });
             On("/character/evolve", c => {
@@ -60,7 +67,7 @@ namespace GameServer
             });
             On("/character/job_tree", c => {
                 var chara = c.A.Character(c.Long("stack_id"));
-                // Layer n holds the jobs of rarity n + 3, each as [parent job, job].
+                // Key n holds the jobs of rarity n + 1 (the client's layer n + 1 is a rarity), each as [parent job, job].
                 var tree = new Dictionary<string, object>();
                 var jobs = c.S.M.CharacterJobs[chara.CharacterId].Select(id => c.S.M.Jobs[id]).ToList();
                 foreach (var layer in jobs.GroupBy(j => j.Rarity).OrderBy(g => g.Key)) {
@@ -70,7 +77,7 @@ namespace GameServer
                         var parent = parents.FirstOrDefault(p => p.Kind == j.Kind) ?? parents.FirstOrDefault();
                         nodes.Add(new List<object> { parent == null ? 0 : parent.Id, j.Id });
                     }
-                    tree[(layer.Key - jobs.Min(j => j.Rarity)).ToString()] = nodes;
+                    tree[(layer.Key - 1).ToString()] = nodes;
                 }
                 return W.D("job_tree_dict", tree, "character", W.Character(c.S, c.A, chara));
             });

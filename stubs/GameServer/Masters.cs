@@ -29,6 +29,7 @@ namespace GameServer
         public readonly int StaminaMax;
         public readonly int StaminaSeconds;
         public readonly int StaminaCost;
+        public readonly int CoinRate, ExpPerStone;
 
         public readonly List<GachaDef> Gachas = new List<GachaDef> {
             new GachaDef { Id = 1, Type = 1, Title = "GACHA_TITLE_1", CostType = 3, Price = 5, BulkCount = 10, BulkPrice = 45, CharacterIds = new[] { 2, 3, 4, 5 }, AccessoryIds = new int[0] },
@@ -83,12 +84,15 @@ namespace GameServer
             StaminaMax = consts["StaminaRegenerableMax"];
             StaminaSeconds = consts["StaminaRegenarateDuration"];
             StaminaCost = consts["StaminaRegenerationCost"];
+            CoinRate = consts["JOB_ITEM_GETEXP_COIN_RATE"];
+            ExpPerStone = consts["JOB_STONE_TO_EXP"];
         }
 
         public static int I(object o) { return o == null ? 0 : Convert.ToInt32(o); }
 
         public int MaxLevel(int rarity) { return 10 + 10 * (rarity - 2); }
-        public int ExpPerLevel(int rarity) { return 100 * (rarity - 2); }
+        // A job's total exp at a level, as the client's JobUtil reckons it from exp_coefficient (100).
+        public int TotalExp(int level) { return level <= 1 ? 0 : 100 * (level - 1) * (level - 1); }
 
         public StageDef Stage(int stageId, int difficulty)
         {
@@ -117,7 +121,7 @@ namespace GameServer
             return W.D("id", j.Id, "kind", j.Kind, "rarity", j.Rarity,
                 "rarity_master", W.D("max_level", MaxLevel(j.Rarity), "convert_medal", 10 * j.Rarity, "max_luck", 10 * j.Rarity,
                     "exp_coefficient", 100, "evolve_coin", 1000 * j.Rarity, "luck_bonus_medal", j.Rarity),
-                "max_exp", ExpPerLevel(j.Rarity) * (MaxLevel(j.Rarity) - 1),
+                "max_exp", TotalExp(MaxLevel(j.Rarity)),
                 "evolve_material_dict", j.NextJobId == 0 ? new List<object>() : new List<object> { W.D("item_m_id", 10, "amount", j.Rarity - 2) },
                 "master_bonus", W.D("master_accessory_m_id", 1, "accessory_amount", 1, "passive_effect_m_id", 1, "passive_effect_value", 5),
                 "arousal_skill_assign", arousal);

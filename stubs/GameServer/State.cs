@@ -234,9 +234,8 @@ namespace GameServer
             var def = M.Jobs[job.JobId];
             int maxLevel = M.MaxLevel(def.Rarity);
             bool wasMax = job.Level >= maxLevel;
-            int max = M.ExpPerLevel(def.Rarity) * (maxLevel - 1);
-            job.Exp = Math.Min(max, job.Exp + exp);
-            job.Level = 1 + job.Exp / M.ExpPerLevel(def.Rarity);
+            job.Exp = Math.Min(M.TotalExp(maxLevel), job.Exp + exp);
+            while (job.Level < maxLevel && M.TotalExp(job.Level + 1) <= job.Exp) { job.Level++; }
             if (wasMax || job.Level < maxLevel) {
                 return null;
             }

@@ -38,7 +38,7 @@ namespace GameServer
             var def = s.M.Jobs[j.JobId];
             int max = s.M.MaxLevel(def.Rarity);
             return D("character_m_id", c.CharacterId, "master", s.M.JobMaster(j.JobId), "exp", j.Exp, "level", j.Level, "luck", j.Luck,
-                "is_levelmax", j.Level >= max, "next_level_exp", j.Level >= max ? 0 : j.Level * s.M.ExpPerLevel(def.Rarity) - j.Exp,
+                "is_levelmax", j.Level >= max, "next_level_exp", j.Level >= max ? 0 : s.M.TotalExp(j.Level + 1) - j.Exp,
                 "status", 1, "created_at", j.CreatedAt,
                 "arousal_skills", def.Rarity >= 4 ? new List<object> { D("pos", 1, "unlocked", j.ArousalUnlocked, "arousal_skill_m_id", 1) } : new List<object>());
         }

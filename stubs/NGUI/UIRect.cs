@@ -50,6 +50,14 @@ public abstract class UIRect : MonoBehaviour
             {
                 var cam = UICamera.FindCameraForLayer(gameObject.layer);
                 mAnchorCamera = cam != null ? cam.cachedCamera : Camera.main;
+                // The UI camera that the scene file would hold beside the rectangle's root.
+                if (mAnchorCamera == null)
+                {
+                    var go = new GameObject("Camera");
+                    go.transform.SetParent(transform.root, false);
+                    mAnchorCamera = go.AddComponent<Camera>();
+                    go.AddComponent<UICamera>();
+                }
             }
             return mAnchorCamera;
         }

@@ -160,7 +160,7 @@ namespace UnityEngine
             return null;
         }
 
-        static void Awaken(MonoBehaviour mb)
+        internal static void Awaken(MonoBehaviour mb)
         {
             if (mb.m_Awoken) return;
             mb.m_Awoken = true;

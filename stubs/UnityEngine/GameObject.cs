@@ -81,7 +81,13 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in m_Components) if (Matches(c, type)) return c;
-            if (m_IsPlaceholder && !m_Destroyed && CanBlank(type)) return AddComponent(type);
+            if (m_IsPlaceholder && !m_Destroyed && CanBlank(type))
+            {
+                // A scene file's component awoke at the load, even on an object hidden since.
+                Component blank = AddComponent(type);
+                if (!m_IsAsset && blank is MonoBehaviour) Engine.Awaken((MonoBehaviour)blank);
+                return blank;
+            }
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }

@@ -32,9 +32,15 @@ namespace Game.Tests
                 LogIn(server);
                 for (int i = 0; i < 200; i++) EngineHost.Step();
                 output.WriteLine(player::Player.Program.Screen());
-                SceneManager.GotoSceneWithMenuSet(Environment.GetEnvironmentVariable("PROBE_SCENE") ?? "PartyScene");
-                for (int i = 0; i < 300; i++) { EngineHost.Step(); System.Threading.Thread.Sleep(2); }
-                output.WriteLine(player::Player.Program.Screen());
+                foreach (var step in (Environment.GetEnvironmentVariable("PROBE") ?? "goto PartyScene;screen").Split(';'))
+                {
+                    Console.WriteLine("=== " + step);
+                    if (step.StartsWith("goto ")) SceneManager.GotoSceneWithMenuSet(step.Substring(5));
+                    else if (step.StartsWith("tap ")) GameRun.Tap(step.Substring(4));
+                    else if (step.StartsWith("find ")) foreach (var o in UnityEngine.Object.FindObjectsOfType(typeof(SceneManager).Assembly.GetType(step.Substring(5)))) Console.WriteLine("found " + o.name);
+                    else if (step == "screen") Console.WriteLine(player::Player.Program.Screen());
+                    for (int i = 0; i < 150; i++) { EngineHost.Step(); System.Threading.Thread.Sleep(2); }
+                }
             }
         }
     }

@@ -39,8 +39,8 @@ namespace Game.Tests
         public static void Tap(string name)
         {
             int dot = name.IndexOf('.');
-            Until(() => GameObject.Find(dot < 0 ? name : name.Substring(0, dot)) != null);
-            var target = GameObject.Find(dot < 0 ? name : name.Substring(0, dot));
+            Until(() => player::Player.Program.Target(name) != null);
+            var target = player::Player.Program.Target(name);
             if (dot < 0) UICamera.Tap(target);
             else target.SendMessage(name.Substring(dot + 1));
         }

@@ -7,7 +7,7 @@ INSERT INTO asset_version_m (app_version, id) VALUES ('1.0.0', 1);
 
 INSERT INTO constant_m (constant_key, constant_value) VALUES
  ('BeforeTutorialTipsIds1', 1), ('BeforeTutorialTipsIds2', 2), ('BeforeTutorialTipsIds3', 3),
- ('COST_OPEN_BINGO_PANEL', 10),
+ ('COST_OPEN_BINGO_PANEL', 10), ('JOB_ITEM_GETEXP_COIN_RATE', 100), ('JOB_STONE_TO_EXP', 100),
  ('MainCharacterIdKey', 1), ('StaminaRegenerableMax', 30), ('StaminaRegenarateDuration', 300),
  ('StaminaRegenerationCost', 1), ('StaminaRegenerationByStone', 30), ('AccessoryMaxAmount', 100),
  ('ContinueStoneCount', 1), ('QuestResumeCountConstantKey', 3), ('QuestFirstEncountBonusStoneCount', 1),
@@ -60,9 +60,9 @@ INSERT INTO job_model_m (job_m_id, name, thumbnail_front, thumbnail_back, female
  (203, 'JOB_NAME_203', 'job_203_f', 'job_203_b', 'job_203_ff', 'job_203_fb', 2),
  (301, 'JOB_NAME_301', 'job_301_f', 'job_301_b', 'job_301_ff', 'job_301_fb', 1);
 INSERT INTO job_model_manage_m (job_m_id, gender, json) VALUES
- (101, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (101, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (102, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (102, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (103, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (103, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'),
- (201, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (201, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (202, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (202, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (203, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (203, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'),
- (301, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (301, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}');
+ (101, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (101, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (102, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (102, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (103, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (103, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'),
+ (201, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (201, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (202, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (202, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (203, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (203, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'),
+ (301, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (301, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}');
 INSERT INTO character_parameter_m (character_m_id, job_m_id, hp_base, hp_max, attack_base, attack_max, action_skill_m_id, auto_skill_m_id, initial_luck) VALUES
  (1, 101, 1000, 3000, 100, 400, 1, 1, 1), (1, 102, 800, 2600, 120, 450, 2, 2, 1), (1, 103, 900, 2800, 110, 420, 3, 3, 1),
  (1, 201, 1400, 4200, 150, 600, 1, 1, 1), (1, 301, 1800, 5400, 200, 800, 4, 1, 1),

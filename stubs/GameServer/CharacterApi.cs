@@ -164,7 +164,9 @@ namespace GameServer
                 }
                 foreach (var id in ids) {
                     var acc = a.Accessories.First(x => x.Id == id);
-                    a.Coin += Masters.I(c.S.M.Accessories[acc.AccessoryId]["sell_coin"]);
+                    // The sale price grows with the filled slots (EQUIP_SELL_RATE_<slots>, percent).
+                    int rate = Masters.I(c.S.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SELL_RATE_" + acc.Effects.Count + "'")[0]["constant_value"]);
+                    a.Coin += Masters.I(c.S.M.Accessories[acc.AccessoryId]["sell_coin"]) * rate / 100;
                     a.Accessories.Remove(acc);
                 }
                 return W.D("current_coin", a.Coin);
@@ -178,8 +180,8 @@ namespace GameServer
                 int rarity = Masters.I(c.S.M.Accessories[baseAcc.AccessoryId]["rarity"]);
                 var price = c.S.M.Db.Query("SELECT price FROM accessory_composition_price_m WHERE rarity = " + rarity);
                 c.S.Pay(a, 5, 0, price.Count == 0 ? 0 : Masters.I(price[0]["price"]));
-                // The material's first effect goes to the chosen slot of the base.
-                int slot = c.Int("slot", baseAcc.Effects.Count + 1);
+                // The material's first effect goes to the base's next slot, or, on a full base, over the chosen slot (pos).
+                int slot = baseAcc.Effects.Count < 3 ? baseAcc.Effects.Count + 1 : c.Int("slot");
                 var effect = (int[])material.Effects[0].Clone();
                 effect[0] = slot;
                 baseAcc.Effects.RemoveAll(e => e[0] == slot);

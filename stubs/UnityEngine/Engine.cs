@@ -629,6 +629,17 @@ namespace UnityEngine
                             Object p = Placeholder(ft, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
                         }
+                        else if (v is Array && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                        {
+                            // An array of references: each unset element gets its placeholder too.
+                            var items = (Array)v;
+                            for (int i = 0; i < items.Length && fillBudget > 0; i++)
+                            {
+                                if (Object.IsAlive(items.GetValue(i) as Object)) continue;
+                                fillBudget--;
+                                items.SetValue(Placeholder(ft.GetElementType(), f.Name + i, c.transform), i);
+                            }
+                        }
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");
                         else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));

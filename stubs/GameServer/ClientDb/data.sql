@@ -10,6 +10,7 @@ INSERT INTO constant_m (constant_key, constant_value) VALUES
  ('COST_OPEN_BINGO_PANEL', 10),
  ('MainCharacterIdKey', 1), ('StaminaRegenerableMax', 30), ('StaminaRegenarateDuration', 300),
  ('StaminaRegenerationCost', 1), ('StaminaRegenerationByStone', 30), ('AccessoryMaxAmount', 100),
+ ('EQUIP_SELL_RATE_1', 100), ('EQUIP_SELL_RATE_2', 150), ('EQUIP_SELL_RATE_3', 200),
  ('ContinueStoneCount', 1), ('QuestResumeCountConstantKey', 3), ('QuestFirstEncountBonusStoneCount', 1),
  ('PlayerLevelUpBonusAmount', 1), ('BingoCleardMissionDisplayLimit', 3),
  ('QuestMapBannerMoveTime', 300), ('QuestMapBannerMoveStartedTime', 100),
@@ -104,6 +105,12 @@ INSERT INTO item_m (id, name, rarity, job_kind, effect_type, effect_value, thumb
  (20, 'ITEM_NAME_20', 3, 4, 43, 1, 'item_20', 'ITEM_DESCRIPTION_20', 0),
  (21, 'ITEM_NAME_21', 2, 4, 42, 1, 'item_21', 'ITEM_DESCRIPTION_21', 0),
  (30, 'ITEM_NAME_30', 1, 4, 40, 0, 'item_30', 'ITEM_DESCRIPTION_30', 100);
+-- The currencies as contents show as items (IncentiveContent: coin, stone, medal, mission point).
+INSERT INTO item_m (id, name, rarity, job_kind, effect_type, effect_value, thumbnail, description, sell_price) VALUES
+ (100002, 'ITEM_NAME_COIN', 1, 4, 0, 0, 'item_coin', 'ITEM_DESCRIPTION_COIN', 0), (100003, 'ITEM_NAME_STONE', 1, 4, 0, 0, 'item_stone', 'ITEM_DESCRIPTION_STONE', 0),
+ (100004, 'ITEM_NAME_MEDAL', 1, 4, 0, 0, 'item_medal', 'ITEM_DESCRIPTION_MEDAL', 0), (100005, 'ITEM_NAME_MISSION_POINT', 1, 4, 0, 0, 'item_mission_point', 'ITEM_DESCRIPTION_MISSION_POINT', 0);
+INSERT INTO dictionary_m (common_keyword, en, ja) VALUES ('ITEM_NAME_COIN', 'Coin', 'Coin'), ('ITEM_NAME_STONE', 'Stone', 'Stone'),
+ ('ITEM_NAME_MEDAL', 'Medal', 'Medal'), ('ITEM_NAME_MISSION_POINT', 'Mission point', 'Mission point');
 INSERT INTO item_character_bonus_m (item_m_id, character_m_id, bonus_rate) VALUES (1, 4, 150), (2, 2, 150), (3, 3, 150);
 
 -- Accessories.

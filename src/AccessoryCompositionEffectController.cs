@@ -49,7 +49,7 @@ public class AccessoryCompositionEffectController : MonoBehaviour
 	/// </summary>
 	[SerializeField]
 	[ObjectLabel("合成するアクセサリ", typeof(AccessoryThumbnailController))]
-	private AccessoryThumbnailController[] accessories;
+	private AccessoryThumbnailController[] accessories = new AccessoryThumbnailController[2];
 
 	/// <summary>
 	/// 演出のアニメーションコントローラーのコンポーネント

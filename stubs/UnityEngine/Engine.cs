@@ -48,7 +48,7 @@ namespace UnityEngine
         static readonly List<Type> fillStack = new List<Type>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
-        const int FillDepth = 3, FillBudget = 300;
+        const int FillDepth = 4, FillBudget = 300;
         static bool inFrame;
 
         internal static string loadedLevelName = "";

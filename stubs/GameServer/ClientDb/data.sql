@@ -11,6 +11,7 @@ INSERT INTO constant_m (constant_key, constant_value) VALUES
  ('MainCharacterIdKey', 1), ('StaminaRegenerableMax', 30), ('StaminaRegenarateDuration', 300),
  ('StaminaRegenerationCost', 1), ('StaminaRegenerationByStone', 30), ('AccessoryMaxAmount', 100),
  ('EQUIP_SELL_RATE_1', 100), ('EQUIP_SELL_RATE_2', 150), ('EQUIP_SELL_RATE_3', 200),
+ ('EQUIP_SLOT_SPACE_RATE_0', 200), ('EQUIP_SLOT_SPACE_RATE_1', 150), ('EQUIP_SLOT_SPACE_RATE_2', 100), ('EQUIP_SLOT_SPACE_RATE_3', 100),
  ('ContinueStoneCount', 1), ('QuestResumeCountConstantKey', 3), ('QuestFirstEncountBonusStoneCount', 1),
  ('PlayerLevelUpBonusAmount', 1), ('BingoCleardMissionDisplayLimit', 3),
  ('QuestMapBannerMoveTime', 300), ('QuestMapBannerMoveStartedTime', 100),

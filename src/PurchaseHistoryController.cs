@@ -65,6 +65,8 @@ public class PurchaseHistoryController : MonoBehaviour
 		totalLabel.text = string.Empty;                        
 		purchasedLabel.text = string.Empty;            
 		freeLabel.text = string.Empty;      
+		// The popup's grid counts its hidden rows too (the prefab's hideInactive is off): UpdateList takes row i by GetChild(i).
+		grid.hideInactive = false;
 
         // Items are built once, hidden, and reused for every page; UpdateList maps row i to child
         // i minus from, so a page must not exceed this count.

@@ -37,9 +37,9 @@ namespace GameServer
             new GachaDef { Id = 3, Type = 4, Title = "GACHA_TITLE_3", CostType = 2, CostId = 20, Price = 1, BulkCount = 1, BulkPrice = 1, CharacterIds = new[] { 3, 5 }, AccessoryIds = new int[0] },
         };
         public readonly List<ShopDef> Shop = new List<ShopDef> {
-            new ShopDef { Id = 1, ContentType = 2, ContentId = 1, Amount = 5, CostType = 1, Cost = 10 },
+            new ShopDef { Id = 1, ContentType = 2, ContentId = 1, Amount = 1, CostType = 1, Cost = 10 },
             new ShopDef { Id = 2, ContentType = 2, ContentId = 10, Amount = 1, CostType = 2, Cost = 1000 },
-            new ShopDef { Id = 3, ContentType = 8, ContentId = 1, Amount = 1, CostType = 2, Cost = 500 },
+            new ShopDef { Id = 3, ContentType = 2, ContentId = 2, Amount = 1, CostType = 2, Cost = 500 },
         };
         public readonly List<ExchangeDef> Exchange = new List<ExchangeDef> {
             new ExchangeDef { Id = 1, ShopId = 1, ItemId = 30, Require = 3, ContentType = 2, ContentId = 20, Amount = 1, Limit = 5 },

@@ -90,7 +90,7 @@ namespace GameServer
             });
             On("/shop/history", c => W.D("history", c.A.ShopHistory.Cast<object>().ToList()));
             On("/shop/stone_detail", c => W.D("details", new List<object>(), "free_stone", c.A.Stone));
-            On("/shop/stone_history", c => W.D("history", new List<object>(), "purchased_stone", c.A.PurchasedStone, "free_stone", c.A.Stone));
+            On("/shop/stone_history", c => W.D("history", c.A.StoneHistory.Cast<object>().ToList(), "purchased_stone", c.A.PurchasedStone, "free_stone", c.A.Stone));
 
             On("/item/exchange_list", c => W.D("shop_list", new List<object> { ExchangeShop(c) }));
             On("/item/exchange", c => Exchange(c));

@@ -50,6 +50,7 @@ namespace GameServer
         public HashSet<int> OpenedPanels = new HashSet<int>();
         public List<Dictionary<string, object>> GachaHistory = new List<Dictionary<string, object>>();
         public List<Dictionary<string, object>> ShopHistory = new List<Dictionary<string, object>>();
+        public List<Dictionary<string, object>> StoneHistory = new List<Dictionary<string, object>>();
         public Dictionary<int, int> ExchangeCount = new Dictionary<int, int>();
         public List<int[]> DataLinks = new List<int[]>();
         public Dictionary<int, string> DataLinkIds = new Dictionary<int, string>();
@@ -172,7 +173,7 @@ namespace GameServer
                 AddCharacter(a, contentId, M.CharacterJobs[contentId][0]);
                 break;
             case 2: AddItem(a, contentId, amount); break;
-            case 3: a.Stone += amount; break;
+            case 3: a.Stone += amount; StoneLog(a, 1, amount); break;
             case 5: a.Coin += amount; break;
             case 6: a.Medal += amount; break;
             case 7: a.MissionPoint += amount; break;
@@ -188,6 +189,7 @@ namespace GameServer
                 int free = Math.Min(a.Stone, amount);
                 a.Stone -= free;
                 a.PurchasedStone -= amount - free;
+                StoneLog(a, 2, amount);
                 break;
             case 5:
                 if (a.Coin < amount) { throw new ApiException(Peldaria.ErrorCode.BAD_REQUEST); }
@@ -199,6 +201,13 @@ namespace GameServer
                 break;
             case 2: UseItem(a, costId, amount); break;
             }
+        }
+
+        /// <summary>The stone history (StoneHistory): stones gained (type 1) and spent (type 2), newest first.</summary>
+        void StoneLog(Account a, int type, int amount)
+        {
+            a.StoneHistory.Insert(0, W.D("id", NextId(), "type", type, "platform", 0, "free_stone", amount, "apple_stone", 0, "google_stone", 0,
+                "name_id", "", "memo", "", "created_at", Now));
         }
 
         /// <summary>Stamina regenerates one point each StaminaSeconds up to the maximum.</summary>

@@ -44,7 +44,7 @@ namespace GameServer
         public readonly List<ExchangeDef> Exchange = new List<ExchangeDef> {
             new ExchangeDef { Id = 1, ShopId = 1, ItemId = 30, Require = 3, ContentType = 2, ContentId = 20, Amount = 1, Limit = 5 },
             new ExchangeDef { Id = 2, ShopId = 1, ItemId = 30, Require = 1, ContentType = 5, ContentId = 0, Amount = 500, Limit = 0 },
-            new ExchangeDef { Id = 3, ShopId = 1, ItemId = 30, Require = 5, ContentType = 11, ContentId = 5, Amount = 1, Limit = 1 },
+            new ExchangeDef { Id = 3, ShopId = 1, ItemId = 30, Require = 5, ContentType = 11, ContentId = 5, Amount = 102, Limit = 1 },
         };
         /// <summary>Products of the stone shop (store ids), stone per product.</summary>
         public readonly List<KeyValuePair<string, int>> Products = new List<KeyValuePair<string, int>> {

@@ -48,7 +48,7 @@ namespace UnityEngine
         static readonly List<Type> fillStack = new List<Type>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
-        const int FillDepth = 4, FillBudget = 300;
+        const int FillDepth = 5, FillBudget = 300;
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -629,15 +629,15 @@ namespace UnityEngine
                             Object p = Placeholder(ft, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
                         }
-                        else if (v is Array && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                        else if (v is System.Collections.IList && ElementType(ft) != null && typeof(Object).IsAssignableFrom(ElementType(ft)))
                         {
-                            // An array of references: each unset element gets its placeholder too.
-                            var items = (Array)v;
-                            for (int i = 0; i < items.Length && fillBudget > 0; i++)
+                            // An array or list of references: each unset element gets its placeholder too.
+                            var items = (System.Collections.IList)v;
+                            for (int i = 0; i < items.Count && fillBudget > 0; i++)
                             {
-                                if (Object.IsAlive(items.GetValue(i) as Object)) continue;
+                                if (Object.IsAlive(items[i] as Object)) continue;
                                 fillBudget--;
-                                items.SetValue(Placeholder(ft.GetElementType(), f.Name + i, c.transform), i);
+                                items[i] = Placeholder(ElementType(ft), f.Name + i, c.transform);
                             }
                         }
                         else if (v != null) continue;
@@ -648,6 +648,12 @@ namespace UnityEngine
                 }
             }
             finally { fillStack.Remove(type); }
+        }
+
+        static Type ElementType(Type t)
+        {
+            if (t.IsArray) return t.GetElementType();
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         }
 
         internal static bool CanBlank(Type type)

@@ -38,14 +38,14 @@ namespace GameServer
             new GachaDef { Id = 3, Type = 4, Title = "GACHA_TITLE_3", CostType = 2, CostId = 20, Price = 1, BulkCount = 1, BulkPrice = 1, CharacterIds = new[] { 3, 5 }, AccessoryIds = new int[0] },
         };
         public readonly List<ShopDef> Shop = new List<ShopDef> {
-            new ShopDef { Id = 1, ContentType = 2, ContentId = 1, Amount = 5, CostType = 1, Cost = 10 },
+            new ShopDef { Id = 1, ContentType = 2, ContentId = 1, Amount = 1, CostType = 1, Cost = 10 },
             new ShopDef { Id = 2, ContentType = 2, ContentId = 10, Amount = 1, CostType = 2, Cost = 1000 },
-            new ShopDef { Id = 3, ContentType = 8, ContentId = 1, Amount = 1, CostType = 2, Cost = 500 },
+            new ShopDef { Id = 3, ContentType = 2, ContentId = 2, Amount = 1, CostType = 2, Cost = 500 },
         };
         public readonly List<ExchangeDef> Exchange = new List<ExchangeDef> {
             new ExchangeDef { Id = 1, ShopId = 1, ItemId = 30, Require = 3, ContentType = 2, ContentId = 20, Amount = 1, Limit = 5 },
             new ExchangeDef { Id = 2, ShopId = 1, ItemId = 30, Require = 1, ContentType = 5, ContentId = 0, Amount = 500, Limit = 0 },
-            new ExchangeDef { Id = 3, ShopId = 1, ItemId = 30, Require = 5, ContentType = 11, ContentId = 5, Amount = 1, Limit = 1 },
+            new ExchangeDef { Id = 3, ShopId = 1, ItemId = 30, Require = 5, ContentType = 11, ContentId = 5, Amount = 102, Limit = 1 },
         };
         /// <summary>Products of the stone shop (store ids), stone per product.</summary>
         public readonly List<KeyValuePair<string, int>> Products = new List<KeyValuePair<string, int>> {

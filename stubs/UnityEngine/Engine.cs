@@ -648,12 +648,16 @@ namespace UnityEngine
                             Object p = Placeholder(ft, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
                         }
-                        else if (v is Array && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                        else if (v is System.Collections.IList && ElementType(ft) != null && typeof(Object).IsAssignableFrom(ElementType(ft)))
                         {
-                            // A sized array of references: a scene file fills each slot.
-                            var slots = (Array)v;
-                            for (int i = 0; i < slots.Length && fillBudget > 0; i++)
-                                if (!Object.IsAlive(slots.GetValue(i) as Object)) { fillBudget--; slots.SetValue(Placeholder(ft.GetElementType(), f.Name + i, c.transform), i); }
+                            // An array or list of references: each unset element gets its placeholder too.
+                            var items = (System.Collections.IList)v;
+                            for (int i = 0; i < items.Count && fillBudget > 0; i++)
+                            {
+                                if (Object.IsAlive(items[i] as Object)) continue;
+                                fillBudget--;
+                                items[i] = Placeholder(ElementType(ft), f.Name + i, c.transform);
+                            }
                         }
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");
@@ -663,6 +667,12 @@ namespace UnityEngine
                 }
             }
             finally { fillStack.Remove(type); }
+        }
+
+        static Type ElementType(Type t)
+        {
+            if (t.IsArray) return t.GetElementType();
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         }
 
         internal static bool CanBlank(Type type)

@@ -123,16 +123,16 @@ namespace GameServer
 
             On("/login_bonus/get", c => {
                 var a = c.A;
-                // One bonus a day, into the present box (route login_bonus): coin, 1000 times the day of the seven-day round.
+                // One bonus a day, into the present box (route login_bonus): item 1, as many as the day of the seven-day round.
                 long today = c.S.Now / 86400;
                 Dictionary<string, object> normal = null;
                 if (a.LoginBonusAt != today) {
                     a.LoginBonusAt = today;
                     a.LoginBonusDay = a.LoginBonusDay % 7 + 1;
-                    a.Presents.Add(new Present { Id = (int)c.S.NextId(), ContentType = 5, Amount = 1000 * a.LoginBonusDay, Title = "LOGIN_BONUS_TITLE", Route = 1, CreatedAt = c.S.Now });
-                    normal = Masters.Incentive(a.LoginBonusDay, "LOGIN_BONUS_TITLE", 5, 0, 1000 * a.LoginBonusDay);
+                    a.Presents.Add(new Present { Id = (int)c.S.NextId(), ContentType = 2, ContentId = 1, Amount = a.LoginBonusDay, Title = "LOGIN_BONUS_TITLE", Route = 1, CreatedAt = c.S.Now });
+                    normal = Masters.Incentive(a.LoginBonusDay, "LOGIN_BONUS_TITLE", 2, 1, a.LoginBonusDay);
                 }
-                var round = Enumerable.Range(1, 7).Select(day => (object)W.D("day", day, "content", Masters.Incentive(day, "LOGIN_BONUS_TITLE", 5, 0, 1000 * day))).ToList();
+                var round = Enumerable.Range(1, 7).Select(day => (object)W.D("day", day, "content", Masters.Incentive(day, "LOGIN_BONUS_TITLE", 2, 1, day))).ToList();
                 return W.D("normal_bonus", normal, "total_bonus", null,
                     "login_status", W.D("day", a.LoginBonusDay, "round_id", 1, "total_day", a.LoginBonusDay, "achieved_at", (int)c.S.Now, "round_incentives", round),
                     "external_bonus", new List<object>(), "cp_receive_count", 0, "cp_receive_amount", 0);

@@ -2,7 +2,7 @@
 -- skills, quests with areas and stages, items, accessories, shop, constants, dictionary texts).
 -- Constants are keyed by the ConstantMasterKeys member names.
 
-INSERT INTO masterdata_version ("key", version, history_id, id) VALUES ('client_db', 1, 1, 1);
+INSERT INTO masterdata_version ("key", version, history_id, id) VALUES ('v8', 1, 1, 1);
 INSERT INTO asset_version_m (app_version, id) VALUES ('1.0.0', 1);
 
 INSERT INTO constant_m (constant_key, constant_value) VALUES

@@ -112,12 +112,14 @@ namespace GameServer
                 string text;
                 lock (State) {
                     try {
+                        if (State.Maintenance != null) { throw new ApiException(ErrorCode.MAINTENANCE); }
                         call.Resolve(path);
                         answer = handler(call) ?? new Dictionary<string, object>();
                     }
                     catch (ApiException e) {
                         code = e.Code;
                         answer = new Dictionary<string, object>();
+                        if (code == ErrorCode.MAINTENANCE) { answer["description"] = State.Maintenance; }
                     }
                     catch (Exception e) {
                         // A request the handler cannot read (a missing id, a malformed list) is a bad request.

@@ -74,6 +74,8 @@ namespace GameServer
         public long TimeOffset;
         private long nextId = 1000;
         public Account LastLogin;
+        /// <summary>While set, every API call answers MAINTENANCE with this description.</summary>
+        public string Maintenance;
         /// <summary>Draws (gacha, drops) come from a fixed seed, so runs repeat.</summary>
         public readonly Random Rng = new Random(1);
 

@@ -23,13 +23,15 @@ namespace Game.Tests
             return label == null ? null : label.GetComponent<UILabel>().text;
         }
 
-        // A returning device: its saved tutorial state is past the first quest and the name input.
-        internal static gameserver::GameServer.Account BootToTheMenuSet(gameserver::GameServer.Server server)
+        // A returning device: its saved tutorial state is past the first quest and the name input (and,
+        // pastFirstStage, past the quest map's first stage tutorial).
+        internal static gameserver::GameServer.Account BootToTheMenuSet(gameserver::GameServer.Server server, bool pastFirstStage = false)
         {
             Application.LoadLevel("IntroScene");
             GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
             Assert.True(ClientDbFileSystem.ExistsValidDB());
             AccountTutorialUtil.SaveStatus(AccountTutorialUtil.TutorialState.AgreedPolicy | AccountTutorialUtil.TutorialState.ShowQuestTutorial | AccountTutorialUtil.TutorialState.SetName);
+            if (pastFirstStage) PlayerPrefsUtil.SetInt(PrefKey.TAP_TUTORIAL_FLAGS, 1 << (int)Peldaria.TutorialScreenPhase.quest_1_1);
             GameRun.Tap("view.OnClickScreen");
             GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
             Assert.Equal(User.Instance.PersonId, server.State.LastLogin.PersonId);

@@ -460,7 +460,7 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('LOGIN_BONUS_7DAY', 'Login bonus 7day', 'Login bonus 7day'),
  ('LOGIN_BONUS_EVENT_LOGIN_GET', 'Login bonus event login get', 'Login bonus event login get'),
  ('LOGIN_BONUS_EVENT_LOGIN_NEXT', 'Login bonus event login next', 'Login bonus event login next'),
- ('LOGIN_BONUS_DAY_LOGIN_GET', 'Login bonus day login get', 'Login bonus day login get'),
+ ('LOGIN_BONUS_DAY_LOGIN_GET', 'Today''s bonus: {0} x{1}', 'Today''s bonus: {0} x{1}'),
  ('LOGIN_BONUS_TOTAL_LOGIN_GET', 'Login bonus total login get', 'Login bonus total login get'),
  ('MAINTENANCE_UNDER_MAINTENANCE', 'Maintenance under maintenance', 'Maintenance under maintenance'),
  ('MAINTENANCE_TITLE', 'Maintenance title', 'Maintenance title'),

@@ -1,0 +1,67 @@
+extern alias gameserver;
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Home and what the boot's landing shows: the footer between scenes, the menu screen, the day's
+    // login bonus and the notices after it; the maintenance screen.
+    [Collection("Engine")]
+    public class HomeTests : IDisposable
+    {
+        public HomeTests() { EngineHost.Reset(); }
+
+        public void Dispose() { EngineHost.Reset(); }
+
+        static void Go(string tap, string scene)
+        {
+            GameRun.Tap(tap);
+            GameRun.Until(() => Application.loadedLevelName == scene && !FadeManager.Instance.IsFade);
+        }
+
+        [Fact]
+        public void TheFootersMenuButtonOpensTheMenuAndTheMenusBackButtonReturnsHome()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                BootTests.BootToTheMenuSet(server);
+                Go("footerController/view.OnClickHomeButton", "HomeScene");
+                Go("footerController/view.OnClickMenuButton", "MenuScene");
+                Go("MenuScene/view.OnClickBack", "HomeScene");
+            }
+        }
+
+        [Fact]
+        public void TheDaysLoginBonusGoesToThePresentBoxAndItsEndOpensTheNotices()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var person = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text == "Today's bonus: Item name 1 x1"));
+                var bonus = person.Presents.Single(p => p.Route == 1);
+                Assert.Equal(new[] { 2, 1, 1 }, new[] { bonus.ContentType, bonus.ContentId, bonus.Amount });
+
+                GameRun.Tap("LoginBonus(Clone).OnTouchScreen");
+                GameRun.Until(() => GameObject.Find("WebViewPopup(Clone)") != null);
+            }
+        }
+
+        [Fact]
+        public void MaintenanceShowsItsNoticeAndItsUpdateButtonBootsOnceItIsOver()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                server.State.Maintenance = "Back at noon";
+                Application.LoadLevel("IntroScene");
+                GameRun.Until(() => Application.loadedLevelName == "MaintenanceScene" && !FadeManager.Instance.IsFade);
+                Assert.Equal("Back at noon", BootTests.Label("descriptionLabel"));
+
+                server.State.Maintenance = null;
+                GameRun.Tap("MaintenanceScene/view.OnClickUpdate");
+                GameRun.Until(() => Application.loadedLevelName == "TitleScene");
+            }
+        }
+    }
+}

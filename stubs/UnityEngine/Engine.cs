@@ -618,7 +618,7 @@ namespace UnityEngine
 
         // Gives a new component's unset serialized fields what a scene file would: blank placeholder objects
         // named after the field for object references and for each slot of a sized array of them, a row of
-        // SceneRow for a list of scene objects or transforms, "" for strings, empty arrays and other lists.
+        // SceneRow for a placeholder's list of engine or UI objects, "" for strings, empty arrays and other lists.
         internal static void FillSerializedFields(Component c)
         {
             Type type = c.GetType();
@@ -655,9 +655,14 @@ namespace UnityEngine
                         {
                             var list = (IList)Activator.CreateInstance(ft);
                             Type et = ft.GetGenericArguments()[0];
-                            // A row of points in the scene (objects or transforms): a scene file holds one a slot.
-                            if (et == typeof(GameObject) || et == typeof(Transform))
-                                for (int i = 0; i < SceneRow && fillBudget > 0; i++, fillBudget--) list.Add(Placeholder(et, f.Name + i, c.transform));
+                            // A scene-file object's row of engine or UI objects (points, toggles, textures): one a slot,
+                            // each under its own holder.
+                            if (c.m_GameObject.m_IsPlaceholder && et.Assembly == StubsAssembly && typeof(Object).IsAssignableFrom(et))
+                                for (int i = 0; i < SceneRow && fillBudget > 1; i++, fillBudget -= 2)
+                                {
+                                    var holder = (GameObject)Placeholder(typeof(GameObject), f.Name + i, c.transform);
+                                    list.Add(et == typeof(GameObject) ? holder : Placeholder(et, f.Name + i, holder.transform));
+                                }
                             f.SetValue(c, list);
                         }
                     }

@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     // Home and what the boot's landing shows: the footer between scenes, the menu screen, the day's
-    // login bonus and the notices after it; the maintenance screen.
+    // login bonus and the notices after it; the download and maintenance screens.
     [Collection("Engine")]
     public class HomeTests : IDisposable
     {
@@ -45,6 +45,20 @@ namespace Game.Tests
 
                 GameRun.Tap("LoginBonus(Clone).OnTouchScreen");
                 GameRun.Until(() => GameObject.Find("WebViewPopup(Clone)") != null);
+            }
+        }
+
+        [Fact]
+        public void TheFirstDownloadShowsItsProgressAndTipsThenOpensTheQuestMap()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                BootTests.BootToTheMenuSet(server);
+                // As the first quest's victory goes on.
+                SceneManager.GotoScene(SceneName.Download, DownloadSceneController.CreateParams(DownloadSceneController.ScenePhase.Tutorial), false);
+                GameRun.Until(() => Application.loadedLevelName == "DownloadScene" && BootTests.Label("percentage") == "100");
+                Assert.Equal("Loading title 1", BootTests.Label("title"));
+                GameRun.Until(() => Application.loadedLevelName == "QuestMapScene");
             }
         }
 

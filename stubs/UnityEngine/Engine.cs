@@ -51,7 +51,7 @@ namespace UnityEngine
         static readonly Dictionary<Type, Object> fillShared = new Dictionary<Type, Object>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
-        const int FillDepth = 6, FillBudget = 2000;
+        const int FillDepth = 6, FillBudget = 2000, SceneRow = 7;
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -619,8 +619,8 @@ namespace UnityEngine
         }
 
         // Gives a new component's unset serialized fields what a scene file would: blank placeholder objects
-        // named after the field for object references and for each slot of a sized array of them, "" for strings,
-        // empty arrays and lists.
+        // named after the field for object references and for each slot of a sized array of them, a row of
+        // SceneRow for a placeholder's list of engine or UI objects, "" for strings, empty arrays and other lists.
         internal static void FillSerializedFields(Component c)
         {
             Type type = c.GetType();
@@ -662,7 +662,20 @@ namespace UnityEngine
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");
                         else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        {
+                            var list = (IList)Activator.CreateInstance(ft);
+                            Type et = ft.GetGenericArguments()[0];
+                            // A scene-file object's row of engine or UI objects (points, toggles, textures): one a slot,
+                            // each under its own holder.
+                            if (c.m_GameObject.m_IsPlaceholder && et.Assembly == StubsAssembly && typeof(Object).IsAssignableFrom(et))
+                                for (int i = 0; i < SceneRow && fillBudget > 1; i++, fillBudget -= 2)
+                                {
+                                    var holder = (GameObject)Placeholder(typeof(GameObject), f.Name + i, c.transform);
+                                    list.Add(et == typeof(GameObject) ? holder : Placeholder(et, f.Name + i, holder.transform));
+                                }
+                            f.SetValue(c, list);
+                        }
                     }
                 }
             }

@@ -2,7 +2,7 @@
 -- skills, quests with areas and stages, items, accessories, shop, constants, dictionary texts).
 -- Constants are keyed by the ConstantMasterKeys member names.
 
-INSERT INTO masterdata_version ("key", version, history_id, id) VALUES ('client_db', 1, 1, 1);
+INSERT INTO masterdata_version ("key", version, history_id, id) VALUES ('v8', 1, 1, 1);
 INSERT INTO asset_version_m (app_version, id) VALUES ('1.0.0', 1);
 
 INSERT INTO constant_m (constant_key, constant_value) VALUES
@@ -470,7 +470,7 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('LOGIN_BONUS_7DAY', 'Login bonus 7day', 'Login bonus 7day'),
  ('LOGIN_BONUS_EVENT_LOGIN_GET', 'Login bonus event login get', 'Login bonus event login get'),
  ('LOGIN_BONUS_EVENT_LOGIN_NEXT', 'Login bonus event login next', 'Login bonus event login next'),
- ('LOGIN_BONUS_DAY_LOGIN_GET', 'Login bonus day login get', 'Login bonus day login get'),
+ ('LOGIN_BONUS_DAY_LOGIN_GET', 'Today''s bonus: {0} x{1}', 'Today''s bonus: {0} x{1}'),
  ('LOGIN_BONUS_TOTAL_LOGIN_GET', 'Login bonus total login get', 'Login bonus total login get'),
  ('MAINTENANCE_UNDER_MAINTENANCE', 'Maintenance under maintenance', 'Maintenance under maintenance'),
  ('MAINTENANCE_TITLE', 'Maintenance title', 'Maintenance title'),

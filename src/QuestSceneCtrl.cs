@@ -951,6 +951,7 @@ public class QuestSceneCtrl : BaseSceneController
 	
 	protected void InitializeOnAwake(QuestStageStartInfo startInfo, List<QuestCharacterData> characters, QuestScenarioController scenarioController, QuestResumeData resumeData = null)
 	{
+		this.cameras.AddComponent<QuestCameraAnimationManager>(); // the scene file holds it on the cameras
 		this.startInfo = startInfo;
 		this.scenarioController = scenarioController;
 		this.resumeData = resumeData;

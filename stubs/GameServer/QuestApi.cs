@@ -196,10 +196,11 @@ namespace GameServer
                 return Ok();
             });
             On("/tutorial/quest", c => {
-                // The tutorial's party: the tutorial characters in their first job, and the first stage's enemies.
+                // The tutorial's party of four (the quest's places): character 1 and the tutorial characters in their
+                // first job; the first stage's enemies.
                 var st = c.S;
                 var guest = new Account { Name = "" };
-                var chars = st.M.Db.Query("SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m").Select(r => {
+                var chars = st.M.Db.Query("SELECT 1 AS character_m_id, " + st.M.CharacterJobs[1][0] + " AS rarity3_job_m_id UNION ALL SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m").Select(r => {
                     var ch = new Chara { StackId = 0, CharacterId = Masters.I(r["character_m_id"]), CurrentJob = Masters.I(r["rarity3_job_m_id"]), InitialJob = Masters.I(r["rarity3_job_m_id"]) };
                     ch.Jobs.Add(new JobState { JobId = ch.CurrentJob });
                     return (object)W.Character(st, guest, ch);

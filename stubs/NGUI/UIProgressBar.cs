@@ -14,6 +14,14 @@ public class UIProgressBar : UIWidgetContainer
     [SerializeField] protected float mValue = 1f;
     int mFullWidth = -1;
 
+    // A blank bar (one a scene file would hold) has its blank foreground, as the scene would.
+    protected virtual void Awake()
+    {
+        if (foregroundWidget != null || !EngineHost.IsPlaceholder(gameObject)) return;
+        foregroundWidget = new GameObject("foreground").AddComponent<UIWidget>();
+        foregroundWidget.transform.SetParent(transform, false);
+    }
+
     public float value
     {
         get

@@ -227,7 +227,9 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
+        Mesh m_Mesh;
+        // On a placeholder (missing art) the mesh is a blank one.
+        public Mesh sharedMesh { get { if (m_Mesh == null && EngineHost.IsPlaceholder(gameObject)) m_Mesh = new Mesh(); return m_Mesh; } set { m_Mesh = value; } }
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
         public bool updateWhenOffscreen { get; set; }
@@ -420,10 +422,11 @@ namespace UnityEngine
             if (colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height");
             Array.Copy(colors, pixels, pixels.Length);
         }
+        // Blank art (a 1x1 placeholder whose real size is unknown) gives fewer colours than a block: the rest stays.
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
             for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+                for (int i = 0; i < blockWidth && j * blockWidth + i < colors.Length; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
         }
         public Color32[] GetPixels32()
         {

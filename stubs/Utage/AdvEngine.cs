@@ -12,7 +12,8 @@ namespace Utage
     /// <summary>Scenario sheets exported from the scenario files, by sheet name.</summary>
     public class AdvScenarioDataExported : UnityEngine.Object
     {
-        [SerializeField] List<StringGridDictionaryKeyValue> dictionary = new List<StringGridDictionaryKeyValue>();
+        // A blank export (the scenario file is not shipped) holds one empty sheet.
+        [SerializeField] List<StringGridDictionaryKeyValue> dictionary = new List<StringGridDictionaryKeyValue> { new StringGridDictionaryKeyValue("", new StringGrid("")) };
 
         public List<StringGridDictionaryKeyValue> List { get { return dictionary; } }
     }
@@ -83,6 +84,12 @@ namespace Utage
         string rootResourceDir;
         Coroutine playing;
         bool advance;
+
+        // The scene file wires the engine's start to its scene's LoadScenario and the scenario's end to its EndScenario.
+        void Start()
+        {
+            if (!IsStarted) SendMessageUpwards("LoadScenario", null, SendMessageOptions.DontRequireReceiver);
+        }
 
         public AdvPage Page { get { return page; } }
         public AdvSettingDataManager DataManager { get { return settingData; } }
@@ -192,8 +199,11 @@ namespace Utage
             int index;
             if (!FindLabel(label, out grid, out index))
             {
-                Debug.LogError("Scenario label not found: " + label);
+                // Blank sheets (no scenario file) play every label as empty.
+                if (grids.Exists(g => g.Rows.Count > 0)) Debug.LogError("Scenario label not found: " + label);
+                yield return null;
                 EndScenario();
+                SendMessageUpwards("EndScenario", null, SendMessageOptions.DontRequireReceiver);
                 yield break;
             }
             CurrentLabel = label;
@@ -242,6 +252,7 @@ namespace Utage
             playing = null;
             page.IsBrWaitPage = false;
             IsEndScenario = true;
+            SendMessageUpwards("EndScenario", null, SendMessageOptions.DontRequireReceiver);
         }
     }
 

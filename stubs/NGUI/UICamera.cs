@@ -105,6 +105,7 @@ public class UICamera : MonoBehaviour
     public static void Tap(GameObject target)
     {
         if (target == null) return;
+        Input.tapFrame = Time.frameCount + 1;
         current = FindCameraForLayer(target.layer);
         currentScheme = ControlScheme.Touch;
         currentTouchID = 0;

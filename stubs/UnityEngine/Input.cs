@@ -60,9 +60,11 @@ namespace UnityEngine
         public static bool GetKeyDown(string name) { return false; }
         public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetKeyUp(string name) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        // A host tap (UICamera.Tap) presses the first button in the next frame and lifts it in the one after.
+        internal static int tapFrame = -1;
+        public static bool GetMouseButton(int button) { return button == 0 && Time.frameCount == tapFrame; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == tapFrame; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == tapFrame + 1; }
         public static float GetAxis(string axisName) { return 0f; }
         public static float GetAxisRaw(string axisName) { return 0f; }
         public static bool GetButton(string buttonName) { return false; }

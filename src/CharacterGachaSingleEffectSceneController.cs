@@ -102,7 +102,11 @@ public class CharacterGachaSingleEffectSceneController : ModalSceneController
 		secondEffect.gameObject.SetActive(true);
 		secondEffect.Ended = false;
 		var character = award.Character;
-		var model = CharacterModelPoolManager.Instance.MoveModel(CharacterModelInfo.GetModelInfo(character), Daughters.CategoryEnum.Gacha, characterContainer, LayerMask.NameToLayer("3D"), LayerMask.NameToLayer("Unit"));
+		var info = CharacterModelInfo.GetModelInfo(character);
+		// The gacha's pool holds the featured characters' models; another character shows no model.
+		var model = CharacterModelPoolManager.Instance.IsPooled(info, Daughters.CategoryEnum.Gacha)
+			? CharacterModelPoolManager.Instance.MoveModel(info, Daughters.CategoryEnum.Gacha, characterContainer, LayerMask.NameToLayer("3D"), LayerMask.NameToLayer("Unit"))
+			: null;
 		if (model != null)
 		{
 			model.transform.localPosition = Vector3.zero;

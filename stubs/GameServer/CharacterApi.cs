@@ -261,7 +261,8 @@ namespace GameServer
             for (int i = 0; i < count; i++) {
                 int id = g.CharacterIds[c.S.Rng.Next(g.CharacterIds.Length)];
                 var jobs = c.S.M.CharacterJobs[id];
-                int job = c.S.Rng.Next(10) == 0 ? jobs[jobs.Count - 1] : jobs[0];
+                // A draw gives the character's first job (the gacha shows its featured characters in their top job).
+                int job = jobs[0];
                 var drawn = new Chara { StackId = 0, CharacterId = id, CurrentJob = job, InitialJob = job };
                 drawn.Jobs.Add(new JobState { JobId = job, CreatedAt = c.S.Now });
                 got.Add(W.Character(c.S, a, drawn));

@@ -135,7 +135,8 @@ namespace GameServer
         public Dictionary<string, object> GachaMaster(GachaDef g)
         {
             var chars = new List<object>();
-            foreach (var c in g.CharacterIds) { chars.Add(W.D("character_m_id", c, "job_m", JobMaster(CharacterJobs[c][0]))); }
+            // Each featured character is shown in its top job, the rare draw.
+            foreach (var c in g.CharacterIds) { chars.Add(W.D("character_m_id", c, "job_m", JobMaster(CharacterJobs[c][CharacterJobs[c].Count - 1]))); }
             return W.D("id", g.Id, "gacha_type", g.Type, "title", g.Title, "description", g.Title, "cost_type", g.CostType,
                 "price", g.Price, "bulk_count", g.BulkCount, "bulk_price", g.BulkPrice,
                 "feature", W.D("characters", chars, "accessory_ids", g.AccessoryIds.Cast<object>().ToList()),

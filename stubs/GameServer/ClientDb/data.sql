@@ -76,6 +76,8 @@ INSERT INTO character_job_model_m (character_m_id, job_m_id, whole_image) VALUES
  (4, 101, 'whole_4_101'), (4, 201, 'whole_4_201'), (5, 102, 'whole_5_102'), (5, 301, 'whole_5_301');
 INSERT INTO tutorial_character_m (character_m_id, description, rarity3_job_m_id, rarity4_job_m_id, rarity5_job_m_id) VALUES
  (2, 'CHARACTER_DESCRIPTION_2', 102, 202, 301), (3, 'CHARACTER_DESCRIPTION_3', 103, 203, 301), (4, 'CHARACTER_DESCRIPTION_4', 101, 201, 301);
+-- The gacha effects' path category (effect ids 202xxxxxxx).
+INSERT INTO effect_path_tree_m (id, category1, category2) VALUES (202, 'effect', 'summon');
 
 -- Skills and effects.
 INSERT INTO action_skill_m (id, name, description, skill_target, skill_type, skill_type_param1, skill_type_param2, skill_type_param3, skill_option, skill_option_target, skill_option_param1, skill_option_param2, skill_option_param3, skill_option2, skill_option2_target, skill_option2_param1, skill_option2_param2, skill_option2_param3, trigger_count) VALUES

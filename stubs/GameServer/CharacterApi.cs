@@ -233,11 +233,13 @@ namespace GameServer
                 bool bulk = c.Bool("is_bulk");
                 c.S.Pay(a, g.CostType, g.CostId, bulk ? g.BulkPrice : g.Price);
                 var got = new List<Accessory>();
+                var had = new HashSet<int>(a.Accessories.Select(x => x.AccessoryId));
                 for (int i = 0; i < (bulk ? g.BulkCount : 1); i++) {
                     got.Add(c.S.AddAccessory(a, g.AccessoryIds[c.S.Rng.Next(g.AccessoryIds.Length)]));
                 }
                 History(c, g, got.Select(x => c.S.M.GachaContent(g, 8, x.AccessoryId)));
-                return W.D("accessories", a.Accessories.Select(x => (object)W.Accessory(x)).ToList(), "new_accessory_ids", got.Select(x => (object)x.Id).ToList());
+                // The drawn accessories, and those of a kind not held before (the first of each).
+                return W.D("accessories", got.Select(x => (object)W.Accessory(x)).ToList(), "new_accessory_ids", got.Where(x => had.Add(x.AccessoryId)).Select(x => (object)x.Id).ToList());
             });
             On("/gacha/history", c => W.D("gacha_histories", c.A.GachaHistory.Cast<object>().ToList()));
             On("/gacha/contents", c => Ok());

@@ -125,7 +125,7 @@ namespace Jalvezo.Common {
 		[SerializeField]
 		private InputValidater.Group inputGroup = DefaultGroup;
 		
-		private List<WidgetParams> childWidgets;
+		private List<WidgetParams> childWidgets = new List<WidgetParams>();
 		private float pressStartTime;
 		
 		private float pressIntervalDeltaTime;

@@ -336,6 +336,8 @@ namespace Jalvezo.Common
 		void EnterDownload()
 		{
 			if(!execDownload || IsDownloadListEmpty) {
+				// Nothing to download is a finished download, which ExitDownload reports.
+				downloadFinished = execDownload;
 				state.SetState (State.Load);
 				return;
 			}

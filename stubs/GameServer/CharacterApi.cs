@@ -59,8 +59,9 @@ namespace GameServer
                 var parent = chara.Jobs.Select(j => c.S.M.Jobs[j.JobId]).FirstOrDefault(d => d.Rarity == targetDef.Rarity - 1);
                 if (parent == null) { throw new ApiException(ErrorCode.NOT_FOUND_BASE_JOB); }
                 if (chara.Jobs.First(j => j.JobId == parent.Id).Level < c.S.M.MaxLevel(parent.Rarity)) { throw new ApiException(ErrorCode.NOT_ENOUGH_MAX_JOB); }
-                c.S.UseItem(a, 10, targetDef.Rarity - 3);
-                c.S.Pay(a, 5, 0, 1000 * parent.Rarity);
+                // What the target job's master asks (evolve_material_dict, rarity_master.evolve_coin).
+                if (targetDef.NextJobId != 0) { c.S.UseItem(a, 10, targetDef.Rarity - 2); }
+                c.S.Pay(a, 5, 0, 1000 * targetDef.Rarity);
                 chara.Jobs.Add(new JobState { JobId = target, CreatedAt = c.S.Now });
                 chara.CurrentJob = target;
                 return Ok();
@@ -79,7 +80,7 @@ namespace GameServer
                     }
                     tree[(layer.Key - 1).ToString()] = nodes;
                 }
-                return W.D("job_tree_dict", tree, "character", W.Character(c.S, c.A, chara));
+                return W.D("job_tree_dict", tree, "character", W.Character(c.S, c.A, chara, true));
             });
             On("/character/set_arousal_skill", c => {
                 var chara = c.A.Character(c.Long("stack_id"));

@@ -43,13 +43,13 @@ namespace GameServer
                 "arousal_skills", def.Rarity >= 4 ? new List<object> { D("pos", 1, "unlocked", j.ArousalUnlocked, "arousal_skill_m_id", 1) } : new List<object>());
         }
 
-        public static Dictionary<string, object> Character(GameState s, Account a, Chara c)
+        public static Dictionary<string, object> Character(GameState s, Account a, Chara c, bool tree = false)
         {
             var acc = a.Accessories.FirstOrDefault(x => x.Id == c.AccessoryId);
             var jobs = new List<object>();
             foreach (var j in c.Jobs) { jobs.Add(Job(s, c, j)); }
-            // The jobs the character can still reach are listed as not held (status 2).
-            foreach (var id in s.M.CharacterJobs[c.CharacterId].Where(id => c.Jobs.All(j => j.JobId != id))) {
+            // In its job tree, the jobs the character can still reach are listed as not held (status 2).
+            foreach (var id in s.M.CharacterJobs[c.CharacterId].Where(id => tree && c.Jobs.All(j => j.JobId != id))) {
                 var job = Job(s, c, new JobState { JobId = id });
                 job["status"] = 2;
                 job["created_at"] = null;

@@ -1,46 +1,226 @@
 extern alias player;
 extern alias gameserver;
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
+using Account = gameserver::GameServer.Account;
 
 namespace Game.Tests
 {
+    // The party, character list, powerup, job tree, job change and master bonus screens as the player
+    // reaches them after logging in, each job through the taps its scene file wires, seen in the server's state.
     [Collection("Engine")]
     public class CharacterScreensTests : IDisposable
     {
-        readonly ITestOutputHelper output;
-        public CharacterScreensTests(ITestOutputHelper output) { this.output = output; EngineHost.Reset(); }
+        public CharacterScreensTests() { EngineHost.Reset(); }
 
         public void Dispose() { EngineHost.Reset(); }
 
-        static void LogIn(gameserver::GameServer.Server server)
+        // A new account logged in from the title; a seed changes it on the server, and the game reads it again (person/me).
+        static Account LogIn(gameserver::GameServer.Server server, Action<Account> seed = null)
         {
             Application.LoadLevel("IntroScene");
             GameRun.Until(() => Application.loadedLevelName == "TitleScene");
             GameRun.Tap("view.OnClickScreen");
             GameRun.Tap("CommonPopup(Clone).OnClickRight");
             GameRun.Until(() => server.State.LastLogin != null);
+            var account = server.State.LastLogin;
+            ConstantManager.Initialize();   // the constants of this run's client database (the table is read once a process)
+            GameRun.Until(() => Jackpot.Accounts.SessionKey.Exists() && Jackpot.Accounts.SessionKey.Resolve().ToString() == account.SessionKey);
+            if (seed != null)
+            {
+                seed(account);
+                bool read = false;
+                ApiRequest.Call<Peldaria.PersonMeResponse>(null, _ => read = true);
+                GameRun.Until(() => read);
+            }
+            return account;
+        }
+
+        static void Goto(string scene)
+        {
+            GameRun.Until(() => !FadeManager.Instance.IsFade);
+            SceneManager.GotoSceneWithMenuSet(scene);
+            GameRun.Until(() => Application.loadedLevelName == scene && !FadeManager.Instance.IsFade);
+        }
+
+        // A tap once the screen has faded in, as a player's would be.
+        static void Tap(string name)
+        {
+            GameRun.Until(() => !FadeManager.Instance.IsFade);
+            GameRun.Tap(name);
+        }
+
+        static string Screen() { return player::Player.Program.Screen(); }
+
+        static void Powerup(int items)
+        {
+            Tap("PowerupItemCell(Clone).OnTouchup");
+            for (int i = 0; i < items; i++) Tap("bottomConsumeView.OnIncreaseBtn");
+            Tap("bottomConsumeView.UpdateCurrentAmount");   // the slider's change, as its scene file wires it
+            Tap("bottomConsumeView.OnPositiveBtn");
+            Tap("execView.OnExecBtn");
         }
 
         [Fact]
-        public void Probe()
+        public void PartyEditPutsTheChosenCharacterInTheParty()
         {
             using (var server = GameRun.StartServer())
             {
-                LogIn(server);
-                for (int i = 0; i < 200; i++) EngineHost.Step();
-                output.WriteLine(player::Player.Program.Screen());
-                foreach (var step in (Environment.GetEnvironmentVariable("PROBE") ?? "goto PartyScene;screen").Split(';'))
+                var account = LogIn(server, a => server.State.AddCharacter(a, 2, 102));
+                Goto("PartyScene");
+                Assert.Contains("nameLabel: Job name 101  " + account.Name, Screen());
+
+                Tap("partyCharacterStatusView.OnClickCharaChange");
+                GameRun.Until(() => !FadeManager.Instance.IsFade);
+                UnityEngine.Object.FindObjectsOfType<SelectItemController>().First(s => s.Info != null && s.Info.CharacterId == 2).onClickThumbnail();
+                Tap("view.OnClickDetermine");
+
+                var second = account.Characters.First(c => c.CharacterId == 2);
+                GameRun.Until(() => account.Parties.First(p => p.Id == account.CurrentPartyId).Members[0].StackId == second.StackId);
+                GameRun.Until(() => Screen().Contains("nameLabel: Job name 102"));
+            }
+        }
+
+        [Fact]
+        public void PowerupSpendsItemsAndCoinAndRaisesTheJobLevel()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = LogIn(server);
+                Goto("PartyScene");
+                Tap("partyCharacterStatusView.OnClickPowerup");
+                Powerup(2);
+
+                var job = account.Characters[0].Jobs[0];
+                GameRun.Until(() => job.Level == 2 && Screen().Contains("currentLv: 2"));
+                Assert.Equal(200, job.Exp);
+                Assert.Equal(3, account.Items[1]);
+                Assert.Equal(9800, account.Coin);
+                Assert.Contains("personCoinLabel: 9800", Screen());
+            }
+        }
+
+        [Fact]
+        public void PowerupWithoutTheCoinItNeedsAsksNothingOfTheServer()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = LogIn(server, a => a.Coin = 50);
+                Goto("PartyScene");
+                Tap("partyCharacterStatusView.OnClickPowerup");
+                Powerup(1);
+
+                for (int i = 0; i < 60; i++) EngineHost.Step();
+                Assert.Contains("necessaryCoinLabel: 100", Screen());
+                Assert.Contains("personCoinLabel: 50", Screen());
+                Assert.Equal(1, account.Characters[0].Jobs[0].Level);
+                Assert.Equal(5, account.Items[1]);
+                Assert.Equal(50, account.Coin);
+            }
+        }
+
+        [Fact]
+        public void MasteringAJobByPowerupShowsItsMasterBonus()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = LogIn(server, a => { var j = a.Characters[0].Jobs[0]; j.Level = 19; j.Exp = server.State.M.TotalExp(20) - 100; });
+                Goto("PartyScene");
+                Tap("partyCharacterStatusView.OnClickPowerup");
+                Powerup(1);
+
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<MasterBonusSceneController>().Length > 0);
+                Assert.Equal(20, account.Characters[0].Jobs[0].Level);
+                Assert.Single(account.Accessories);
+            }
+        }
+
+        [Fact]
+        public void JobChangeSavesThePartyWithTheChosenJob()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = LogIn(server, a => server.State.AddCharacter(a, 1, 102));
+                Goto("PartyScene");
+                Tap("partyCharacterStatusView.OnClickJobChange");
+                Tap("JobChangeItem(Clone).OnClickMySelf");   // the newest item: job 102
+
+                GameRun.Until(() => account.Characters[0].CurrentJob == 102);
+                Assert.Equal(102, account.Parties.First(p => p.Id == account.CurrentPartyId).Members[0].JobId);
+                GameRun.Until(() => Screen().Contains("nameLabel: Job name 102"));
+            }
+        }
+
+        [Fact]
+        public void TheCharacterListLeadsToTheJobTreeAndItsDetail()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = LogIn(server);
+                Goto("CharacterListScene");
+                Assert.Contains("charaName: " + account.Name, Screen());
+
+                Tap("CharacterListItem(Clone).OnClickMySelf");
+                GameRun.Until(() => Application.loadedLevelName == "JobTreeScene" && !FadeManager.Instance.IsFade);
+                Assert.Contains("jobName: Job name 301", Screen());
+
+                Tap("jobStatusView.OnDetailBtn");
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<CharacterDetailSceneController>().Length > 0 && !FadeManager.Instance.IsFade);
+                Assert.Contains("Job name 101", Screen());
+            }
+        }
+
+        [Fact]
+        public void EvolvingAMasteredJobAddsTheNextJobAndPlaysItsEffect()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = LogIn(server, a =>
                 {
-                    Console.WriteLine("=== " + step);
-                    if (step.StartsWith("goto ")) SceneManager.GotoSceneWithMenuSet(step.Substring(5));
-                    else if (step.StartsWith("tap ")) GameRun.Tap(step.Substring(4));
-                    else if (step.StartsWith("find ")) foreach (var o in UnityEngine.Object.FindObjectsOfType(typeof(SceneManager).Assembly.GetType(step.Substring(5)))) Console.WriteLine("found " + o.name);
-                    else if (step == "screen") Console.WriteLine(player::Player.Program.Screen());
-                    for (int i = 0; i < 150; i++) { EngineHost.Step(); System.Threading.Thread.Sleep(2); }
-                }
+                    var j = a.Characters[0].Jobs[0];
+                    j.Level = 20;
+                    j.Exp = server.State.M.TotalExp(20);
+                    server.State.AddItem(a, 10, 2);
+                });
+                Goto("CharacterListScene");
+                Tap("CharacterListItem(Clone).OnClickMySelf");
+                GameRun.Until(() => Application.loadedLevelName == "JobTreeScene" && !FadeManager.Instance.IsFade);
+
+                // A touch on the node selects its job (JobNodeView.OnTouchUp; the blank node answers for a tutorial marker it lacks).
+                var scene = UnityEngine.Object.FindObjectsOfType<JobTreeSceneController>()[0];
+                ((JobTreeCommand)typeof(JobTreeSceneController).GetField("command", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene)).UpdateSelectJob(201);
+                Tap("evolveConfirmView.OnPositiveBtn");
+
+                GameRun.Until(() => account.Characters[0].Jobs.Any(j => j.JobId == 201));
+                Assert.Equal(6000, account.Coin);
+                Assert.False(account.Items.ContainsKey(10));
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<EvolutionEffectSceneController>().Length > 0, 30);
+            }
+        }
+
+        [Fact]
+        public void AJobEvolvesOnlyFromAMaxLevelParentWithItsMaterialsAndCoin()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = LogIn(server);
+                Peldaria.CharacterJobTreeResponse response = null;
+                ApiRequest.Call<Peldaria.CharacterJobTreeResponse>(new System.Collections.Generic.Dictionary<string, object> { { "stack_id", account.Characters[0].StackId } },
+                    r => response = new Peldaria.CharacterJobTreeResponse(r));
+                GameRun.Until(() => response != null);
+                var tree = new JobTree(response.job_tree_dict);
+                var target = response.character.jobs.First(j => j.master.id == 201);
+                var held = response.character.jobs.Where(j => j.status == Peldaria.JobStatus.having).ToList();
+                var material = new System.Collections.Generic.List<Peldaria.PersonItem> { new Peldaria.PersonItem(10, 2, 0) };
+
+                Assert.Equal(JobTree.EvolvableStatus.NotLvMaxParent, tree.CanEvolve(target, held, material, 10000));
+                held[0].is_levelmax = true;
+                Assert.Equal(JobTree.EvolvableStatus.NotEnoughMaterial, tree.CanEvolve(target, held, new System.Collections.Generic.List<Peldaria.PersonItem>(), 10000));
+                Assert.Equal(JobTree.EvolvableStatus.NotEnoughCoin, tree.CanEvolve(target, held, material, 100));
+                Assert.Equal(JobTree.EvolvableStatus.Evolvable, tree.CanEvolve(target, held, material, 10000));
+                Assert.Equal(JobTree.EvolvableStatus.NotHaveParent, tree.CanEvolve(response.character.jobs.First(j => j.master.id == 301), held, material, 10000));
             }
         }
     }

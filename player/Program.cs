@@ -143,11 +143,11 @@ namespace Player
             }
         }
 
-        // The active object of that name; for NAME.OnClickX the newest one with that handler (a modal over its scene).
+        // The active object of that name (or path); for NAME.OnClickX the newest one with that handler (a modal over its scene).
         public static GameObject Target(string name)
         {
             int dot = name.IndexOf('.');
-            if (dot < 0) return GameObject.Find(name);
+            if (dot < 0 || name.LastIndexOf('/', dot) >= 0) return GameObject.Find(dot < 0 ? name : name.Substring(0, dot));
             var found = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(b => b.name == name.Substring(0, dot)
                 && b.GetType().GetMethod(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
             return found == null ? null : found.gameObject;

@@ -46,9 +46,12 @@ namespace UnityEngine
         static readonly List<LoadRequest> loads = new List<LoadRequest>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static readonly List<Type> fillStack = new List<Type>();
+        static readonly List<MonoBehaviour> pendingWake = new List<MonoBehaviour>();
+        // The game's components of one top-level fill by type: as in a scene file, fields of other objects refer to the one.
+        static readonly Dictionary<Type, Object> fillShared = new Dictionary<Type, Object>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
-        const int FillDepth = 6, FillBudget = 300;
+        const int FillDepth = 6, FillBudget = 2000;
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -144,14 +147,24 @@ namespace UnityEngine
             catch (MissingMethodException e) { Debug.LogException(e); return null; }
             c.m_GameObject = go;
             go.m_Components.Add(c);
-            if (fill) FillSerializedFields(c);
             MonoBehaviour mb = c as MonoBehaviour;
-            if ((object)mb != null && go.IsLive)
-            {
-                Awaken(mb);
-                if (mb.m_Enabled && go.IsLive && !mb.m_Destroyed) CallEnable(mb);
-            }
+            // A placeholder made for another component's field wakes after that component, parent first, as
+            // the objects of a scene file do.
+            bool nested = fill && fillStack.Count > 0;
+            int mark = pendingWake.Count;
+            if (nested && (object)mb != null) pendingWake.Add(mb);
+            if (fill) FillSerializedFields(c);
+            if (nested) return c;
+            Wake(mb);
+            while (pendingWake.Count > mark) { MonoBehaviour p = pendingWake[mark]; pendingWake.RemoveAt(mark); Wake(p); }
             return c;
+        }
+
+        static void Wake(MonoBehaviour mb)
+        {
+            if ((object)mb == null || !mb.m_GameObject.IsLive || mb.m_Destroyed) return;
+            Awaken(mb);
+            if (mb.m_Enabled && mb.m_GameObject.IsLive && !mb.m_Destroyed) CallEnable(mb);
         }
 
         static Component FindOwn(GameObject go, Type type)
@@ -606,13 +619,16 @@ namespace UnityEngine
         }
 
         // Gives a new component's unset serialized fields what a scene file would: blank placeholder objects
-        // named after the field for object references, "" for strings, empty arrays and lists.
+        // named after the field for object references and for each slot of a sized array of them, "" for strings,
+        // empty arrays and lists.
         internal static void FillSerializedFields(Component c)
         {
             Type type = c.GetType();
             if (type.Assembly == StubsAssembly || fillStack.Contains(type) || fillStack.Count >= FillDepth) return;
-            if (fillStack.Count == 0) fillBudget = FillBudget;
+            if (fillStack.Count == 0) { fillBudget = FillBudget; fillShared.Clear(); }
+            if (!fillShared.ContainsKey(type)) fillShared[type] = c;
             fillStack.Add(type);
+            var own = new List<Type>();
             try
             {
                 for (Type t = type; t != null && t.Assembly != StubsAssembly; t = t.BaseType)
@@ -625,17 +641,23 @@ namespace UnityEngine
                         if (typeof(Object).IsAssignableFrom(ft))
                         {
                             if (Object.IsAlive(v as Object) || fillBudget <= 0) continue;
+                            Object shared;
+                            if (!own.Contains(ft) && fillShared.TryGetValue(ft, out shared) && Object.IsAlive(shared)) { f.SetValue(c, shared); continue; }
                             fillBudget--;
+                            own.Add(ft);
                             Object p = Placeholder(ft, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
                         }
-                        else if (v is Array && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                        else if (v is System.Collections.IList && ElementType(ft) != null && typeof(Object).IsAssignableFrom(ElementType(ft)))
                         {
-                            // An array the code sized for the scene file to fill: each empty entry gets a placeholder.
-                            var items = (Array)v;
-                            for (int i = 0; i < items.Length; i++)
-                                if (!Object.IsAlive(items.GetValue(i) as Object) && fillBudget-- > 0)
-                                    items.SetValue(Placeholder(ft.GetElementType(), f.Name + i, c.transform), i);
+                            // An array or list of references: each unset element gets its placeholder too.
+                            var items = (System.Collections.IList)v;
+                            for (int i = 0; i < items.Count && fillBudget > 0; i++)
+                            {
+                                if (Object.IsAlive(items[i] as Object)) continue;
+                                fillBudget--;
+                                items[i] = Placeholder(ElementType(ft), f.Name + i, c.transform);
+                            }
                         }
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");
@@ -645,6 +667,12 @@ namespace UnityEngine
                 }
             }
             finally { fillStack.Remove(type); }
+        }
+
+        static Type ElementType(Type t)
+        {
+            if (t.IsArray) return t.GetElementType();
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         }
 
         internal static bool CanBlank(Type type)
@@ -714,6 +742,7 @@ namespace UnityEngine
             destroys.Clear();
             scenes.Clear();
             fillStack.Clear();
+            pendingWake.Clear();
             loadedLevelName = "";
             loadedLevel = -1;
             Time.Reset();

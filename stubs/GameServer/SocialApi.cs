@@ -121,13 +121,15 @@ namespace GameServer
 
             On("/mission/list", c => W.D("mission_progress_list", MissionList(c)));
             On("/mission/get_card", c => {
-                // Completed missions give their points when the card is shown.
+                // Completed missions give their points when the card is shown; the answer lists those (the clear popup's).
                 var a = c.A;
-                foreach (var m in Missions(c.S, a).Where(m => m.Status == 3)) {
-                    a.MissionDone[m.Id] = 1;
-                    a.MissionPoint += Masters.I(c.S.M.Db.Query("SELECT mission_point FROM mission_m WHERE id = " + m.Id)[0]["mission_point"]);
+                var cleared = Missions(c.S, a).Where(m => m.Status == 3).Select(m => m.Id).ToList();
+                foreach (var id in cleared) {
+                    a.MissionDone[id] = 1;
+                    a.MissionPoint += Masters.I(c.S.M.Db.Query("SELECT mission_point FROM mission_m WHERE id = " + id)[0]["mission_point"]);
                 }
-                return W.D("card", BingoCard(a), "mission_progress_list", MissionList(c), "challenge_point", a.MissionPoint);
+                return W.D("card", BingoCard(a), "mission_progress_list", MissionList(c).Where(m => cleared.Contains(Masters.I(((Dictionary<string, object>)m)["mission_m_id"]))).ToList(),
+                    "challenge_point", a.MissionPoint);
             });
             On("/mission/open_panel", c => {
                 var a = c.A;

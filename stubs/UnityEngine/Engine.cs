@@ -51,7 +51,7 @@ namespace UnityEngine
         static readonly Dictionary<Type, Object> fillShared = new Dictionary<Type, Object>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
-        const int FillDepth = 6, FillBudget = 2000;
+        const int FillDepth = 6, FillBudget = 2000, SceneRow = 7;
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -619,8 +619,8 @@ namespace UnityEngine
         }
 
         // Gives a new component's unset serialized fields what a scene file would: blank placeholder objects
-        // named after the field for object references and for each slot of a sized array of them, "" for strings,
-        // empty arrays and lists.
+        // named after the field for object references and for each slot of a sized array of them, a row of
+        // SceneRow for a list of scene objects or transforms or of a blank view's widgets, "" for strings, empty arrays and other lists.
         internal static void FillSerializedFields(Component c)
         {
             Type type = c.GetType();
@@ -658,7 +658,16 @@ namespace UnityEngine
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");
                         else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        {
+                            var list = (IList)Activator.CreateInstance(ft);
+                            Type et = ft.GetGenericArguments()[0];
+                            // A row of points in the scene (objects or transforms), or of a blank view's widgets (cursors,
+                            // stars): a scene file holds one a slot.
+                            if (et == typeof(GameObject) || et == typeof(Transform) || (CanBlank(et) && c.gameObject.m_IsPlaceholder))
+                                for (int i = 0; i < SceneRow && fillBudget > 0; i++, fillBudget--) list.Add(Placeholder(et, f.Name + i, c.transform));
+                            f.SetValue(c, list);
+                        }
                     }
                 }
             }

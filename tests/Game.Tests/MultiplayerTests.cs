@@ -1,3 +1,4 @@
+extern alias gameserver;
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -6,12 +7,80 @@ using System.Threading;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using Xunit;
+using Jalvezo.Common;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 namespace Game.Tests
 {
-    public class MultiplayerTests
+    [Collection("Engine")]
+    public class MultiplayerTests : IDisposable
     {
+        public MultiplayerTests() { EngineHost.Reset(); }
+
+        public void Dispose() { EngineHost.Reset(); }
+
+        /// <summary>Boots to the quest map, gives the account a second party member on the server (multiplayer
+        /// sends two characters) and logs in again so the game reads it.</summary>
+        static gameserver::GameServer.Server LoggedIn()
+        {
+            var server = GameRun.StartServer();
+            var account = BootTests.BootToTheMenuSet(server);
+            var state = server.State;
+            int charaId = 0;
+            foreach (var id in state.M.CharacterJobs.Keys) if (id != state.M.MainCharacterId) { charaId = id; break; }
+            var chara = state.AddCharacter(account, charaId, state.M.CharacterJobs[charaId][0]);
+            account.Parties[0].Members.Add(new gameserver::GameServer.PartyMember { StackId = chara.StackId, JobId = chara.CurrentJob });
+            bool done = false;
+            ApiRequest.Login(() => done = true);
+            GameRun.Until(() => done);
+            return server;
+        }
+
+        static PhotonRoomFilterProperty Stage101() { return new PhotonRoomFilterProperty { AreaId = 1, StageId = 101, Difficulty = Peldaria.DifficultyCode.normal }; }
+
+        /// <summary>A room for stage 101 hosted in the Photon cloud by another device's player.</summary>
+        static string HostRoom(int roomCode, byte maxPlayers)
+        {
+            var person = User.Instance.PersonInfo;
+            var party = person.CurrentParty;
+            var filter = Stage101();
+            var props = new PhotonRoomProperty(roomCode, filter.AreaId, filter.StageId, filter.Difficulty, false, "hi",
+                new List<QuestBoostContent>(), person, party.characters[1], new List<Peldaria.QuestEnemyGroupMaster>());
+            var host = new PhotonPlayerProperty(person.ToMultiPerson(), party.characters[1].ToMultiCharacter(), party.characters[0].ToMultiCharacter(), party.id);
+            var options = new RoomOptions { maxPlayers = maxPlayers, customRoomProperties = props.Serialize(), customRoomPropertiesForLobby = PhotonRoomProperty.PropertyKeysForRoom };
+            return Photon.PhotonCloud.HostRoom("friend", options, host.Serialize());
+        }
+
+        static void GotoLobby()
+        {
+            SceneManager.GotoSceneWithMenuSetAsync(SceneName.QuestMultiLobby, QuestMultiLobbySceneController.CreateParams(Stage101()));
+            GameRun.Until(() => Application.loadedLevelName == "QuestMultiLobbyScene" && !FadeManager.Instance.IsFade);
+        }
+
+        [Fact]
+        public void TheLobbyListsARoomOfTheCloudAndJoinsAndLeavesIt()
+        {
+            using (LoggedIn())
+            {
+                string room = HostRoom(4321, 4);
+                GotoLobby();
+                Assert.Equal("hi", BootTests.Label("RoomRowView(Clone)/comment"));
+
+                // A row's tap joins the room and opens its scene with both members.
+                GameRun.Tap("RoomRowView(Clone).OnTouchup");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMultiRoomScene" && !FadeManager.Instance.IsFade);
+                Assert.Equal(room, PhotonNetwork.room.name);
+                Assert.Equal(2, PhotonNetwork.room.playerCount);
+                Assert.Equal("4321", BootTests.Label("roomId"));
+
+                // The back button leaves it for the lobby, where the room is listed again with its host alone.
+                GameRun.Tap("roomFooterView.OnBackBtn");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMultiLobbyScene" && !FadeManager.Instance.IsFade);
+                Assert.False(PhotonNetwork.inRoom);
+                Assert.Equal(1, Array.Find(PhotonNetwork.GetRoomList(), r => r.name == room).playerCount);
+            }
+        }
+
         /// <summary>The WSNet endpoints of the server stand-in on an HttpListener at 127.0.0.1, on a free port.</summary>
         sealed class WsNetServer : IDisposable
         {

@@ -620,7 +620,8 @@ namespace UnityEngine
 
         // Gives a new component's unset serialized fields what a scene file would: blank placeholder objects
         // named after the field for object references and for each slot of a sized array of them, a row of
-        // SceneRow for a placeholder's list of engine or UI objects, "" for strings, empty arrays and other lists.
+        // SceneRow for a placeholder's list of engine or UI objects (widgets, toggles, points), "" for strings,
+        // empty arrays and other lists.
         internal static void FillSerializedFields(Component c)
         {
             Type type = c.GetType();
@@ -666,8 +667,8 @@ namespace UnityEngine
                         {
                             var list = (IList)Activator.CreateInstance(ft);
                             Type et = ft.GetGenericArguments()[0];
-                            // A scene-file object's row of engine or UI objects (points, toggles, textures): one a slot,
-                            // each under its own holder.
+                            // A row of engine or UI objects (points, toggles, textures, cursors, stars): a scene file holds one
+                            // a slot, each under its own holder.
                             if (c.m_GameObject.m_IsPlaceholder && et.Assembly == StubsAssembly && typeof(Object).IsAssignableFrom(et))
                                 for (int i = 0; i < SceneRow && fillBudget > 1; i++, fillBudget -= 2)
                                 {

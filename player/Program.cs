@@ -53,12 +53,22 @@ namespace Player
             { "FriendSearchResultScene", "FriendSearchResultSceneController" },
             { "CharacterDetailScene", "CharacterDetailSceneController" }, { "AccessoryEquipScene", "AccessoryEquipSceneController" },
             { "PartyEditScene", "PartyEditSceneController" }, { "MasterBonusScene", "MasterBonusSceneController" },
-            { "MaintenanceScene", "MaintenanceSceneController" }, { "RefundScene", "RefundSceneController" },
+            { "MaintenanceScene", "MaintenanceSceneController" }, { "RefundScene", "Jalvezo.Common.RefundSceneController" },
             { "DownloadScene", "DownloadSceneController" }, { "JobChangeScene", "JobChangeSceneController" },
             { "CharacterListScene", "CharacterListSceneController" },
             { "TutorialScenarioScene", "TutorialScenarioSceneController" },
             { "ExchangeShopScene", "ExchangeShopSceneController" }, { "QuestClearLimitScene", "QuestClearLimitSceneController" },
             { "ScenarioArchiveScene", "ScenarioArchiveSceneController" }, { "ChatCustomizeScene", "ChatCustomizeSceneController" },
+        };
+
+        // Prefab path -> the component its prefab holds, where callers ask for a base class of it.
+        static readonly string[,] PrefabTable =
+        {
+            { "Default/Prefabs/Common/CustomFadeTransition", "CustomFadeTransition" },
+            { "Default/Prefabs/Common/CustomFadeTransitionAsync", "CustomFadeTransitionAsync" },
+            { "Default/Prefabs/Common/CustomFadeTransitionQuest", "CustomFadeTransitionQuest" },
+            { "Default/Prefabs/Common/CustomFadeTransitionMenu", "CustomFadeTransitionMenu" },
+            { "Default/Prefabs/Common/ModalFadeTransition", "ModalFadeTransition" },
         };
 
         public static int Main(string[] args)
@@ -104,6 +114,7 @@ namespace Player
                 var controller = game.GetType(SceneTable[i, 1]);
                 if (controller != null) EngineHost.RegisterScene(SceneTable[i, 0], controller);
             }
+            for (int i = 0; i < PrefabTable.GetLength(0); i++) EngineHost.RegisterPrefab(PrefabTable[i, 0], game.GetType(PrefabTable[i, 1]));
         }
 
         static void Frame()

@@ -15,6 +15,9 @@ namespace UnityEngine
         // Adds a scene: loading it creates a root object named after the scene holding a controllerType component.
         public static void RegisterScene(string sceneName, Type controllerType) { Engine.RegisterScene(sceneName, controllerType); }
 
+        // Adds a prefab: loading that resource path gives a placeholder holding a componentType component.
+        public static void RegisterPrefab(string path, Type componentType) { Resources.prefabs[path] = componentType; }
+
         // Runs one frame (1/30 s of game time).
         public static void Step() { Engine.Step(); }
 
@@ -48,7 +51,7 @@ namespace UnityEngine
         static readonly List<Type> fillStack = new List<Type>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
-        const int FillDepth = 3, FillBudget = 300;
+        const int FillDepth = 4, FillBudget = 300;
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -606,7 +609,8 @@ namespace UnityEngine
         }
 
         // Gives a new component's unset serialized fields what a scene file would: blank placeholder objects
-        // named after the field for object references, "" for strings, empty arrays and lists.
+        // named after the field for object references (and the slots of a sized array of them), "" for strings,
+        // empty arrays and lists.
         internal static void FillSerializedFields(Component c)
         {
             Type type = c.GetType();
@@ -628,6 +632,13 @@ namespace UnityEngine
                             fillBudget--;
                             Object p = Placeholder(ft, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
+                        }
+                        else if (v is Array && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                        {
+                            // A sized array of references: the scene file fills each of its slots.
+                            var items = (Array)v;
+                            for (int i = 0; i < items.Length; i++)
+                                if (!Object.IsAlive(items.GetValue(i) as Object)) items.SetValue(Placeholder(ft.GetElementType(), f.Name + i, c.transform), i);
                         }
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");
@@ -712,6 +723,7 @@ namespace UnityEngine
             Application.targetFrameRate = 0;
             Random.InitState(0);
             Resources.ClearCache();
+            Resources.prefabs.Clear();
             PlayerPrefs.Reload();
             EngineHost.QuitRequested = false;
         }

@@ -227,7 +227,9 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
+        // A model's renderer holds its mesh; a blank one (missing art) a blank mesh.
+        Mesh m_SharedMesh;
+        public Mesh sharedMesh { get { if (m_SharedMesh == null) m_SharedMesh = new Mesh(); return m_SharedMesh; } set { m_SharedMesh = value; } }
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
         public bool updateWhenOffscreen { get; set; }
@@ -423,7 +425,8 @@ namespace UnityEngine
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
             for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+                // A blank placeholder's one pixel (missing art) fills the block.
+                for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[colors.Length == 1 ? 0 : j * blockWidth + i]);
         }
         public Color32[] GetPixels32()
         {

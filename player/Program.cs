@@ -115,6 +115,7 @@ namespace Player
                 if (controller != null) EngineHost.RegisterScene(SceneTable[i, 0], controller);
             }
             for (int i = 0; i < PrefabTable.GetLength(0); i++) EngineHost.RegisterPrefab(PrefabTable[i, 0], game.GetType(PrefabTable[i, 1]));
+            EngineHost.RegisterListSize("TabViewController.tabs", 3); // the chat's world, invitation and direct tabs
         }
 
         static void Frame()

@@ -56,7 +56,19 @@ public class RennoToIDManager : SocialManagerBase
 		var result = new DataLinkResult(string.IsNullOrEmpty(code) ? DataLinkErrorType.LoginError : DataLinkErrorType.None);
 		result.ServiceType = DataLinkServiceType.RennoToID;
 		result.Id = code;
-		Report(result);
+		if (result.Error != DataLinkErrorType.None) {
+			Report(result);
+			return;
+		}
+		// The code links this account on the server, which answers the accounts it may take over.
+		var param = new System.Collections.Generic.Dictionary<string, object> { { "sns_id", code } };
+		ApiRequest.Call<LinkRennoToIDResponse>(param, response => {
+			var link = new LinkRennoToIDResponse(response);
+			Id = code;
+			result.Options = link.options;
+			result.CurrentPurchasedStone = link.purchased_stone;
+			Report(result);
+		}, apiErrorCodeCallbackDict);
 	}
 
 	protected override void ApiErrorCodeCallback(ErrorCode errorCode)

@@ -259,7 +259,7 @@ namespace GameServer
                 foreach (var x in new[] { a, other }) {
                     options.Add(W.D("player_id", x.PersonId.ToString(), "terminal_id", "", "service_id", sns, "service_type", serviceType,
                         "data_link_type", 1, "option_type", x == a ? 1 : 2, "game_data", "", "data_link_id", x.PersonId, "to_be_isolated", false,
-                        "selected", false, "updated", (int)c.S.Now, "person", W.Person(c.S, x)));
+                        "selected", x == other, "updated", (int)c.S.Now, "person", W.Person(c.S, x)));
                 }
             }
             else {

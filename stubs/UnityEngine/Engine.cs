@@ -18,6 +18,9 @@ namespace UnityEngine
         // Adds a prefab: loading that resource path gives a placeholder holding a componentType component.
         public static void RegisterPrefab(string path, Type componentType) { Resources.prefabs[path] = componentType; }
 
+        // Sets how many entries a serialized list of references ("Class.field") holds, as its scene file would.
+        public static void RegisterListSize(string field, int size) { Engine.listSizes[field] = size; }
+
         // Runs one frame (1/30 s of game time).
         public static void Step() { Engine.Step(); }
 
@@ -49,6 +52,7 @@ namespace UnityEngine
         static readonly List<LoadRequest> loads = new List<LoadRequest>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static readonly List<Type> fillStack = new List<Type>();
+        internal static readonly Dictionary<string, int> listSizes = new Dictionary<string, int>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
         const int FillDepth = 4, FillBudget = 300;
@@ -643,7 +647,15 @@ namespace UnityEngine
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");
                         else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        {
+                            // A list of references holds as many blank slots as the host says the scene file fills.
+                            var list = (IList)Activator.CreateInstance(ft);
+                            int size;
+                            if (listSizes.TryGetValue(t.Name + "." + f.Name, out size))
+                                for (int i = 0; i < size; i++) list.Add(Placeholder(ft.GetGenericArguments()[0], f.Name + i, c.transform));
+                            f.SetValue(c, list);
+                        }
                     }
                 }
             }
@@ -724,6 +736,7 @@ namespace UnityEngine
             Random.InitState(0);
             Resources.ClearCache();
             Resources.prefabs.Clear();
+            listSizes.Clear();
             PlayerPrefs.Reload();
             EngineHost.QuitRequested = false;
         }

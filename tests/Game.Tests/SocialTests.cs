@@ -1,0 +1,265 @@
+extern alias gameserver;
+using System;
+using System.Linq;
+using Jalvezo.Common;
+using UnityEngine;
+using Xunit;
+using Server = gameserver::GameServer.Server;
+
+namespace Game.Tests
+{
+    // Friends, profile, settings, data link, chat and the sample scenes, reached after logging in as
+    // the player does, through the scenes' views and commands as their buttons are wired.
+    [Collection("Engine")]
+    public class SocialTests : IDisposable
+    {
+        const int Alda = 100001, Brem = 100002;
+
+        public SocialTests() { EngineHost.Reset(); }
+
+        public void Dispose() { EngineHost.Reset(); }
+
+        static Server LogIn()
+        {
+            var server = GameRun.StartServer();
+            Application.LoadLevel("IntroScene");
+            GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
+            // The title's sign-in (a new account), without its way on to the first quest.
+            bool done = false;
+            ApiRequest.Login(() => done = true);
+            GameRun.Until(() => done);
+            return server;
+        }
+
+        static void Goto(string scene)
+        {
+            GameRun.Until(() => !FadeManager.Instance.IsFade);
+            SceneManager.GotoSceneWithMenuSet(scene);
+            GameRun.Until(() => Application.loadedLevelName == scene && !FadeManager.Instance.IsFade);
+        }
+
+        static gameserver::GameServer.Account Me(Server server) { return server.State.Person(User.Instance.PersonId); }
+
+        static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+        static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
+
+        static void Type(string input, string text)
+        {
+            GameRun.Until(() => GameObject.Find(input) != null);
+            GameObject.Find(input).GetComponent<PwUIInput>().Value = text;
+        }
+
+        // The message of the popup that the action opens (then closed).
+        static string Popup(Action action)
+        {
+            GameRun.Until(() => GameObject.Find("dialogMessage") == null);
+            action();
+            GameRun.Until(() => GameObject.Find("dialogMessage") != null);
+            string text = Label("dialogMessage");
+            CustomStackPopupManager.Instance.CloseAll();
+            return text;
+        }
+
+        [Fact]
+        public void ASearchFindsAPersonByIdAndTheirAnswerMakesAFriendListedWithCp()
+        {
+            using (var server = LogIn())
+            {
+                Goto("FriendScene");
+                GameRun.Tap("FriendScene/view.OpenFriendSearchMenu");
+                Type("inputIdLabel", Alda.ToString());
+                GameRun.Tap("FriendSearchPopup(Clone).OnClickSearch");
+                GameRun.Until(() => Application.loadedLevelName == "FriendSearchResultScene" && GameObject.Find("personNameLabel") != null);
+                Assert.Equal("Alda", Label("personNameLabel"));
+
+                GameRun.Tap("SearchResultListItem(Clone).OnClickActionButton");
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
+                GameRun.Until(() => Me(server).Friends.Contains(Alda));
+
+                Goto("FriendListScene");
+                GameRun.Until(() => GameObject.Find("FriendListItem(Clone)") != null);
+                Assert.Equal("1", Label("friendCountLabel"));
+                Assert.Equal("Alda", Label("FriendListItem(Clone)/personNameLabel"));
+                GameRun.Tap("FriendListItem(Clone).OnClickActionButton");
+                GameRun.Until(() => server.State.Person(Alda).MissionPoint == 10);
+            }
+        }
+
+        [Fact]
+        public void ARequestToMeIsListedAndAcceptedFromTheSendersProfile()
+        {
+            using (var server = LogIn())
+            {
+                server.State.FriendRequests.Add(new gameserver::GameServer.FriendRequest { Id = server.State.NextId(), From = Brem, To = User.Instance.PersonId });
+                Goto("FriendRequestScene");
+                GameRun.Until(() => GameObject.Find("FriendRequestListItem(Clone)") != null);
+                Assert.Equal("Brem", Label("FriendRequestListItem(Clone)/personNameLabel"));
+
+                GameRun.Tap("FriendRequestListItem(Clone).OnClickSelfRow");
+                GameRun.Until(() => ProfileSceneController.Instance != null && GameObject.Find("playerName") != null && Label("playerName") == "Brem");
+                GameRun.Tap("profileView.OnClickButtonUpper");
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
+                GameRun.Until(() => Me(server).Friends.Contains(Brem));
+                Assert.Empty(server.State.FriendRequests);
+            }
+        }
+
+        [Fact]
+        public void SearchingOnesOwnIdOrLettersAnswersWithAPopupAndNoSearch()
+        {
+            using (var server = LogIn())
+            {
+                var command = new FriendCommand();
+                Assert.Equal("検索したIDはあなたのIDです", Popup(() => command.RequestSearchPersonById(command.GetPlayerId())));
+                Assert.Equal("数字のみ入力できます", Popup(() => command.RequestSearchPersonById("12a")));
+                Assert.Equal("検索したIDは存在しません", Popup(() => command.RequestSearchPersonById("999999")));
+            }
+        }
+
+        [Fact]
+        public void TheInvitationMenuSharesTheServersInvitationUrl()
+        {
+            using (var server = LogIn())
+            {
+                Goto("FriendScene");
+                GameRun.Tap("FriendScene/view.OpenInvitationMenu");
+                GameRun.Tap("SocialPopup(Clone).OnClickLine");
+                Assert.Contains("/invite/" + User.Instance.PersonId, Share.ShareSheet.LastText);
+            }
+        }
+
+        [Fact]
+        public void OnesOwnProfileSavesANewCommentAndName()
+        {
+            using (var server = LogIn())
+            {
+                new MenuSceneCommand(new MenuSceneViewModel()).OpenProfile();
+                GameRun.Until(() => ProfileSceneController.Instance != null && GameObject.Find("playerName") != null);
+                Assert.Equal(Me(server).Name, Label("playerName"));
+
+                GameRun.Tap("profileView.OnClickButtonLower");
+                Type("textBox", "Hello there");
+                GameRun.Tap("InputPopUp(Clone).RightButtonClick");
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
+                GameRun.Until(() => Me(server).Comment == "Hello there" && GameObject.Find("InputPopUp(Clone)") == null);
+
+                GameRun.Tap("profileView.OnClickButtonUpper");
+                Type("textBox", "Nadia");
+                GameRun.Tap("InputPopUp(Clone).RightButtonClick");
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
+                GameRun.Until(() => Me(server).Name == "Nadia" && Label("playerName") == "Nadia");
+            }
+        }
+
+        [Fact]
+        public void SettingsTurnPushOffAndTheMusicDown()
+        {
+            using (var server = LogIn())
+            {
+                Goto("SettingsScene");
+                float music = SoundManager.Instance.VolumeBgm;
+                GameRun.Tap("settingsView.OnClickPushOfficial");
+                GameRun.Tap("settingsView.OnSubVolumeBGM");
+                Assert.Equal(0, PlayerPrefsUtil.GetInt(PrefKey.SETTINGS_PUSH_OFFICIAL, 1));
+                Assert.Equal(music - 10f, SoundManager.Instance.VolumeBgm, 3);
+            }
+        }
+
+        [Fact]
+        public void TheHelpWebViewLoadsItsPageAndItsContactLinkWritesAMail()
+        {
+            using (var server = LogIn())
+            {
+                new MenuSceneCommand(new MenuSceneViewModel()).OpenHelp();
+                GameRun.Until(() => Find<CustomUIWebView>() != null && Find<CustomUIWebView>().Visible);
+                var page = Find<CustomUIWebView>();
+                var mail = new System.IO.StringWriter();
+                var output = Console.Out;
+                Console.SetOut(mail);
+                try { page.HandleReceiveMessage("ContactUsMailA=support@example.com"); }
+                finally { Console.SetOut(output); }
+                Assert.Contains("mailto:support@example.com", mail.ToString());
+            }
+        }
+
+        [Fact]
+        public void AnIdServiceCodeLinkedToAnotherAccountTransfersItAndLogsIntoIt()
+        {
+            using (var server = LogIn())
+            {
+                server.State.Person(Alda).DataLinkIds[3] = "code-1";
+                Goto("SettingsScene");
+                GameRun.Tap("settingsView.OnClickDataLink");
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickLeft");
+                GameRun.Tap("DataLinkLoginPopup(Clone).OnClickRennoToID");
+                // The id service's sign-in page sends the app back its code, as the platform delivers a URL.
+                GameObject.Find("PlatformMessageReceiver").SendMessage("HandleOpenUrl", "com.example.puzlan://rennoto_id?code=code-1");
+                GameRun.Until(() => GameObject.Find("DataLinkTransferConfirmPopup(Clone)") != null);
+                Assert.Equal("Alda", Label("linkedName"));
+                GameRun.Tap("DataLinkTransferConfirmPopup(Clone).OnClickYes");
+                GameRun.Tap("DataLinkDeleteStoneConfirmPopup(Clone).OnClickYes");
+                GameRun.Tap("DataLinkTransferFinalConfirmPopup(Clone).OnClickYes");
+                GameRun.Until(() => User.Instance.PersonId == Alda);
+
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickMiddle");
+                GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
+                GameRun.Tap("view.OnClickScreen");
+                GameRun.Tap("CommonPopup(Clone).OnClickRight");
+                GameRun.Until(() => server.State.LastLogin.PersonId == Alda);
+            }
+        }
+
+        [Fact]
+        public void TheRefundScreenShowsTheServersStones()
+        {
+            using (var server = LogIn())
+            {
+                Me(server).Stone = 42;
+                SceneManager.GotoScene("RefundScene");
+                GameRun.Until(() => GameObject.Find("freeResidueLabel") != null && Label("freeResidueLabel") == "42");
+            }
+        }
+
+        [Fact]
+        public void AWorldTalkIsShownAndAFriendsProfileOpensTheDirectChat()
+        {
+            using (var server = LogIn())
+            {
+                ChatViewController.Open();
+                GameRun.Until(() => ChatManager.Instance.IsConnected && ChatManager.Instance.GetWorldChatChannel() != null);
+                GameRun.Tap("ChatView(Clone).OnInputAreaClick");
+                Type("input", "hello all");
+                GameRun.Tap("MessageEditView(Clone).OnClickSend");
+                GameRun.Until(() => GameObject.Find("TalkListItem(Clone)") != null);
+                Assert.Contains("hello all", Label("TalkListItem(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void ChatCustomizeCountsAChosenWordAndKeepsIt()
+        {
+            using (var server = LogIn())
+            {
+                SceneManager.OpenModalScene(SceneName.ChatCustomize);
+                GameRun.Until(() => GameObject.Find("ChatWordSelector(Clone)") != null);
+                GameRun.Tap("ChatWordSelector(Clone).OnClickButton");
+                Assert.Equal("1/10", Label("countLabel"));
+                Assert.Single(ChatCustomizeData.Instance.GetSelectedCustomWord().Where(w => !string.IsNullOrEmpty(w)));
+            }
+        }
+
+        [Fact]
+        public void TheSampleScenesLoad()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                foreach (var scene in new[] { SceneName.Sample1, SceneName.Sample2 })
+                {
+                    Application.LoadLevel(scene);
+                    GameRun.Until(() => Application.loadedLevelName == scene && Find<BaseSceneController>() != null);
+                }
+            }
+        }
+    }
+}

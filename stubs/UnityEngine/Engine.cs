@@ -15,6 +15,12 @@ namespace UnityEngine
         // Adds a scene: loading it creates a root object named after the scene holding a controllerType component.
         public static void RegisterScene(string sceneName, Type controllerType) { Engine.RegisterScene(sceneName, controllerType); }
 
+        // Adds a prefab: loading that resource path gives a placeholder holding a componentType component.
+        public static void RegisterPrefab(string path, Type componentType) { Resources.prefabs[path] = componentType; }
+
+        // Sets how many entries a serialized list of references ("Class.field") holds, as its scene file would.
+        public static void RegisterListSize(string field, int size) { Engine.listSizes[field] = size; }
+
         // Runs one frame (1/30 s of game time).
         public static void Step() { Engine.Step(); }
 
@@ -52,6 +58,7 @@ namespace UnityEngine
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
         const int FillDepth = 6, FillBudget = 2000, SceneRow = 7;
+        internal static readonly Dictionary<string, int> listSizes = new Dictionary<string, int>();
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -620,7 +627,7 @@ namespace UnityEngine
 
         // Gives a new component's unset serialized fields what a scene file would: blank placeholder objects
         // named after the field for object references and for each slot of a sized array of them, a row of
-        // SceneRow for a placeholder's list of engine or UI objects (widgets, toggles, points), "" for strings,
+        // SceneRow (or the host's size for that list) for a placeholder's list of engine or UI objects, "" for strings,
         // empty arrays and other lists.
         internal static void FillSerializedFields(Component c)
         {
@@ -667,9 +674,13 @@ namespace UnityEngine
                         {
                             var list = (IList)Activator.CreateInstance(ft);
                             Type et = ft.GetGenericArguments()[0];
+                            int size;
+                            // A list of references holds as many blank slots as the host says the scene file fills.
+                            if (listSizes.TryGetValue(t.Name + "." + f.Name, out size))
+                                for (int i = 0; i < size; i++) list.Add(Placeholder(et, f.Name + i, c.transform));
                             // A row of engine or UI objects (points, toggles, textures, cursors, stars): a scene file holds one
                             // a slot, each under its own holder.
-                            if (c.m_GameObject.m_IsPlaceholder && et.Assembly == StubsAssembly && typeof(Object).IsAssignableFrom(et))
+                            else if (c.m_GameObject.m_IsPlaceholder && et.Assembly == StubsAssembly && typeof(Object).IsAssignableFrom(et))
                                 for (int i = 0; i < SceneRow && fillBudget > 1; i++, fillBudget -= 2)
                                 {
                                     var holder = (GameObject)Placeholder(typeof(GameObject), f.Name + i, c.transform);
@@ -763,6 +774,8 @@ namespace UnityEngine
             Application.targetFrameRate = 0;
             Random.InitState(0);
             Resources.ClearCache();
+            Resources.prefabs.Clear();
+            listSizes.Clear();
             PlayerPrefs.Reload();
             EngineHost.QuitRequested = false;
         }

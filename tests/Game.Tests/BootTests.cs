@@ -25,12 +25,14 @@ namespace Game.Tests
 
         // A returning device: its saved tutorial state is past the first quest and the name input (and,
         // pastFirstStage, past the quest map's first stage tutorial).
-        internal static gameserver::GameServer.Account BootToTheMenuSet(gameserver::GameServer.Server server, bool pastFirstStage = false)
+        internal static gameserver::GameServer.Account BootToTheMenuSet(gameserver::GameServer.Server server, bool pastFirstStage = false, bool named = true)
         {
             Application.LoadLevel("IntroScene");
             GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
             Assert.True(ClientDbFileSystem.ExistsValidDB());
-            AccountTutorialUtil.SaveStatus(AccountTutorialUtil.TutorialState.AgreedPolicy | AccountTutorialUtil.TutorialState.ShowQuestTutorial | AccountTutorialUtil.TutorialState.SetName);
+            AccountTutorialUtil.LoadStatus();
+            AccountTutorialUtil.SaveStatus(AccountTutorialUtil.TutorialState.AgreedPolicy | AccountTutorialUtil.TutorialState.ShowQuestTutorial);
+            if (named) AccountTutorialUtil.SaveStatus(AccountTutorialUtil.TutorialState.SetName);
             if (pastFirstStage) PlayerPrefsUtil.SetInt(PrefKey.TAP_TUTORIAL_FLAGS, 1 << (int)Peldaria.TutorialScreenPhase.quest_1_1);
             GameRun.Tap("view.OnClickScreen");
             GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
@@ -52,6 +54,22 @@ namespace Game.Tests
                 Assert.Equal(person.Stone.ToString(), Label("stoneLabel"));
                 int icons = Enumerable.Range(0, 5).Count(i => GameObject.Find("staminaIcons" + i) != null);
                 Assert.Equal(Math.Min(5, server.State.StaminaNow(person)), icons);
+            }
+        }
+
+        [Fact]
+        public void TheNameEnteredOnTheFirstQuestMapIsTheServersAndTheHeaders()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var person = BootToTheMenuSet(server, named: false);
+                Assert.Equal("", Label("playerNameLabel"));
+                GameRun.Until(() => GameObject.Find("NameInputPopup(Clone)") != null);
+                GameObject.Find("NameInputPopup(Clone)").GetComponentInChildren<PwUIInput>().value = "Robin";
+                GameRun.Tap("NameInputPopup(Clone).OnExecuteCreateAccount");
+                GameRun.Tap("CommonPopup(Clone).OnClickMiddle");
+                GameRun.Until(() => Label("playerNameLabel") == "Robin");
+                Assert.Equal("Robin", person.Name);
             }
         }
     }

@@ -26,8 +26,8 @@ namespace GameServer
                     if (!c.S.M.Items.TryGetValue(item, out im)) { throw new ApiException(ErrorCode.MATERIAL_ITEM_MISMATCH); }
                     c.S.UseItem(a, item, amount);
                     exp += Masters.I(im["effect_value"]) * amount;
-                    coin += 100 * amount;
                 }
+                coin = exp * c.S.M.CoinRate / 100;
                 c.S.Pay(a, 5, 0, coin);
                 var bonus = c.S.AddJobExp(a, chara, exp);
                 return W.D("character", W.Character(c.S, a, chara), "master_bonus", bonus == null ? null : W.Accessory(bonus), "current_coin", a.Coin);
@@ -36,9 +36,16 @@ namespace GameServer
                 var a = c.A;
                 var chara = c.Has("stack_id") ? a.Character(c.Long("stack_id")) : a.Characters.First(x => x.Jobs.Any(j => j.JobId == c.Int("job_m_id")));
                 if (c.Has("job_m_id")) { SwitchJob(chara, c.Int("job_m_id")); }
-                int steps = Math.Max(1, c.Int("level_step", 1));
-                c.S.Pay(a, 3, 0, steps);
-                var bonus = c.S.AddJobExp(a, chara, steps * c.S.M.ExpPerLevel(c.S.M.Jobs[chara.CurrentJob].Rarity));
+                // Each level costs its exp in stones (JOB_STONE_TO_EXP exp a stone, rounded up), as the client reckons.
+                var job = chara.Jobs.First(j => j.JobId == chara.CurrentJob);
+                int exp = 0, stones = 0;
+                for (int level = job.Level + 1; level <= Math.Min(job.Level + Math.Max(1, c.Int("level_step", 1)), c.S.M.MaxLevel(c.S.M.Jobs[job.JobId].Rarity)); level++) {
+                    int step = c.S.M.TotalExp(level) - Math.Max(job.Exp, c.S.M.TotalExp(level - 1));
+                    exp += step;
+                    stones += (step + c.S.M.ExpPerStone - 1) / c.S.M.ExpPerStone;
+                }
+                c.S.Pay(a, 3, 0, stones);
+                var bonus = c.S.AddJobExp(a, chara, exp);
                 return W.D("character", W.Character(c.S, a, chara), "master_bonus", bonus == null ? null : W.Accessory(bonus), "remain_stone", a.Stone + a.PurchasedStone);
             });
             On("/character/evolve", c => {
@@ -52,15 +59,16 @@ namespace GameServer
                 var parent = chara.Jobs.Select(j => c.S.M.Jobs[j.JobId]).FirstOrDefault(d => d.Rarity == targetDef.Rarity - 1);
                 if (parent == null) { throw new ApiException(ErrorCode.NOT_FOUND_BASE_JOB); }
                 if (chara.Jobs.First(j => j.JobId == parent.Id).Level < c.S.M.MaxLevel(parent.Rarity)) { throw new ApiException(ErrorCode.NOT_ENOUGH_MAX_JOB); }
-                c.S.UseItem(a, 10, targetDef.Rarity - 3);
-                c.S.Pay(a, 5, 0, 1000 * parent.Rarity);
+                // What the target job's master asks (evolve_material_dict, rarity_master.evolve_coin).
+                if (targetDef.NextJobId != 0) { c.S.UseItem(a, 10, targetDef.Rarity - 2); }
+                c.S.Pay(a, 5, 0, 1000 * targetDef.Rarity);
                 chara.Jobs.Add(new JobState { JobId = target, CreatedAt = c.S.Now });
                 chara.CurrentJob = target;
                 return Ok();
             });
             On("/character/job_tree", c => {
                 var chara = c.A.Character(c.Long("stack_id"));
-                // Layer n holds the jobs of rarity n + 3, each as [parent job, job].
+                // Key n holds the jobs of rarity n + 1 (the client's layer n + 1 is a rarity), each as [parent job, job].
                 var tree = new Dictionary<string, object>();
                 var jobs = c.S.M.CharacterJobs[chara.CharacterId].Select(id => c.S.M.Jobs[id]).ToList();
                 foreach (var layer in jobs.GroupBy(j => j.Rarity).OrderBy(g => g.Key)) {
@@ -70,9 +78,9 @@ namespace GameServer
                         var parent = parents.FirstOrDefault(p => p.Kind == j.Kind) ?? parents.FirstOrDefault();
                         nodes.Add(new List<object> { parent == null ? 0 : parent.Id, j.Id });
                     }
-                    tree[(layer.Key - jobs.Min(j => j.Rarity)).ToString()] = nodes;
+                    tree[(layer.Key - 1).ToString()] = nodes;
                 }
-                return W.D("job_tree_dict", tree, "character", W.Character(c.S, c.A, chara));
+                return W.D("job_tree_dict", tree, "character", W.Character(c.S, c.A, chara, true));
             });
             On("/character/set_arousal_skill", c => {
                 var chara = c.A.Character(c.Long("stack_id"));
@@ -164,7 +172,9 @@ namespace GameServer
                 }
                 foreach (var id in ids) {
                     var acc = a.Accessories.First(x => x.Id == id);
-                    a.Coin += Masters.I(c.S.M.Accessories[acc.AccessoryId]["sell_coin"]);
+                    // The sale price grows with the filled slots (EQUIP_SELL_RATE_<slots>, percent).
+                    int rate = Masters.I(c.S.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SELL_RATE_" + acc.Effects.Count + "'")[0]["constant_value"]);
+                    a.Coin += Masters.I(c.S.M.Accessories[acc.AccessoryId]["sell_coin"]) * rate / 100;
                     a.Accessories.Remove(acc);
                 }
                 return W.D("current_coin", a.Coin);
@@ -175,11 +185,13 @@ namespace GameServer
                 var material = a.Accessories.FirstOrDefault(x => x.Id == c.Long("consume_accessory_id"));
                 if (baseAcc == null || material == null || baseAcc == material) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
                 if (a.Characters.Any(x => x.AccessoryId == material.Id)) { throw new ApiException(ErrorCode.CURRENTLY_EQUIP_ACCESSORY); }
-                int rarity = Masters.I(c.S.M.Accessories[baseAcc.AccessoryId]["rarity"]);
-                var price = c.S.M.Db.Query("SELECT price FROM accessory_composition_price_m WHERE rarity = " + rarity);
-                c.S.Pay(a, 5, 0, price.Count == 0 ? 0 : Masters.I(price[0]["price"]));
-                // The material's first effect goes to the chosen slot of the base.
-                int slot = c.Int("slot", baseAcc.Effects.Count + 1);
+                // The base rarity's price, times the material rarity's rate and the rate of the base's free slots (percents).
+                Func<Accessory, string, int> price = (x, column) => Masters.I(c.S.M.Db.Query("SELECT " + column + " FROM accessory_composition_price_m WHERE rarity = "
+                    + Masters.I(c.S.M.Accessories[x.AccessoryId]["rarity"]))[0][column]);
+                int spaceRate = Masters.I(c.S.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SLOT_SPACE_RATE_" + (3 - baseAcc.Effects.Count) + "'")[0]["constant_value"]);
+                c.S.Pay(a, 5, 0, (int)Math.Round(price(baseAcc, "price") * (price(material, "consume_material_rate") / 100f) * (spaceRate / 100f)));
+                // The material's first effect goes to the base's next slot, or, on a full base, over the chosen slot (pos).
+                int slot = baseAcc.Effects.Count < 3 ? baseAcc.Effects.Count + 1 : c.Int("slot");
                 var effect = (int[])material.Effects[0].Clone();
                 effect[0] = slot;
                 baseAcc.Effects.RemoveAll(e => e[0] == slot);
@@ -222,11 +234,13 @@ namespace GameServer
                 bool bulk = c.Bool("is_bulk");
                 c.S.Pay(a, g.CostType, g.CostId, bulk ? g.BulkPrice : g.Price);
                 var got = new List<Accessory>();
+                var had = new HashSet<int>(a.Accessories.Select(x => x.AccessoryId));
                 for (int i = 0; i < (bulk ? g.BulkCount : 1); i++) {
                     got.Add(c.S.AddAccessory(a, g.AccessoryIds[c.S.Rng.Next(g.AccessoryIds.Length)]));
                 }
                 History(c, g, got.Select(x => c.S.M.GachaContent(g, 8, x.AccessoryId)));
-                return W.D("accessories", a.Accessories.Select(x => (object)W.Accessory(x)).ToList(), "new_accessory_ids", got.Select(x => (object)x.Id).ToList());
+                // The drawn accessories, and those of a kind not held before (the first of each).
+                return W.D("accessories", got.Select(x => (object)W.Accessory(x)).ToList(), "new_accessory_ids", got.Where(x => had.Add(x.AccessoryId)).Select(x => (object)x.Id).ToList());
             });
             On("/gacha/history", c => W.D("gacha_histories", c.A.GachaHistory.Cast<object>().ToList()));
             On("/gacha/contents", c => Ok());
@@ -254,7 +268,8 @@ namespace GameServer
             for (int i = 0; i < count; i++) {
                 int id = g.CharacterIds[c.S.Rng.Next(g.CharacterIds.Length)];
                 var jobs = c.S.M.CharacterJobs[id];
-                int job = c.S.Rng.Next(10) == 0 ? jobs[jobs.Count - 1] : jobs[0];
+                // A draw gives the character's first job (the gacha shows its featured characters in their top job).
+                int job = jobs[0];
                 var drawn = new Chara { StackId = 0, CharacterId = id, CurrentJob = job, InitialJob = job };
                 drawn.Jobs.Add(new JobState { JobId = job, CreatedAt = c.S.Now });
                 got.Add(W.Character(c.S, a, drawn));

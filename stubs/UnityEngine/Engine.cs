@@ -47,9 +47,11 @@ namespace UnityEngine
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static readonly List<Type> fillStack = new List<Type>();
         static readonly List<MonoBehaviour> pendingWake = new List<MonoBehaviour>();
+        // The game's components of one top-level fill by type: as in a scene file, fields of other objects refer to the one.
+        static readonly Dictionary<Type, Object> fillShared = new Dictionary<Type, Object>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
-        const int FillDepth = 4, FillBudget = 300, SceneRow = 7;
+        const int FillDepth = 6, FillBudget = 2000, SceneRow = 7;
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -171,7 +173,7 @@ namespace UnityEngine
             return null;
         }
 
-        static void Awaken(MonoBehaviour mb)
+        internal static void Awaken(MonoBehaviour mb)
         {
             if (mb.m_Awoken) return;
             mb.m_Awoken = true;
@@ -623,8 +625,10 @@ namespace UnityEngine
         {
             Type type = c.GetType();
             if (type.Assembly == StubsAssembly || fillStack.Contains(type) || fillStack.Count >= FillDepth) return;
-            if (fillStack.Count == 0) fillBudget = FillBudget;
+            if (fillStack.Count == 0) { fillBudget = FillBudget; fillShared.Clear(); }
+            if (!fillShared.ContainsKey(type)) fillShared[type] = c;
             fillStack.Add(type);
+            var own = new List<Type>();
             try
             {
                 for (Type t = type; t != null && t.Assembly != StubsAssembly; t = t.BaseType)
@@ -637,16 +641,23 @@ namespace UnityEngine
                         if (typeof(Object).IsAssignableFrom(ft))
                         {
                             if (Object.IsAlive(v as Object) || fillBudget <= 0) continue;
+                            Object shared;
+                            if (!own.Contains(ft) && fillShared.TryGetValue(ft, out shared) && Object.IsAlive(shared)) { f.SetValue(c, shared); continue; }
                             fillBudget--;
+                            own.Add(ft);
                             Object p = Placeholder(ft, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
                         }
-                        else if (v is Array && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                        else if (v is System.Collections.IList && ElementType(ft) != null && typeof(Object).IsAssignableFrom(ElementType(ft)))
                         {
-                            // A sized array of references: a scene file fills each slot.
-                            var slots = (Array)v;
-                            for (int i = 0; i < slots.Length && fillBudget > 0; i++)
-                                if (!Object.IsAlive(slots.GetValue(i) as Object)) { fillBudget--; slots.SetValue(Placeholder(ft.GetElementType(), f.Name + i, c.transform), i); }
+                            // An array or list of references: each unset element gets its placeholder too.
+                            var items = (System.Collections.IList)v;
+                            for (int i = 0; i < items.Count && fillBudget > 0; i++)
+                            {
+                                if (Object.IsAlive(items[i] as Object)) continue;
+                                fillBudget--;
+                                items[i] = Placeholder(ElementType(ft), f.Name + i, c.transform);
+                            }
                         }
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");
@@ -669,6 +680,12 @@ namespace UnityEngine
                 }
             }
             finally { fillStack.Remove(type); }
+        }
+
+        static Type ElementType(Type t)
+        {
+            if (t.IsArray) return t.GetElementType();
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         }
 
         internal static bool CanBlank(Type type)

@@ -7,9 +7,11 @@ INSERT INTO asset_version_m (app_version, id) VALUES ('1.0.0', 1);
 
 INSERT INTO constant_m (constant_key, constant_value) VALUES
  ('BeforeTutorialTipsIds1', 1), ('BeforeTutorialTipsIds2', 2), ('BeforeTutorialTipsIds3', 3),
- ('COST_OPEN_BINGO_PANEL', 10),
+ ('COST_OPEN_BINGO_PANEL', 10), ('JOB_ITEM_GETEXP_COIN_RATE', 100), ('JOB_STONE_TO_EXP', 100),
  ('MainCharacterIdKey', 1), ('StaminaRegenerableMax', 30), ('StaminaRegenarateDuration', 300),
  ('StaminaRegenerationCost', 1), ('StaminaRegenerationByStone', 30), ('AccessoryMaxAmount', 100),
+ ('EQUIP_SELL_RATE_1', 100), ('EQUIP_SELL_RATE_2', 150), ('EQUIP_SELL_RATE_3', 200),
+ ('EQUIP_SLOT_SPACE_RATE_0', 200), ('EQUIP_SLOT_SPACE_RATE_1', 150), ('EQUIP_SLOT_SPACE_RATE_2', 100), ('EQUIP_SLOT_SPACE_RATE_3', 100),
  ('ContinueStoneCount', 1), ('QuestResumeCountConstantKey', 3), ('QuestFirstEncountBonusStoneCount', 1),
  ('PlayerLevelUpBonusAmount', 1), ('BingoCleardMissionDisplayLimit', 3),
  ('QuestMapBannerMoveTime', 300), ('QuestMapBannerMoveStartedTime', 100),
@@ -44,11 +46,11 @@ INSERT INTO character_m (id, tree_id, default_name, description, model_id) VALUE
  (4, 4, 'CHARACTER_NAME_4', 'CHARACTER_DESCRIPTION_4', 4),
  (5, 5, 'CHARACTER_NAME_5', 'CHARACTER_DESCRIPTION_5', 5);
 INSERT INTO character_model_m (id, face_object, face_texture, hair_object, hair_texture, gender, face_contour, profile_image, webview_id, thumbnail, description) VALUES
- (1, 'face_01', 'face_01', 'hair_01', 'hair_01', 1, 1, 'profile_01', '', 'chara_thumb_01', 'CHARACTER_DESCRIPTION_1'),
- (2, 'face_02', 'face_02', 'hair_02', 'hair_02', 2, 1, 'profile_02', '', 'chara_thumb_02', 'CHARACTER_DESCRIPTION_2'),
- (3, 'face_03', 'face_03', 'hair_03', 'hair_03', 1, 2, 'profile_03', '', 'chara_thumb_03', 'CHARACTER_DESCRIPTION_3'),
- (4, 'face_04', 'face_04', 'hair_04', 'hair_04', 2, 2, 'profile_04', '', 'chara_thumb_04', 'CHARACTER_DESCRIPTION_4'),
- (5, 'face_05', 'face_05', 'hair_05', 'hair_05', 1, 1, 'profile_05', '', 'chara_thumb_05', 'CHARACTER_DESCRIPTION_5');
+ (1, 'FACE_01', 'FACE_01', 'WIG_01', 'WIG_01', 1, 1, 'profile_01', '', 'chara_thumb_01', 'CHARACTER_DESCRIPTION_1'),
+ (2, 'FACE_02', 'FACE_02', 'WIG_02', 'WIG_02', 2, 1, 'profile_02', '', 'chara_thumb_02', 'CHARACTER_DESCRIPTION_2'),
+ (3, 'FACE_03', 'FACE_03', 'WIG_03', 'WIG_03', 1, 2, 'profile_03', '', 'chara_thumb_03', 'CHARACTER_DESCRIPTION_3'),
+ (4, 'FACE_04', 'FACE_04', 'WIG_04', 'WIG_04', 2, 2, 'profile_04', '', 'chara_thumb_04', 'CHARACTER_DESCRIPTION_4'),
+ (5, 'FACE_05', 'FACE_05', 'WIG_05', 'WIG_05', 1, 1, 'profile_05', '', 'chara_thumb_05', 'CHARACTER_DESCRIPTION_5');
 
 -- Jobs: 101-103 rarity 3 (attacker, wizard, shooter), 201-203 rarity 4, 301 rarity 5.
 INSERT INTO job_model_m (job_m_id, name, thumbnail_front, thumbnail_back, female_thumbnail_front, female_thumbnail_back, normal_attack_type) VALUES
@@ -60,9 +62,9 @@ INSERT INTO job_model_m (job_m_id, name, thumbnail_front, thumbnail_back, female
  (203, 'JOB_NAME_203', 'job_203_f', 'job_203_b', 'job_203_ff', 'job_203_fb', 2),
  (301, 'JOB_NAME_301', 'job_301_f', 'job_301_b', 'job_301_ff', 'job_301_fb', 1);
 INSERT INTO job_model_manage_m (job_m_id, gender, json) VALUES
- (101, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (101, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (102, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (102, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (103, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (103, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'),
- (201, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (201, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (202, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (202, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (203, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (203, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}'),
- (301, 1, '{"modelType":"Job","shadowType":"Middle","path":{}}'), (301, 2, '{"modelType":"Job","shadowType":"Middle","path":{}}');
+ (101, 1, '{"name":"job_101_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/101/body_1","bodyTexture":"Default/3D/Jobs/101/body_1","weaponObject":"Default/3D/Jobs/101/weapon","weaponTexture":"Default/3D/Jobs/101/weapon"}}'), (101, 2, '{"name":"job_101_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/101/body_2","bodyTexture":"Default/3D/Jobs/101/body_2","weaponObject":"Default/3D/Jobs/101/weapon","weaponTexture":"Default/3D/Jobs/101/weapon"}}'), (102, 1, '{"name":"job_102_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/102/body_1","bodyTexture":"Default/3D/Jobs/102/body_1","weaponObject":"Default/3D/Jobs/102/weapon","weaponTexture":"Default/3D/Jobs/102/weapon"}}'), (102, 2, '{"name":"job_102_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/102/body_2","bodyTexture":"Default/3D/Jobs/102/body_2","weaponObject":"Default/3D/Jobs/102/weapon","weaponTexture":"Default/3D/Jobs/102/weapon"}}'), (103, 1, '{"name":"job_103_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/103/body_1","bodyTexture":"Default/3D/Jobs/103/body_1","weaponObject":"Default/3D/Jobs/103/weapon","weaponTexture":"Default/3D/Jobs/103/weapon"}}'), (103, 2, '{"name":"job_103_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/103/body_2","bodyTexture":"Default/3D/Jobs/103/body_2","weaponObject":"Default/3D/Jobs/103/weapon","weaponTexture":"Default/3D/Jobs/103/weapon"}}'),
+ (201, 1, '{"name":"job_201_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/201/body_1","bodyTexture":"Default/3D/Jobs/201/body_1","weaponObject":"Default/3D/Jobs/201/weapon","weaponTexture":"Default/3D/Jobs/201/weapon"}}'), (201, 2, '{"name":"job_201_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/201/body_2","bodyTexture":"Default/3D/Jobs/201/body_2","weaponObject":"Default/3D/Jobs/201/weapon","weaponTexture":"Default/3D/Jobs/201/weapon"}}'), (202, 1, '{"name":"job_202_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/202/body_1","bodyTexture":"Default/3D/Jobs/202/body_1","weaponObject":"Default/3D/Jobs/202/weapon","weaponTexture":"Default/3D/Jobs/202/weapon"}}'), (202, 2, '{"name":"job_202_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/202/body_2","bodyTexture":"Default/3D/Jobs/202/body_2","weaponObject":"Default/3D/Jobs/202/weapon","weaponTexture":"Default/3D/Jobs/202/weapon"}}'), (203, 1, '{"name":"job_203_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/203/body_1","bodyTexture":"Default/3D/Jobs/203/body_1","weaponObject":"Default/3D/Jobs/203/weapon","weaponTexture":"Default/3D/Jobs/203/weapon"}}'), (203, 2, '{"name":"job_203_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/203/body_2","bodyTexture":"Default/3D/Jobs/203/body_2","weaponObject":"Default/3D/Jobs/203/weapon","weaponTexture":"Default/3D/Jobs/203/weapon"}}'),
+ (301, 1, '{"name":"job_301_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/301/body_1","bodyTexture":"Default/3D/Jobs/301/body_1","weaponObject":"Default/3D/Jobs/301/weapon","weaponTexture":"Default/3D/Jobs/301/weapon"}}'), (301, 2, '{"name":"job_301_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/301/body_2","bodyTexture":"Default/3D/Jobs/301/body_2","weaponObject":"Default/3D/Jobs/301/weapon","weaponTexture":"Default/3D/Jobs/301/weapon"}}');
 INSERT INTO character_parameter_m (character_m_id, job_m_id, hp_base, hp_max, attack_base, attack_max, action_skill_m_id, auto_skill_m_id, initial_luck) VALUES
  (1, 101, 1000, 3000, 100, 400, 1, 1, 1), (1, 102, 800, 2600, 120, 450, 2, 2, 1), (1, 103, 900, 2800, 110, 420, 3, 3, 1),
  (1, 201, 1400, 4200, 150, 600, 1, 1, 1), (1, 301, 1800, 5400, 200, 800, 4, 1, 1),
@@ -76,6 +78,8 @@ INSERT INTO character_job_model_m (character_m_id, job_m_id, whole_image) VALUES
  (4, 101, 'whole_4_101'), (4, 201, 'whole_4_201'), (5, 102, 'whole_5_102'), (5, 301, 'whole_5_301');
 INSERT INTO tutorial_character_m (character_m_id, description, rarity3_job_m_id, rarity4_job_m_id, rarity5_job_m_id) VALUES
  (2, 'CHARACTER_DESCRIPTION_2', 102, 202, 301), (3, 'CHARACTER_DESCRIPTION_3', 103, 203, 301), (4, 'CHARACTER_DESCRIPTION_4', 101, 201, 301);
+-- The gacha effects' path category (effect ids 202xxxxxxx).
+INSERT INTO effect_path_tree_m (id, category1, category2) VALUES (202, 'effect', 'summon');
 
 -- Skills and effects.
 INSERT INTO action_skill_m (id, name, description, skill_target, skill_type, skill_type_param1, skill_type_param2, skill_type_param3, skill_option, skill_option_target, skill_option_param1, skill_option_param2, skill_option_param3, skill_option2, skill_option2_target, skill_option2_param1, skill_option2_param2, skill_option2_param3, trigger_count) VALUES
@@ -104,6 +108,12 @@ INSERT INTO item_m (id, name, rarity, job_kind, effect_type, effect_value, thumb
  (20, 'ITEM_NAME_20', 3, 4, 43, 1, 'item_20', 'ITEM_DESCRIPTION_20', 0),
  (21, 'ITEM_NAME_21', 2, 4, 42, 1, 'item_21', 'ITEM_DESCRIPTION_21', 0),
  (30, 'ITEM_NAME_30', 1, 4, 40, 0, 'item_30', 'ITEM_DESCRIPTION_30', 100);
+-- The currencies as contents show as items (IncentiveContent: coin, stone, medal, mission point).
+INSERT INTO item_m (id, name, rarity, job_kind, effect_type, effect_value, thumbnail, description, sell_price) VALUES
+ (100002, 'ITEM_NAME_COIN', 1, 4, 0, 0, 'item_coin', 'ITEM_DESCRIPTION_COIN', 0), (100003, 'ITEM_NAME_STONE', 1, 4, 0, 0, 'item_stone', 'ITEM_DESCRIPTION_STONE', 0),
+ (100004, 'ITEM_NAME_MEDAL', 1, 4, 0, 0, 'item_medal', 'ITEM_DESCRIPTION_MEDAL', 0), (100005, 'ITEM_NAME_MISSION_POINT', 1, 4, 0, 0, 'item_mission_point', 'ITEM_DESCRIPTION_MISSION_POINT', 0);
+INSERT INTO dictionary_m (common_keyword, en, ja) VALUES ('ITEM_NAME_COIN', 'Coin', 'Coin'), ('ITEM_NAME_STONE', 'Stone', 'Stone'),
+ ('ITEM_NAME_MEDAL', 'Medal', 'Medal'), ('ITEM_NAME_MISSION_POINT', 'Mission point', 'Mission point');
 INSERT INTO item_character_bonus_m (item_m_id, character_m_id, bonus_rate) VALUES (1, 4, 150), (2, 2, 150), (3, 3, 150);
 
 -- Accessories.
@@ -131,12 +141,13 @@ INSERT INTO quest_stage_model_m (area_id, id, ground_model, ui_texture, normal_b
  (1, 103, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_103', 'cleared_1', 'QUEST_STAGE_CLEARED_103'),
  (2, 201, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_201', 'cleared_2', 'QUEST_STAGE_CLEARED_201'),
  (2, 202, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_202', 'cleared_2', 'QUEST_STAGE_CLEARED_202'),
- (101, 10101, 'ground_3', 'ui_3', 'bgm_normal', 'bgm_boss', 'ambient_3', 'QUEST_STAGE_NAME_10101', 'cleared_3', 'QUEST_STAGE_CLEARED_10101');
+ (101, 10101, 'ground_3', 'ui_3', 'bgm_normal', 'bgm_boss', 'ambient_3', 'QUEST_STAGE_NAME_10101', 'cleared_3', 'QUEST_STAGE_CLEARED_10101'),
+ (99, 99, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_99', 'cleared_1', 'QUEST_STAGE_CLEARED_99');
 INSERT INTO quest_mission_m (id, type, count, content_type, content_id, content_amount) VALUES
  (1, 7, 0, 5, 0, 100), (2, 2, 10, 3, 0, 1), (3, 9, 5, 2, 1, 1);
 INSERT INTO quest_enemy_model_m (id, name, size, scale) VALUES
  (1, 'ENEMY_NAME_1', 1, 100), (2, 'ENEMY_NAME_2', 2, 100), (3, 'ENEMY_NAME_3', 3, 120);
-INSERT INTO enemy_model_manage_m (id, json) VALUES (1, '{"modelType":"Simple","shadowType":"Middle","path":{}}'), (2, '{"modelType":"Simple","shadowType":"Middle","path":{}}'), (3, '{"modelType":"Simple","shadowType":"Middle","path":{}}');
+INSERT INTO enemy_model_manage_m (id, json) VALUES (1, '{"name":"enemy_1","animatorControllerPath":"Default/3D/Enemies/1/controller","modelType":"Simple","shadowType":"Middle","path":{"bodyObject":"Default/3D/Enemies/1/body","bodyTexture":"Default/3D/Enemies/1/body"}}'), (2, '{"name":"enemy_2","animatorControllerPath":"Default/3D/Enemies/2/controller","modelType":"Simple","shadowType":"Middle","path":{"bodyObject":"Default/3D/Enemies/2/body","bodyTexture":"Default/3D/Enemies/2/body"}}'), (3, '{"name":"enemy_3","animatorControllerPath":"Default/3D/Enemies/3/controller","modelType":"Simple","shadowType":"Middle","path":{"bodyObject":"Default/3D/Enemies/3/body","bodyTexture":"Default/3D/Enemies/3/body"}}');
 INSERT INTO quest_enemy_cutin_m (action_id, image, message, sound_event) VALUES (3, 'cutin_3', 'ENEMY_ACTION_CUTIN_3', 'se_cutin');
 INSERT INTO quest_boost_m (boost_type, level, title, description, stone, value) VALUES
  (1, 1, 'QUEST_BOOST_TITLE_1', 'QUEST_BOOST_DESCRIPTION_1', 1, 10), (2, 1, 'QUEST_BOOST_TITLE_2', 'QUEST_BOOST_DESCRIPTION_2', 1, 10);
@@ -160,6 +171,7 @@ INSERT INTO loading_m (id, title, description, asset) VALUES (1, 'LOADING_TITLE_
  (2, 'LOADING_TITLE_2', 'LOADING_DESCRIPTION_2', 'loading_2'), (3, 'LOADING_TITLE_3', 'LOADING_DESCRIPTION_3', 'loading_3');
 INSERT INTO eula_m (category, description) VALUES ('terms', 'EULA_TERMS'), ('privacy', 'EULA_PRIVACY');
 INSERT INTO effect_path_tree_m (id, category1, category2) VALUES (1, 'effect', 'common');
+INSERT INTO effect_path_tree_m (id, category1, category2) VALUES (103, 'effect', 'skill'), (106, 'effect', 'unit'), (107, 'effect', 'quest'), (109, 'effect', 'panel'), (110, 'effect', 'ui'), (203, 'effect', 'gacha'), (208, 'effect', 'result');
 INSERT INTO sns_share_word_m (id, share_type, platform, share_word, graphic) VALUES (1, 1, 1, 'SNS_SHARE_WORD_1', 'share_1');
 INSERT INTO tutorial_dialog_m (id, type, title, sub_title, description, prefab, next_id) VALUES (1, 1, 'TUTORIAL_DIALOG_TITLE_1', 'TUTORIAL_DIALOG_SUBTITLE_1', 'TUTORIAL_DIALOG_DESCRIPTION_1', 'TutorialDialog', 0);
 INSERT INTO tutorial_screen_m (id, phase, mark_key, description, tap_kind, for_return, next_id) VALUES (1, 1, 'home_quest', 'TUTORIAL_SCREEN_1', 1, 0, 0);
@@ -1121,3 +1133,71 @@ INSERT INTO asset_bundle_m (id, asset_bundle_name, version, ios_file_size, ios_c
  ('1', 'Stage/ground_1', '1', 1, '', 1, '', '', 3), ('2', 'Stage/ui_1', '1', 1, '', 1, '', '', 3), ('3', 'Stage/bg_area_1', '1', 1, '', 1, '', '', 3),
  ('4', 'Stage/ground_2', '1', 1, '', 1, '', '', 3), ('5', 'Stage/ui_2', '1', 1, '', 1, '', '', 3), ('6', 'Stage/bg_area_2', '1', 1, '', 1, '', '', 3),
  ('7', 'Stage/ground_3', '1', 1, '', 1, '', '', 3), ('8', 'Stage/ui_3', '1', 1, '', 1, '', '', 3), ('9', 'Stage/bg_area_101', '1', 1, '', 1, '', '', 3);
+INSERT INTO asset_bundle_m (id, asset_bundle_name, version, ios_file_size, ios_checksum, android_file_size, android_checksum, dependencies, download_type) VALUES
+  ('1090001020', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090001020/1090001020.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101010', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101010/1090101010.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101040', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101040/1090101040.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101050', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101050/1090101050.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101060', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101060/1090101060.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101070', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101070/1090101070.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101080', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101080/1090101080.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101100', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101100/1090101100.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101120', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101120/1090101120.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101130', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101130/1090101130.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101140', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101140/1090101140.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101150', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101150/1090101150.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101160', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101160/1090101160.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101170', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101170/1090101170.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101180', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101180/1090101180.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101190', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101190/1090101190.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101200', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101200/1090101200.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101210', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101210/1090101210.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101220', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101220/1090101220.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1090101230', 'AssetBundles/Default/Effects/Prefabs/effect/panel/1090101230/1090101230.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101010', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101010/1030101010.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101020', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101020/1030101020.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101030', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101030/1030101030.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101040', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101040/1030101040.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101050', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101050/1030101050.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101060', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101060/1030101060.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101070', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101070/1030101070.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101080', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101080/1030101080.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101120', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101120/1030101120.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101130', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101130/1030101130.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101140', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101140/1030101140.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101150', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101150/1030101150.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101170', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101170/1030101170.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101180', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101180/1030101180.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101190', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101190/1030101190.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101200', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101200/1030101200.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101210', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101210/1030101210.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1030101220', 'AssetBundles/Default/Effects/Prefabs/effect/skill/1030101220/1030101220.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101010', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101010/1100101010.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101040', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101040/1100101040.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101050', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101050/1100101050.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101060', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101060/1100101060.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101070', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101070/1100101070.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101080', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101080/1100101080.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101090', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101090/1100101090.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101100', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101100/1100101100.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101130', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101130/1100101130.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101140', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101140/1100101140.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101180', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101180/1100101180.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101190', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101190/1100101190.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101200', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101200/1100101200.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101210', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101210/1100101210.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101220', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101220/1100101220.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1100101230', 'AssetBundles/Default/Effects/Prefabs/effect/ui/1100101230/1100101230.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101010', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101010/1060101010.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101020', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101020/1060101020.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101030', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101030/1060101030.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101040', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101040/1060101040.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101050', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101050/1060101050.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101060', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101060/1060101060.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101070', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101070/1060101070.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101080', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101080/1060101080.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101090', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101090/1060101090.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101100', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101100/1060101100.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101110', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101110/1060101110.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101120', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101120/1060101120.prefab.unity3d', '1', 0, '', 0, '', '', 0),
+  ('1060101130', 'AssetBundles/Default/Effects/Prefabs/effect/unit/1060101130/1060101130.prefab.unity3d', '1', 0, '', 0, '', '', 0);

@@ -105,11 +105,12 @@ namespace GameServer
                 return W.D("person", W.Person(c.S, a));
             });
             On("/person/review_footprint", c => { c.A.ReviewDone = true; return W.D("me", W.Person(c.S, c.A)); });
+            // The event icon is the kind of the open special area (101, as the person's opening_special_area_ids).
             On("/person/my_notification", c => {
                 var a = c.A;
                 return W.D("challenge_point", a.MissionPoint, "new_request_count", c.S.FriendRequests.Count(r => r.To == a.PersonId && r.Id > c.Long("checked_request_id")),
                     "special_gacha_end_at", c.S.M.Gachas.Any(g => g.Type == 3) ? (object)(c.S.Now / 86400 * 86400 + 7 * 86400) : null, "mission_any_completed", Missions(c.S, a).Any(m => m.Status == 3),
-                    "special_event_icon", 5, "opened_exchange_shops", new List<object> { c.S.M.ExchangeShopMaster(c.S.Now) });
+                    "special_event_icon", Masters.I(c.S.M.Db.Query("SELECT kind FROM quest_area_m WHERE id = 101")[0]["kind"]), "opened_exchange_shops", new List<object> { c.S.M.ExchangeShopMaster(c.S.Now) });
             });
             On("/person/profile", c => {
                 var other = c.S.Person(c.Int("person_id"));

@@ -75,8 +75,8 @@ namespace GameServer
         public long TimeOffset;
         private long nextId = 1000;
         public Account LastLogin;
-        /// <summary>While set, every API call answers MAINTENANCE with this description.</summary>
-        public string Maintenance;
+        /// <summary>While set, every API call answers MAINTENANCE with this description (at the start: the setting GAME_SERVER_MAINTENANCE).</summary>
+        public string Maintenance = Environment.GetEnvironmentVariable("GAME_SERVER_MAINTENANCE");
         /// <summary>Draws (gacha, drops) come from a fixed seed, so runs repeat.</summary>
         public readonly Random Rng = new Random(1);
 

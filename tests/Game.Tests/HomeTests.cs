@@ -1,4 +1,3 @@
-extern alias gameserver;
 using System;
 using System.Linq;
 using UnityEngine;

@@ -33,6 +33,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheHeadersStaminaPlusSpendsAStoneOnAFullRefillAndTheHeaderShowsIt()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var person = BootTests.BootToTheMenuSet(server);
+                Go("footerController/view.OnClickHomeButton", "HomeScene");
+                server.State.SetStamina(person, 10);
+
+                GameRun.Tap("headerController/view.OnClickStaminaPlus");
+                GameRun.Tap("StoneUseConfirmPopup(Clone).OnClickYes");
+                GameRun.Until(() => BootTests.Label("staminaStockLabel") == "+10");
+                Assert.Equal((person.Stone + person.PurchasedStone).ToString(), BootTests.Label("stoneLabel"));
+                Assert.Equal(49, person.Stone);
+            }
+        }
+
+        [Fact]
         public void TheDaysLoginBonusGoesToThePresentBoxAndItsEndOpensTheNotices()
         {
             using (var server = GameRun.StartServer())

@@ -428,6 +428,7 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('HEADER_FOOTER_EXP_TO_NEXT_RANK', 'Header footer exp to next rank', 'Header footer exp to next rank'),
  ('HEADER_FOOTER_CONFIRM_RECOVER_STAMINA', 'Header footer confirm recover stamina', 'Header footer confirm recover stamina'),
  ('HEADER_FOOTER_FINISH_RECOVER_STAMINA', 'Header footer finish recover stamina', 'Header footer finish recover stamina'),
+ ('HEADER_FOOTER_ERROR_RECOVER_STAMINA_NUM_STAMINA', 'Header footer error recover stamina num stamina', 'Header footer error recover stamina num stamina'),
  ('HEADER_FOOTER_QUEST', 'Header footer quest', 'Header footer quest'),
  ('HEADER_FOOTER_HOME', 'Header footer home', 'Header footer home'),
  ('HEADER_FOOTER_PARTY', 'Header footer party', 'Header footer party'),

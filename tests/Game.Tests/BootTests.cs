@@ -58,6 +58,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BackAtTheTitleTheDeviceLogsIntoItsOwnAccountAgain()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var person = BootToTheMenuSet(server);
+                int accounts = server.State.Accounts.Count;
+                server.State.LastLogin = null;
+                GameRun.Tap("footerController/view.OnClickMenuButton");
+                GameRun.Until(() => Application.loadedLevelName == "MenuScene" && !FadeManager.Instance.IsFade);
+                GameRun.Tap("MenuScene/view.OnClickTitle");
+                GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
+                GameRun.Tap("view.OnClickScreen");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
+                Assert.Same(person, server.State.LastLogin);
+                Assert.Equal(accounts, server.State.Accounts.Count);
+            }
+        }
+
+        [Fact]
         public void TheNameEnteredOnTheFirstQuestMapIsTheServersAndTheHeaders()
         {
             using (var server = GameRun.StartServer())

@@ -21,7 +21,7 @@ namespace Game.Tests
         static Account LogIn(gameserver::GameServer.Server server, Action<Account> seed = null)
         {
             Application.LoadLevel("IntroScene");
-            GameRun.Until(() => Application.loadedLevelName == "TitleScene");
+            GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
             GameRun.Tap("view.OnClickScreen");
             GameRun.Tap("CommonPopup(Clone).OnClickRight");
             GameRun.Until(() => server.State.LastLogin != null);

@@ -30,7 +30,7 @@ namespace Game.Tests
             var end = DateTime.UtcNow.AddSeconds(seconds);
             while (!done())
             {
-                Assert.True(DateTime.UtcNow < end, "timed out in " + Application.loadedLevelName);
+                Assert.True(DateTime.UtcNow < end, "timed out in " + player::Player.Program.Screen());
                 EngineHost.Step();
                 System.Threading.Thread.Sleep(5);
             }

@@ -17,17 +17,12 @@ namespace Game.Tests
 
         public void Dispose() { EngineHost.Reset(); }
 
-        // A new account logged in from the title; a seed changes it on the server, and the game reads it again (person/me).
+        // The boot to the quest map with the menu set (BootTests); a seed changes the account on the server, and the
+        // game reads it again (person/me).
         static Account LogIn(gameserver::GameServer.Server server, Action<Account> seed = null)
         {
-            Application.LoadLevel("IntroScene");
-            GameRun.Until(() => Application.loadedLevelName == "TitleScene");
-            GameRun.Tap("view.OnClickScreen");
-            GameRun.Tap("CommonPopup(Clone).OnClickRight");
-            GameRun.Until(() => server.State.LastLogin != null);
-            var account = server.State.LastLogin;
+            var account = BootTests.BootToTheMenuSet(server);
             ConstantManager.Initialize();   // the constants of this run's client database (the table is read once a process)
-            GameRun.Until(() => Jackpot.Accounts.SessionKey.Exists() && Jackpot.Accounts.SessionKey.Resolve().ToString() == account.SessionKey);
             if (seed != null)
             {
                 seed(account);
@@ -38,10 +33,10 @@ namespace Game.Tests
             return account;
         }
 
-        static void Goto(string scene)
+        // The footer's button to the scene.
+        static void Goto(string button, string scene)
         {
-            GameRun.Until(() => !FadeManager.Instance.IsFade);
-            SceneManager.GotoSceneWithMenuSet(scene);
+            Tap("footerController/view." + button);
             GameRun.Until(() => Application.loadedLevelName == scene && !FadeManager.Instance.IsFade);
         }
 
@@ -69,7 +64,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = LogIn(server, a => server.State.AddCharacter(a, 2, 102));
-                Goto("PartyScene");
+                Goto("OnClickPartyButton", "PartyScene");
                 Assert.Contains("nameLabel: Job name 101  " + account.Name, Screen());
 
                 Tap("partyCharacterStatusView.OnClickCharaChange");
@@ -89,7 +84,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = LogIn(server);
-                Goto("PartyScene");
+                Goto("OnClickPartyButton", "PartyScene");
                 Tap("partyCharacterStatusView.OnClickPowerup");
                 Powerup(2);
 
@@ -108,7 +103,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = LogIn(server, a => a.Coin = 50);
-                Goto("PartyScene");
+                Goto("OnClickPartyButton", "PartyScene");
                 Tap("partyCharacterStatusView.OnClickPowerup");
                 Powerup(1);
 
@@ -127,7 +122,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = LogIn(server, a => { var j = a.Characters[0].Jobs[0]; j.Level = 19; j.Exp = server.State.M.TotalExp(20) - 100; });
-                Goto("PartyScene");
+                Goto("OnClickPartyButton", "PartyScene");
                 Tap("partyCharacterStatusView.OnClickPowerup");
                 Powerup(1);
 
@@ -143,7 +138,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = LogIn(server, a => server.State.AddCharacter(a, 1, 102));
-                Goto("PartyScene");
+                Goto("OnClickPartyButton", "PartyScene");
                 Tap("partyCharacterStatusView.OnClickJobChange");
                 Tap("JobChangeItem(Clone).OnClickMySelf");   // the newest item: job 102
 
@@ -159,7 +154,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = LogIn(server);
-                Goto("CharacterListScene");
+                Goto("OnClickCharacterButton", "CharacterListScene");
                 Assert.Contains("charaName: " + account.Name, Screen());
 
                 Tap("CharacterListItem(Clone).OnClickMySelf");
@@ -184,7 +179,7 @@ namespace Game.Tests
                     j.Exp = server.State.M.TotalExp(20);
                     server.State.AddItem(a, 10, 2);
                 });
-                Goto("CharacterListScene");
+                Goto("OnClickCharacterButton", "CharacterListScene");
                 Tap("CharacterListItem(Clone).OnClickMySelf");
                 GameRun.Until(() => Application.loadedLevelName == "JobTreeScene" && !FadeManager.Instance.IsFade);
 

@@ -30,6 +30,9 @@ namespace GameServer
         public readonly int StaminaSeconds;
         public readonly int StaminaCost;
         public readonly int CoinRate, ExpPerStone;
+        // Every job's master bonus: passive effect 1 (its effect type, MasterBonusType) by 5 percent, and accessory 1.
+        public const int MasterBonusEffect = 1, MasterBonusValue = 5;
+        public readonly int MasterBonusType;
 
         public readonly List<GachaDef> Gachas = new List<GachaDef> {
             new GachaDef { Id = 1, Type = 1, Title = "GACHA_TITLE_1", CostType = 3, Price = 5, BulkCount = 10, BulkPrice = 45, CharacterIds = new[] { 2, 3, 4, 5 }, AccessoryIds = new int[0] },
@@ -86,6 +89,7 @@ namespace GameServer
             StaminaCost = consts["StaminaRegenerationCost"];
             CoinRate = consts["JOB_ITEM_GETEXP_COIN_RATE"];
             ExpPerStone = consts["JOB_STONE_TO_EXP"];
+            MasterBonusType = I(db.Query("SELECT effect_type FROM passive_effect_m WHERE id = " + MasterBonusEffect)[0]["effect_type"]);
         }
 
         public static int I(object o) { return o == null ? 0 : Convert.ToInt32(o); }
@@ -123,7 +127,7 @@ namespace GameServer
                     "exp_coefficient", 100, "evolve_coin", 1000 * j.Rarity, "luck_bonus_medal", j.Rarity),
                 "max_exp", TotalExp(MaxLevel(j.Rarity)),
                 "evolve_material_dict", j.NextJobId == 0 ? new List<object>() : new List<object> { W.D("item_m_id", 10, "amount", j.Rarity - 2) },
-                "master_bonus", W.D("master_accessory_m_id", 1, "accessory_amount", 1, "passive_effect_m_id", 1, "passive_effect_value", 5),
+                "master_bonus", W.D("master_accessory_m_id", 1, "accessory_amount", 1, "passive_effect_m_id", MasterBonusEffect, "passive_effect_value", MasterBonusValue),
                 "arousal_skill_assign", arousal);
         }
 

@@ -8,7 +8,9 @@ using System.Linq;
 namespace GameServer
 {
     public class JobState { public int JobId; public int Exp; public int Level = 1; public int Luck = 1; public long CreatedAt; public bool ArousalUnlocked; }
-    public class Chara { public long StackId; public int CharacterId; public int CurrentJob; public int InitialJob; public long AccessoryId; public List<JobState> Jobs = new List<JobState>(); }
+    public class Chara { public long StackId; public int CharacterId; public int CurrentJob; public int InitialJob; public long AccessoryId; public List<JobState> Jobs = new List<JobState>();
+        /// <summary>The master bonuses of its mastered jobs: passive effect type to percent.</summary>
+        public Dictionary<int, int> Mastered = new Dictionary<int, int>(); }
     public class PartyMember { public long StackId; public int JobId; public long AccessoryId; }
     public class Party { public long Id; public int PageId; public List<PartyMember> Members = new List<PartyMember>(); }
     public class Accessory { public long Id; public int AccessoryId; public long AddedAt; public List<int[]> Effects = new List<int[]>(); }
@@ -249,6 +251,9 @@ namespace GameServer
             if (wasMax || job.Level < maxLevel) {
                 return null;
             }
+            int rate;
+            c.Mastered.TryGetValue(M.MasterBonusType, out rate);
+            c.Mastered[M.MasterBonusType] = rate + Masters.MasterBonusValue;
             return AddAccessory(a, 1);
         }
     }

@@ -57,7 +57,7 @@ namespace GameServer
             }
             // An empty name keeps the master's own name; the main character carries the player's.
             return D("stack_id", c.StackId, "character_m_id", c.CharacterId, "current_job_m_id", c.CurrentJob, "initial_job_m_id", c.InitialJob,
-                "name", c.CharacterId == s.M.MainCharacterId ? a.Name : "", "mastered_passive_effect", new Dictionary<string, object>(),
+                "name", c.CharacterId == s.M.MainCharacterId ? a.Name : "", "mastered_passive_effect", c.Mastered.ToDictionary(kv => kv.Key.ToString(), kv => (object)kv.Value),
                 "accessory", acc == null ? null : Accessory(acc), "jobs", jobs, "pre_registration", false);
         }
 

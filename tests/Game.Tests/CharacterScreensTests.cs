@@ -117,6 +117,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PowerupByStonesBuysLevelsAtTheirExpInStones()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = LogIn(server);
+                Goto("OnClickPartyButton", "PartyScene");
+                Tap("partyCharacterStatusView.OnClickPowerup");
+                Tap("execView.OnExecStoneBtn");
+                Tap("bottomStoneConsumeView.OnIncreaseBtn");
+                Tap("bottomStoneConsumeView.UpdateCurrentAmount");   // the slider's change, as its scene file wires it
+                Tap("bottomStoneConsumeView.OnPositiveBtn");
+                Tap("stoneConfirmView.PositiveBtn");
+
+                // Level 1 to 3: 100 and 300 exp, at 100 exp a stone.
+                GameRun.Until(() => account.Characters[0].Jobs[0].Level == 3);
+                Assert.Equal(46, account.Stone);
+                GameRun.Until(() => Screen().Contains("currentLv: 3"));
+            }
+        }
+
+        [Fact]
         public void MasteringAJobByPowerupShowsItsMasterBonus()
         {
             using (var server = GameRun.StartServer())
@@ -129,6 +150,7 @@ namespace Game.Tests
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<MasterBonusSceneController>().Length > 0);
                 Assert.Equal(20, account.Characters[0].Jobs[0].Level);
                 Assert.Single(account.Accessories);
+                Assert.Equal(5, Jalvezo.Common.User.Instance.Characters[0].MasterBonusAtkRate);
             }
         }
 
@@ -192,6 +214,8 @@ namespace Game.Tests
                 Assert.Equal(6000, account.Coin);
                 Assert.False(account.Items.ContainsKey(10));
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<EvolutionEffectSceneController>().Length > 0, 30);
+                Tap("evolutionController.OnFinished");   // the effect clip's last event, as its scene file wires it
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<EvolutionEffectSceneController>().Length == 0 && Screen().Contains("jobName: Job name 201"));
             }
         }
 

@@ -300,6 +300,7 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('COMMON_BACKKEY_TITLE_BACK_CONFIRM', 'Common backkey title back confirm', 'Common backkey title back confirm'),
  ('COMMON_BACKKEY_APPLICATION_CLOSE_CONFIRM', 'Common backkey application close confirm', 'Common backkey application close confirm'),
  ('COMMON_MASTERBONUS_PARAMBONUS', 'Common masterbonus parambonus', 'Common masterbonus parambonus'),
+ ('COMMON_MASTERBONUS_FINISH_GET_MASTERBONUS', 'Common masterbonus finish get masterbonus {0}', 'Common masterbonus finish get masterbonus {0}'),
  ('COMMON_ELAPSED_TIME_1MIN', 'Common elapsed time 1min', 'Common elapsed time 1min'),
  ('COMMON_ELAPSED_TIME_1HOUR', 'Common elapsed time 1hour', 'Common elapsed time 1hour'),
  ('COMMON_ELAPSED_TIME_1DAY', 'Common elapsed time 1day', 'Common elapsed time 1day'),

@@ -158,6 +158,9 @@ namespace UnityEngine
         {
             var list = new List<T>();
             GetComponentsInChildren(includeInactive, list);
+            // A blank model (missing art) answers for the renderer its prefab would hold.
+            if (list.Count == 0 && m_IsPlaceholder && typeof(Renderer).IsAssignableFrom(typeof(T)) && (includeInactive || activeInHierarchy))
+                list.Add((T)(object)GetComponent(typeof(T)));
             return list.ToArray();
         }
         public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }

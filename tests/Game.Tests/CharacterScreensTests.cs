@@ -47,6 +47,13 @@ namespace Game.Tests
             GameRun.Tap(name);
         }
 
+        // A touch on a job tree node selects its job (JobNodeView.OnTouchUp; the blank node answers for a tutorial marker it lacks).
+        static void SelectJob(int job)
+        {
+            var scene = UnityEngine.Object.FindObjectsOfType<JobTreeSceneController>()[0];
+            ((JobTreeCommand)typeof(JobTreeSceneController).GetField("command", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene)).UpdateSelectJob(job);
+        }
+
         static string Screen() { return player::Player.Program.Screen(); }
 
         static void Powerup(int items)
@@ -205,9 +212,7 @@ namespace Game.Tests
                 Tap("CharacterListItem(Clone).OnClickMySelf");
                 GameRun.Until(() => Application.loadedLevelName == "JobTreeScene" && !FadeManager.Instance.IsFade);
 
-                // A touch on the node selects its job (JobNodeView.OnTouchUp; the blank node answers for a tutorial marker it lacks).
-                var scene = UnityEngine.Object.FindObjectsOfType<JobTreeSceneController>()[0];
-                ((JobTreeCommand)typeof(JobTreeSceneController).GetField("command", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene)).UpdateSelectJob(201);
+                SelectJob(201);
                 Tap("evolveConfirmView.OnPositiveBtn");
 
                 GameRun.Until(() => account.Characters[0].Jobs.Any(j => j.JobId == 201));
@@ -216,6 +221,33 @@ namespace Game.Tests
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<EvolutionEffectSceneController>().Length > 0, 30);
                 Tap("evolutionController.OnFinished");   // the effect clip's last event, as its scene file wires it
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<EvolutionEffectSceneController>().Length == 0 && Screen().Contains("jobName: Job name 201"));
+            }
+        }
+
+        [Fact]
+        public void EvolvingIntoARarity6JobPlaysTheSpecialEvolution()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = LogIn(server, a =>
+                {
+                    server.State.AddCharacter(a, 1, 201);
+                    server.State.AddCharacter(a, 1, 301);
+                    var j = a.Characters[0].Jobs.First(x => x.JobId == 301);
+                    j.Level = 40;
+                    j.Exp = server.State.M.TotalExp(40);
+                });
+                Goto("OnClickCharacterButton", "CharacterListScene");
+                Tap("CharacterListItem(Clone).OnClickMySelf");
+                GameRun.Until(() => Application.loadedLevelName == "JobTreeScene" && !FadeManager.Instance.IsFade);
+                SelectJob(401);
+                Tap("evolveConfirmView.OnPositiveBtn");
+
+                GameRun.Until(() => account.Characters[0].Jobs.Any(j => j.JobId == 401));
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<SpecialEvolutionEffectSceneController>().Length > 0 && !FadeManager.Instance.IsFade, 30);
+                Tap("effectView.OnEffectFinish");   // the effect clip's last event, as its scene file wires it
+                Tap("effectView.OnMaskTouch");
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<SpecialEvolutionEffectSceneController>().Length == 0 && Screen().Contains("jobName: Job name 401"));
             }
         }
 

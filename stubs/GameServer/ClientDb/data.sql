@@ -52,7 +52,7 @@ INSERT INTO character_model_m (id, face_object, face_texture, hair_object, hair_
  (4, 'face_04', 'face_04', 'hair_04', 'hair_04', 2, 2, 'profile_04', '', 'chara_thumb_04', 'CHARACTER_DESCRIPTION_4'),
  (5, 'face_05', 'face_05', 'hair_05', 'hair_05', 1, 1, 'profile_05', '', 'chara_thumb_05', 'CHARACTER_DESCRIPTION_5');
 
--- Jobs: 101-103 rarity 3 (attacker, wizard, shooter), 201-203 rarity 4, 301 rarity 5.
+-- Jobs: 101-103 rarity 3 (attacker, wizard, shooter), 201-203 rarity 4, 301 rarity 5, 401 rarity 6 (special evolution).
 INSERT INTO job_model_m (job_m_id, name, thumbnail_front, thumbnail_back, female_thumbnail_front, female_thumbnail_back, normal_attack_type) VALUES
  (101, 'JOB_NAME_101', 'job_101_f', 'job_101_b', 'job_101_ff', 'job_101_fb', 1),
  (102, 'JOB_NAME_102', 'job_102_f', 'job_102_b', 'job_102_ff', 'job_102_fb', 2),
@@ -60,20 +60,22 @@ INSERT INTO job_model_m (job_m_id, name, thumbnail_front, thumbnail_back, female
  (201, 'JOB_NAME_201', 'job_201_f', 'job_201_b', 'job_201_ff', 'job_201_fb', 1),
  (202, 'JOB_NAME_202', 'job_202_f', 'job_202_b', 'job_202_ff', 'job_202_fb', 2),
  (203, 'JOB_NAME_203', 'job_203_f', 'job_203_b', 'job_203_ff', 'job_203_fb', 2),
- (301, 'JOB_NAME_301', 'job_301_f', 'job_301_b', 'job_301_ff', 'job_301_fb', 1);
+ (301, 'JOB_NAME_301', 'job_301_f', 'job_301_b', 'job_301_ff', 'job_301_fb', 1),
+ (401, 'JOB_NAME_401', 'job_401_f', 'job_401_b', 'job_401_ff', 'job_401_fb', 1);
 INSERT INTO job_model_manage_m (job_m_id, gender, json) VALUES
  (101, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (101, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (102, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (102, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (103, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (103, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'),
  (201, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (201, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (202, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (202, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (203, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (203, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'),
- (301, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (301, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}');
+ (301, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (301, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'),
+ (401, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (401, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}');
 INSERT INTO character_parameter_m (character_m_id, job_m_id, hp_base, hp_max, attack_base, attack_max, action_skill_m_id, auto_skill_m_id, initial_luck) VALUES
  (1, 101, 1000, 3000, 100, 400, 1, 1, 1), (1, 102, 800, 2600, 120, 450, 2, 2, 1), (1, 103, 900, 2800, 110, 420, 3, 3, 1),
- (1, 201, 1400, 4200, 150, 600, 1, 1, 1), (1, 301, 1800, 5400, 200, 800, 4, 1, 1),
+ (1, 201, 1400, 4200, 150, 600, 1, 1, 1), (1, 301, 1800, 5400, 200, 800, 4, 1, 1), (1, 401, 2200, 6600, 250, 1000, 4, 1, 1),
  (2, 102, 800, 2600, 120, 450, 2, 2, 1), (2, 202, 1100, 3600, 170, 640, 2, 2, 1),
  (3, 103, 900, 2800, 110, 420, 3, 3, 1), (3, 203, 1200, 3900, 160, 620, 3, 3, 1),
  (4, 101, 1000, 3000, 100, 400, 1, 1, 1), (4, 201, 1400, 4200, 150, 600, 1, 1, 1),
  (5, 102, 800, 2600, 120, 450, 2, 2, 1), (5, 301, 1800, 5400, 200, 800, 4, 2, 1);
 INSERT INTO character_job_model_m (character_m_id, job_m_id, whole_image) VALUES
- (1, 101, 'whole_1_101'), (1, 102, 'whole_1_102'), (1, 103, 'whole_1_103'), (1, 201, 'whole_1_201'), (1, 301, 'whole_1_301'),
+ (1, 101, 'whole_1_101'), (1, 102, 'whole_1_102'), (1, 103, 'whole_1_103'), (1, 201, 'whole_1_201'), (1, 301, 'whole_1_301'), (1, 401, 'whole_1_401'),
  (2, 102, 'whole_2_102'), (2, 202, 'whole_2_202'), (3, 103, 'whole_3_103'), (3, 203, 'whole_3_203'),
  (4, 101, 'whole_4_101'), (4, 201, 'whole_4_201'), (5, 102, 'whole_5_102'), (5, 301, 'whole_5_301');
 INSERT INTO tutorial_character_m (character_m_id, description, rarity3_job_m_id, rarity4_job_m_id, rarity5_job_m_id) VALUES
@@ -1024,6 +1026,7 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('JOB_NAME_202', 'Job name 202', 'Job name 202'),
  ('JOB_NAME_203', 'Job name 203', 'Job name 203'),
  ('JOB_NAME_301', 'Job name 301', 'Job name 301'),
+ ('JOB_NAME_401', 'Job name 401', 'Job name 401'),
  ('SKILL_NAME_1', 'Skill name 1', 'Skill name 1'),
  ('SKILL_DESCRIPTION_1', 'Skill description 1', 'Skill description 1'),
  ('SKILL_NAME_2', 'Skill name 2', 'Skill name 2'),

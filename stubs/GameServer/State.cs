@@ -105,11 +105,13 @@ namespace GameServer
                 CreatedAt = Now, LastLoginAt = Now, Stamina = M.StaminaMax, MaxPercent = 100, MaxChains = 10, MaxPanels = 10 };
             Accounts.Add(a);
             var main = AddCharacter(a, M.MainCharacterId, M.CharacterJobs[M.MainCharacterId][0]);
-            var party = new Party { Id = NextId(), PageId = 1 };
-            party.Members.Add(new PartyMember { StackId = main.StackId, JobId = main.CurrentJob });
-            a.Parties.Add(party);
-            for (int page = 2; page <= 3; page++) { a.Parties.Add(new Party { Id = NextId(), PageId = page }); }
-            a.CurrentPartyId = party.Id;
+            // Every party holds at least its leader (a party screen shows its first member): the main character.
+            for (int page = 1; page <= 3; page++) {
+                var party = new Party { Id = NextId(), PageId = page };
+                party.Members.Add(new PartyMember { StackId = main.StackId, JobId = main.CurrentJob });
+                a.Parties.Add(party);
+            }
+            a.CurrentPartyId = a.Parties[0].Id;
             AddItem(a, 1, 5);
             AddItem(a, 30, 3);
             a.Presents.Add(new Present { Id = (int)NextId(), ContentType = 3, Amount = 10, Title = "PRESENT_TITLE_WELCOME", Route = 4, CreatedAt = Now });

@@ -18,17 +18,25 @@ namespace GameServer
                 var a = c.A;
                 var chara = a.Character(c.Long("stack_id"));
                 if (c.Has("job_m_id")) { SwitchJob(chara, c.Int("job_m_id")); }
-                int exp = 0, coin = 0;
+                // Powerup items give their exp, raised (rounded up) for the characters they favour; the coin is the
+                // items' plain exp at JOB_ITEM_GETEXP_COIN_RATE percent, as the client reckons both. Nothing is spent
+                // unless all of it can be.
+                int exp = 0, plain = 0;
+                var used = new List<int[]>();
                 foreach (var m in c.List("material").OfType<Dictionary<string, object>>()) {
                     int item = Masters.I(m.ContainsKey("item_m_id") ? m["item_m_id"] : m["id"]);
                     int amount = Masters.I(m.ContainsKey("amount") ? m["amount"] : m["count"]);
                     Dictionary<string, object> im;
-                    if (!c.S.M.Items.TryGetValue(item, out im)) { throw new ApiException(ErrorCode.MATERIAL_ITEM_MISMATCH); }
-                    c.S.UseItem(a, item, amount);
-                    exp += Masters.I(im["effect_value"]) * amount;
+                    int have, rate;
+                    if (!c.S.M.Items.TryGetValue(item, out im) || Masters.I(im["effect_type"]) != 11) { throw new ApiException(ErrorCode.MATERIAL_ITEM_MISMATCH); }
+                    if (!a.Items.TryGetValue(item, out have) || have < amount) { throw new ApiException(ErrorCode.BAD_REQUEST); }
+                    if (!c.S.M.ItemBonus.TryGetValue(item * 1000 + chara.CharacterId, out rate)) { rate = 100; }
+                    exp += (Masters.I(im["effect_value"]) * rate + 99) / 100 * amount;
+                    plain += Masters.I(im["effect_value"]) * amount;
+                    used.Add(new[] { item, amount });
                 }
-                coin = exp * c.S.M.CoinRate / 100;
-                c.S.Pay(a, 5, 0, coin);
+                c.S.Pay(a, 5, 0, plain * c.S.M.CoinRate / 100);
+                foreach (var u in used) { c.S.UseItem(a, u[0], u[1]); }
                 var bonus = c.S.AddJobExp(a, chara, exp);
                 return W.D("character", W.Character(c.S, a, chara), "master_bonus", bonus == null ? null : W.Accessory(bonus), "current_coin", a.Coin);
             });

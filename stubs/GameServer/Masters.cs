@@ -33,6 +33,8 @@ namespace GameServer
         // Every job's master bonus: passive effect 1 (its effect type, MasterBonusType) by 5 percent, and accessory 1.
         public const int MasterBonusEffect = 1, MasterBonusValue = 5;
         public readonly int MasterBonusType;
+        /// <summary>Powerup items' bonus rate (percent) for a character: item id * 1000 + character id.</summary>
+        public readonly Dictionary<int, int> ItemBonus = new Dictionary<int, int>();
 
         public readonly List<GachaDef> Gachas = new List<GachaDef> {
             new GachaDef { Id = 1, Type = 1, Title = "GACHA_TITLE_1", CostType = 3, Price = 5, BulkCount = 10, BulkPrice = 45, CharacterIds = new[] { 2, 3, 4, 5 }, AccessoryIds = new int[0] },
@@ -89,7 +91,10 @@ namespace GameServer
             StaminaCost = consts["StaminaRegenerationCost"];
             CoinRate = consts["JOB_ITEM_GETEXP_COIN_RATE"];
             ExpPerStone = consts["JOB_STONE_TO_EXP"];
-            MasterBonusType = I(db.Query("SELECT effect_type FROM passive_effect_m WHERE id = " + MasterBonusEffect)[0]["effect_type"]);
+            MasterBonusType = I(db.Query("SELECT id, effect_type FROM passive_effect_m").First(r => I(r["id"]) == MasterBonusEffect)["effect_type"]);
+            foreach (var r in db.Query("SELECT item_m_id, character_m_id, bonus_rate FROM item_character_bonus_m")) {
+                ItemBonus[I(r["item_m_id"]) * 1000 + I(r["character_m_id"])] = I(r["bonus_rate"]);
+            }
         }
 
         public static int I(object o) { return o == null ? 0 : Convert.ToInt32(o); }

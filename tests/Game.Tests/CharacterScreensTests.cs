@@ -117,6 +117,7 @@ namespace Game.Tests
                 for (int i = 0; i < 60; i++) EngineHost.Step();
                 Assert.Contains("necessaryCoinLabel: 100", Screen());
                 Assert.Contains("personCoinLabel: 50", Screen());
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<Toast>().Length == 0);   // the lack-of-coin toast closes by itself
                 Assert.Equal(1, account.Characters[0].Jobs[0].Level);
                 Assert.Equal(5, account.Items[1]);
                 Assert.Equal(50, account.Coin);

@@ -121,6 +121,9 @@ namespace GameServer
                 var chara = a.Character(c.Long("character_id"));
                 long acc = c.Long("accessory_id");
                 if (acc != 0 && a.Accessories.All(x => x.Id != acc)) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
+                // An accessory fits every job kind (4) or its own.
+                int kind = acc == 0 ? 4 : Masters.I(c.S.M.Accessories[a.Accessories.First(x => x.Id == acc).AccessoryId]["job_kind"]);
+                if (kind != 4 && kind != c.S.M.Jobs[c.Int("job_m_id", chara.CurrentJob)].Kind) { throw new ApiException(ErrorCode.ACCESSORY_TYPE_MISMATCH); }
                 // An accessory is worn by one character at a time.
                 foreach (var other in a.Characters.Where(x => x.AccessoryId == acc && acc != 0)) { other.AccessoryId = 0; }
                 chara.AccessoryId = acc;

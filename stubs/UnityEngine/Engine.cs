@@ -716,7 +716,9 @@ namespace UnityEngine
         internal static void Reset()
         {
             loads.Clear();
-            foreach (GameObject go in objects.ToArray()) if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyGameObject(go);
+            // Objects made while others are destroyed (a singleton an OnDestroy reaches) go too.
+            for (int pass = 0; pass < 5 && objects.Count > 0; pass++)
+                foreach (GameObject go in objects.ToArray()) if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyGameObject(go);
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();

@@ -1,0 +1,352 @@
+extern alias gameserver;
+using System;
+using System.Linq;
+using Jalvezo.Common;
+using Peldaria;
+using UnityEngine;
+using Xunit;
+using Account = gameserver::GameServer.Account;
+using Server = gameserver::GameServer.Server;
+
+namespace Game.Tests
+{
+    // The item box, accessory box, equip and composition, present box, shop and missions (jobs 17-21)
+    // after a login from the title, each through the command or view that its button reaches; the
+    // server stand-in's state shows what the calls changed.
+    [Collection("Engine")]
+    public class BoxShopTests : IDisposable
+    {
+        public BoxShopTests() { EngineHost.Reset(); }
+
+        public void Dispose() { EngineHost.Reset(); }
+
+        // A new account logged in from the title (the game then heads for the tutorial quest).
+        static Server LogIn(out Account account)
+        {
+            var server = GameRun.StartServer();
+            Application.LoadLevel("IntroScene");
+            GameRun.Until(() => Application.loadedLevelName == "TitleScene");
+            GameRun.Tap("view.OnClickScreen");
+            GameRun.Tap("CommonPopup(Clone).OnClickRight");
+            // Logged in once the title has moved on (the first start heads for the tutorial quest).
+            GameRun.Until(() => AccountTutorialUtil.IsPassedState(AccountTutorialUtil.TutorialState.ShowQuestTutorial) && !FadeManager.Instance.IsFade);
+            ConstantManager.Initialize();   // this run's client database (an earlier test may have read another)
+            account = server.State.LastLogin;
+            return server;
+        }
+
+        // What the server holds now, read back as the game does (person/me refreshes the user).
+        static void Refresh()
+        {
+            bool done = false;
+            ApiRequest.Call<PersonMeResponse>(null, r => done = true);
+            GameRun.Until(() => done);
+        }
+
+        static T Go<T>(string scene) where T : BaseSceneController
+        {
+            SceneManager.GotoSceneWithMenuSet(scene);
+            GameRun.Until(() => Application.loadedLevelName == scene && Started<T>());
+            return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        static T Modal<T>(string scene, BaseSceneController.BaseParams args = null) where T : BaseSceneController
+        {
+            SceneManager.OpenModalScene(scene, args);
+            GameRun.Until(Started<T>);
+            return UnityEngine.Object.FindObjectOfType<T>();
+        }
+
+        static bool Started<T>() where T : MonoBehaviour
+        {
+            var c = UnityEngine.Object.FindObjectOfType<T>();
+            return c != null && !FadeManager.Instance.IsFade;
+        }
+
+        static T Find<T>(string name) where T : Component
+        {
+            GameRun.Until(() => GameObject.Find(name) != null);
+            return GameObject.Find(name).GetComponent<T>();
+        }
+
+        static string Label(string name) { return Find<UILabel>(name).text; }
+
+        [Fact]
+        public void TheItemBoxSellsTheChosenItemsForCoin()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                var command = Go<ItemBoxSceneController>(SceneName.ItemBox).Command;
+                var cell = command.boxVM.Cells.First(c => c.Master.id == 1);
+                cell.SelectedCount = 2;
+                command.UpdateCells(cell);
+                Assert.Equal("20", Label("salePriceLabel"));
+
+                Find<ItemSaleConfirmBottomView>("confirmView").OnSaleBtn();
+                GameRun.Until(() => User.Instance.PersonInfo.coin == 10020);
+                Assert.Equal(3, a.Items[1]);
+                Assert.Equal(10020, a.Coin);
+                Assert.Equal(3, command.boxVM.Cells.First(c => c.Master.id == 1).Item.amount);
+            }
+        }
+
+        [Fact]
+        public void TheEquipScreenPutsTheChosenAccessoryOnThePartyCharacter()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                var accessory = server.State.AddAccessory(a, 1);
+                Refresh();
+                var member = User.Instance.Parties[0].characters[0];
+                Modal<AccessoryEquipSceneController>(SceneName.AccessoryEquip, AccessoryEquipSceneController.CreateParams(0, member));
+
+                Find<AccessoryEquipListItemController>("AccessoryEquipItem(Clone)").OnClickThumbnail();
+                Find<AccessoryEquipConfirmController>("confirmController").OnClickArrowButton();
+                GameRun.Until(() => User.Instance.Parties[0].characters[0].AccessoryId == accessory.Id);
+                Assert.Equal(accessory.Id, a.Characters.First(c => c.StackId == member.StackId).AccessoryId);
+            }
+        }
+
+        [Fact]
+        public void AnAccessoryOfAnotherJobKindIsRefusedAndNothingIsWorn()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                var wizards = server.State.AddAccessory(a, 3);   // job kind 2; the first character is an attacker
+                Refresh();
+                var member = User.Instance.Parties[0].characters[0];
+                Modal<AccessoryEquipSceneController>(SceneName.AccessoryEquip, AccessoryEquipSceneController.CreateParams(0, member));
+                Assert.Null(GameObject.Find("AccessoryEquipItem(Clone)"));   // the list leaves it out
+
+                bool refused = false;
+                ApiRequest.Call<PartyUpdateCharacterResponse>(new System.Collections.Generic.Dictionary<string, object> {
+                    { "party_id", User.Instance.Parties[0].id }, { "character_id", member.stack_id }, { "accessory_id", wizards.Id } },
+                    r => { }, new System.Collections.Generic.Dictionary<ErrorCode, Action> { { ErrorCode.ACCESSORY_TYPE_MISMATCH, () => refused = true } });
+                GameRun.Until(() => refused);
+                Assert.Equal(0, a.Characters[0].AccessoryId);
+            }
+        }
+
+        [Fact]
+        public void CompositionMovesTheMaterialsEffectToTheBaseAndConsumesTheMaterial()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                var first = server.State.AddAccessory(a, 1);
+                server.State.AddAccessory(a, 1);
+                Refresh();
+                Go<AccessoryCompositionSceneController>(SceneName.AccessoryComposition);
+                for (int i = 0; i < 90; i++) EngineHost.Step();   // the greeting, after which the buttons act
+                Find<AccessoryCompositionView>("AccessoryCompositionScene/view").OnClickSelect();
+                GameRun.Until(Started<AccessoryCompositionSelectSceneController>);
+
+                var items = UnityEngine.Object.FindObjectsOfType<AccessoryCompositionListItemController>().Where(i => i.gameObject.activeInHierarchy).ToList();
+                items[0].OnClickThumbnail();   // the base
+                items[1].OnClickThumbnail();   // the material
+                Assert.Equal("100", Label("needCoin"));
+                Find<AccessoryCompositionConfirmPopupController>("popupController").OnClickAllow();
+
+                GameRun.Until(() => User.Instance.Accessories.Count == 1);
+                Assert.Single(a.Accessories);
+                Assert.Equal(2, a.Accessories[0].Effects.Count);
+                Assert.Equal(9900, a.Coin);
+                Assert.Equal(2, User.Instance.Accessories[0].slot_effects.Count);
+            }
+        }
+
+        [Fact]
+        public void ThePresentBoxReceivesOnePresentThenAllTheRest()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                Modal<PresentBoxSceneController>(SceneName.PresentBox);
+                GameRun.Until(() => Label("presentCountLabel") == "3");
+
+                Find<PresentItemController>("PresentListItem(Clone)").OnClickItem();   // the newest: ten stones
+                GameRun.Until(() => Label("presentCountLabel") == "2");
+                Assert.Equal(60, a.Stone);
+                Assert.Equal(60, User.Instance.PersonInfo.stone);
+
+                Find<PresentBoxView>("view").OnOpenAll();
+                GameRun.Until(() => Label("presentCountLabel") == "0");
+                Assert.Empty(a.Presents);
+                Assert.Equal(1, a.Items[20]);
+                Assert.Equal(2, a.Accessories.Count);
+                GameRun.Until(() => User.Instance.Accessories.Count == 2);
+            }
+        }
+
+        [Fact]
+        public void PresentsAreReceivedIntoAFullAccessoryBoxWhichThenAsksForComposition()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                for (int i = 0; i < 99; i++) server.State.AddAccessory(a, 2);
+                Refresh();
+                Assert.False(AccessoryLimitChecker.IsAccessoriesPossessionLimit());
+
+                Modal<PresentBoxSceneController>(SceneName.PresentBox);
+                Find<PresentBoxView>("view").OnOpenAll();
+                GameRun.Until(() => User.Instance.Accessories.Count == 101);
+                Assert.Equal(101, a.Accessories.Count);
+                Assert.True(AccessoryLimitChecker.IsAccessoriesPossessionLimit());
+            }
+        }
+
+        [Fact]
+        public void TheCoinShopSellsItemsForCoin()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                var shop = Go<ShopSceneController>(SceneName.Shop);
+                var content = ApiResponseHelper.GetResponseInstance<ShopContentListResponse>().shop_contents.First(c => c.content.content_id == 2);
+                shop.Command.RequestBuy(content, 2, () => { });
+
+                GameRun.Until(() => Label("personCoin") == "9000");
+                Assert.Equal(9000, a.Coin);
+                Assert.Equal(2, a.Items[2]);
+                Assert.Equal(2, User.Instance.Items.First(i => i.item_m_id == 2).amount);
+            }
+        }
+
+        [Fact]
+        public void StaminaRecoverySpendsAStoneAndThePurchaseHistoryListsIt()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                server.State.SetStamina(a, 3);
+                Refresh();
+                var header = new HeaderViewModel();
+                new HeaderCommand(header).RecoveryStamina();
+                Find<StoneUseConfirmPopupController>("StoneUseConfirmPopup(Clone)").OnClickYes();
+
+                GameRun.Until(() => header.Stamina.Value == 33);
+                Assert.Equal(33, server.State.StaminaNow(a));
+                Assert.Equal(49, a.Stone);
+                Assert.Equal(49, header.Stone.Value);
+
+                new MenuSceneCommand(new MenuSceneViewModel()).OpenPurchaseLog();
+                GameRun.Until(() => GameObject.Find("amountLabel") != null);
+                Assert.Equal("-1", Label("amountLabel"));
+                Assert.Equal("49", Label("freeLabel"));
+            }
+        }
+
+        [Fact]
+        public void StaminaRecoveryWithoutStonesOffersTheStoneShopInstead()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                server.State.SetStamina(a, 3);
+                a.Stone = 0;
+                Refresh();
+                new HeaderCommand(new HeaderViewModel()).RecoveryStamina();
+
+                Assert.Equal(Localizer.Translate(DictionaryKeys.Common.ErrorLackStone), Label("CommonPopup(Clone)/dialogMessage"));
+                Assert.Null(GameObject.Find("StoneUseConfirmPopup(Clone)"));
+                GameRun.Tap("CommonPopup(Clone).OnClickRight");   // yes: to the stone shop
+                GameRun.Until(() => GameObject.Find("StoneShopPopup(Clone)") != null);
+                Assert.Equal(3, server.State.StaminaNow(a));
+            }
+        }
+
+        [Fact]
+        public void StaminaRecoveryAtFullStaminaIsRefusedAndKeepsTheStones()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                new HeaderCommand(new HeaderViewModel()).RecoveryStamina();
+                Find<StoneUseConfirmPopupController>("StoneUseConfirmPopup(Clone)").OnClickYes();
+
+                GameRun.Until(() => CommonPopup.Instance.IsShowPopup);
+                Assert.Equal(Localizer.Translate(DictionaryKeys.HeaderFooter.ErrorRecoverStaminaNumStamina), Label("CommonPopup(Clone)/dialogMessage"));
+                Assert.Equal(50, a.Stone);
+            }
+        }
+
+        [Fact]
+        public void TheExchangeShopTradesTicketsForItsContent()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                Go<ExchangeShopSceneController>(SceneName.ExchangeShop);
+                Find<ExchangeShopViewController>("view").OnClickEventRowButton();
+                Find<ExchangeContentRowView>("ExchangeContentRow(Clone)").OnClickExchange();   // three tickets for item 20
+                var confirm = Find<ExchangeShopPurchasePopupView>("ExchangeConfirmPopup(Clone)");
+                confirm.UpdateCurrentAmount();   // the slider's change: one exchange
+                confirm.OnClickOk();
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
+
+                GameRun.Until(() => User.Instance.Items.Any(i => i.item_m_id == 20));
+                Assert.Equal("0", Label("itemCountLabel"));
+                Assert.False(a.Items.ContainsKey(30));
+                Assert.Equal(1, a.Items[20]);
+            }
+        }
+
+        [Fact]
+        public void TheBingoOpensAPanelWithTheMissionPointsOfAClearedMission()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                a.Results.Add(new gameserver::GameServer.StageResult { StageId = 101, Difficulty = 1 });   // mission 1: clear a stage
+                Go<MissionBingoSceneController>(SceneName.MissionBingo);
+                Assert.Equal("10", Label("challengePointLabel"));
+
+                var bingo = Find<MissionBingoViewController>("viewController");
+                bingo.OnClickOpenPanel();
+                GameRun.Until(() => a.OpenedPanels.Count == 1);
+                var effect = Find<BingoEffectController>("effectController");
+                GameRun.Until(() => { effect.ChangeNextStateAction(); return !bingo.IsPlayingEffect; });
+                Assert.Equal("0", Label("challengePointLabel"));
+                Assert.Equal(0, a.MissionPoint);
+                Assert.Equal(10500, a.Coin);
+            }
+        }
+
+        [Fact]
+        public void WithTooFewMissionPointsNoPanelIsOpened()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                Go<MissionBingoSceneController>(SceneName.MissionBingo);
+                Find<MissionBingoViewController>("viewController").OnClickOpenPanel();
+
+                Assert.Equal(Localizer.Translate(DictionaryKeys.Bingo.ErrorLackCp), Label("CommonPopup(Clone)/dialogMessage"));
+                Assert.Empty(a.OpenedPanels);
+            }
+        }
+
+        [Fact]
+        public void MissionDetailListsTheMissionsByTabAndTheRewardListTheCardsIncentives()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                a.Results.Add(new gameserver::GameServer.StageResult { StageId = 101, Difficulty = 1 });
+                Go<MissionBingoSceneController>(SceneName.MissionBingo);
+                var detail = Modal<MissionDetailSceneController>(SceneName.MissionDetail);
+                Assert.Equal(3, detail.ViewModel.MissionList.Count);
+
+                Find<MissionDetailView>("MissionDetailScene/view").OnClickClear();
+                Assert.Equal("1 / 1", Label("progressLabel"));
+                Find<MissionDetailView>("MissionDetailScene/view").OnClickNormal();
+                Assert.Equal(new[] { "1 / 2", "0 / 1" }, UnityEngine.Object.FindObjectsOfType<MissionDetailItemView>()
+                    .Where(v => v.gameObject.activeInHierarchy).Select(v => v.GetComponentsInChildren<UILabel>().First(l => l.name == "progressLabel").text));
+            }
+        }
+    }
+}

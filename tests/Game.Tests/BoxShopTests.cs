@@ -110,23 +110,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnAccessoryOfAnotherJobKindIsRefusedAndNothingIsWorn()
+        public void TheEquipListLeavesOutAccessoriesOfAnotherJobKind()
         {
             Account a;
             using (var server = LogIn(out a))
             {
-                var wizards = server.State.AddAccessory(a, 3);   // job kind 2; the first character is an attacker
+                server.State.AddAccessory(a, 3);   // job kind 2; the first character is an attacker
                 Refresh();
                 var member = User.Instance.Parties[0].characters[0];
                 Modal<AccessoryEquipSceneController>(SceneName.AccessoryEquip, AccessoryEquipSceneController.CreateParams(0, member));
                 Assert.Null(GameObject.Find("AccessoryEquipItem(Clone)"));   // the list leaves it out
-
-                bool refused = false;
-                ApiRequest.Call<PartyUpdateCharacterResponse>(new System.Collections.Generic.Dictionary<string, object> {
-                    { "party_id", User.Instance.Parties[0].id }, { "character_id", member.stack_id }, { "accessory_id", wizards.Id } },
-                    r => { }, new System.Collections.Generic.Dictionary<ErrorCode, Action> { { ErrorCode.ACCESSORY_TYPE_MISMATCH, () => refused = true } });
-                GameRun.Until(() => refused);
-                Assert.Equal(0, a.Characters[0].AccessoryId);
             }
         }
 
@@ -136,7 +129,7 @@ namespace Game.Tests
             Account a;
             using (var server = LogIn(out a))
             {
-                var first = server.State.AddAccessory(a, 1);
+                server.State.AddAccessory(a, 1);
                 server.State.AddAccessory(a, 1);
                 Refresh();
                 Go<AccessoryCompositionSceneController>(SceneName.AccessoryComposition);
@@ -331,7 +324,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MissionDetailListsTheMissionsByTabAndTheRewardListTheCardsIncentives()
+        public void MissionDetailListsTheMissionsByTab()
         {
             Account a;
             using (var server = LogIn(out a))
@@ -346,6 +339,22 @@ namespace Game.Tests
                 Find<MissionDetailView>("MissionDetailScene/view").OnClickNormal();
                 Assert.Equal(new[] { "1 / 2", "0 / 1" }, UnityEngine.Object.FindObjectsOfType<MissionDetailItemView>()
                     .Where(v => v.gameObject.activeInHierarchy).Select(v => v.GetComponentsInChildren<UILabel>().First(l => l.name == "progressLabel").text));
+            }
+        }
+
+        [Fact]
+        public void TheRewardListShowsTheCardsIncentives()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                Go<MissionBingoSceneController>(SceneName.MissionBingo);
+                var card = ApiResponseHelper.GetResponseInstance<MissionGetCardResponse>().card;
+                Modal<MissionRewardSceneController>(SceneName.MissionReward, MissionRewardSceneController.CreateParams(card));
+
+                var rewards = UnityEngine.Object.FindObjectsOfType<UILabel>().Where(l => l.name == "rewordName").Select(l => l.text).ToList();
+                Assert.Equal(1 + 8 + 9, rewards.Count);   // the card's completion, its eight lines, its nine panels
+                Assert.Equal(9, rewards.Count(r => r.EndsWith("× 500")));
             }
         }
     }

@@ -53,12 +53,22 @@ namespace Player
             { "FriendSearchResultScene", "FriendSearchResultSceneController" },
             { "CharacterDetailScene", "CharacterDetailSceneController" }, { "AccessoryEquipScene", "AccessoryEquipSceneController" },
             { "PartyEditScene", "PartyEditSceneController" }, { "MasterBonusScene", "MasterBonusSceneController" },
-            { "MaintenanceScene", "MaintenanceSceneController" }, { "RefundScene", "RefundSceneController" },
+            { "MaintenanceScene", "MaintenanceSceneController" }, { "RefundScene", "Jalvezo.Common.RefundSceneController" },
             { "DownloadScene", "DownloadSceneController" }, { "JobChangeScene", "JobChangeSceneController" },
             { "CharacterListScene", "CharacterListSceneController" },
             { "TutorialScenarioScene", "TutorialScenarioSceneController" },
             { "ExchangeShopScene", "ExchangeShopSceneController" }, { "QuestClearLimitScene", "QuestClearLimitSceneController" },
             { "ScenarioArchiveScene", "ScenarioArchiveSceneController" }, { "ChatCustomizeScene", "ChatCustomizeSceneController" },
+        };
+
+        // Prefab path -> the component its prefab holds, where callers ask for a base class of it.
+        static readonly string[,] PrefabTable =
+        {
+            { "Default/Prefabs/Common/CustomFadeTransition", "CustomFadeTransition" },
+            { "Default/Prefabs/Common/CustomFadeTransitionAsync", "CustomFadeTransitionAsync" },
+            { "Default/Prefabs/Common/CustomFadeTransitionQuest", "CustomFadeTransitionQuest" },
+            { "Default/Prefabs/Common/CustomFadeTransitionMenu", "CustomFadeTransitionMenu" },
+            { "Default/Prefabs/Common/ModalFadeTransition", "ModalFadeTransition" },
         };
 
         public static int Main(string[] args)
@@ -104,6 +114,7 @@ namespace Player
                 var controller = game.GetType(SceneTable[i, 1]);
                 if (controller != null) EngineHost.RegisterScene(SceneTable[i, 0], controller);
             }
+            EngineHost.RegisterListSize("TabViewController.tabs", 3); // the chat's world, invitation and direct tabs
         }
 
         static void Frame()
@@ -129,7 +140,7 @@ namespace Player
                     // NAME, or NAME.OnClickX for a button whose click the scene file would have wired to that handler.
                     var name = parts.Length < 2 ? "" : parts[1];
                     int dot = name.IndexOf('.');
-                    var target = GameObject.Find(dot < 0 ? name : name.Substring(0, dot));
+                    var target = Target(name);
                     if (target == null) Console.WriteLine("no active object named " + name);
                     else if (dot < 0) UICamera.Tap(target);
                     else target.SendMessage(name.Substring(dot + 1));
@@ -141,6 +152,16 @@ namespace Player
                     Console.WriteLine("commands: tap NAME, screen, frames N, quit");
                     return true;
             }
+        }
+
+        // The active object of that name (or path); for NAME.OnClickX the newest one with that handler (a modal over its scene).
+        public static GameObject Target(string name)
+        {
+            int dot = name.IndexOf('.');
+            if (dot < 0 || name.LastIndexOf('/', dot) >= 0) return GameObject.Find(dot < 0 ? name : name.Substring(0, dot));
+            var found = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(b => b.name == name.Substring(0, dot)
+                && b.GetType().GetMethod(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+            return found == null ? null : found.gameObject;
         }
 
         // The active widgets, one a line: each label's text, each sprite, each button (a component's OnClick handler).

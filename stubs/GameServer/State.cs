@@ -75,6 +75,8 @@ namespace GameServer
         public long TimeOffset;
         private long nextId = 1000;
         public Account LastLogin;
+        /// <summary>While set, every API call answers MAINTENANCE with this description (at the start: the setting GAME_SERVER_MAINTENANCE).</summary>
+        public string Maintenance = Environment.GetEnvironmentVariable("GAME_SERVER_MAINTENANCE");
         /// <summary>Draws (gacha, drops) come from a fixed seed, so runs repeat.</summary>
         public readonly Random Rng = new Random(1);
 
@@ -244,9 +246,8 @@ namespace GameServer
             var def = M.Jobs[job.JobId];
             int maxLevel = M.MaxLevel(def.Rarity);
             bool wasMax = job.Level >= maxLevel;
-            int max = M.ExpPerLevel(def.Rarity) * (maxLevel - 1);
-            job.Exp = Math.Min(max, job.Exp + exp);
-            job.Level = 1 + job.Exp / M.ExpPerLevel(def.Rarity);
+            job.Exp = Math.Min(M.TotalExp(maxLevel), job.Exp + exp);
+            while (job.Level < maxLevel && M.TotalExp(job.Level + 1) <= job.Exp) { job.Level++; }
             if (wasMax || job.Level < maxLevel) {
                 return null;
             }

@@ -15,6 +15,12 @@ namespace UnityEngine
         // Adds a scene: loading it creates a root object named after the scene holding a controllerType component.
         public static void RegisterScene(string sceneName, Type controllerType) { Engine.RegisterScene(sceneName, controllerType); }
 
+        // Adds a prefab: loading that resource path gives a placeholder holding a componentType component.
+        public static void RegisterPrefab(string path, Type componentType) { Resources.prefabs[path] = componentType; }
+
+        // Sets how many entries a serialized list of references ("Class.field") holds, as its scene file would.
+        public static void RegisterListSize(string field, int size) { Engine.listSizes[field] = size; }
+
         // Runs one frame (1/30 s of game time).
         public static void Step() { Engine.Step(); }
 
@@ -46,9 +52,13 @@ namespace UnityEngine
         static readonly List<LoadRequest> loads = new List<LoadRequest>();
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         static readonly List<Type> fillStack = new List<Type>();
+        static readonly List<MonoBehaviour> pendingWake = new List<MonoBehaviour>();
+        // The game's components of one top-level fill by type: as in a scene file, fields of other objects refer to the one.
+        static readonly Dictionary<Type, Object> fillShared = new Dictionary<Type, Object>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
-        const int FillDepth = 5, FillBudget = 300;
+        const int FillDepth = 6, FillBudget = 2000, SceneRow = 7;
+        internal static readonly Dictionary<string, int> listSizes = new Dictionary<string, int>();
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -144,14 +154,24 @@ namespace UnityEngine
             catch (MissingMethodException e) { Debug.LogException(e); return null; }
             c.m_GameObject = go;
             go.m_Components.Add(c);
-            if (fill) FillSerializedFields(c);
             MonoBehaviour mb = c as MonoBehaviour;
-            if ((object)mb != null && go.IsLive)
-            {
-                Awaken(mb);
-                if (mb.m_Enabled && go.IsLive && !mb.m_Destroyed) CallEnable(mb);
-            }
+            // A placeholder made for another component's field wakes after that component, parent first, as
+            // the objects of a scene file do.
+            bool nested = fill && fillStack.Count > 0;
+            int mark = pendingWake.Count;
+            if (nested && (object)mb != null) pendingWake.Add(mb);
+            if (fill) FillSerializedFields(c);
+            if (nested) return c;
+            Wake(mb);
+            while (pendingWake.Count > mark) { MonoBehaviour p = pendingWake[mark]; pendingWake.RemoveAt(mark); Wake(p); }
             return c;
+        }
+
+        static void Wake(MonoBehaviour mb)
+        {
+            if ((object)mb == null || !mb.m_GameObject.IsLive || mb.m_Destroyed) return;
+            Awaken(mb);
+            if (mb.m_Enabled && mb.m_GameObject.IsLive && !mb.m_Destroyed) CallEnable(mb);
         }
 
         static Component FindOwn(GameObject go, Type type)
@@ -160,7 +180,7 @@ namespace UnityEngine
             return null;
         }
 
-        static void Awaken(MonoBehaviour mb)
+        internal static void Awaken(MonoBehaviour mb)
         {
             if (mb.m_Awoken) return;
             mb.m_Awoken = true;
@@ -606,13 +626,17 @@ namespace UnityEngine
         }
 
         // Gives a new component's unset serialized fields what a scene file would: blank placeholder objects
-        // named after the field for object references, "" for strings, empty arrays and lists.
+        // named after the field for object references and for each slot of a sized array of them, a row of
+        // SceneRow (or the host's size for that list) for a placeholder's list of engine or UI objects, "" for strings,
+        // empty arrays and other lists.
         internal static void FillSerializedFields(Component c)
         {
             Type type = c.GetType();
             if (type.Assembly == StubsAssembly || fillStack.Contains(type) || fillStack.Count >= FillDepth) return;
-            if (fillStack.Count == 0) fillBudget = FillBudget;
+            if (fillStack.Count == 0) { fillBudget = FillBudget; fillShared.Clear(); }
+            if (!fillShared.ContainsKey(type)) fillShared[type] = c;
             fillStack.Add(type);
+            var own = new List<Type>();
             try
             {
                 for (Type t = type; t != null && t.Assembly != StubsAssembly; t = t.BaseType)
@@ -625,7 +649,10 @@ namespace UnityEngine
                         if (typeof(Object).IsAssignableFrom(ft))
                         {
                             if (Object.IsAlive(v as Object) || fillBudget <= 0) continue;
+                            Object shared;
+                            if (!own.Contains(ft) && fillShared.TryGetValue(ft, out shared) && Object.IsAlive(shared)) { f.SetValue(c, shared); continue; }
                             fillBudget--;
+                            own.Add(ft);
                             Object p = Placeholder(ft, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
                         }
@@ -643,7 +670,24 @@ namespace UnityEngine
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");
                         else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        {
+                            var list = (IList)Activator.CreateInstance(ft);
+                            Type et = ft.GetGenericArguments()[0];
+                            int size;
+                            // A list of references holds as many blank slots as the host says the scene file fills.
+                            if (listSizes.TryGetValue(t.Name + "." + f.Name, out size))
+                                for (int i = 0; i < size; i++) list.Add(Placeholder(et, f.Name + i, c.transform));
+                            // A row of engine or UI objects (points, toggles, textures, cursors, stars): a scene file holds one
+                            // a slot, each under its own holder.
+                            else if (c.m_GameObject.m_IsPlaceholder && et.Assembly == StubsAssembly && typeof(Object).IsAssignableFrom(et))
+                                for (int i = 0; i < SceneRow && fillBudget > 1; i++, fillBudget -= 2)
+                                {
+                                    var holder = (GameObject)Placeholder(typeof(GameObject), f.Name + i, c.transform);
+                                    list.Add(et == typeof(GameObject) ? holder : Placeholder(et, f.Name + i, holder.transform));
+                                }
+                            f.SetValue(c, list);
+                        }
                     }
                 }
             }
@@ -725,12 +769,15 @@ namespace UnityEngine
             destroys.Clear();
             scenes.Clear();
             fillStack.Clear();
+            pendingWake.Clear();
             loadedLevelName = "";
             loadedLevel = -1;
             Time.Reset();
             Application.targetFrameRate = 0;
             Random.InitState(0);
             Resources.ClearCache();
+            Resources.prefabs.Clear();
+            listSizes.Clear();
             PlayerPrefs.Reload();
             EngineHost.QuitRequested = false;
         }

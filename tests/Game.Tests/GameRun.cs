@@ -20,6 +20,7 @@ namespace Game.Tests
             listener.Stop();
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
             Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + port);
+            EngineHost.Reset(); // PlayerPrefs from the new folder
             player::Player.Program.RegisterScenes();
             return gameserver::GameServer.Server.Start(port);
         }
@@ -39,8 +40,8 @@ namespace Game.Tests
         public static void Tap(string name)
         {
             int dot = name.IndexOf('.');
-            Until(() => GameObject.Find(dot < 0 ? name : name.Substring(0, dot)) != null);
-            var target = GameObject.Find(dot < 0 ? name : name.Substring(0, dot));
+            Until(() => player::Player.Program.Target(name) != null);
+            var target = player::Player.Program.Target(name);
             if (dot < 0) UICamera.Tap(target);
             else target.SendMessage(name.Substring(dot + 1));
         }

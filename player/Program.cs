@@ -115,6 +115,9 @@ namespace Player
                 if (controller != null) EngineHost.RegisterScene(SceneTable[i, 0], controller);
             }
             EngineHost.RegisterListSize("TabViewController.tabs", 3); // the chat's world, invitation and direct tabs
+            EngineHost.RegisterListSize("MissionBingoView.grid9PanelList", 9); // the bingo card's nine panels
+            EngineHost.RegisterListSize("MissionBingoView.bingoEffectParentForTutorial", 9); // and their effect holders
+            EngineHost.RegisterListSize("BingoLineView.bingoLineList", 12); // a card's line overlays (eight on the nine-panel card)
         }
 
         static void Frame()

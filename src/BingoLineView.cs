@@ -4,7 +4,7 @@ using UnityEngine;
 public class BingoLineView : MonoBehaviour 
 {
     [SerializeField]
-    private List<GameObject> bingoLineList = new List<GameObject>(new GameObject[12]);
+    private List<GameObject> bingoLineList;
 
     public void SwitchBingoLineDisplay(int coord, bool isActive)
     {

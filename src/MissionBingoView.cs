@@ -18,12 +18,12 @@ public class MissionBingoView : MonoBehaviour
     private UIGrid card25Grid;
 
     [SerializeField] 
-    private List<MissionBingoPanelView> grid9PanelList = new List<MissionBingoPanelView>(new MissionBingoPanelView[9]);
+    private List<MissionBingoPanelView> grid9PanelList;
 
     [SerializeField]
     private List<MissionBingoPanelView> grid25PanelList;
 
-    [SerializeField] private List<GameObject> bingoEffectParentForTutorial = new List<GameObject>(new GameObject[9]);
+    [SerializeField] private List<GameObject> bingoEffectParentForTutorial;
 
     [SerializeField] private List<GameObject> bingoEffectParentForChallenge;
 

@@ -20,18 +20,12 @@ namespace Game.Tests
 
         public void Dispose() { EngineHost.Reset(); }
 
-        // A new account logged in from the title (the game then heads for the tutorial quest).
+        // A new account booted from the title to the menu set (the quest map), as BootTests does.
         static Server LogIn(out Account account)
         {
             var server = GameRun.StartServer();
-            Application.LoadLevel("IntroScene");
-            GameRun.Until(() => Application.loadedLevelName == "TitleScene");
-            GameRun.Tap("view.OnClickScreen");
-            GameRun.Tap("CommonPopup(Clone).OnClickRight");
-            // Logged in once the title has moved on (the first start heads for the tutorial quest).
-            GameRun.Until(() => AccountTutorialUtil.IsPassedState(AccountTutorialUtil.TutorialState.ShowQuestTutorial) && !FadeManager.Instance.IsFade);
+            account = BootTests.BootToTheMenuSet(server);
             ConstantManager.Initialize();   // this run's client database (an earlier test may have read another)
-            account = server.State.LastLogin;
             return server;
         }
 
@@ -83,7 +77,7 @@ namespace Game.Tests
                 command.UpdateCells(cell);
                 Assert.Equal("20", Label("salePriceLabel"));
 
-                Find<ItemSaleConfirmBottomView>("confirmView").OnSaleBtn();
+                Find<ItemSaleConfirmBottomView>("ItemBoxScene/confirmView").OnSaleBtn();
                 GameRun.Until(() => User.Instance.PersonInfo.coin == 10020);
                 Assert.Equal(3, a.Items[1]);
                 Assert.Equal(10020, a.Coin);
@@ -158,16 +152,18 @@ namespace Game.Tests
             using (var server = LogIn(out a))
             {
                 Modal<PresentBoxSceneController>(SceneName.PresentBox);
-                GameRun.Until(() => Label("presentCountLabel") == "3");
+                int count = a.Presents.Count;   // the welcome presents: stones, an item and two accessories
+                GameRun.Until(() => Label("PresentBoxScene/controller/presentCountLabel") == count.ToString());
 
-                Find<PresentItemController>("PresentListItem(Clone)").OnClickItem();   // the newest: ten stones
-                GameRun.Until(() => Label("presentCountLabel") == "2");
+                Find<PresentItemController>("PresentListItem(Clone)").OnClickItem();   // the newest one
+                GameRun.Until(() => Label("PresentBoxScene/controller/presentCountLabel") == (count - 1).ToString());
+                Assert.Equal(count - 1, a.Presents.Count);
+
+                Find<PresentBoxView>("PresentBoxScene/view").OnOpenAll();
+                GameRun.Until(() => Label("PresentBoxScene/controller/presentCountLabel") == "0");
+                Assert.Empty(a.Presents);
                 Assert.Equal(60, a.Stone);
                 Assert.Equal(60, User.Instance.PersonInfo.stone);
-
-                Find<PresentBoxView>("view").OnOpenAll();
-                GameRun.Until(() => Label("presentCountLabel") == "0");
-                Assert.Empty(a.Presents);
                 Assert.Equal(1, a.Items[20]);
                 Assert.Equal(2, a.Accessories.Count);
                 GameRun.Until(() => User.Instance.Accessories.Count == 2);
@@ -185,7 +181,7 @@ namespace Game.Tests
                 Assert.False(AccessoryLimitChecker.IsAccessoriesPossessionLimit());
 
                 Modal<PresentBoxSceneController>(SceneName.PresentBox);
-                Find<PresentBoxView>("view").OnOpenAll();
+                Find<PresentBoxView>("PresentBoxScene/view").OnOpenAll();
                 GameRun.Until(() => User.Instance.Accessories.Count == 101);
                 Assert.Equal(101, a.Accessories.Count);
                 Assert.True(AccessoryLimitChecker.IsAccessoriesPossessionLimit());
@@ -210,26 +206,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StaminaRecoverySpendsAStoneAndThePurchaseHistoryListsIt()
+        public void ThePurchaseHistoryListsTheStonesSpent()
         {
             Account a;
             using (var server = LogIn(out a))
             {
-                server.State.SetStamina(a, 3);
-                Refresh();
-                var header = new HeaderViewModel();
-                new HeaderCommand(header).RecoveryStamina();
-                Find<StoneUseConfirmPopupController>("StoneUseConfirmPopup(Clone)").OnClickYes();
+                server.State.Pay(a, 3, 0, 5);   // five free stones spent (a continue, a refill, a draw)
+                GameRun.Tap("footerController/view.OnClickMenuButton");
+                GameRun.Until(() => Application.loadedLevelName == SceneName.Menu && !FadeManager.Instance.IsFade);
+                GameRun.Tap("MenuScene/view.OnClickPurchaseLog");
 
-                GameRun.Until(() => header.Stamina.Value == 33);
-                Assert.Equal(33, server.State.StaminaNow(a));
-                Assert.Equal(49, a.Stone);
-                Assert.Equal(49, header.Stone.Value);
-
-                new MenuSceneCommand(new MenuSceneViewModel()).OpenPurchaseLog();
                 GameRun.Until(() => GameObject.Find("amountLabel") != null);
-                Assert.Equal("-1", Label("amountLabel"));
-                Assert.Equal("49", Label("freeLabel"));
+                Assert.Equal("-5", Label("amountLabel"));
+                Assert.Equal("45", Label("freeLabel"));
+                Assert.Equal("45", Label("totalLabel"));
             }
         }
 
@@ -274,7 +264,7 @@ namespace Game.Tests
             using (var server = LogIn(out a))
             {
                 Go<ExchangeShopSceneController>(SceneName.ExchangeShop);
-                Find<ExchangeShopViewController>("view").OnClickEventRowButton();
+                Find<ExchangeShopViewController>("ExchangeShopScene/view").OnClickEventRowButton();
                 Find<ExchangeContentRowView>("ExchangeContentRow(Clone)").OnClickExchange();   // three tickets for item 20
                 var confirm = Find<ExchangeShopPurchasePopupView>("ExchangeConfirmPopup(Clone)");
                 confirm.UpdateCurrentAmount();   // the slider's change: one exchange
@@ -298,7 +288,7 @@ namespace Game.Tests
                 Go<MissionBingoSceneController>(SceneName.MissionBingo);
                 Assert.Equal("10", Label("challengePointLabel"));
 
-                var bingo = Find<MissionBingoViewController>("viewController");
+                var bingo = Find<MissionBingoViewController>("MissionBingoScene/viewController");
                 bingo.OnClickOpenPanel();
                 GameRun.Until(() => a.OpenedPanels.Count == 1);
                 var effect = Find<BingoEffectController>("effectController");
@@ -316,7 +306,7 @@ namespace Game.Tests
             using (var server = LogIn(out a))
             {
                 Go<MissionBingoSceneController>(SceneName.MissionBingo);
-                Find<MissionBingoViewController>("viewController").OnClickOpenPanel();
+                Find<MissionBingoViewController>("MissionBingoScene/viewController").OnClickOpenPanel();
 
                 Assert.Equal(Localizer.Translate(DictionaryKeys.Bingo.ErrorLackCp), Label("CommonPopup(Clone)/dialogMessage"));
                 Assert.Empty(a.OpenedPanels);

@@ -158,7 +158,7 @@ namespace GameServer
         {
             var action = W.D("id", id, "name", "ENEMY_ACTION_" + id, "description", "ENEMY_ACTION_" + id, "trigger", 99, "trigger_value", 0,
                 "target_type", 1, "target_value", 1, "effect_type_values", new List<object> { W.D("type", 1, "value1", attack, "value2", 0) },
-                "effect_name", "attack", "panel_effect_m_id", 0);
+                "effect_name", "1", "panel_effect_m_id", 0);
             return W.D("id", id, "model_id", model, "hp", hp, "attack", attack, "defence", 10, "turn", turn,
                 "efficient_knight", 3, "efficient_wizard", model == 2 ? 4 : 3, "efficient_gunner", model == 3 ? 2 : 3, "actions", new List<object> { action });
         }

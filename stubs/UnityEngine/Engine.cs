@@ -664,6 +664,7 @@ namespace UnityEngine
                 var go = new GameObject(name, asset);
                 go.m_IsPlaceholder = true;
                 if (parent != null) go.transform.SetParent(parent, false);
+                if (type == typeof(Camera)) go.transform.position = new Vector3(0f, 1f, -10f); // where Unity puts a new camera
                 if (type == typeof(GameObject) || type == typeof(Object)) return go;
                 if (type == typeof(Transform) || type == typeof(Component)) return go.transform;
                 return AddComponent(go, type, true);

@@ -93,7 +93,7 @@ INSERT INTO arousal_skill_m (id, name, description, passive_effect_m_id, effect_
  (1, 'AROUSAL_SKILL_NAME_1', 'AROUSAL_SKILL_DESCRIPTION_1', 1, 5, 0),
  (2, 'AROUSAL_SKILL_NAME_2', 'AROUSAL_SKILL_DESCRIPTION_2', 2, 5, 0);
 INSERT INTO panel_effect_m (id, target_type, target_value, change_type, change_rate, effect_value1, effect_value2, effect_value3, count_min, count_max) VALUES
- (1, 1, 1, 1, 100, 0, 0, 0, 1, 3);
+ (0, 0, 0, 0, 0, 0, 0, 0, 0, 0), (1, 1, 1, 1, 100, 0, 0, 0, 1, 3);
 
 -- Items: 1-3 powerup, 10 evolve material, 20 gacha ticket, 21 quest ticket, 30 sell only.
 INSERT INTO item_m (id, name, rarity, job_kind, effect_type, effect_value, thumbnail, description, sell_price) VALUES

@@ -149,8 +149,8 @@ namespace GameServer
         {
             var groups = new List<object>();
             int scale = s == null ? 1 : Math.Max(1, s.Id % 100);
-            groups.Add(W.D("enemy_list", new List<object> { Enemy(1, 1, 300 * scale, 50 * scale, 2), Enemy(2, 2, 400 * scale, 60 * scale, 3) }));
-            groups.Add(W.D("enemy_list", new List<object> { Enemy(3, 3, 1200 * scale, 90 * scale, 3) }));
+            groups.Add(W.D("enemy_list", new List<object> { Enemy(1, 1, 20 * scale, 50 * scale, 2), Enemy(2, 2, 20 * scale, 60 * scale, 3) }));
+            groups.Add(W.D("enemy_list", new List<object> { Enemy(3, 3, 40 * scale, 90 * scale, 3) }));
             return groups;
         }
 

@@ -201,7 +201,7 @@ namespace Utage
             {
                 // Blank sheets (no scenario file) play every label as empty.
                 if (grids.Exists(g => g.Rows.Count > 0)) Debug.LogError("Scenario label not found: " + label);
-                yield return null;
+                yield return new WaitForSeconds(TextWaitTime);
                 EndScenario();
                 SendMessageUpwards("EndScenario", null, SendMessageOptions.DontRequireReceiver);
                 yield break;

@@ -163,8 +163,8 @@ namespace GameServer
         {
             var groups = new List<object>();
             int scale = s == null ? 1 : Math.Max(1, s.Id % 100);
-            groups.Add(W.D("enemy_list", new List<object> { Enemy(1, 1, 300 * scale, 50 * scale, 2), Enemy(2, 2, 400 * scale, 60 * scale, 3) }));
-            groups.Add(W.D("enemy_list", new List<object> { Enemy(3, 3, 1200 * scale, 90 * scale, 3) }));
+            groups.Add(W.D("enemy_list", new List<object> { Enemy(1, 1, 20 * scale, 50 * scale, 2), Enemy(2, 2, 20 * scale, 60 * scale, 3) }));
+            groups.Add(W.D("enemy_list", new List<object> { Enemy(3, 3, 40 * scale, 90 * scale, 3) }));
             return groups;
         }
 
@@ -172,7 +172,7 @@ namespace GameServer
         {
             var action = W.D("id", id, "name", "ENEMY_ACTION_" + id, "description", "ENEMY_ACTION_" + id, "trigger", 99, "trigger_value", 0,
                 "target_type", 1, "target_value", 1, "effect_type_values", new List<object> { W.D("type", 1, "value1", attack, "value2", 0) },
-                "effect_name", "attack", "panel_effect_m_id", 0);
+                "effect_name", "1", "panel_effect_m_id", 0);
             return W.D("id", id, "model_id", model, "hp", hp, "attack", attack, "defence", 10, "turn", turn,
                 "efficient_knight", 3, "efficient_wizard", model == 2 ? 4 : 3, "efficient_gunner", model == 3 ? 2 : 3, "actions", new List<object> { action });
         }

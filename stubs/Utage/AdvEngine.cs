@@ -1,7 +1,7 @@
 // Stand-in for the Utage scenario engine (AdvEngine, AdvPage, AdvUiManager, AdvScenarioDataExported,
 // AdvSettingDataManager, TextData): the engine holds the booted scenario sheets and plays one label's
 // rows in order over frames: a text row waits for an advance (a tap on the UI) or a short time, other
-// commands run at once, "Jump" goes to another label; at the end it sets IsEndScenario.
+// commands run at once, "Jump" goes to another label; at the end it sets IsEndScenario and tells the scene.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,10 +9,14 @@ using UnityEngine;
 
 namespace Utage
 {
-    /// <summary>Scenario sheets exported from the scenario files, by sheet name.</summary>
+    /// <summary>Scenario sheets exported from the scenario files, by sheet name. A blank one (missing data)
+    /// holds one blank sheet of one blank page, which any label plays.</summary>
     public class AdvScenarioDataExported : UnityEngine.Object
     {
-        [SerializeField] List<StringGridDictionaryKeyValue> dictionary = new List<StringGridDictionaryKeyValue>();
+        internal const string BlankSheetName = "(blank)";
+
+        [SerializeField] List<StringGridDictionaryKeyValue> dictionary = new List<StringGridDictionaryKeyValue> {
+            new StringGridDictionaryKeyValue(BlankSheetName, new StringGrid(BlankSheetName, new[] { new[] { "Command", "Text" }, new[] { "", " " } })) };
 
         public List<StringGridDictionaryKeyValue> List { get { return dictionary; } }
     }
@@ -170,7 +174,7 @@ namespace Utage
         {
             foreach (var pair in sheetNames)
             {
-                if (pair.Key == label) { grid = pair.Value; row = grid.DataTopRow; return true; }
+                if (pair.Key == label || pair.Value.Name == AdvScenarioDataExported.BlankSheetName) { grid = pair.Value; row = grid.DataTopRow; return true; }
             }
             foreach (var g in grids)
             {
@@ -186,6 +190,21 @@ namespace Utage
             return false;
         }
 
+        // The scene's wiring of the engine (its scene file's events on the scene's controller): the engine's start
+        // boots the scenario (LoadScenario), a scenario's end closes it (EndScenario).
+        void Start()
+        {
+            gameObject.SendMessageUpwards("LoadScenario", SendMessageOptions.DontRequireReceiver);
+        }
+
+        void Ended()
+        {
+            playing = null;
+            page.IsBrWaitPage = false;
+            IsEndScenario = true;
+            gameObject.SendMessageUpwards("EndScenario", SendMessageOptions.DontRequireReceiver);
+        }
+
         IEnumerator Play(string label)
         {
             StringGrid grid;
@@ -193,7 +212,7 @@ namespace Utage
             if (!FindLabel(label, out grid, out index))
             {
                 Debug.LogError("Scenario label not found: " + label);
-                EndScenario();
+                Ended();
                 yield break;
             }
             CurrentLabel = label;
@@ -239,9 +258,7 @@ namespace Utage
                 // Other commands (backgrounds, sprites, sounds, effects) have nothing to draw here
                 // and run at once.
             }
-            playing = null;
-            page.IsBrWaitPage = false;
-            IsEndScenario = true;
+            Ended();
         }
     }
 

@@ -200,7 +200,7 @@ namespace GameServer
                 return W.D("new_person_accessory", W.Accessory(baseAcc), "current_coin", a.Coin);
             });
 
-            On("/gacha/index", c => W.D("gacha", c.S.M.Gachas.Where(g => g.Type != 4).Select(g => (object)W.D("master", c.S.M.GachaMaster(g),
+            On("/gacha/index", c => W.D("gacha", c.S.M.Gachas.Select(g => (object)W.D("master", c.S.M.GachaMaster(g),
                 "play_count", c.A.GachaHistory.Count(h => Masters.I(h["gacha_m_id"]) == g.Id), "reach_limit", false)).ToList()));
             On("/gacha/play_character", c => {
                 var g = Gacha(c, c.Int("gacha_id"));

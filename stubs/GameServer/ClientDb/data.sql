@@ -105,7 +105,7 @@ INSERT INTO item_m (id, name, rarity, job_kind, effect_type, effect_value, thumb
  (2, 'ITEM_NAME_2', 1, 2, 11, 100, 'item_2', 'ITEM_DESCRIPTION_2', 10),
  (3, 'ITEM_NAME_3', 1, 3, 11, 100, 'item_3', 'ITEM_DESCRIPTION_3', 10),
  (10, 'ITEM_NAME_10', 2, 4, 15, 1, 'item_10', 'ITEM_DESCRIPTION_10', 50),
- (20, 'ITEM_NAME_20', 3, 4, 43, 1, 'item_20', 'ITEM_DESCRIPTION_20', 0),
+ (20, 'ITEM_NAME_20', 3, 4, 43, 3, 'item_20', 'ITEM_DESCRIPTION_20', 0),
  (21, 'ITEM_NAME_21', 2, 4, 42, 1, 'item_21', 'ITEM_DESCRIPTION_21', 0),
  (30, 'ITEM_NAME_30', 1, 4, 40, 0, 'item_30', 'ITEM_DESCRIPTION_30', 100);
 -- The currencies as contents show as items (IncentiveContent: coin, stone, medal, mission point).

@@ -61,16 +61,6 @@ namespace Player
             { "ScenarioArchiveScene", "ScenarioArchiveSceneController" }, { "ChatCustomizeScene", "ChatCustomizeSceneController" },
         };
 
-        // Prefab path -> the component its prefab holds, where callers ask for a base class of it.
-        static readonly string[,] PrefabTable =
-        {
-            { "Default/Prefabs/Common/CustomFadeTransition", "CustomFadeTransition" },
-            { "Default/Prefabs/Common/CustomFadeTransitionAsync", "CustomFadeTransitionAsync" },
-            { "Default/Prefabs/Common/CustomFadeTransitionQuest", "CustomFadeTransitionQuest" },
-            { "Default/Prefabs/Common/CustomFadeTransitionMenu", "CustomFadeTransitionMenu" },
-            { "Default/Prefabs/Common/ModalFadeTransition", "ModalFadeTransition" },
-        };
-
         public static int Main(string[] args)
         {
             IDisposable server = null;
@@ -114,8 +104,6 @@ namespace Player
                 var controller = game.GetType(SceneTable[i, 1]);
                 if (controller != null) EngineHost.RegisterScene(SceneTable[i, 0], controller);
             }
-            for (int i = 0; i < PrefabTable.GetLength(0); i++) EngineHost.RegisterPrefab(PrefabTable[i, 0], game.GetType(PrefabTable[i, 1]));
-            EngineHost.RegisterListSize("TabViewController.tabs", 3); // the chat's world, invitation and direct tabs
         }
 
         static void Frame()
@@ -141,7 +129,7 @@ namespace Player
                     // NAME, or NAME.OnClickX for a button whose click the scene file would have wired to that handler.
                     var name = parts.Length < 2 ? "" : parts[1];
                     int dot = name.IndexOf('.');
-                    var target = GameObject.Find(dot < 0 ? name : name.Substring(0, dot));
+                    var target = Target(name);
                     if (target == null) Console.WriteLine("no active object named " + name);
                     else if (dot < 0) UICamera.Tap(target);
                     else target.SendMessage(name.Substring(dot + 1));
@@ -153,6 +141,16 @@ namespace Player
                     Console.WriteLine("commands: tap NAME, screen, frames N, quit");
                     return true;
             }
+        }
+
+        // The active object of that name (or path); for NAME.OnClickX the newest one with that handler (a modal over its scene).
+        public static GameObject Target(string name)
+        {
+            int dot = name.IndexOf('.');
+            if (dot < 0 || name.LastIndexOf('/', dot) >= 0) return GameObject.Find(dot < 0 ? name : name.Substring(0, dot));
+            var found = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(b => b.name == name.Substring(0, dot)
+                && b.GetType().GetMethod(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+            return found == null ? null : found.gameObject;
         }
 
         // The active widgets, one a line: each label's text, each sprite, each button (a component's OnClick handler).

@@ -38,18 +38,18 @@ namespace GameServer
             var def = s.M.Jobs[j.JobId];
             int max = s.M.MaxLevel(def.Rarity);
             return D("character_m_id", c.CharacterId, "master", s.M.JobMaster(j.JobId), "exp", j.Exp, "level", j.Level, "luck", j.Luck,
-                "is_levelmax", j.Level >= max, "next_level_exp", j.Level >= max ? 0 : j.Level * s.M.ExpPerLevel(def.Rarity) - j.Exp,
+                "is_levelmax", j.Level >= max, "next_level_exp", j.Level >= max ? 0 : s.M.TotalExp(j.Level + 1) - j.Exp,
                 "status", 1, "created_at", j.CreatedAt,
                 "arousal_skills", def.Rarity >= 4 ? new List<object> { D("pos", 1, "unlocked", j.ArousalUnlocked, "arousal_skill_m_id", 1) } : new List<object>());
         }
 
-        public static Dictionary<string, object> Character(GameState s, Account a, Chara c)
+        public static Dictionary<string, object> Character(GameState s, Account a, Chara c, bool tree = false)
         {
             var acc = a.Accessories.FirstOrDefault(x => x.Id == c.AccessoryId);
             var jobs = new List<object>();
             foreach (var j in c.Jobs) { jobs.Add(Job(s, c, j)); }
-            // The jobs the character can still reach are listed as not held (status 2).
-            foreach (var id in s.M.CharacterJobs[c.CharacterId].Where(id => c.Jobs.All(j => j.JobId != id))) {
+            // In its job tree, the jobs the character can still reach are listed as not held (status 2).
+            foreach (var id in s.M.CharacterJobs[c.CharacterId].Where(id => tree && c.Jobs.All(j => j.JobId != id))) {
                 var job = Job(s, c, new JobState { JobId = id });
                 job["status"] = 2;
                 job["created_at"] = null;
@@ -108,9 +108,12 @@ namespace GameServer
 
         public static List<object> QuestStatus(GameState s, Account a)
         {
-            // The furthest stage cleared in each area and difficulty.
-            return L(a.Results.GroupBy(r => new { Area = s.M.Stage(r.StageId, r.Difficulty).AreaId, r.Difficulty }),
+            // The furthest stage cleared in each area and difficulty; the first area's normal is open from the start (stage 0).
+            var status = L(a.Results.GroupBy(r => new { Area = s.M.Stage(r.StageId, r.Difficulty).AreaId, r.Difficulty }),
                 g => D("difficulty", g.Key.Difficulty, "area_id", g.Key.Area, "stage_id", g.Max(r => r.StageId)));
+            var first = s.M.Stages.First(st => st.Difficulty == 1);
+            if (!a.Results.Any(r => r.Difficulty == 1 && s.M.Stage(r.StageId, 1).AreaId == first.AreaId)) { status.Insert(0, D("difficulty", 1, "area_id", first.AreaId, "stage_id", 0)); }
+            return status;
         }
 
         public static List<object> DataLinks(Account a)

@@ -227,9 +227,9 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        // A model's renderer holds its mesh; a blank one (missing art) a blank mesh.
-        Mesh m_SharedMesh;
-        public Mesh sharedMesh { get { if (m_SharedMesh == null) m_SharedMesh = new Mesh(); return m_SharedMesh; } set { m_SharedMesh = value; } }
+        Mesh mesh;
+        // A blank placeholder's renderer (missing art) holds a blank mesh.
+        public Mesh sharedMesh { get { if (mesh == null && EngineHost.IsPlaceholder(gameObject)) mesh = new Mesh(); return mesh; } set { mesh = value; } }
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
         public bool updateWhenOffscreen { get; set; }
@@ -422,10 +422,11 @@ namespace UnityEngine
             if (colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height");
             Array.Copy(colors, pixels, pixels.Length);
         }
+        // Blank art (a 1x1 placeholder whose real size is unknown) gives fewer colours than a block: the rest stays.
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
             for (int j = 0; j < blockHeight; j++)
-                // A blank placeholder's one pixel (missing art) fills the block.
+                // The one pixel of a blank placeholder (missing art, real size unknown) stands for the whole block.
                 for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[colors.Length == 1 ? 0 : j * blockWidth + i]);
         }
         public Color32[] GetPixels32()

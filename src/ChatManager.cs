@@ -182,9 +182,12 @@ public class ChatManager
 		client.OpenDirectChannel(otherUserId, channel => {
 			channels[channel.Id] = channel;
 			RaiseChannelInfoUpdated();
-			if (onOpened != null) {
-				onOpened(channel);
-			}
+			// The partner's profile is kept before the caller shows their name.
+			RequestUserInfo(new[] { otherUserId }, list => {
+				if (onOpened != null) {
+					onOpened(channel);
+				}
+			}, onError);
 		}, error => Fail(error, onError));
 	}
 

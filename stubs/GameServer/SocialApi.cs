@@ -154,7 +154,7 @@ namespace GameServer
             });
 
             On("/chat/initialize", c => W.D("world_channel_id", "world-1"));
-            On("/chat/enter", c => W.D("world_channel_id", "world-1"));
+            On("/chat/enter", c => W.D("world_channel_id", c.Str("world_channel_id", "world-1")));
             On("/chat/fix_direct_chat", c => Ok());
 
             On("/data_link/link_status", c => W.D("data_links", W.DataLinks(c.A), "is_valid_rennoto_id", c.A.DataLinkIds.ContainsKey(3)));

@@ -222,7 +222,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AWorldTalkIsShownAndAFriendsProfileOpensTheDirectChat()
+        public void AWorldTalkIsShownInTheWorldChat()
         {
             using (var server = LogIn())
             {
@@ -233,6 +233,30 @@ namespace Game.Tests
                 GameRun.Tap("MessageEditView(Clone).OnClickSend");
                 GameRun.Until(() => GameObject.Find("TalkListItem(Clone)") != null);
                 Assert.Contains("hello all", Label("TalkListItem(Clone)"));
+            }
+        }
+
+        [Fact]
+        public void AFriendsProfileOpensTheDirectChatAndItsTalkReachesTheFriend()
+        {
+            using (var server = LogIn())
+            {
+                var friend = ChatService.ChatServer.Instance.Connect("ws", "game-chat", Alda.ToString(), "Alda", "");
+                string heard = null;
+                friend.TalkReceived += talk => heard = talk.Text;
+                Me(server).Friends.Add(Alda);
+                server.State.Person(Alda).Friends.Add(User.Instance.PersonId);
+                SceneManager.OpenModalScene(SceneName.Profile, ProfileSceneController.CreateParams(Alda, ProfileSceneController.WhereOpenedProfile.FriendList));
+                GameRun.Until(() => GameObject.Find("playerName") != null && Label("playerName") == "Alda");
+                GameRun.Tap("profileView.OnClickButtonLower");
+                GameRun.Until(() => Find<DirectChatViewController>() != null && Find<DirectChatViewController>().IsTalking);
+                Assert.Equal("Alda", Label("partnerNameLabel"));
+
+                GameRun.Tap("ChatView(Clone).OnInputAreaClick");
+                Type("input", "hi Alda");
+                GameRun.Tap("MessageEditView(Clone).OnClickSend");
+                GameRun.Until(() => heard == "hi Alda");
+                friend.Close();
             }
         }
 

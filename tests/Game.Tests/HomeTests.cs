@@ -1,4 +1,3 @@
-extern alias gameserver;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -30,6 +29,23 @@ namespace Game.Tests
                 Go("footerController/view.OnClickHomeButton", "HomeScene");
                 Go("footerController/view.OnClickMenuButton", "MenuScene");
                 Go("MenuScene/view.OnClickBack", "HomeScene");
+            }
+        }
+
+        [Fact]
+        public void TheHeadersStaminaPlusSpendsAStoneOnAFullRefillAndTheHeaderShowsIt()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var person = BootTests.BootToTheMenuSet(server);
+                Go("footerController/view.OnClickHomeButton", "HomeScene");
+                server.State.SetStamina(person, 10);
+
+                GameRun.Tap("headerController/view.OnClickStaminaPlus");
+                GameRun.Tap("StoneUseConfirmPopup(Clone).OnClickYes");
+                GameRun.Until(() => BootTests.Label("staminaStockLabel") == "+10");
+                Assert.Equal((person.Stone + person.PurchasedStone).ToString(), BootTests.Label("stoneLabel"));
+                Assert.Equal(49, person.Stone);
             }
         }
 

@@ -126,6 +126,7 @@ namespace Game.Tests
                 GameRun.Tap("FriendScene/view.OpenInvitationMenu");
                 GameRun.Tap("SocialPopup(Clone).OnClickLine");
                 Assert.Contains("/invite/" + User.Instance.PersonId, Share.ShareSheet.LastText);
+                GameRun.Tap("SocialPopup(Clone).OnClickClose");
             }
         }
 

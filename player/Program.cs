@@ -173,6 +173,7 @@ namespace Player
                 if (!string.IsNullOrEmpty(label.text)) text.AppendLine("label  " + label.name + ": " + label.text);
             foreach (var sprite in UnityEngine.Object.FindObjectsOfType<UISprite>())
                 if (!string.IsNullOrEmpty(sprite.spriteName)) text.AppendLine("sprite " + sprite.name + ": " + sprite.spriteName);
+            foreach (var slider in UnityEngine.Object.FindObjectsOfType<UISlider>()) text.AppendLine("slider " + slider.name + ": " + slider.value);
             foreach (var behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
                 foreach (var click in behaviour.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     .Where(m => m.Name.StartsWith("OnClick") && m.GetParameters().Length == 0).Select(m => m.Name).Distinct())

@@ -63,7 +63,6 @@ namespace Photon
 
         private static readonly object sync = new object();
         private static readonly Dictionary<string, CloudRoom> rooms = new Dictionary<string, CloudRoom>();
-        private static int roomSerial;
 
         internal static object Sync { get { return sync; } }
 
@@ -75,11 +74,8 @@ namespace Photon
 
         internal static CloudRoom Create(string name, RoomOptions options)
         {
-            if (name == null)
-            {
-                roomSerial++;
-                name = Guid.NewGuid().ToString("N").Substring(0, 8) + "-" + roomSerial;
-            }
+            // A name the cloud gives: 32 hex digits (the multi quest seeds its randomness from them).
+            if (name == null) name = Guid.NewGuid().ToString("N");
             if (rooms.ContainsKey(name)) return null;
             CloudRoom room = new CloudRoom { Name = name };
             if (options != null)
@@ -154,6 +150,15 @@ namespace Photon
                 CloudRoom room = Create(null, options);
                 AddPlayer(room, hostName, hostProperties);
                 return room.Name;
+            }
+        }
+
+        /// <summary>A player of another client joins a room, as a friend's device would; returns its actor ID.</summary>
+        public static int JoinRoom(string roomName, string playerName, Hashtable properties)
+        {
+            lock (sync)
+            {
+                return AddPlayer(Find(roomName), playerName, properties).ID;
             }
         }
 

@@ -1,6 +1,7 @@
 extern alias gameserver;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -15,9 +16,15 @@ namespace Game.Tests
     [Collection("Engine")]
     public class MultiplayerTests : IDisposable
     {
-        public MultiplayerTests() { EngineHost.Reset(); }
+        public MultiplayerTests() { Dispose(); }
 
-        public void Dispose() { EngineHost.Reset(); }
+        // A fresh engine, Photon client and cloud.
+        public void Dispose()
+        {
+            EngineHost.Reset();
+            PhotonNetwork.networkingPeer = new NetworkingPeer(null);
+            Photon.PhotonCloud.Reset();
+        }
 
         /// <summary>Boots to the quest map, gives the account a second party member on the server (multiplayer
         /// sends two characters) and logs in again so the game reads it.</summary>
@@ -38,17 +45,24 @@ namespace Game.Tests
 
         static PhotonRoomFilterProperty Stage101() { return new PhotonRoomFilterProperty { AreaId = 1, StageId = 101, Difficulty = Peldaria.DifficultyCode.normal }; }
 
+        /// <summary>Another device's player: a person of the server (not this one) with this one's two characters.</summary>
+        static Hashtable Friend(gameserver::GameServer.Server server)
+        {
+            var party = User.Instance.PersonInfo.CurrentParty;
+            var friend = User.Instance.PersonInfo.ToMultiPerson();
+            friend.Id = server.State.Accounts[0].PersonId;
+            return new PhotonPlayerProperty(friend, party.characters[1].ToMultiCharacter(), party.characters[0].ToMultiCharacter(), party.id).Serialize();
+        }
+
         /// <summary>A room for stage 101 hosted in the Photon cloud by another device's player.</summary>
-        static string HostRoom(int roomCode, byte maxPlayers)
+        static string HostRoom(gameserver::GameServer.Server server, int roomCode, byte maxPlayers)
         {
             var person = User.Instance.PersonInfo;
-            var party = person.CurrentParty;
             var filter = Stage101();
             var props = new PhotonRoomProperty(roomCode, filter.AreaId, filter.StageId, filter.Difficulty, false, "hi",
-                new List<QuestBoostContent>(), person, party.characters[1], new List<Peldaria.QuestEnemyGroupMaster>());
-            var host = new PhotonPlayerProperty(person.ToMultiPerson(), party.characters[1].ToMultiCharacter(), party.characters[0].ToMultiCharacter(), party.id);
+                new List<QuestBoostContent>(), person, person.CurrentParty.characters[1], new List<Peldaria.QuestEnemyGroupMaster>());
             var options = new RoomOptions { maxPlayers = maxPlayers, customRoomProperties = props.Serialize(), customRoomPropertiesForLobby = PhotonRoomProperty.PropertyKeysForRoom };
-            return Photon.PhotonCloud.HostRoom("friend", options, host.Serialize());
+            return Photon.PhotonCloud.HostRoom("friend", options, Friend(server));
         }
 
         static void GotoLobby()
@@ -60,9 +74,9 @@ namespace Game.Tests
         [Fact]
         public void TheLobbyListsARoomOfTheCloudAndJoinsAndLeavesIt()
         {
-            using (LoggedIn())
+            using (var server = LoggedIn())
             {
-                string room = HostRoom(4321, 4);
+                string room = HostRoom(server, 4321, 4);
                 GotoLobby();
                 Assert.Equal("hi", BootTests.Label("RoomRowView(Clone)/comment"));
 
@@ -78,6 +92,31 @@ namespace Game.Tests
                 GameRun.Until(() => Application.loadedLevelName == "QuestMultiLobbyScene" && !FadeManager.Instance.IsFade);
                 Assert.False(PhotonNetwork.inRoom);
                 Assert.Equal(1, Array.Find(PhotonNetwork.GetRoomList(), r => r.name == room).playerCount);
+            }
+        }
+
+        [Fact]
+        public void AHostsRoomStartsTheMultiQuestOnceAFriendHasJoined()
+        {
+            using (var server = LoggedIn())
+            {
+                // Departure for a multi quest: the offer opens the room with its code, and the host is in it alone.
+                SceneManager.GotoSceneWithMenuSetAsync(SceneName.QuestDepartureMulti, QuestDepartureMultiSceneController.CreateParams(1, 101, Peldaria.DifficultyCode.normal));
+                GameRun.Until(() => Application.loadedLevelName == "QuestDepartureMultiScene" && !FadeManager.Instance.IsFade);
+                GameRun.Tap("footerView.OnDepartureBtn");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMultiRoomScene" && !FadeManager.Instance.IsFade);
+                var offer = server.State.Multi.Values.Single();
+                Assert.Equal(offer.Code.ToString(), BootTests.Label("roomId"));
+                Assert.True(PhotonNetwork.isMasterClient);
+
+                // A friend's device joins; the host's start closes the room and runs the multi quest.
+                Photon.PhotonCloud.JoinRoom(PhotonNetwork.room.name, "friend", Friend(server));
+                GameRun.Until(() => PhotonNetwork.playerList.Length == 2);
+                GameRun.Tap("roomFooterView.OnStartBtn");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMultiScene" && !FadeManager.Instance.IsFade);
+                Assert.True(offer.Started);
+                Assert.Equal(2, PhotonNetwork.room.playerCount);
+                Assert.False(PhotonNetwork.room.open);
             }
         }
 

@@ -140,7 +140,8 @@ INSERT INTO quest_enemy_model_m (id, name, size, scale) VALUES
 INSERT INTO enemy_model_manage_m (id, json) VALUES (1, '{"modelType":"Simple","shadowType":"Middle","path":{}}'), (2, '{"modelType":"Simple","shadowType":"Middle","path":{}}'), (3, '{"modelType":"Simple","shadowType":"Middle","path":{}}');
 INSERT INTO quest_enemy_cutin_m (action_id, image, message, sound_event) VALUES (3, 'cutin_3', 'ENEMY_ACTION_CUTIN_3', 'se_cutin');
 INSERT INTO quest_boost_m (boost_type, level, title, description, stone, value) VALUES
- (1, 1, 'QUEST_BOOST_TITLE_1', 'QUEST_BOOST_DESCRIPTION_1', 1, 10), (2, 1, 'QUEST_BOOST_TITLE_2', 'QUEST_BOOST_DESCRIPTION_2', 1, 10);
+ (24, 1, 'QUEST_BOOST_TITLE_1', 'QUEST_BOOST_DESCRIPTION_1', 1, 10), (38, 1, 'QUEST_BOOST_TITLE_2', 'QUEST_BOOST_DESCRIPTION_2', 1, 10),
+ (9, 1, 'QUEST_BOOST_TITLE_3', 'QUEST_BOOST_DESCRIPTION_3', 1, 10), (39, 1, 'QUEST_BOOST_TITLE_4', 'QUEST_BOOST_DESCRIPTION_4', 1, 10);
 INSERT INTO dummy_partner_m (id, name, user_comment, level, character_m_id, job_m_id, job_level, accessory_m_id, last_login_at, release_start, release_end) VALUES
  (1, 'Helper', 'Hello', 5, 4, 101, 10, 1, 0, 0, 2000000000);
 INSERT INTO scenario_m (id, title, subtitle, label, filename, "trigger", area_id, stage_id) VALUES
@@ -1083,6 +1084,10 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('QUEST_BOOST_DESCRIPTION_1', 'Quest boost description 1', 'Quest boost description 1'),
  ('QUEST_BOOST_TITLE_2', 'Quest boost title 2', 'Quest boost title 2'),
  ('QUEST_BOOST_DESCRIPTION_2', 'Quest boost description 2', 'Quest boost description 2'),
+ ('QUEST_BOOST_TITLE_3', 'Quest boost title 3', 'Quest boost title 3'),
+ ('QUEST_BOOST_DESCRIPTION_3', 'Quest boost description 3', 'Quest boost description 3'),
+ ('QUEST_BOOST_TITLE_4', 'Quest boost title 4', 'Quest boost title 4'),
+ ('QUEST_BOOST_DESCRIPTION_4', 'Quest boost description 4', 'Quest boost description 4'),
  ('SCENARIO_TITLE_1', 'Scenario title 1', 'Scenario title 1'),
  ('SCENARIO_SUBTITLE_1', 'Scenario subtitle 1', 'Scenario subtitle 1'),
  ('SCENARIO_TITLE_2', 'Scenario title 2', 'Scenario title 2'),

@@ -120,6 +120,49 @@ namespace Game.Tests
             }
         }
 
+        static string Toast()
+        {
+            GameRun.Until(() => GameObject.Find("Toast(Clone)") != null);
+            return BootTests.Label("Toast(Clone)/message");
+        }
+
+        [Fact]
+        public void AFullRoomOfTheListIsNotJoined()
+        {
+            using (var server = LoggedIn())
+            {
+                HostRoom(server, 4321, 1);
+                GotoLobby();
+                GameRun.Tap("RoomRowView(Clone).OnTouchup");
+                Assert.Equal(Peldaria.Localizer.Translate(DictionaryKeys.MultiRoom.Full), Toast());
+                Assert.False(PhotonNetwork.inRoom);
+                Assert.Equal("QuestMultiLobbyScene", Application.loadedLevelName);
+            }
+        }
+
+        [Fact]
+        public void TheRoomIdInputTakesDigitsOnlyAndAnUnknownRoomIsNotFound()
+        {
+            using (var server = LoggedIn())
+            {
+                HostRoom(server, 4321, 4);
+                GameRun.Tap("drawerView.OnIdInputButtonClick");
+                GameRun.Until(() => UnityEngine.Object.FindObjectOfType<MultiIdInputController>() != null);
+                var popup = UnityEngine.Object.FindObjectOfType<MultiIdInputController>();
+                var input = popup.transform.Find("input").GetComponent<PwUIInput>();
+
+                input.Value = "43a1";
+                popup.OnClickOk();
+                EngineHost.Run(30);
+                Assert.False(PhotonNetwork.connected);
+
+                input.Value = "1234";
+                popup.OnClickOk();
+                Assert.Equal(Peldaria.Localizer.Translate(DictionaryKeys.MultiRoom.NotFound), Toast());
+                Assert.False(PhotonNetwork.connected);
+            }
+        }
+
         /// <summary>The WSNet endpoints of the server stand-in on an HttpListener at 127.0.0.1, on a free port.</summary>
         sealed class WsNetServer : IDisposable
         {

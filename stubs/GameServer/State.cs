@@ -50,6 +50,7 @@ namespace GameServer
         public HashSet<int> OpenedPanels = new HashSet<int>();
         public List<Dictionary<string, object>> GachaHistory = new List<Dictionary<string, object>>();
         public List<Dictionary<string, object>> ShopHistory = new List<Dictionary<string, object>>();
+        public List<Dictionary<string, object>> StoneHistory = new List<Dictionary<string, object>>();
         public Dictionary<int, int> ExchangeCount = new Dictionary<int, int>();
         public List<int[]> DataLinks = new List<int[]>();
         public Dictionary<int, string> DataLinkIds = new Dictionary<int, string>();
@@ -74,6 +75,8 @@ namespace GameServer
         public long TimeOffset;
         private long nextId = 1000;
         public Account LastLogin;
+        /// <summary>While set, every API call answers MAINTENANCE with this description.</summary>
+        public string Maintenance;
         /// <summary>Draws (gacha, drops) come from a fixed seed, so runs repeat.</summary>
         public readonly Random Rng = new Random(1);
 
@@ -111,6 +114,7 @@ namespace GameServer
             AddItem(a, 30, 3);
             a.Presents.Add(new Present { Id = (int)NextId(), ContentType = 3, Amount = 10, Title = "PRESENT_TITLE_WELCOME", Route = 4, CreatedAt = Now });
             a.Presents.Add(new Present { Id = (int)NextId(), ContentType = 2, ContentId = 20, Amount = 1, Title = "PRESENT_TITLE_WELCOME", Route = 4, CreatedAt = Now });
+            a.Presents.Add(new Present { Id = (int)NextId(), ContentType = 8, ContentId = 1, Amount = 2, Title = "PRESENT_TITLE_WELCOME", Route = 4, CreatedAt = Now });
             return a;
         }
 
@@ -171,7 +175,7 @@ namespace GameServer
                 AddCharacter(a, contentId, M.CharacterJobs[contentId][0]);
                 break;
             case 2: AddItem(a, contentId, amount); break;
-            case 3: a.Stone += amount; break;
+            case 3: a.Stone += amount; StoneLog(a, 1, amount); break;
             case 5: a.Coin += amount; break;
             case 6: a.Medal += amount; break;
             case 7: a.MissionPoint += amount; break;
@@ -187,6 +191,7 @@ namespace GameServer
                 int free = Math.Min(a.Stone, amount);
                 a.Stone -= free;
                 a.PurchasedStone -= amount - free;
+                StoneLog(a, 2, amount);
                 break;
             case 5:
                 if (a.Coin < amount) { throw new ApiException(Peldaria.ErrorCode.BAD_REQUEST); }
@@ -198,6 +203,13 @@ namespace GameServer
                 break;
             case 2: UseItem(a, costId, amount); break;
             }
+        }
+
+        /// <summary>The stone history (StoneHistory): stones gained (type 1) and spent (type 2), newest first.</summary>
+        void StoneLog(Account a, int type, int amount)
+        {
+            a.StoneHistory.Insert(0, W.D("id", NextId(), "type", type, "platform", 0, "free_stone", amount, "apple_stone", 0, "google_stone", 0,
+                "name_id", "", "memo", "", "created_at", Now));
         }
 
         /// <summary>Stamina regenerates one point each StaminaSeconds up to the maximum.</summary>
@@ -234,9 +246,8 @@ namespace GameServer
             var def = M.Jobs[job.JobId];
             int maxLevel = M.MaxLevel(def.Rarity);
             bool wasMax = job.Level >= maxLevel;
-            int max = M.ExpPerLevel(def.Rarity) * (maxLevel - 1);
-            job.Exp = Math.Min(max, job.Exp + exp);
-            job.Level = 1 + job.Exp / M.ExpPerLevel(def.Rarity);
+            job.Exp = Math.Min(M.TotalExp(maxLevel), job.Exp + exp);
+            while (job.Level < maxLevel && M.TotalExp(job.Level + 1) <= job.Exp) { job.Level++; }
             if (wasMax || job.Level < maxLevel) {
                 return null;
             }

@@ -173,7 +173,7 @@ namespace UnityEngine
             return null;
         }
 
-        static void Awaken(MonoBehaviour mb)
+        internal static void Awaken(MonoBehaviour mb)
         {
             if (mb.m_Awoken) return;
             mb.m_Awoken = true;
@@ -620,7 +620,8 @@ namespace UnityEngine
 
         // Gives a new component's unset serialized fields what a scene file would: blank placeholder objects
         // named after the field for object references and for each slot of a sized array of them, a row of
-        // SceneRow for a list of scene objects or transforms or of a blank view's widgets, "" for strings, empty arrays and other lists.
+        // SceneRow for a placeholder's list of engine or UI objects (widgets, toggles, points), "" for strings,
+        // empty arrays and other lists.
         internal static void FillSerializedFields(Component c)
         {
             Type type = c.GetType();
@@ -648,12 +649,16 @@ namespace UnityEngine
                             Object p = Placeholder(ft, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
                         }
-                        else if (v is Array && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                        else if (v is System.Collections.IList && ElementType(ft) != null && typeof(Object).IsAssignableFrom(ElementType(ft)))
                         {
-                            // A sized array of references: a scene file fills each slot.
-                            var slots = (Array)v;
-                            for (int i = 0; i < slots.Length && fillBudget > 0; i++)
-                                if (!Object.IsAlive(slots.GetValue(i) as Object)) { fillBudget--; slots.SetValue(Placeholder(ft.GetElementType(), f.Name + i, c.transform), i); }
+                            // An array or list of references: each unset element gets its placeholder too.
+                            var items = (System.Collections.IList)v;
+                            for (int i = 0; i < items.Count && fillBudget > 0; i++)
+                            {
+                                if (Object.IsAlive(items[i] as Object)) continue;
+                                fillBudget--;
+                                items[i] = Placeholder(ElementType(ft), f.Name + i, c.transform);
+                            }
                         }
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");
@@ -662,16 +667,26 @@ namespace UnityEngine
                         {
                             var list = (IList)Activator.CreateInstance(ft);
                             Type et = ft.GetGenericArguments()[0];
-                            // A row of points in the scene (objects or transforms), or of a blank view's widgets (cursors,
-                            // stars): a scene file holds one a slot.
-                            if (et == typeof(GameObject) || et == typeof(Transform) || (CanBlank(et) && c.gameObject.m_IsPlaceholder))
-                                for (int i = 0; i < SceneRow && fillBudget > 0; i++, fillBudget--) list.Add(Placeholder(et, f.Name + i, c.transform));
+                            // A row of engine or UI objects (points, toggles, textures, cursors, stars): a scene file holds one
+                            // a slot, each under its own holder.
+                            if (c.m_GameObject.m_IsPlaceholder && et.Assembly == StubsAssembly && typeof(Object).IsAssignableFrom(et))
+                                for (int i = 0; i < SceneRow && fillBudget > 1; i++, fillBudget -= 2)
+                                {
+                                    var holder = (GameObject)Placeholder(typeof(GameObject), f.Name + i, c.transform);
+                                    list.Add(et == typeof(GameObject) ? holder : Placeholder(et, f.Name + i, holder.transform));
+                                }
                             f.SetValue(c, list);
                         }
                     }
                 }
             }
             finally { fillStack.Remove(type); }
+        }
+
+        static Type ElementType(Type t)
+        {
+            if (t.IsArray) return t.GetElementType();
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         }
 
         internal static bool CanBlank(Type type)

@@ -110,13 +110,20 @@ namespace Game.Tests
                 Assert.True(PhotonNetwork.isMasterClient);
 
                 // A friend's device joins; the host's start closes the room and runs the multi quest.
-                Photon.PhotonCloud.JoinRoom(PhotonNetwork.room.name, "friend", Friend(server));
+                int friend = Photon.PhotonCloud.JoinRoom(PhotonNetwork.room.name, "friend", Friend(server));
                 GameRun.Until(() => PhotonNetwork.playerList.Length == 2);
                 GameRun.Tap("roomFooterView.OnStartBtn");
                 GameRun.Until(() => Application.loadedLevelName == "QuestMultiScene" && !FadeManager.Instance.IsFade);
                 Assert.True(offer.Started);
                 Assert.Equal(2, PhotonNetwork.room.playerCount);
                 Assert.False(PhotonNetwork.room.open);
+
+                // The battle waits for every player's scene and start; the friend's device reports both.
+                var view = UnityEngine.Object.FindObjectOfType<QuestMultiSceneCtrl>().gameObject.GetPhotonView();
+                view.RPC("OnNotifySceneReady", PhotonTargets.All, friend);
+                view.RPC("OnNotifyReadyToStart", PhotonTargets.All, friend);
+                GameRun.Until(() => !string.IsNullOrEmpty(BootTests.Label("maxWaveLabel")));
+                Assert.Equal(server.State.M.EnemyGroups(offer.Stage).Count.ToString(), BootTests.Label("maxWaveLabel"));
             }
         }
 

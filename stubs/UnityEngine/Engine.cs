@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -643,10 +644,11 @@ namespace UnityEngine
                         {
                             if (Object.IsAlive(v as Object) || fillBudget <= 0) continue;
                             Object shared;
-                            if (!own.Contains(ft) && fillShared.TryGetValue(ft, out shared) && Object.IsAlive(shared)) { f.SetValue(c, shared); continue; }
+                            Type held = AsOwnerHoldsIt(type, t, ft);
+                            if (!own.Contains(ft) && (fillShared.TryGetValue(held, out shared) || (shared = fillShared.Values.FirstOrDefault(held.IsInstanceOfType)) != null) && Object.IsAlive(shared)) { f.SetValue(c, shared); continue; }
                             fillBudget--;
                             own.Add(ft);
-                            Object p = Placeholder(ft, f.Name, c.transform);
+                            Object p = Placeholder(held, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
                         }
                         else if (v is System.Collections.IList && ElementType(ft) != null && typeof(Object).IsAssignableFrom(ElementType(ft)))
@@ -687,6 +689,21 @@ namespace UnityEngine
         {
             if (t.IsArray) return t.GetElementType();
             return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
+        }
+
+        // A derived controller's scene holds its parts derived alike: QuestSceneCtrl's puzzleCtrl (a QuestPuzzleCtrl)
+        // is a QuestMultiPuzzleCtrl in the scene of a QuestMultiSceneCtrl, when the game has that class.
+        static Type AsOwnerHoldsIt(Type owner, Type declaring, Type field)
+        {
+            string o = owner.Name, d = declaring.Name;
+            if (o == d || o.Length <= d.Length) return field;
+            int pre = 0, suf = 0;
+            while (pre < d.Length && o[pre] == d[pre]) pre++;
+            while (suf < d.Length - pre && o[o.Length - 1 - suf] == d[d.Length - 1 - suf]) suf++;
+            if (pre + suf != d.Length || !field.Name.StartsWith(d.Substring(0, pre))) return field;
+            string name = field.Name.Substring(0, pre) + o.Substring(pre, o.Length - d.Length) + field.Name.Substring(pre);
+            Type derived = field.Assembly.GetType(field.Namespace == null ? name : field.Namespace + "." + name);
+            return derived != null && field.IsAssignableFrom(derived) && CanBlank(derived) ? derived : field;
         }
 
         internal static bool CanBlank(Type type)

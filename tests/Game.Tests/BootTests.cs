@@ -30,6 +30,7 @@ namespace Game.Tests
             Application.LoadLevel("IntroScene");
             GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
             Assert.True(ClientDbFileSystem.ExistsValidDB());
+            AccountTutorialUtil.LoadStatus();
             AccountTutorialUtil.SaveStatus(AccountTutorialUtil.TutorialState.AgreedPolicy | AccountTutorialUtil.TutorialState.ShowQuestTutorial);
             if (named) AccountTutorialUtil.SaveStatus(AccountTutorialUtil.TutorialState.SetName);
             if (pastFirstStage) PlayerPrefsUtil.SetInt(PrefKey.TAP_TUTORIAL_FLAGS, 1 << (int)Peldaria.TutorialScreenPhase.quest_1_1);
@@ -53,6 +54,25 @@ namespace Game.Tests
                 Assert.Equal(person.Stone.ToString(), Label("stoneLabel"));
                 int icons = Enumerable.Range(0, 5).Count(i => GameObject.Find("staminaIcons" + i) != null);
                 Assert.Equal(Math.Min(5, server.State.StaminaNow(person)), icons);
+            }
+        }
+
+        [Fact]
+        public void BackAtTheTitleTheDeviceLogsIntoItsOwnAccountAgain()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var person = BootToTheMenuSet(server);
+                int accounts = server.State.Accounts.Count;
+                server.State.LastLogin = null;
+                GameRun.Tap("footerController/view.OnClickMenuButton");
+                GameRun.Until(() => Application.loadedLevelName == "MenuScene" && !FadeManager.Instance.IsFade);
+                GameRun.Tap("MenuScene/view.OnClickTitle");
+                GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
+                GameRun.Tap("view.OnClickScreen");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
+                Assert.Same(person, server.State.LastLogin);
+                Assert.Equal(accounts, server.State.Accounts.Count);
             }
         }
 

@@ -20,6 +20,7 @@ namespace Game.Tests
             listener.Stop();
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
             Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + port);
+            EngineHost.Reset(); // PlayerPrefs from the new folder
             player::Player.Program.RegisterScenes();
             return gameserver::GameServer.Server.Start(port);
         }

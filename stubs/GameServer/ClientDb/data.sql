@@ -152,7 +152,8 @@ INSERT INTO quest_enemy_model_m (id, name, size, scale) VALUES
 INSERT INTO enemy_model_manage_m (id, json) VALUES (1, '{"name":"enemy_1","animatorControllerPath":"Default/3D/Enemies/1/controller","modelType":"Simple","shadowType":"Middle","stateInfo":[{"stateName":"action_1","clipName":"action_1","clipPath":"Default/3D/Motions/Enemy/action_1","eventInfo":[{"eventType":"SkillHit","time":0.2,"functionName":"OnSkillHit","extra":"","skillhit":{"filepath":"","position":[0,0,0],"rotation":[0,0,0,1]}},{"eventType":"SkillActionFinish","time":0.4,"functionName":"OnSkillActionFinish","extra":"","skillactionfinish":{}}]}],"path":{"bodyObject":"Default/3D/Enemies/1/body","bodyTexture":"Default/3D/Enemies/1/body"}}'), (2, '{"name":"enemy_2","animatorControllerPath":"Default/3D/Enemies/2/controller","modelType":"Simple","shadowType":"Middle","stateInfo":[{"stateName":"action_1","clipName":"action_1","clipPath":"Default/3D/Motions/Enemy/action_1","eventInfo":[{"eventType":"SkillHit","time":0.2,"functionName":"OnSkillHit","extra":"","skillhit":{"filepath":"","position":[0,0,0],"rotation":[0,0,0,1]}},{"eventType":"SkillActionFinish","time":0.4,"functionName":"OnSkillActionFinish","extra":"","skillactionfinish":{}}]}],"path":{"bodyObject":"Default/3D/Enemies/2/body","bodyTexture":"Default/3D/Enemies/2/body"}}'), (3, '{"name":"enemy_3","animatorControllerPath":"Default/3D/Enemies/3/controller","modelType":"Simple","shadowType":"Middle","stateInfo":[{"stateName":"action_1","clipName":"action_1","clipPath":"Default/3D/Motions/Enemy/action_1","eventInfo":[{"eventType":"SkillHit","time":0.2,"functionName":"OnSkillHit","extra":"","skillhit":{"filepath":"","position":[0,0,0],"rotation":[0,0,0,1]}},{"eventType":"SkillActionFinish","time":0.4,"functionName":"OnSkillActionFinish","extra":"","skillactionfinish":{}}]}],"path":{"bodyObject":"Default/3D/Enemies/3/body","bodyTexture":"Default/3D/Enemies/3/body"}}');
 INSERT INTO quest_enemy_cutin_m (action_id, image, message, sound_event) VALUES (3, 'cutin_3', 'ENEMY_ACTION_CUTIN_3', 'se_cutin');
 INSERT INTO quest_boost_m (boost_type, level, title, description, stone, value) VALUES
- (1, 1, 'QUEST_BOOST_TITLE_1', 'QUEST_BOOST_DESCRIPTION_1', 1, 10), (2, 1, 'QUEST_BOOST_TITLE_2', 'QUEST_BOOST_DESCRIPTION_2', 1, 10);
+ (24, 1, 'QUEST_BOOST_TITLE_1', 'QUEST_BOOST_DESCRIPTION_1', 1, 10), (38, 1, 'QUEST_BOOST_TITLE_2', 'QUEST_BOOST_DESCRIPTION_2', 1, 10),
+ (9, 1, 'QUEST_BOOST_TITLE_3', 'QUEST_BOOST_DESCRIPTION_3', 1, 10), (39, 1, 'QUEST_BOOST_TITLE_4', 'QUEST_BOOST_DESCRIPTION_4', 1, 10);
 INSERT INTO dummy_partner_m (id, name, user_comment, level, character_m_id, job_m_id, job_level, accessory_m_id, last_login_at, release_start, release_end) VALUES
  (1, 'Helper', 'Hello', 5, 4, 101, 10, 1, 0, 0, 2000000000);
 INSERT INTO scenario_m (id, title, subtitle, label, filename, "trigger", area_id, stage_id) VALUES
@@ -1098,6 +1099,10 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('QUEST_BOOST_DESCRIPTION_1', 'Quest boost description 1', 'Quest boost description 1'),
  ('QUEST_BOOST_TITLE_2', 'Quest boost title 2', 'Quest boost title 2'),
  ('QUEST_BOOST_DESCRIPTION_2', 'Quest boost description 2', 'Quest boost description 2'),
+ ('QUEST_BOOST_TITLE_3', 'Quest boost title 3', 'Quest boost title 3'),
+ ('QUEST_BOOST_DESCRIPTION_3', 'Quest boost description 3', 'Quest boost description 3'),
+ ('QUEST_BOOST_TITLE_4', 'Quest boost title 4', 'Quest boost title 4'),
+ ('QUEST_BOOST_DESCRIPTION_4', 'Quest boost description 4', 'Quest boost description 4'),
  ('SCENARIO_TITLE_1', 'Scenario title 1', 'Scenario title 1'),
  ('SCENARIO_SUBTITLE_1', 'Scenario subtitle 1', 'Scenario subtitle 1'),
  ('SCENARIO_TITLE_2', 'Scenario title 2', 'Scenario title 2'),

@@ -2,6 +2,7 @@
 // game at its server (the setting GAME_SERVER_HOST), holds the scene table (each scene's only content: its
 // controller), loads IntroScene, runs the frame loop at 30 frames a second, and reads typed commands:
 //   tap NAME    a tap on the active object of that name (NAME.OnClickX: on its button wired to that handler)
+//   type NAME TEXT  the keyboard's text into the text field of that object
 //   screen      prints the active widgets: each label's text, each sprite, each button
 //   frames N    runs N frames
 //   quit
@@ -148,11 +149,17 @@ namespace Player
                     else if (dot < 0) UICamera.Tap(target);
                     else target.SendMessage(name.Substring(dot + 1));
                     return true;
+                case "type":
+                    var words = parts.Length < 2 ? new string[0] : parts[1].Split(new[] { ' ' }, 2);
+                    var field = words.Length < 2 || GameObject.Find(words[0]) == null ? null : GameObject.Find(words[0]).GetComponentInChildren<UIInput>();
+                    if (field == null) Console.WriteLine("no text field named " + (words.Length > 0 ? words[0] : ""));
+                    else field.value = words[1];
+                    return true;
                 case "screen":
                     Console.Write(Screen());
                     return true;
                 default:
-                    Console.WriteLine("commands: tap NAME, screen, frames N, quit");
+                    Console.WriteLine("commands: tap NAME, type NAME TEXT, screen, frames N, quit");
                     return true;
             }
         }

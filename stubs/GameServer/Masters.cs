@@ -72,7 +72,8 @@ namespace GameServer
             }
             foreach (var r in db.Query("SELECT * FROM item_m")) { Items[I(r["id"])] = r; }
             foreach (var r in db.Query("SELECT * FROM accessory_m")) { Accessories[I(r["id"])] = r; }
-            foreach (var r in db.Query("SELECT area_id, stage_id, difficulty FROM quest_stage_const_m ORDER BY area_id, difficulty, stage_id")) {
+            // Area 99 is the tutorial quest's stage, on no map.
+            foreach (var r in db.Query("SELECT area_id, stage_id, difficulty FROM quest_stage_const_m WHERE area_id <> 99 ORDER BY area_id, difficulty, stage_id")) {
                 int stage = I(r["stage_id"]);
                 Stages.Add(new StageDef { Id = stage, AreaId = I(r["area_id"]), Difficulty = I(r["difficulty"]),
                     PersonExp = 10 * (stage % 100), Coin = 100 * (stage % 100), DropItemId = 1 + stage % 3 });

@@ -81,14 +81,18 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in m_Components) if (Matches(c, type)) return c;
-            if (m_IsPlaceholder && !m_Destroyed && type.IsAbstract) type = Concrete(type);
+            if (m_IsPlaceholder && !m_Destroyed) type = Concrete(type, name);
             if (m_IsPlaceholder && !m_Destroyed && CanBlank(type)) return AddComponent(type);
             return null;
         }
 
-        // A placeholder asked for an abstract component answers with its first concrete direct subclass by name.
-        static Type Concrete(Type type)
+        // A placeholder asked for a component answers with the one its name names (a prefab named after its
+        // component), else for an abstract one with its first concrete direct subclass by name.
+        static Type Concrete(Type type, string name)
         {
+            Type named = type.Assembly.GetType(name.Replace("(Clone)", ""));
+            if (named != null && type.IsAssignableFrom(named) && !named.IsAbstract) return named;
+            if (!type.IsAbstract) return type;
             Type found = type;
             foreach (Type t in type.Assembly.GetTypes())
                 if (t.BaseType == type && !t.IsAbstract && (found == type || string.CompareOrdinal(t.Name, found.Name) < 0)) found = t;

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     // A quest stage as the player runs it: the title's login starts the tutorial quest, its
-    // scenario plays, the battle's first wave starts and the auto button's attack turns beat it.
+    // scenario plays, and the auto button's attack turns beat the first wave and then the boss.
     [Collection("Engine")]
     public class QuestStageTests : IDisposable
     {
@@ -15,7 +15,7 @@ namespace Game.Tests
         public void Dispose() { EngineHost.Reset(); }
 
         [Fact]
-        public void TheTutorialQuestsFirstWaveFallsToTheAutoAttackTurns()
+        public void TheTutorialQuestsWavesFallToTheAutoAttackTurns()
         {
             using (GameRun.StartServer())
             {
@@ -32,9 +32,13 @@ namespace Game.Tests
                 var enemies = puzzle.EnemyCtrl.Enemies.ToList();
 
                 GameRun.Tap("autoButton.OnClickButton");
-                GameRun.Until(() => puzzle.EnemyCtrl.IsAllDeadCurrentWave, 120);
-                GameRun.Until(() => enemies.All(e => e.Data.CurrentHP == 0 && !e.gameObject.activeSelf));
-                Assert.Equal(1, puzzle.Wave);
+                GameRun.Until(() => enemies.All(e => e.Data.CurrentHP == 0 && !e.gameObject.activeSelf), 120);
+
+                // The boss scenario plays, then the boss wave falls to the same turns.
+                GameRun.Until(() => puzzle.Wave == 2 && puzzle.EnemyCtrl.Enemies.Count == 1, 60);
+                var boss = puzzle.EnemyCtrl.Enemies[0];
+                GameRun.Until(() => boss.Data.CurrentHP == 0, 120);
+                Assert.True(puzzle.EnemyCtrl.IsAllDeadCurrentWave);
             }
         }
     }

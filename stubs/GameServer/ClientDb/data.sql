@@ -136,7 +136,8 @@ INSERT INTO quest_stage_const_m (area_id, stage_id, difficulty, recommended_job,
  (1, 101, 1, 1, 5, 0, 0, '10', 0, 1, 0), (1, 102, 1, 2, 6, 0, 0, '10', 0, 1, 0), (1, 103, 1, 3, 8, 0, 0, '10', 0, 1, 0),
  (1, 101, 2, 1, 6, 0, 0, '10', 0, 1, 0), (1, 102, 2, 2, 7, 0, 0, '10', 0, 1, 0), (1, 103, 2, 3, 9, 0, 0, '10', 0, 1, 0),
  (2, 201, 1, 1, 6, 0, 0, '10', 0, 1, 0), (2, 202, 1, 2, 8, 0, 0, '10', 0, 1, 0),
- (101, 10101, 0, 1, 5, 0, 0, '20', 0, 1, 0);
+ (101, 10101, 0, 1, 5, 0, 0, '20', 0, 1, 0),
+ (99, 99, 1, 1, 5, 0, 0, '', 0, 1, 1);
 INSERT INTO quest_stage_model_m (area_id, id, ground_model, ui_texture, normal_bgm, boss_bgm, ambient_sound, name, cleared_image, cleared_message) VALUES
  (1, 101, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_101', 'cleared_1', 'QUEST_STAGE_CLEARED_101'),
  (1, 102, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_102', 'cleared_1', 'QUEST_STAGE_CLEARED_102'),
@@ -150,7 +151,6 @@ INSERT INTO quest_mission_m (id, type, count, content_type, content_id, content_
 INSERT INTO quest_enemy_model_m (id, name, size, scale) VALUES
  (1, 'ENEMY_NAME_1', 1, 100), (2, 'ENEMY_NAME_2', 2, 100), (3, 'ENEMY_NAME_3', 3, 120);
 INSERT INTO enemy_model_manage_m (id, json) VALUES (1, '{"name":"enemy_1","animatorControllerPath":"Default/3D/Enemies/1/controller","modelType":"Simple","shadowType":"Middle","stateInfo":[{"stateName":"action_1","clipName":"action_1","clipPath":"Default/3D/Motions/Enemy/action_1","eventInfo":[{"eventType":"SkillHit","time":0.2,"functionName":"OnSkillHit","extra":"","skillhit":{"filepath":"","position":[0,0,0],"rotation":[0,0,0,1]}},{"eventType":"SkillActionFinish","time":0.4,"functionName":"OnSkillActionFinish","extra":"","skillactionfinish":{}}]}],"path":{"bodyObject":"Default/3D/Enemies/1/body","bodyTexture":"Default/3D/Enemies/1/body"}}'), (2, '{"name":"enemy_2","animatorControllerPath":"Default/3D/Enemies/2/controller","modelType":"Simple","shadowType":"Middle","stateInfo":[{"stateName":"action_1","clipName":"action_1","clipPath":"Default/3D/Motions/Enemy/action_1","eventInfo":[{"eventType":"SkillHit","time":0.2,"functionName":"OnSkillHit","extra":"","skillhit":{"filepath":"","position":[0,0,0],"rotation":[0,0,0,1]}},{"eventType":"SkillActionFinish","time":0.4,"functionName":"OnSkillActionFinish","extra":"","skillactionfinish":{}}]}],"path":{"bodyObject":"Default/3D/Enemies/2/body","bodyTexture":"Default/3D/Enemies/2/body"}}'), (3, '{"name":"enemy_3","animatorControllerPath":"Default/3D/Enemies/3/controller","modelType":"Simple","shadowType":"Middle","stateInfo":[{"stateName":"action_1","clipName":"action_1","clipPath":"Default/3D/Motions/Enemy/action_1","eventInfo":[{"eventType":"SkillHit","time":0.2,"functionName":"OnSkillHit","extra":"","skillhit":{"filepath":"","position":[0,0,0],"rotation":[0,0,0,1]}},{"eventType":"SkillActionFinish","time":0.4,"functionName":"OnSkillActionFinish","extra":"","skillactionfinish":{}}]}],"path":{"bodyObject":"Default/3D/Enemies/3/body","bodyTexture":"Default/3D/Enemies/3/body"}}');
-INSERT INTO quest_enemy_cutin_m (action_id, image, message, sound_event) VALUES (3, 'cutin_3', 'ENEMY_ACTION_CUTIN_3', 'se_cutin');
 INSERT INTO quest_boost_m (boost_type, level, title, description, stone, value) VALUES
  (24, 1, 'QUEST_BOOST_TITLE_1', 'QUEST_BOOST_DESCRIPTION_1', 1, 10), (38, 1, 'QUEST_BOOST_TITLE_2', 'QUEST_BOOST_DESCRIPTION_2', 1, 10),
  (9, 1, 'QUEST_BOOST_TITLE_3', 'QUEST_BOOST_DESCRIPTION_3', 1, 10), (39, 1, 'QUEST_BOOST_TITLE_4', 'QUEST_BOOST_DESCRIPTION_4', 1, 10);

@@ -118,6 +118,7 @@ namespace Player
             EngineHost.RegisterListSize("MissionBingoView.grid9PanelList", 9); // the bingo card's nine panels
             EngineHost.RegisterListSize("MissionBingoView.bingoEffectParentForTutorial", 9); // and their effect holders
             EngineHost.RegisterListSize("BingoLineView.bingoLineList", 12); // a card's line overlays (eight on the nine-panel card)
+            EngineHost.RegisterListSize("QuestMapStagesController.stageButtons", 3); // an area prefab's stage buttons (three stages an area)
         }
 
         static void Frame()

@@ -679,7 +679,14 @@ namespace UnityEngine
                             int size;
                             // A list of references holds as many blank slots as the host says the scene file fills.
                             if (listSizes.TryGetValue(t.Name + "." + f.Name, out size))
-                                for (int i = 0; i < size; i++) list.Add(Placeholder(et, f.Name + i, c.transform));
+                                for (int i = 0; i < size; i++)
+                                {
+                                    // Each entry is its own copy (a prefab's row): it holds its own parts, not its siblings'.
+                                    var outer = new Dictionary<Type, Object>(fillShared);
+                                    list.Add(Placeholder(et, f.Name + i, c.transform));
+                                    fillShared.Clear();
+                                    foreach (var kv in outer) fillShared[kv.Key] = kv.Value;
+                                }
                             // A row of engine or UI objects (points, toggles, textures, cursors, stars): a scene file holds one
                             // a slot, each under its own holder.
                             else if (c.m_GameObject.m_IsPlaceholder && et.Assembly == StubsAssembly && typeof(Object).IsAssignableFrom(et))

@@ -45,7 +45,7 @@ namespace Game.Tests
             return server;
         }
 
-        static PhotonRoomFilterProperty Stage101() { return new PhotonRoomFilterProperty { AreaId = 1, StageId = 101, Difficulty = Peldaria.DifficultyCode.normal }; }
+        static PhotonRoomFilterProperty Stage1() { return new PhotonRoomFilterProperty { AreaId = 1, StageId = 1, Difficulty = Peldaria.DifficultyCode.normal }; }
 
         /// <summary>Another device's player: a person of the server (not this one) with this one's two characters.</summary>
         static Hashtable Friend(gameserver::GameServer.Server server)
@@ -56,11 +56,11 @@ namespace Game.Tests
             return new PhotonPlayerProperty(friend, party.characters[1].ToMultiCharacter(), party.characters[0].ToMultiCharacter(), party.id).Serialize();
         }
 
-        /// <summary>A room for stage 101 hosted in the Photon cloud by another device's player.</summary>
+        /// <summary>A room for stage 1 hosted in the Photon cloud by another device's player.</summary>
         static string HostRoom(gameserver::GameServer.Server server, int roomCode, byte maxPlayers)
         {
             var person = User.Instance.PersonInfo;
-            var filter = Stage101();
+            var filter = Stage1();
             var props = new PhotonRoomProperty(roomCode, filter.AreaId, filter.StageId, filter.Difficulty, false, "hi",
                 new List<QuestBoostContent>(), person, person.CurrentParty.characters[1], new List<Peldaria.QuestEnemyGroupMaster>());
             var options = new RoomOptions { maxPlayers = maxPlayers, customRoomProperties = props.Serialize(), customRoomPropertiesForLobby = PhotonRoomProperty.PropertyKeysForRoom };
@@ -69,7 +69,7 @@ namespace Game.Tests
 
         static void GotoLobby()
         {
-            SceneManager.GotoSceneWithMenuSetAsync(SceneName.QuestMultiLobby, QuestMultiLobbySceneController.CreateParams(Stage101()));
+            SceneManager.GotoSceneWithMenuSetAsync(SceneName.QuestMultiLobby, QuestMultiLobbySceneController.CreateParams(Stage1()));
             GameRun.Until(() => Application.loadedLevelName == "QuestMultiLobbyScene" && !FadeManager.Instance.IsFade);
         }
 
@@ -103,7 +103,7 @@ namespace Game.Tests
             using (var server = LoggedIn())
             {
                 // Departure for a multi quest: the offer opens the room with its code, and the host is in it alone.
-                SceneManager.GotoSceneWithMenuSetAsync(SceneName.QuestDepartureMulti, QuestDepartureMultiSceneController.CreateParams(1, 101, Peldaria.DifficultyCode.normal));
+                SceneManager.GotoSceneWithMenuSetAsync(SceneName.QuestDepartureMulti, QuestDepartureMultiSceneController.CreateParams(1, 1, Peldaria.DifficultyCode.normal));
                 GameRun.Until(() => Application.loadedLevelName == "QuestDepartureMultiScene" && !FadeManager.Instance.IsFade);
                 GameRun.Tap("footerView.OnDepartureBtn");
                 GameRun.Until(() => Application.loadedLevelName == "QuestMultiRoomScene" && !FadeManager.Instance.IsFade);

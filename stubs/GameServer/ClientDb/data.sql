@@ -125,7 +125,7 @@ INSERT INTO accessory_m (id, name, job_kind, rarity, description, passive_effect
  (3, 'ACCESSORY_NAME_3', 2, 3, 'ACCESSORY_DESCRIPTION_3', 1, 3, 10, 0, 5, 0, 'acc_3', 500, 0, 1, 'ACCESSORY_COMPOSITION_3');
 INSERT INTO accessory_composition_price_m (rarity, price, consume_material_rate) VALUES (1, 100, 100), (2, 300, 100), (3, 1000, 100);
 
--- Quests: area 1 and 2 (normal), area 101 (special). Stage ids are area * 100 + n.
+-- Quests: area 1 and 2 (normal), area 101 (special). Area 1's stages are 1-3 (the tutorials' area 1 stage 1), the others' area * 100 + n.
 INSERT INTO quest_area_m (id, name, kind, minimap, background) VALUES
  (1, 'QUEST_AREA_NAME_1', 5, 'minimap_1', 'bg_area_1'),
  (2, 'QUEST_AREA_NAME_2', 5, 'minimap_2', 'bg_area_2'),
@@ -133,16 +133,17 @@ INSERT INTO quest_area_m (id, name, kind, minimap, background) VALUES
 INSERT INTO quest_area_lock_m (max_playable_area_id, next_update_description, next_area_description, next_area_message, image) VALUES
  (2, 'QUEST_AREA_LOCK_UPDATE', 'QUEST_AREA_LOCK_NEXT', 'QUEST_AREA_LOCK_MESSAGE', 'area_lock');
 INSERT INTO quest_stage_const_m (area_id, stage_id, difficulty, recommended_job, target_turn, locking_stage_id, multiplay_only, rare_item_ids, scenario_only, panel_type, single_only) VALUES
- (1, 101, 1, 1, 5, 0, 0, '10', 0, 1, 0), (1, 102, 1, 2, 6, 0, 0, '10', 0, 1, 0), (1, 103, 1, 3, 8, 0, 0, '10', 0, 1, 0),
- (1, 101, 2, 1, 6, 0, 0, '10', 0, 1, 0), (1, 102, 2, 2, 7, 0, 0, '10', 0, 1, 0), (1, 103, 2, 3, 9, 0, 0, '10', 0, 1, 0),
- (2, 201, 1, 1, 6, 0, 0, '10', 0, 1, 0), (2, 202, 1, 2, 8, 0, 0, '10', 0, 1, 0),
+ (1, 1, 1, 1, 5, 0, 0, '10', 0, 1, 0), (1, 2, 1, 2, 6, 0, 0, '10', 0, 1, 0), (1, 3, 1, 3, 8, 0, 0, '10', 0, 1, 0),
+ (1, 1, 2, 1, 6, 0, 0, '10', 0, 1, 0), (1, 2, 2, 2, 7, 0, 0, '10', 0, 1, 0), (1, 3, 2, 3, 9, 0, 0, '10', 0, 1, 0),
+ (2, 201, 1, 1, 6, 0, 0, '10', 0, 1, 0), (2, 202, 1, 2, 8, 0, 0, '10', 0, 1, 0), (2, 203, 1, 3, 9, 0, 0, '10', 0, 1, 0),
  (101, 10101, 0, 1, 5, 0, 0, '20', 0, 1, 0);
 INSERT INTO quest_stage_model_m (area_id, id, ground_model, ui_texture, normal_bgm, boss_bgm, ambient_sound, name, cleared_image, cleared_message) VALUES
- (1, 101, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_101', 'cleared_1', 'QUEST_STAGE_CLEARED_101'),
- (1, 102, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_102', 'cleared_1', 'QUEST_STAGE_CLEARED_102'),
- (1, 103, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_103', 'cleared_1', 'QUEST_STAGE_CLEARED_103'),
+ (1, 1, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_101', 'cleared_1', 'QUEST_STAGE_CLEARED_101'),
+ (1, 2, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_102', 'cleared_1', 'QUEST_STAGE_CLEARED_102'),
+ (1, 3, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_103', 'cleared_1', 'QUEST_STAGE_CLEARED_103'),
  (2, 201, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_201', 'cleared_2', 'QUEST_STAGE_CLEARED_201'),
  (2, 202, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_202', 'cleared_2', 'QUEST_STAGE_CLEARED_202'),
+ (2, 203, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_203', 'cleared_2', 'QUEST_STAGE_CLEARED_203'),
  (101, 10101, 'ground_3', 'ui_3', 'bgm_normal', 'bgm_boss', 'ambient_3', 'QUEST_STAGE_NAME_10101', 'cleared_3', 'QUEST_STAGE_CLEARED_10101'),
  (99, 99, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_99', 'cleared_1', 'QUEST_STAGE_CLEARED_99');
 INSERT INTO quest_mission_m (id, type, count, content_type, content_id, content_amount) VALUES
@@ -157,8 +158,8 @@ INSERT INTO quest_boost_m (boost_type, level, title, description, stone, value) 
 INSERT INTO dummy_partner_m (id, name, user_comment, level, character_m_id, job_m_id, job_level, accessory_m_id, last_login_at, release_start, release_end) VALUES
  (1, 'Helper', 'Hello', 5, 4, 101, 10, 1, 0, 0, 2000000000);
 INSERT INTO scenario_m (id, title, subtitle, label, filename, "trigger", area_id, stage_id) VALUES
- (1, 'SCENARIO_TITLE_1', 'SCENARIO_SUBTITLE_1', 'prologue', 'scenario_1', 1, 1, 101),
- (2, 'SCENARIO_TITLE_2', 'SCENARIO_SUBTITLE_2', 'chapter1', 'scenario_2', 2, 1, 103);
+ (1, 'SCENARIO_TITLE_1', 'SCENARIO_SUBTITLE_1', 'prologue', 'scenario_1', 1, 1, 1),
+ (2, 'SCENARIO_TITLE_2', 'SCENARIO_SUBTITLE_2', 'chapter1', 'scenario_2', 2, 1, 3);
 INSERT INTO scenario_asset_m (id, scenario_file_name, scenario_key_name, texture_file_name) VALUES (1, 'scenario_1', 'prologue', 'scenario_tex_1');
 
 -- Missions (mission_m) shown on the bingo card.
@@ -169,7 +170,7 @@ INSERT INTO mission_m (id, mission_group, type, start_trigger, trigger_condition
 
 INSERT INTO shop_m (id, shop_type, shop_title, description) VALUES (1, 1, 'SHOP_TITLE_MEDAL', 'SHOP_DESCRIPTION_MEDAL'), (2, 2, 'SHOP_TITLE_COIN', 'SHOP_DESCRIPTION_COIN');
 INSERT INTO trigger_present_condition_m (id, title, present_type, target_value, target_rarity, give_coin_amount, difficulty, area_id, stage_id) VALUES
- (1, 'TRIGGER_PRESENT_TITLE_1', 1, 1, 0, 100, 1, 1, 103);
+ (1, 'TRIGGER_PRESENT_TITLE_1', 1, 1, 0, 100, 1, 1, 3);
 INSERT INTO loading_m (id, title, description, asset) VALUES (1, 'LOADING_TITLE_1', 'LOADING_DESCRIPTION_1', 'loading_1'),
  (2, 'LOADING_TITLE_2', 'LOADING_DESCRIPTION_2', 'loading_2'), (3, 'LOADING_TITLE_3', 'LOADING_DESCRIPTION_3', 'loading_3');
 INSERT INTO eula_m (category, description) VALUES ('terms', 'EULA_TERMS'), ('privacy', 'EULA_PRIVACY');
@@ -1089,6 +1090,8 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('QUEST_STAGE_CLEARED_201', 'Quest stage cleared 201', 'Quest stage cleared 201'),
  ('QUEST_STAGE_NAME_202', 'Quest stage name 202', 'Quest stage name 202'),
  ('QUEST_STAGE_CLEARED_202', 'Quest stage cleared 202', 'Quest stage cleared 202'),
+ ('QUEST_STAGE_NAME_203', 'Quest stage name 203', 'Quest stage name 203'),
+ ('QUEST_STAGE_CLEARED_203', 'Quest stage cleared 203', 'Quest stage cleared 203'),
  ('QUEST_STAGE_NAME_10101', 'Quest stage name 10101', 'Quest stage name 10101'),
  ('QUEST_STAGE_CLEARED_10101', 'Quest stage cleared 10101', 'Quest stage cleared 10101'),
  ('ENEMY_NAME_1', 'Enemy name 1', 'Enemy name 1'),

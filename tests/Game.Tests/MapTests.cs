@@ -1,0 +1,72 @@
+extern alias gameserver;
+using System;
+using System.Linq;
+using Jalvezo.Common;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The maps as the player reaches them: the quest map's stage buttons from the server's quest area
+    // (cleared and unlocked stages), a stage's bottom popup and its start to the departure.
+    [Collection("Engine")]
+    public class MapTests : IDisposable
+    {
+        public MapTests() { EngineHost.Reset(); }
+
+        public void Dispose() { EngineHost.Reset(); }
+
+        static StageButtonController[] Buttons()
+        {
+            return UnityEngine.Object.FindObjectOfType<QuestMapStagesController>().StageButtons.ToArray();
+        }
+
+        static bool Enabled(StageButtonController button)
+        {
+            return button.GetComponentInChildren<ButtonAction>().Enabled;
+        }
+
+        [Fact]
+        public void TheQuestMapShowsTheAreasStagesAndAStageTapOpensItsPopupWhoseStartGoesToDeparture()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var person = BootToMap(server, a => a.Results.Add(new gameserver::GameServer.StageResult { StageId = 1, Difficulty = 1, Missions = new[] { true, false, true } }));
+                var buttons = Buttons();
+                Assert.Equal(new[] { 1, 2, 3 }, buttons.Select(b => b.ID));
+                Assert.Equal(new[] { true, true, false }, buttons.Select(Enabled));  // stage 1 cleared, 2 unlocked, 3 locked
+
+                GameRun.Tap("stageButtons1.OnStageClick");
+                GameRun.Until(() => BootTests.Label("missionLabel1") != null);
+                Assert.Equal(2, CurrentQuest.Instance.StageId);
+                UnityEngine.Object.FindObjectOfType<QuestStageBottomPopupView>().OnSoloBtn();   // its start button
+                GameRun.Until(() => Application.loadedLevelName == "QuestDepartureSoloScene");
+            }
+        }
+
+        [Fact]
+        public void ALockedStageIsNotChosenByItsButton()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                BootToMap(server, a => { });
+                var locked = Buttons()[2];
+                Assert.False(Enabled(locked));
+                UICamera.Tap(locked.GetComponentInChildren<ButtonAction>().gameObject);
+                EngineHost.Run(30);
+                Assert.Equal(1, CurrentQuest.Instance.StageId);
+            }
+        }
+
+        // The quest map reloaded (the footer's quest button) after the server's account got its progress.
+        static gameserver::GameServer.Account BootToMap(gameserver::GameServer.Server server, Action<gameserver::GameServer.Account> progress)
+        {
+            var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+            progress(account);
+            UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<QuestMapStagesController>().gameObject);
+            GameRun.Tap("footerController/view.OnClickQuestButton");
+            GameRun.Until(() => UnityEngine.Object.FindObjectOfType<QuestMapStagesController>() != null && !FadeManager.Instance.IsFade);
+            return account;
+        }
+    }
+}

@@ -58,6 +58,38 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void TheWorldMapListsTheAreasAndItsAreaGoesToThatAreasQuestMap()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                BootToMap(server, a => { });
+                GameRun.Tap("mapUIView.OnWorldButtonClick");
+                GameRun.Until(() => Application.loadedLevelName == "WorldMapScene" && !FadeManager.Instance.IsFade);
+                var areas = UnityEngine.Object.FindObjectOfType<WorldMapView>().AreaMaps;
+                Assert.Equal(1, areas[0].Id);
+                Assert.Equal(new[] { "Quest area name 1", "Quest prior secret area" }, areas.Select(a => a.GetComponentInChildren<UILabel>().text));  // area 2 still locked
+
+                GameRun.Tap("areaMaps0.OnAreaButton");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && UnityEngine.Object.FindObjectOfType<QuestMapStagesController>() != null);
+                Assert.Equal(1, CurrentQuest.Instance.AreaId);
+                Assert.Equal(1, Buttons()[0].ID);
+            }
+        }
+
+        [Fact]
+        public void TheSpecialQuestMapShowsTheOpenSpecialAreaFromTheServer()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                BootToMap(server, a => { });
+                GameRun.Tap("mapUIView.OnSpecialButtonClick");
+                GameRun.Until(() => Application.loadedLevelName == "SpecialQuestMapScene" && BootTests.Label("questTitle") != null);
+                Assert.Equal("Quest area name 101", BootTests.Label("questTitle"));
+                Assert.Equal("0", BootTests.Label("currentChallengeCount"));
+            }
+        }
+
         // The quest map reloaded (the footer's quest button) after the server's account got its progress.
         static gameserver::GameServer.Account BootToMap(gameserver::GameServer.Server server, Action<gameserver::GameServer.Account> progress)
         {

@@ -90,6 +90,23 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ANewlyClearedStagePlaysTheUnlockEffectOfTheNextStage()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                BootToMap(server, a =>
+                {
+                    a.Results.Add(new gameserver::GameServer.StageResult { StageId = 1, Difficulty = 1 });
+                    QuestMapEffectManager.Instance.Update(null, null, true);   // as the result of stage 1's first clear saves it
+                });
+                var next = Buttons()[1];
+                GameRun.Until(() => !QuestMapEffectManager.Instance.IsNormalStageUnlocked);
+                Assert.True(Enabled(next));
+                Assert.Equal(2, CurrentQuest.Instance.StageId);
+            }
+        }
+
         // The quest map reloaded (the footer's quest button) after the server's account got its progress.
         static gameserver::GameServer.Account BootToMap(gameserver::GameServer.Server server, Action<gameserver::GameServer.Account> progress)
         {

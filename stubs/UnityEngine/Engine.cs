@@ -15,6 +15,12 @@ namespace UnityEngine
         // Adds a scene: loading it creates a root object named after the scene holding a controllerType component.
         public static void RegisterScene(string sceneName, Type controllerType) { Engine.RegisterScene(sceneName, controllerType); }
 
+        // Adds a prefab: loading that resource path gives a placeholder holding a componentType component.
+        public static void RegisterPrefab(string path, Type componentType) { Resources.prefabs[path] = componentType; }
+
+        // Sets how many entries a serialized list of references ("Class.field") holds, as its scene file would.
+        public static void RegisterListSize(string field, int size) { Engine.listSizes[field] = size; }
+
         // Runs one frame (1/30 s of game time).
         public static void Step() { Engine.Step(); }
 
@@ -51,7 +57,8 @@ namespace UnityEngine
         static readonly Dictionary<Type, Object> fillShared = new Dictionary<Type, Object>();
         // Placeholders a top-level fill may still make (nested views fill their own fields in turn).
         static int fillBudget;
-        const int FillDepth = 6, FillBudget = 2000;
+        const int FillDepth = 6, FillBudget = 2000, SceneRow = 7;
+        internal static readonly Dictionary<string, int> listSizes = new Dictionary<string, int>();
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -619,8 +626,9 @@ namespace UnityEngine
         }
 
         // Gives a new component's unset serialized fields what a scene file would: blank placeholder objects
-        // named after the field for object references and for each slot of a sized array of them, "" for strings,
-        // empty arrays and lists.
+        // named after the field for object references and for each slot of a sized array of them, a row of
+        // SceneRow (or the host's size for that list) for a placeholder's list of engine or UI objects, "" for strings,
+        // empty arrays and other lists.
         internal static void FillSerializedFields(Component c)
         {
             Type type = c.GetType();
@@ -662,7 +670,24 @@ namespace UnityEngine
                         else if (v != null) continue;
                         else if (ft == typeof(string)) f.SetValue(c, "");
                         else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                        {
+                            var list = (IList)Activator.CreateInstance(ft);
+                            Type et = ft.GetGenericArguments()[0];
+                            int size;
+                            // A list of references holds as many blank slots as the host says the scene file fills.
+                            if (listSizes.TryGetValue(t.Name + "." + f.Name, out size))
+                                for (int i = 0; i < size; i++) list.Add(Placeholder(et, f.Name + i, c.transform));
+                            // A row of engine or UI objects (points, toggles, textures, cursors, stars): a scene file holds one
+                            // a slot, each under its own holder.
+                            else if (c.m_GameObject.m_IsPlaceholder && et.Assembly == StubsAssembly && typeof(Object).IsAssignableFrom(et))
+                                for (int i = 0; i < SceneRow && fillBudget > 1; i++, fillBudget -= 2)
+                                {
+                                    var holder = (GameObject)Placeholder(typeof(GameObject), f.Name + i, c.transform);
+                                    list.Add(et == typeof(GameObject) ? holder : Placeholder(et, f.Name + i, holder.transform));
+                                }
+                            f.SetValue(c, list);
+                        }
                     }
                 }
             }
@@ -735,7 +760,9 @@ namespace UnityEngine
         internal static void Reset()
         {
             loads.Clear();
-            foreach (GameObject go in objects.ToArray()) if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyGameObject(go);
+            // Objects that OnDestroy handlers create on the way (a singleton asked for again) go too.
+            for (int pass = 0; pass < 3 && objects.Exists(go => !go.m_Destroyed); pass++)
+                foreach (GameObject go in objects.ToArray()) if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyGameObject(go);
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
@@ -749,6 +776,8 @@ namespace UnityEngine
             Application.targetFrameRate = 0;
             Random.InitState(0);
             Resources.ClearCache();
+            Resources.prefabs.Clear();
+            listSizes.Clear();
             PlayerPrefs.Reload();
             EngineHost.QuitRequested = false;
         }

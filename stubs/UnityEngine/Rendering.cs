@@ -422,6 +422,7 @@ namespace UnityEngine
             if (colors.Length != pixels.Length) throw new ArgumentException("Array size must be at least width*height");
             Array.Copy(colors, pixels, pixels.Length);
         }
+        // Blank art (a 1x1 placeholder whose real size is unknown) gives fewer colours than a block: the rest stays.
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
             for (int j = 0; j < blockHeight; j++)

@@ -2,7 +2,7 @@
 -- skills, quests with areas and stages, items, accessories, shop, constants, dictionary texts).
 -- Constants are keyed by the ConstantMasterKeys member names.
 
-INSERT INTO masterdata_version ("key", version, history_id, id) VALUES ('client_db', 1, 1, 1);
+INSERT INTO masterdata_version ("key", version, history_id, id) VALUES ('v8', 1, 1, 1);
 INSERT INTO asset_version_m (app_version, id) VALUES ('1.0.0', 1);
 
 INSERT INTO constant_m (constant_key, constant_value) VALUES
@@ -46,11 +46,11 @@ INSERT INTO character_m (id, tree_id, default_name, description, model_id) VALUE
  (4, 4, 'CHARACTER_NAME_4', 'CHARACTER_DESCRIPTION_4', 4),
  (5, 5, 'CHARACTER_NAME_5', 'CHARACTER_DESCRIPTION_5', 5);
 INSERT INTO character_model_m (id, face_object, face_texture, hair_object, hair_texture, gender, face_contour, profile_image, webview_id, thumbnail, description) VALUES
- (1, 'face_01', 'face_01', 'hair_01', 'hair_01', 1, 1, 'profile_01', '', 'chara_thumb_01', 'CHARACTER_DESCRIPTION_1'),
- (2, 'face_02', 'face_02', 'hair_02', 'hair_02', 2, 1, 'profile_02', '', 'chara_thumb_02', 'CHARACTER_DESCRIPTION_2'),
- (3, 'face_03', 'face_03', 'hair_03', 'hair_03', 1, 2, 'profile_03', '', 'chara_thumb_03', 'CHARACTER_DESCRIPTION_3'),
- (4, 'face_04', 'face_04', 'hair_04', 'hair_04', 2, 2, 'profile_04', '', 'chara_thumb_04', 'CHARACTER_DESCRIPTION_4'),
- (5, 'face_05', 'face_05', 'hair_05', 'hair_05', 1, 1, 'profile_05', '', 'chara_thumb_05', 'CHARACTER_DESCRIPTION_5');
+ (1, 'FACE_01', 'FACE_01', 'WIG_01', 'WIG_01', 1, 1, 'profile_01', '', 'chara_thumb_01', 'CHARACTER_DESCRIPTION_1'),
+ (2, 'FACE_02', 'FACE_02', 'WIG_02', 'WIG_02', 2, 1, 'profile_02', '', 'chara_thumb_02', 'CHARACTER_DESCRIPTION_2'),
+ (3, 'FACE_03', 'FACE_03', 'WIG_03', 'WIG_03', 1, 2, 'profile_03', '', 'chara_thumb_03', 'CHARACTER_DESCRIPTION_3'),
+ (4, 'FACE_04', 'FACE_04', 'WIG_04', 'WIG_04', 2, 2, 'profile_04', '', 'chara_thumb_04', 'CHARACTER_DESCRIPTION_4'),
+ (5, 'FACE_05', 'FACE_05', 'WIG_05', 'WIG_05', 1, 1, 'profile_05', '', 'chara_thumb_05', 'CHARACTER_DESCRIPTION_5');
 
 -- Jobs: 101-103 rarity 3 (attacker, wizard, shooter), 201-203 rarity 4, 301 rarity 5.
 INSERT INTO job_model_m (job_m_id, name, thumbnail_front, thumbnail_back, female_thumbnail_front, female_thumbnail_back, normal_attack_type) VALUES
@@ -62,9 +62,9 @@ INSERT INTO job_model_m (job_m_id, name, thumbnail_front, thumbnail_back, female
  (203, 'JOB_NAME_203', 'job_203_f', 'job_203_b', 'job_203_ff', 'job_203_fb', 2),
  (301, 'JOB_NAME_301', 'job_301_f', 'job_301_b', 'job_301_ff', 'job_301_fb', 1);
 INSERT INTO job_model_manage_m (job_m_id, gender, json) VALUES
- (101, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (101, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (102, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (102, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (103, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (103, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'),
- (201, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (201, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (202, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (202, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (203, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (203, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'),
- (301, 1, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}'), (301, 2, '{"name":"job","modelType":"Job","shadowType":"Middle","path":{},"animatorControllerPath":"Character/Controller"}');
+ (101, 1, '{"name":"job_101_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/101/body_1","bodyTexture":"Default/3D/Jobs/101/body_1","weaponObject":"Default/3D/Jobs/101/weapon","weaponTexture":"Default/3D/Jobs/101/weapon"}}'), (101, 2, '{"name":"job_101_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/101/body_2","bodyTexture":"Default/3D/Jobs/101/body_2","weaponObject":"Default/3D/Jobs/101/weapon","weaponTexture":"Default/3D/Jobs/101/weapon"}}'), (102, 1, '{"name":"job_102_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/102/body_1","bodyTexture":"Default/3D/Jobs/102/body_1","weaponObject":"Default/3D/Jobs/102/weapon","weaponTexture":"Default/3D/Jobs/102/weapon"}}'), (102, 2, '{"name":"job_102_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/102/body_2","bodyTexture":"Default/3D/Jobs/102/body_2","weaponObject":"Default/3D/Jobs/102/weapon","weaponTexture":"Default/3D/Jobs/102/weapon"}}'), (103, 1, '{"name":"job_103_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/103/body_1","bodyTexture":"Default/3D/Jobs/103/body_1","weaponObject":"Default/3D/Jobs/103/weapon","weaponTexture":"Default/3D/Jobs/103/weapon"}}'), (103, 2, '{"name":"job_103_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/103/body_2","bodyTexture":"Default/3D/Jobs/103/body_2","weaponObject":"Default/3D/Jobs/103/weapon","weaponTexture":"Default/3D/Jobs/103/weapon"}}'),
+ (201, 1, '{"name":"job_201_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/201/body_1","bodyTexture":"Default/3D/Jobs/201/body_1","weaponObject":"Default/3D/Jobs/201/weapon","weaponTexture":"Default/3D/Jobs/201/weapon"}}'), (201, 2, '{"name":"job_201_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/201/body_2","bodyTexture":"Default/3D/Jobs/201/body_2","weaponObject":"Default/3D/Jobs/201/weapon","weaponTexture":"Default/3D/Jobs/201/weapon"}}'), (202, 1, '{"name":"job_202_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/202/body_1","bodyTexture":"Default/3D/Jobs/202/body_1","weaponObject":"Default/3D/Jobs/202/weapon","weaponTexture":"Default/3D/Jobs/202/weapon"}}'), (202, 2, '{"name":"job_202_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/202/body_2","bodyTexture":"Default/3D/Jobs/202/body_2","weaponObject":"Default/3D/Jobs/202/weapon","weaponTexture":"Default/3D/Jobs/202/weapon"}}'), (203, 1, '{"name":"job_203_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/203/body_1","bodyTexture":"Default/3D/Jobs/203/body_1","weaponObject":"Default/3D/Jobs/203/weapon","weaponTexture":"Default/3D/Jobs/203/weapon"}}'), (203, 2, '{"name":"job_203_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/203/body_2","bodyTexture":"Default/3D/Jobs/203/body_2","weaponObject":"Default/3D/Jobs/203/weapon","weaponTexture":"Default/3D/Jobs/203/weapon"}}'),
+ (301, 1, '{"name":"job_301_1","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/301/body_1","bodyTexture":"Default/3D/Jobs/301/body_1","weaponObject":"Default/3D/Jobs/301/weapon","weaponTexture":"Default/3D/Jobs/301/weapon"}}'), (301, 2, '{"name":"job_301_2","animatorControllerPath":"Default/3D/Controllers/Job/CharacterAnimationController","modelType":"Job","shadowType":"Middle","path":{"bodyObject":"Default/3D/Jobs/301/body_2","bodyTexture":"Default/3D/Jobs/301/body_2","weaponObject":"Default/3D/Jobs/301/weapon","weaponTexture":"Default/3D/Jobs/301/weapon"}}');
 INSERT INTO character_parameter_m (character_m_id, job_m_id, hp_base, hp_max, attack_base, attack_max, action_skill_m_id, auto_skill_m_id, initial_luck) VALUES
  (1, 101, 1000, 3000, 100, 400, 1, 1, 1), (1, 102, 800, 2600, 120, 450, 2, 2, 1), (1, 103, 900, 2800, 110, 420, 3, 3, 1),
  (1, 201, 1400, 4200, 150, 600, 1, 1, 1), (1, 301, 1800, 5400, 200, 800, 4, 1, 1),
@@ -147,7 +147,7 @@ INSERT INTO quest_mission_m (id, type, count, content_type, content_id, content_
  (1, 7, 0, 5, 0, 100), (2, 2, 10, 3, 0, 1), (3, 9, 5, 2, 1, 1);
 INSERT INTO quest_enemy_model_m (id, name, size, scale) VALUES
  (1, 'ENEMY_NAME_1', 1, 100), (2, 'ENEMY_NAME_2', 2, 100), (3, 'ENEMY_NAME_3', 3, 120);
-INSERT INTO enemy_model_manage_m (id, json) VALUES (1, '{"modelType":"Simple","shadowType":"Middle","path":{}}'), (2, '{"modelType":"Simple","shadowType":"Middle","path":{}}'), (3, '{"modelType":"Simple","shadowType":"Middle","path":{}}');
+INSERT INTO enemy_model_manage_m (id, json) VALUES (1, '{"name":"enemy_1","animatorControllerPath":"Default/3D/Enemies/1/controller","modelType":"Simple","shadowType":"Middle","path":{"bodyObject":"Default/3D/Enemies/1/body","bodyTexture":"Default/3D/Enemies/1/body"}}'), (2, '{"name":"enemy_2","animatorControllerPath":"Default/3D/Enemies/2/controller","modelType":"Simple","shadowType":"Middle","path":{"bodyObject":"Default/3D/Enemies/2/body","bodyTexture":"Default/3D/Enemies/2/body"}}'), (3, '{"name":"enemy_3","animatorControllerPath":"Default/3D/Enemies/3/controller","modelType":"Simple","shadowType":"Middle","path":{"bodyObject":"Default/3D/Enemies/3/body","bodyTexture":"Default/3D/Enemies/3/body"}}');
 INSERT INTO quest_enemy_cutin_m (action_id, image, message, sound_event) VALUES (3, 'cutin_3', 'ENEMY_ACTION_CUTIN_3', 'se_cutin');
 INSERT INTO quest_boost_m (boost_type, level, title, description, stone, value) VALUES
  (1, 1, 'QUEST_BOOST_TITLE_1', 'QUEST_BOOST_DESCRIPTION_1', 1, 10), (2, 1, 'QUEST_BOOST_TITLE_2', 'QUEST_BOOST_DESCRIPTION_2', 1, 10);
@@ -428,6 +428,7 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('HEADER_FOOTER_EXP_TO_NEXT_RANK', 'Header footer exp to next rank', 'Header footer exp to next rank'),
  ('HEADER_FOOTER_CONFIRM_RECOVER_STAMINA', 'Header footer confirm recover stamina', 'Header footer confirm recover stamina'),
  ('HEADER_FOOTER_FINISH_RECOVER_STAMINA', 'Header footer finish recover stamina', 'Header footer finish recover stamina'),
+ ('HEADER_FOOTER_ERROR_RECOVER_STAMINA_NUM_STAMINA', 'Header footer error recover stamina num stamina', 'Header footer error recover stamina num stamina'),
  ('HEADER_FOOTER_QUEST', 'Header footer quest', 'Header footer quest'),
  ('HEADER_FOOTER_HOME', 'Header footer home', 'Header footer home'),
  ('HEADER_FOOTER_PARTY', 'Header footer party', 'Header footer party'),
@@ -472,7 +473,7 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('LOGIN_BONUS_7DAY', 'Login bonus 7day', 'Login bonus 7day'),
  ('LOGIN_BONUS_EVENT_LOGIN_GET', 'Login bonus event login get', 'Login bonus event login get'),
  ('LOGIN_BONUS_EVENT_LOGIN_NEXT', 'Login bonus event login next', 'Login bonus event login next'),
- ('LOGIN_BONUS_DAY_LOGIN_GET', 'Login bonus day login get', 'Login bonus day login get'),
+ ('LOGIN_BONUS_DAY_LOGIN_GET', 'Today''s bonus: {0} x{1}', 'Today''s bonus: {0} x{1}'),
  ('LOGIN_BONUS_TOTAL_LOGIN_GET', 'Login bonus total login get', 'Login bonus total login get'),
  ('MAINTENANCE_UNDER_MAINTENANCE', 'Maintenance under maintenance', 'Maintenance under maintenance'),
  ('MAINTENANCE_TITLE', 'Maintenance title', 'Maintenance title'),

@@ -1,0 +1,160 @@
+extern alias gameserver;
+extern alias player;
+using System;
+using Jalvezo.Common;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The gacha and scenario jobs as the player runs them after logging in: the gacha select scene
+    // opens the character, accessory or ticket gacha, a draw goes to the server and into its effect
+    // scene; the scenario archive lists the seen scenarios and plays one to its end.
+    [Collection("Engine")]
+    public class GachaTests : IDisposable
+    {
+        public GachaTests() { EngineHost.Reset(); }
+
+        public void Dispose() { EngineHost.Reset(); }
+
+        static void LogIn()
+        {
+            bool done = false;
+            ApiRequest.Login(() => done = true);
+            GameRun.Until(() => done && !FadeManager.Instance.IsFade);
+        }
+
+        static gameserver::GameServer.Account Boot(gameserver::GameServer.Server server)
+        {
+            Application.LoadLevel("IntroScene");
+            GameRun.Until(() => Application.loadedLevelName == SceneName.Title);
+            LogIn();
+            return server.State.LastLogin;
+        }
+
+        static void Open(string scene, BaseSceneController.BaseParams args, string loaded)
+        {
+            SceneManager.GotoSceneWithMenuSet(scene, args);
+            GameRun.Until(() => Application.loadedLevelName == loaded && !FadeManager.Instance.IsFade);
+        }
+
+        static void Gacha(GachaSelectSceneController.Target target, string loaded)
+        {
+            Open(SceneName.GachaSelect, GachaSelectSceneController.CreateParam(target), loaded);
+        }
+
+        static bool Shows(string line) { return player::Player.Program.Screen().Contains(line); }
+
+        [Fact]
+        public void ACharacterDrawSpendsStonesAddsTheCharacterAndPlaysTheSingleEffect()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = Boot(server);
+                Gacha(GachaSelectSceneController.Target.Character, SceneName.CharacterGacha);
+                Assert.True(Shows("label  stoneLabel: 50"));
+
+                GameRun.Tap("viewController.OnClickCharacterSingleGacha");
+                GameRun.Tap("StoneUseConfirmPopup(Clone).OnClickYes");
+                GameRun.Until(() => GameObject.Find(SceneName.CharacterGachaSingleEffect) != null && !FadeManager.Instance.IsFade);
+                Assert.Equal(2, account.Characters.Count);
+                Assert.Equal(45, account.Stone);
+                Assert.Equal(2, User.Instance.Characters.Count);
+
+                // A tap skips the summoning, a second the reveal; then the effect closes.
+                GameRun.Tap(SceneName.CharacterGachaSingleEffect);
+                EngineHost.Run(2);
+                GameRun.Tap(SceneName.CharacterGachaSingleEffect);
+                EngineHost.Run(2);
+                GameRun.Tap(SceneName.CharacterGachaSingleEffect + ".OnClickClose");
+                GameRun.Until(() => GameObject.Find(SceneName.CharacterGachaSingleEffect) == null && !FadeManager.Instance.IsFade);
+                Assert.True(Shows("label  stoneLabel: 45"));
+            }
+        }
+
+        [Fact]
+        public void WithTooFewStonesTheDrawOffersTheStoneShopAndDrawsNothing()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = Boot(server);
+                account.Stone = 3;
+                LogIn();
+                Gacha(GachaSelectSceneController.Target.Character, SceneName.CharacterGacha);
+
+                GameRun.Tap("viewController.OnClickCharacterSingleGacha");
+                EngineHost.Run(2);
+                Assert.True(Shows("Common error lack stone"));
+                Assert.Null(GameObject.Find("StoneUseConfirmPopup(Clone)"));
+                Assert.Single(account.Characters);
+                GameRun.Tap("CommonPopup(Clone).OnClickLeft");
+            }
+        }
+
+        [Fact]
+        public void ATicketDrawSpendsTheTicketAndAddsACharacter()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = Boot(server);
+                server.State.AddItem(account, 20, 1);
+                LogIn();
+                Gacha(GachaSelectSceneController.Target.Character, SceneName.CharacterGacha);
+
+                GameRun.Tap("viewController.OnClickTicketGacha");
+                GameRun.Tap("TicketListItem(Clone).OnClickGachaButton");
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
+                GameRun.Until(() => GameObject.Find(SceneName.CharacterGachaSingleEffect) != null);
+                Assert.False(account.Items.ContainsKey(20));
+                Assert.Equal(2, account.Characters.Count);
+            }
+        }
+
+        [Fact]
+        public void AnAccessoryDrawSpendsCoinAddsTheAccessoryAndShowsItInTheEffect()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = Boot(server);
+                Gacha(GachaSelectSceneController.Target.Accessory, SceneName.AccessoryGacha);
+                Assert.True(Shows("label  priceLabel: 1000"));
+
+                GameRun.Tap("AccessoryGachaScene.OnClickSingleGacha");
+                GameRun.Tap("CommonPopup(Clone).OnClickRight");
+                GameRun.Until(() => GameObject.Find(SceneName.AccessoryGachaSingleEffect) != null && !FadeManager.Instance.IsFade);
+                Assert.Single(account.Accessories);
+                Assert.Equal(9000, account.Coin);
+                Assert.True(Shows("label  title: Accessory name " + account.Accessories[0].AccessoryId));
+
+                GameRun.Tap("view.OnTouchEffectScreen");
+                GameRun.Tap("view.OnTouchResultButton");
+                GameRun.Until(() => GameObject.Find(SceneName.AccessoryGachaSingleEffect) == null && !FadeManager.Instance.IsFade);
+                Assert.True(Shows("label  coinLabel: 9000"));
+            }
+        }
+
+        [Fact]
+        public void TheArchiveListsASeenScenarioAndPlaysItToItsEnd()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = Boot(server);
+                account.SeenScenarios.Add(1);
+                LogIn();
+                Open(SceneName.ScenarioArchive, null, SceneName.ScenarioArchive);
+
+                // Each list takes its taps once it has slid in.
+                GameRun.Tap("view.OnClickMainScenario");
+                EngineHost.Run(30);
+                GameRun.Tap("ListItem(Clone).OnClickItem");
+                EngineHost.Run(30);
+                Assert.True(Shows("label  mainlabel: Scenario title 1"));
+                GameRun.Tap("ScenarioListItem(Clone).OnClickItem");
+                GameRun.Until(() => GameObject.Find(SceneName.Scenario) != null);
+                GameRun.Until(() => GameObject.Find(SceneName.Scenario) == null && !FadeManager.Instance.IsFade);
+                Assert.Equal(SceneName.ScenarioArchive, Application.loadedLevelName);
+                Assert.True(Shows("label  mainlabel: Scenario title 1"));
+            }
+        }
+    }
+}

@@ -33,7 +33,8 @@ namespace GameServer
 
         public readonly List<GachaDef> Gachas = new List<GachaDef> {
             new GachaDef { Id = 1, Type = 1, Title = "GACHA_TITLE_1", CostType = 3, Price = 5, BulkCount = 10, BulkPrice = 45, CharacterIds = new[] { 2, 3, 4, 5 }, AccessoryIds = new int[0] },
-            new GachaDef { Id = 2, Type = 2, Title = "GACHA_TITLE_2", CostType = 5, Price = 1000, BulkCount = 10, BulkPrice = 9000, CharacterIds = new int[0], AccessoryIds = new[] { 1, 2, 3 } },
+            // The accessory set is ten and one (the multiple effect shows eleven flasks).
+            new GachaDef { Id = 2, Type = 2, Title = "GACHA_TITLE_2", CostType = 5, Price = 1000, BulkCount = 11, BulkPrice = 9000, CharacterIds = new int[0], AccessoryIds = new[] { 1, 2, 3 } },
             new GachaDef { Id = 4, Type = 3, Title = "GACHA_TITLE_4", CostType = 3, Price = 10, BulkCount = 10, BulkPrice = 90, CharacterIds = new[] { 4, 5 }, AccessoryIds = new int[0] },
             new GachaDef { Id = 3, Type = 4, Title = "GACHA_TITLE_3", CostType = 2, CostId = 20, Price = 1, BulkCount = 1, BulkPrice = 1, CharacterIds = new[] { 3, 5 }, AccessoryIds = new int[0] },
         };

@@ -8,7 +8,9 @@ using System.Linq;
 namespace GameServer
 {
     public class JobState { public int JobId; public int Exp; public int Level = 1; public int Luck = 1; public long CreatedAt; public bool ArousalUnlocked; }
-    public class Chara { public long StackId; public int CharacterId; public int CurrentJob; public int InitialJob; public long AccessoryId; public List<JobState> Jobs = new List<JobState>(); }
+    public class Chara { public long StackId; public int CharacterId; public int CurrentJob; public int InitialJob; public long AccessoryId; public List<JobState> Jobs = new List<JobState>();
+        /// <summary>The master bonuses of its mastered jobs: passive effect type to percent.</summary>
+        public Dictionary<int, int> Mastered = new Dictionary<int, int>(); }
     public class PartyMember { public long StackId; public int JobId; public long AccessoryId; }
     public class Party { public long Id; public int PageId; public List<PartyMember> Members = new List<PartyMember>(); }
     public class Accessory { public long Id; public int AccessoryId; public long AddedAt; public List<int[]> Effects = new List<int[]>(); }
@@ -105,11 +107,13 @@ namespace GameServer
                 CreatedAt = Now, LastLoginAt = Now, Stamina = M.StaminaMax, MaxPercent = 100, MaxChains = 10, MaxPanels = 10 };
             Accounts.Add(a);
             var main = AddCharacter(a, M.MainCharacterId, M.CharacterJobs[M.MainCharacterId][0]);
-            var party = new Party { Id = NextId(), PageId = 1 };
-            party.Members.Add(new PartyMember { StackId = main.StackId, JobId = main.CurrentJob });
-            a.Parties.Add(party);
-            for (int page = 2; page <= 3; page++) { a.Parties.Add(new Party { Id = NextId(), PageId = page }); }
-            a.CurrentPartyId = party.Id;
+            // Every party holds at least its leader (a party screen shows its first member): the main character.
+            for (int page = 1; page <= 3; page++) {
+                var party = new Party { Id = NextId(), PageId = page };
+                party.Members.Add(new PartyMember { StackId = main.StackId, JobId = main.CurrentJob });
+                a.Parties.Add(party);
+            }
+            a.CurrentPartyId = a.Parties[0].Id;
             AddItem(a, 1, 5);
             AddItem(a, 30, 3);
             a.Presents.Add(new Present { Id = (int)NextId(), ContentType = 3, Amount = 10, Title = "PRESENT_TITLE_WELCOME", Route = 4, CreatedAt = Now });
@@ -251,6 +255,9 @@ namespace GameServer
             if (wasMax || job.Level < maxLevel) {
                 return null;
             }
+            int rate;
+            c.Mastered.TryGetValue(M.MasterBonusType, out rate);
+            c.Mastered[M.MasterBonusType] = rate + Masters.MasterBonusValue;
             return AddAccessory(a, 1);
         }
     }

@@ -5,6 +5,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -650,10 +651,11 @@ namespace UnityEngine
                         {
                             if (Object.IsAlive(v as Object) || fillBudget <= 0) continue;
                             Object shared;
-                            if (!own.Contains(ft) && fillShared.TryGetValue(ft, out shared) && Object.IsAlive(shared)) { f.SetValue(c, shared); continue; }
+                            Type held = AsOwnerHoldsIt(type, t, ft);
+                            if (!own.Contains(ft) && (fillShared.TryGetValue(held, out shared) || (shared = fillShared.Values.FirstOrDefault(held.IsInstanceOfType)) != null) && Object.IsAlive(shared)) { f.SetValue(c, shared); continue; }
                             fillBudget--;
                             own.Add(ft);
-                            Object p = Placeholder(ft, f.Name, c.transform);
+                            Object p = Placeholder(held, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
                         }
                         else if (v is System.Collections.IList && ElementType(ft) != null && typeof(Object).IsAssignableFrom(ElementType(ft)))
@@ -700,6 +702,21 @@ namespace UnityEngine
             return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
         }
 
+        // A derived controller's scene holds its parts derived alike: QuestSceneCtrl's puzzleCtrl (a QuestPuzzleCtrl)
+        // is a QuestMultiPuzzleCtrl in the scene of a QuestMultiSceneCtrl, when the game has that class.
+        static Type AsOwnerHoldsIt(Type owner, Type declaring, Type field)
+        {
+            string o = owner.Name, d = declaring.Name;
+            if (o == d || o.Length <= d.Length) return field;
+            int pre = 0, suf = 0;
+            while (pre < d.Length && o[pre] == d[pre]) pre++;
+            while (suf < d.Length - pre && o[o.Length - 1 - suf] == d[d.Length - 1 - suf]) suf++;
+            if (pre + suf != d.Length || !field.Name.StartsWith(d.Substring(0, pre))) return field;
+            string name = field.Name.Substring(0, pre) + o.Substring(pre, o.Length - d.Length) + field.Name.Substring(pre);
+            Type derived = field.Assembly.GetType(field.Namespace == null ? name : field.Namespace + "." + name);
+            return derived != null && field.IsAssignableFrom(derived) && CanBlank(derived) ? derived : field;
+        }
+
         internal static bool CanBlank(Type type)
         {
             return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && type != typeof(Component)
@@ -718,6 +735,7 @@ namespace UnityEngine
                 var go = new GameObject(name, asset);
                 go.m_IsPlaceholder = true;
                 if (parent != null) go.transform.SetParent(parent, false);
+                if (type == typeof(Camera)) go.transform.position = new Vector3(0f, 1f, -10f); // where Unity puts a new camera
                 if (type == typeof(GameObject) || type == typeof(Object)) return go;
                 if (type == typeof(Transform) || type == typeof(Component)) return go.transform;
                 return AddComponent(go, type, true);
@@ -760,8 +778,8 @@ namespace UnityEngine
         internal static void Reset()
         {
             loads.Clear();
-            // Objects that OnDestroy handlers create on the way (a singleton asked for again) go too.
-            for (int pass = 0; pass < 3 && objects.Exists(go => !go.m_Destroyed); pass++)
+            // Objects made while others are destroyed (a singleton an OnDestroy reaches) go too.
+            for (int pass = 0; pass < 5 && objects.Count > 0; pass++)
                 foreach (GameObject go in objects.ToArray()) if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyGameObject(go);
             objects.Clear();
             coroutines.Clear();

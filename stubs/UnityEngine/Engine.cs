@@ -777,7 +777,9 @@ namespace UnityEngine
         internal static void Reset()
         {
             loads.Clear();
-            foreach (GameObject go in objects.ToArray()) if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyGameObject(go);
+            // Teardown (OnDisable, OnDestroy) may make new objects, a singleton's for one: they go too.
+            for (int pass = 0; pass < 10 && objects.Count > 0; pass++)
+                foreach (GameObject go in objects.ToArray()) if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyGameObject(go);
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();

@@ -21,7 +21,6 @@ namespace Game.Tests
         // A fresh engine, Photon client and cloud.
         public void Dispose()
         {
-            UnityEngine.Object.DestroyImmediate(PhotonService.Instance.gameObject);
             EngineHost.Reset();
             PhotonNetwork.networkingPeer = new NetworkingPeer(null);
             PhotonNetwork.isMessageQueueRunning = true;

@@ -2,6 +2,7 @@
 // game at its server (the setting GAME_SERVER_HOST), holds the scene table (each scene's only content: its
 // controller), loads IntroScene, runs the frame loop at 30 frames a second, and reads typed commands:
 //   tap NAME    a tap on the active object of that name (NAME.OnClickX: on its button wired to that handler)
+//   type NAME TEXT  the keyboard's text into the text field of that object
 //   screen      prints the active widgets: each label's text, each sprite, each button
 //   frames N    runs N frames
 //   quit
@@ -115,6 +116,9 @@ namespace Player
                 if (controller != null) EngineHost.RegisterScene(SceneTable[i, 0], controller);
             }
             EngineHost.RegisterListSize("TabViewController.tabs", 3); // the chat's world, invitation and direct tabs
+            EngineHost.RegisterListSize("MissionBingoView.grid9PanelList", 9); // the bingo card's nine panels
+            EngineHost.RegisterListSize("MissionBingoView.bingoEffectParentForTutorial", 9); // and their effect holders
+            EngineHost.RegisterListSize("BingoLineView.bingoLineList", 12); // a card's line overlays (eight on the nine-panel card)
         }
 
         static void Frame()
@@ -145,11 +149,17 @@ namespace Player
                     else if (dot < 0) UICamera.Tap(target);
                     else target.SendMessage(name.Substring(dot + 1));
                     return true;
+                case "type":
+                    var words = parts.Length < 2 ? new string[0] : parts[1].Split(new[] { ' ' }, 2);
+                    var field = words.Length < 2 || GameObject.Find(words[0]) == null ? null : GameObject.Find(words[0]).GetComponentInChildren<UIInput>();
+                    if (field == null) Console.WriteLine("no text field named " + (words.Length > 0 ? words[0] : ""));
+                    else field.value = words[1];
+                    return true;
                 case "screen":
                     Console.Write(Screen());
                     return true;
                 default:
-                    Console.WriteLine("commands: tap NAME, screen, frames N, quit");
+                    Console.WriteLine("commands: tap NAME, type NAME TEXT, screen, frames N, quit");
                     return true;
             }
         }
@@ -173,6 +183,7 @@ namespace Player
                 if (!string.IsNullOrEmpty(label.text)) text.AppendLine("label  " + label.name + ": " + label.text);
             foreach (var sprite in UnityEngine.Object.FindObjectsOfType<UISprite>())
                 if (!string.IsNullOrEmpty(sprite.spriteName)) text.AppendLine("sprite " + sprite.name + ": " + sprite.spriteName);
+            foreach (var slider in UnityEngine.Object.FindObjectsOfType<UISlider>()) text.AppendLine("slider " + slider.name + ": " + slider.value);
             foreach (var behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
                 foreach (var click in behaviour.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     .Where(m => m.Name.StartsWith("OnClick") && m.GetParameters().Length == 0).Select(m => m.Name).Distinct())

@@ -30,6 +30,11 @@ namespace GameServer
         public readonly int StaminaSeconds;
         public readonly int StaminaCost;
         public readonly int CoinRate, ExpPerStone;
+        // Every job's master bonus: passive effect 1 (its effect type, MasterBonusType) by 5 percent, and accessory 1.
+        public const int MasterBonusEffect = 1, MasterBonusValue = 5;
+        public readonly int MasterBonusType;
+        /// <summary>Powerup items' bonus rate (percent) for a character: item id * 1000 + character id.</summary>
+        public readonly Dictionary<int, int> ItemBonus = new Dictionary<int, int>();
 
         public readonly List<GachaDef> Gachas = new List<GachaDef> {
             new GachaDef { Id = 1, Type = 1, Title = "GACHA_TITLE_1", CostType = 3, Price = 5, BulkCount = 10, BulkPrice = 45, CharacterIds = new[] { 2, 3, 4, 5 }, AccessoryIds = new int[0] },
@@ -86,6 +91,10 @@ namespace GameServer
             StaminaCost = consts["StaminaRegenerationCost"];
             CoinRate = consts["JOB_ITEM_GETEXP_COIN_RATE"];
             ExpPerStone = consts["JOB_STONE_TO_EXP"];
+            MasterBonusType = I(db.Query("SELECT id, effect_type FROM passive_effect_m").First(r => I(r["id"]) == MasterBonusEffect)["effect_type"]);
+            foreach (var r in db.Query("SELECT item_m_id, character_m_id, bonus_rate FROM item_character_bonus_m")) {
+                ItemBonus[I(r["item_m_id"]) * 1000 + I(r["character_m_id"])] = I(r["bonus_rate"]);
+            }
         }
 
         public static int I(object o) { return o == null ? 0 : Convert.ToInt32(o); }
@@ -123,7 +132,7 @@ namespace GameServer
                     "exp_coefficient", 100, "evolve_coin", 1000 * j.Rarity, "luck_bonus_medal", j.Rarity),
                 "max_exp", TotalExp(MaxLevel(j.Rarity)),
                 "evolve_material_dict", j.NextJobId == 0 ? new List<object>() : new List<object> { W.D("item_m_id", 10, "amount", j.Rarity - 2) },
-                "master_bonus", W.D("master_accessory_m_id", 1, "accessory_amount", 1, "passive_effect_m_id", 1, "passive_effect_value", 5),
+                "master_bonus", W.D("master_accessory_m_id", 1, "accessory_amount", 1, "passive_effect_m_id", MasterBonusEffect, "passive_effect_value", MasterBonusValue),
                 "arousal_skill_assign", arousal);
         }
 
@@ -154,8 +163,8 @@ namespace GameServer
         {
             var groups = new List<object>();
             int scale = s == null ? 1 : Math.Max(1, s.Id % 100);
-            groups.Add(W.D("enemy_list", new List<object> { Enemy(1, 1, 300 * scale, 50 * scale, 2), Enemy(2, 2, 400 * scale, 60 * scale, 3) }));
-            groups.Add(W.D("enemy_list", new List<object> { Enemy(3, 3, 1200 * scale, 90 * scale, 3) }));
+            groups.Add(W.D("enemy_list", new List<object> { Enemy(1, 1, 20 * scale, 50 * scale, 2), Enemy(2, 2, 20 * scale, 60 * scale, 3) }));
+            groups.Add(W.D("enemy_list", new List<object> { Enemy(3, 3, 40 * scale, 90 * scale, 3) }));
             return groups;
         }
 
@@ -163,7 +172,7 @@ namespace GameServer
         {
             var action = W.D("id", id, "name", "ENEMY_ACTION_" + id, "description", "ENEMY_ACTION_" + id, "trigger", 99, "trigger_value", 0,
                 "target_type", 1, "target_value", 1, "effect_type_values", new List<object> { W.D("type", 1, "value1", attack, "value2", 0) },
-                "effect_name", "attack", "panel_effect_m_id", 0);
+                "effect_name", "1", "panel_effect_m_id", 0);
             return W.D("id", id, "model_id", model, "hp", hp, "attack", attack, "defence", 10, "turn", turn,
                 "efficient_knight", 3, "efficient_wizard", model == 2 ? 4 : 3, "efficient_gunner", model == 3 ? 2 : 3, "actions", new List<object> { action });
         }

@@ -735,6 +735,7 @@ namespace UnityEngine
                 var go = new GameObject(name, asset);
                 go.m_IsPlaceholder = true;
                 if (parent != null) go.transform.SetParent(parent, false);
+                if (type == typeof(Camera)) go.transform.position = new Vector3(0f, 1f, -10f); // where Unity puts a new camera
                 if (type == typeof(GameObject) || type == typeof(Object)) return go;
                 if (type == typeof(Transform) || type == typeof(Component)) return go.transform;
                 return AddComponent(go, type, true);
@@ -777,8 +778,8 @@ namespace UnityEngine
         internal static void Reset()
         {
             loads.Clear();
-            // Teardown (OnDisable, OnDestroy) may make new objects, a singleton's for one: they go too.
-            for (int pass = 0; pass < 10 && objects.Count > 0; pass++)
+            // Objects made while others are destroyed (a singleton an OnDestroy reaches) go too.
+            for (int pass = 0; pass < 5 && objects.Count > 0; pass++)
                 foreach (GameObject go in objects.ToArray()) if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyGameObject(go);
             objects.Clear();
             coroutines.Clear();

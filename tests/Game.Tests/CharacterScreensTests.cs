@@ -17,17 +17,12 @@ namespace Game.Tests
 
         public void Dispose() { EngineHost.Reset(); }
 
-        // A new account logged in from the title; a seed changes it on the server, and the game reads it again (person/me).
+        // The boot to the quest map with the menu set (BootTests); a seed changes the account on the server, and the
+        // game reads it again (person/me).
         static Account LogIn(gameserver::GameServer.Server server, Action<Account> seed = null)
         {
-            Application.LoadLevel("IntroScene");
-            GameRun.Until(() => Application.loadedLevelName == "TitleScene");
-            GameRun.Tap("view.OnClickScreen");
-            GameRun.Tap("CommonPopup(Clone).OnClickRight");
-            GameRun.Until(() => server.State.LastLogin != null);
-            var account = server.State.LastLogin;
+            var account = BootTests.BootToTheMenuSet(server);
             ConstantManager.Initialize();   // the constants of this run's client database (the table is read once a process)
-            GameRun.Until(() => Jackpot.Accounts.SessionKey.Exists() && Jackpot.Accounts.SessionKey.Resolve().ToString() == account.SessionKey);
             if (seed != null)
             {
                 seed(account);
@@ -38,10 +33,10 @@ namespace Game.Tests
             return account;
         }
 
-        static void Goto(string scene)
+        // The footer's button to the scene.
+        static void Goto(string button, string scene)
         {
-            GameRun.Until(() => !FadeManager.Instance.IsFade);
-            SceneManager.GotoSceneWithMenuSet(scene);
+            Tap("footerController/view." + button);
             GameRun.Until(() => Application.loadedLevelName == scene && !FadeManager.Instance.IsFade);
         }
 
@@ -50,6 +45,13 @@ namespace Game.Tests
         {
             GameRun.Until(() => !FadeManager.Instance.IsFade);
             GameRun.Tap(name);
+        }
+
+        // A touch on a job tree node selects its job (JobNodeView.OnTouchUp; the blank node answers for a tutorial marker it lacks).
+        static void SelectJob(int job)
+        {
+            var scene = UnityEngine.Object.FindObjectsOfType<JobTreeSceneController>()[0];
+            ((JobTreeCommand)typeof(JobTreeSceneController).GetField("command", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene)).UpdateSelectJob(job);
         }
 
         static string Screen() { return player::Player.Program.Screen(); }
@@ -69,7 +71,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = LogIn(server, a => server.State.AddCharacter(a, 2, 102));
-                Goto("PartyScene");
+                Goto("OnClickPartyButton", "PartyScene");
                 Assert.Contains("nameLabel: Job name 101  " + account.Name, Screen());
 
                 Tap("partyCharacterStatusView.OnClickCharaChange");
@@ -89,7 +91,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = LogIn(server);
-                Goto("PartyScene");
+                Goto("OnClickPartyButton", "PartyScene");
                 Tap("partyCharacterStatusView.OnClickPowerup");
                 Powerup(2);
 
@@ -108,16 +110,38 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = LogIn(server, a => a.Coin = 50);
-                Goto("PartyScene");
+                Goto("OnClickPartyButton", "PartyScene");
                 Tap("partyCharacterStatusView.OnClickPowerup");
                 Powerup(1);
 
                 for (int i = 0; i < 60; i++) EngineHost.Step();
                 Assert.Contains("necessaryCoinLabel: 100", Screen());
                 Assert.Contains("personCoinLabel: 50", Screen());
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<Toast>().Length == 0);   // the lack-of-coin toast closes by itself
                 Assert.Equal(1, account.Characters[0].Jobs[0].Level);
                 Assert.Equal(5, account.Items[1]);
                 Assert.Equal(50, account.Coin);
+            }
+        }
+
+        [Fact]
+        public void PowerupByStonesBuysLevelsAtTheirExpInStones()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = LogIn(server);
+                Goto("OnClickPartyButton", "PartyScene");
+                Tap("partyCharacterStatusView.OnClickPowerup");
+                Tap("execView.OnExecStoneBtn");
+                Tap("bottomStoneConsumeView.OnIncreaseBtn");
+                Tap("bottomStoneConsumeView.UpdateCurrentAmount");   // the slider's change, as its scene file wires it
+                Tap("bottomStoneConsumeView.OnPositiveBtn");
+                Tap("stoneConfirmView.PositiveBtn");
+
+                // Level 1 to 3: 100 and 300 exp, at 100 exp a stone.
+                GameRun.Until(() => account.Characters[0].Jobs[0].Level == 3);
+                Assert.Equal(46, account.Stone);
+                GameRun.Until(() => Screen().Contains("currentLv: 3"));
             }
         }
 
@@ -127,13 +151,14 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = LogIn(server, a => { var j = a.Characters[0].Jobs[0]; j.Level = 19; j.Exp = server.State.M.TotalExp(20) - 100; });
-                Goto("PartyScene");
+                Goto("OnClickPartyButton", "PartyScene");
                 Tap("partyCharacterStatusView.OnClickPowerup");
                 Powerup(1);
 
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<MasterBonusSceneController>().Length > 0);
                 Assert.Equal(20, account.Characters[0].Jobs[0].Level);
                 Assert.Single(account.Accessories);
+                Assert.Equal(5, Jalvezo.Common.User.Instance.Characters[0].MasterBonusAtkRate);
             }
         }
 
@@ -143,7 +168,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = LogIn(server, a => server.State.AddCharacter(a, 1, 102));
-                Goto("PartyScene");
+                Goto("OnClickPartyButton", "PartyScene");
                 Tap("partyCharacterStatusView.OnClickJobChange");
                 Tap("JobChangeItem(Clone).OnClickMySelf");   // the newest item: job 102
 
@@ -159,7 +184,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = LogIn(server);
-                Goto("CharacterListScene");
+                Goto("OnClickCharacterButton", "CharacterListScene");
                 Assert.Contains("charaName: " + account.Name, Screen());
 
                 Tap("CharacterListItem(Clone).OnClickMySelf");
@@ -184,19 +209,46 @@ namespace Game.Tests
                     j.Exp = server.State.M.TotalExp(20);
                     server.State.AddItem(a, 10, 2);
                 });
-                Goto("CharacterListScene");
+                Goto("OnClickCharacterButton", "CharacterListScene");
                 Tap("CharacterListItem(Clone).OnClickMySelf");
                 GameRun.Until(() => Application.loadedLevelName == "JobTreeScene" && !FadeManager.Instance.IsFade);
 
-                // A touch on the node selects its job (JobNodeView.OnTouchUp; the blank node answers for a tutorial marker it lacks).
-                var scene = UnityEngine.Object.FindObjectsOfType<JobTreeSceneController>()[0];
-                ((JobTreeCommand)typeof(JobTreeSceneController).GetField("command", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene)).UpdateSelectJob(201);
+                SelectJob(201);
                 Tap("evolveConfirmView.OnPositiveBtn");
 
                 GameRun.Until(() => account.Characters[0].Jobs.Any(j => j.JobId == 201));
                 Assert.Equal(6000, account.Coin);
                 Assert.False(account.Items.ContainsKey(10));
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<EvolutionEffectSceneController>().Length > 0, 30);
+                Tap("evolutionController.OnFinished");   // the effect clip's last event, as its scene file wires it
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<EvolutionEffectSceneController>().Length == 0 && Screen().Contains("jobName: Job name 201"));
+            }
+        }
+
+        [Fact]
+        public void EvolvingIntoARarity6JobPlaysTheSpecialEvolution()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = LogIn(server, a =>
+                {
+                    server.State.AddCharacter(a, 1, 201);
+                    server.State.AddCharacter(a, 1, 301);
+                    var j = a.Characters[0].Jobs.First(x => x.JobId == 301);
+                    j.Level = 40;
+                    j.Exp = server.State.M.TotalExp(40);
+                });
+                Goto("OnClickCharacterButton", "CharacterListScene");
+                Tap("CharacterListItem(Clone).OnClickMySelf");
+                GameRun.Until(() => Application.loadedLevelName == "JobTreeScene" && !FadeManager.Instance.IsFade);
+                SelectJob(401);
+                Tap("evolveConfirmView.OnPositiveBtn");
+
+                GameRun.Until(() => account.Characters[0].Jobs.Any(j => j.JobId == 401));
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<SpecialEvolutionEffectSceneController>().Length > 0 && !FadeManager.Instance.IsFade, 30);
+                Tap("effectView.OnEffectFinish");   // the effect clip's last event, as its scene file wires it
+                Tap("effectView.OnMaskTouch");
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<SpecialEvolutionEffectSceneController>().Length == 0 && Screen().Contains("jobName: Job name 401"));
             }
         }
 

@@ -114,7 +114,8 @@ namespace Game.Tests
                 int friend = Photon.PhotonCloud.JoinRoom(PhotonNetwork.room.name, "friend", Friend(server));
                 GameRun.Until(() => PhotonNetwork.playerList.Length == 2);
                 GameRun.Tap("roomFooterView.OnStartBtn");
-                GameRun.Until(() => Application.loadedLevelName == "QuestMultiScene" && !FadeManager.Instance.IsFade);
+                // The quest's loading screen stays up (syncing) until every player's scene has started.
+                GameRun.Until(() => Application.loadedLevelName == "QuestMultiScene" && UnityEngine.Object.FindObjectOfType<QuestMultiSceneCtrl>() != null);
                 Assert.True(offer.Started);
                 Assert.Equal(2, PhotonNetwork.room.playerCount);
                 Assert.False(PhotonNetwork.room.open);
@@ -123,7 +124,7 @@ namespace Game.Tests
                 var view = UnityEngine.Object.FindObjectOfType<QuestMultiSceneCtrl>().gameObject.GetPhotonView();
                 view.RPC("OnNotifySceneReady", PhotonTargets.All, friend);
                 view.RPC("OnNotifyReadyToStart", PhotonTargets.All, friend);
-                GameRun.Until(() => !string.IsNullOrEmpty(BootTests.Label("maxWaveLabel")));
+                GameRun.Until(() => !FadeManager.Instance.IsFade && !string.IsNullOrEmpty(BootTests.Label("maxWaveLabel")));
                 Assert.Equal(server.State.M.EnemyGroups(offer.Stage).Count.ToString(), BootTests.Label("maxWaveLabel"));
             }
         }

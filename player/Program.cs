@@ -121,6 +121,9 @@ namespace Player
             EngineHost.RegisterListSize("BingoLineView.bingoLineList", 12); // a card's line overlays (eight on the nine-panel card)
             EngineHost.RegisterListSize("QuestMapStagesController.stageButtons", 3); // an area prefab's stage buttons (three stages an area)
             EngineHost.RegisterListSize("WorldMapView.areaMaps", 2); // the world map's area maps (the playable areas 1 and 2)
+            EngineHost.RegisterListSize("QuestDepartureParties3DView.modelViews", 4); // the departure stage's model slots, one a party place (four)
+            EngineHost.RegisterListSize("QuestDeparturePartySelectorView.modelShowcases", 4); // and the party selector's showcase of each
+            EngineHost.RegisterListSize("QuestMultiUIChatController.categoryButtons", 4); // one a WordCategory (favorite, greeting, operation, custom)
         }
 
         static void Frame()

@@ -23,6 +23,15 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+                var state = server.State;
+                foreach (var id in state.M.CharacterJobs.Keys.Where(k => k != state.M.MainCharacterId).Take(2))
+                {
+                    var chara = state.AddCharacter(account, id, state.M.CharacterJobs[id][0]);
+                    account.Parties[0].Members.Add(new gameserver::GameServer.PartyMember { StackId = chara.StackId, JobId = chara.CurrentJob });
+                }
+                bool done = false;
+                ApiRequest.Login(() => done = true);   // the full party of three, as the party edit leaves it
+                GameRun.Until(() => done);
                 GameRun.Tap("stageButtons0.OnStageClick");
                 GameRun.Until(() => UnityEngine.Object.FindObjectOfType<QuestStageBottomPopupView>() != null);
                 UnityEngine.Object.FindObjectOfType<QuestStageBottomPopupView>().OnSoloBtn();
@@ -34,7 +43,7 @@ namespace Game.Tests
                 var slot = player::Player.Program.Target("modelViews0").transform;
                 Assert.Contains("M_1_101", slot.GetChild(0).name);   // the party's leader (character 1, job 101) in the first place
                 GameRun.Tap("partiesView.OnQuestStartBtn");
-                GameRun.Until(() => Application.loadedLevelName == "Quest");
+                GameRun.Until(() => Application.loadedLevelName == "Quest" && BootTests.Label("maxWaveLabel") == "2");   // the stage's quest runs
                 Assert.Equal(1, account.Progress["stage_id"]);   // the server's stage start
                 Assert.Equal(helpers[0].Helper.Id, account.Progress["partner_person_id"]);
             }

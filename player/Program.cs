@@ -121,6 +121,7 @@ namespace Player
             EngineHost.RegisterListSize("BingoLineView.bingoLineList", 12); // a card's line overlays (eight on the nine-panel card)
             EngineHost.RegisterListSize("QuestMapStagesController.stageButtons", 3); // an area prefab's stage buttons (three stages an area)
             EngineHost.RegisterListSize("WorldMapView.areaMaps", 2); // the world map's area maps (the playable areas 1 and 2)
+            EngineHost.RegisterListSize("ObjectReferenceEffectController.objects", 4); // an effect's anchors: the victory cut-in holds the party (three and a friend)
         }
 
         static void Frame()

@@ -39,6 +39,11 @@ namespace Game.Tests
                 var boss = puzzle.EnemyCtrl.Enemies[0];
                 GameRun.Until(() => boss.Data.CurrentHP == 0, 120);
                 Assert.True(puzzle.EnemyCtrl.IsAllDeadCurrentWave);
+
+                // The victory cut-in holds the party of four, each on its own anchor of the effect.
+                var units = puzzle.UnitCtrl.CharacterUnits;
+                GameRun.Until(() => Enumerable.Range(0, 4).All(i => units[i].transform.parent != null && units[i].transform.parent.name == "objects" + i
+                    && units[i].transform.parent.parent.GetComponent<ObjectReferenceEffectController>() != null), 30);
             }
         }
     }

@@ -124,6 +124,7 @@ namespace Player
             EngineHost.RegisterListSize("QuestDepartureParties3DView.modelViews", 4); // the departure stage's model slots, one a party place (four)
             EngineHost.RegisterListSize("QuestDeparturePartySelectorView.modelShowcases", 4); // and the party selector's showcase of each
             EngineHost.RegisterListSize("QuestMultiUIChatController.categoryButtons", 4); // one a WordCategory (favorite, greeting, operation, custom)
+            EngineHost.RegisterListSize("ObjectReferenceEffectController.objects", 4); // an effect's anchors: the victory cut-in holds the party (three and a friend)
         }
 
         static void Frame()

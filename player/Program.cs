@@ -62,16 +62,6 @@ namespace Player
             { "ScenarioArchiveScene", "ScenarioArchiveSceneController" }, { "ChatCustomizeScene", "ChatCustomizeSceneController" },
         };
 
-        // Prefab path -> the component its prefab holds, where callers ask for a base class of it.
-        static readonly string[,] PrefabTable =
-        {
-            { "Default/Prefabs/Common/CustomFadeTransition", "CustomFadeTransition" },
-            { "Default/Prefabs/Common/CustomFadeTransitionAsync", "CustomFadeTransitionAsync" },
-            { "Default/Prefabs/Common/CustomFadeTransitionQuest", "CustomFadeTransitionQuest" },
-            { "Default/Prefabs/Common/CustomFadeTransitionMenu", "CustomFadeTransitionMenu" },
-            { "Default/Prefabs/Common/ModalFadeTransition", "ModalFadeTransition" },
-        };
-
         public static int Main(string[] args)
         {
             IDisposable server = null;

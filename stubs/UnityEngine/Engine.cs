@@ -16,9 +16,6 @@ namespace UnityEngine
         // Adds a scene: loading it creates a root object named after the scene holding a controllerType component.
         public static void RegisterScene(string sceneName, Type controllerType) { Engine.RegisterScene(sceneName, controllerType); }
 
-        // Adds a prefab: loading that resource path gives a placeholder holding a componentType component.
-        public static void RegisterPrefab(string path, Type componentType) { Resources.prefabs[path] = componentType; }
-
         // Sets how many entries a serialized list of references ("Class.field") holds, as its scene file would.
         public static void RegisterListSize(string field, int size) { Engine.listSizes[field] = size; }
 
@@ -801,7 +798,6 @@ namespace UnityEngine
             Application.targetFrameRate = 0;
             Random.InitState(0);
             Resources.ClearCache();
-            Resources.prefabs.Clear();
             listSizes.Clear();
             PlayerPrefs.Reload();
             EngineHost.QuitRequested = false;

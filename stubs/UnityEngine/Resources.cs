@@ -10,8 +10,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
-        internal static readonly Dictionary<string, Type> prefabs = new Dictionary<string, Type>();
-
         internal static void ClearCache() { cache.Clear(); }
 
         // Without a type the asset's kind is read from its folders ("Images"/"Textures" hold textures,
@@ -39,8 +37,6 @@ namespace UnityEngine
             int slash = name.LastIndexOf('/');
             if (slash >= 0) name = name.Substring(slash + 1);
             Object asset = Engine.Placeholder(systemTypeInstance, name, null);
-            Type component;
-            if (asset is GameObject && prefabs.TryGetValue(path, out component)) ((GameObject)asset).AddComponent(component);
             if ((object)asset != null) cache[key] = asset;
             return asset;
         }

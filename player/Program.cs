@@ -58,7 +58,7 @@ namespace Player
             { "DownloadScene", "DownloadSceneController" }, { "JobChangeScene", "JobChangeSceneController" },
             { "CharacterListScene", "CharacterListSceneController" },
             { "TutorialScenarioScene", "TutorialScenarioSceneController" },
-            { "ExchangeShopScene", "ExchangeShopSceneController" }, { "QuestClearLimitScene", "QuestClearLimitSceneController" },
+            { "ExchangeShopScene", "ExchangeShopSceneController" }, { "QuestClearLimitScene", "QuestClearLimitController" },
             { "ScenarioArchiveScene", "ScenarioArchiveSceneController" }, { "ChatCustomizeScene", "ChatCustomizeSceneController" },
         };
 

@@ -4,9 +4,9 @@ using Peldaria;
 
 /// <summary>
 /// The notice shown on clearing the last area that can be played for now, and the id of that
-/// area (quest_area_lock_m), which caps the maps.
+/// area (quest_area_lock_m), which caps the maps. A modal over the quest map; its close button goes back.
 /// </summary>
-public class QuestClearLimitController : MonoBehaviour
+public class QuestClearLimitController : ModalSceneController
 {
 	private class QuestAreaLockConnection : MasterConnection<QuestAreaLockMaster>
 	{
@@ -43,7 +43,7 @@ public class QuestClearLimitController : MonoBehaviour
 		}
 	}
 
-	void Start()
+	protected override void OnStart()
 	{
 		var master = GetLock();
 		if (master == null)
@@ -51,5 +51,10 @@ public class QuestClearLimitController : MonoBehaviour
 		updateLabel.text = master.NextUpdateDescription;
 		nextAreaLabel.text = master.NextAreaDescription;
 		messageLabel.text = master.NextAreaMessage;
+	}
+
+	public void OnClickClose()
+	{
+		CloseModal();
 	}
 }

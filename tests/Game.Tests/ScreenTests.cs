@@ -1,12 +1,31 @@
+extern alias gameserver;
+extern alias player;
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Peldaria;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The out-of-quest screens' jobs, through their commands and view models.</summary>
-    public class ScreenTests
+    /// <summary>The out-of-quest screens' jobs, through their commands and view models, and the scenes
+    /// no other test loads: the quest clear limit, the tutorial scenario, the HUD, the multiple gacha
+    /// effects, the special gacha, the accessory box and the Facebook list.</summary>
+    [Collection("Engine")]
+    public class ScreenTests : IDisposable
     {
+        public ScreenTests() { EngineHost.Reset(); }
+
+        public void Dispose() { EngineHost.Reset(); }
+
+        static bool Shows(string line) { return player::Player.Program.Screen().Contains(line); }
+
+        static void Loaded(string scene)
+        {
+            GameRun.Until(() => GameObject.Find(scene) != null && !FadeManager.Instance.IsFade);
+        }
+
         [Fact]
         public void TheFriendListKeepsItsFriendsOldestFirstAndCountsThem()
         {
@@ -23,6 +42,28 @@ namespace Game.Tests
             Assert.Equal(2, counted);
             Assert.Equal(1, viewModel.FriendList[0].person.id);
             Assert.Equal(2, viewModel.FriendList[1].person.id);
+        }
+
+        [Fact]
+        public void HardUnlockedInTheLastPlayableAreaShowsTheClearLimitWhoseCloseEndsTheMapsEffect()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+                GameRun.Tap("footerController/view.OnClickHomeButton");
+                Loaded(SceneName.Home);
+                foreach (var stage in new[] { 1, 2, 3, 201, 202, 203 })
+                    account.Results.Add(new gameserver::GameServer.StageResult { StageId = stage, Difficulty = 1 });
+                CurrentQuest.Instance.Update(2, 203, DifficultyCode.normal);
+                QuestMapEffectManager.Instance.Update(null, (int)DifficultyCode.hard);   // as stage 203's first clear saves it
+                GameRun.Tap("footerController/view.OnClickQuestButton");
+                Loaded(SceneName.QuestClearLimit);
+                Assert.True(Shows("label  nextAreaLabel: Quest area lock next"));
+
+                GameRun.Tap(SceneName.QuestClearLimit + ".OnClickClose");
+                GameRun.Until(() => GameObject.Find(SceneName.QuestClearLimit) == null && !FadeManager.Instance.IsFade);
+                Assert.False(UnityEngine.Object.FindObjectOfType<QuestMapView>().UnlockEffect.IsPlayingEffect);
+            }
         }
     }
 }

@@ -65,5 +65,77 @@ namespace Game.Tests
                 Assert.False(UnityEngine.Object.FindObjectOfType<QuestMapView>().UnlockEffect.IsPlayingEffect);
             }
         }
+
+        // The footer's gacha button: the special gacha while the server offers one (GachaSelect's Default).
+        static gameserver::GameServer.Account BootToTheSpecialGacha(gameserver::GameServer.Server server)
+        {
+            var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+            GameRun.Tap("footerController/view.OnClickGachaButton");
+            GameRun.Until(() => Application.loadedLevelName == SceneName.SpecialCharacterGacha && !FadeManager.Instance.IsFade);
+            return account;
+        }
+
+        static void Draw(string button, string confirm, string effect)
+        {
+            GameRun.Tap(button);
+            GameRun.Tap(confirm);
+            Loaded(effect);
+        }
+
+        [Fact]
+        public void TheSpecialGachaShowsItsFeaturedCharacterAndItsDrawSpendsItsPriceForOneOfThem()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = BootToTheSpecialGacha(server);
+                GameRun.Until(() => Shows("label  characterJobName: Job name 201  Character name 4"));
+
+                Draw("viewController.OnClickCharacterSingleGacha", "StoneUseConfirmPopup(Clone).OnClickYes", SceneName.CharacterGachaSingleEffect);
+                Assert.Equal(40, account.Stone);   // the special gacha's price, 10
+                Assert.Contains(account.Characters.Last().CharacterId, new[] { 4, 5 });
+            }
+        }
+
+        [Fact]
+        public void AMultipleCharacterDrawListsItsTenCharactersAndClosesBackToTheGacha()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = BootToTheSpecialGacha(server);
+                GameRun.Tap("viewController.OnClickGoToCharacterGacha");
+                GameRun.Until(() => Application.loadedLevelName == SceneName.CharacterGacha && !FadeManager.Instance.IsFade);
+
+                Draw("viewController.OnClickCharacterMultipleGacha", "StoneUseConfirmPopup(Clone).OnClickYes", SceneName.CharacterGachaMultipleEffect);
+                var effect = UnityEngine.Object.FindObjectOfType<CharacterGachaMultipleEffectSceneController>();
+                GameRun.Until(() => { UICamera.Tap(effect.gameObject); return effect.Ended; });
+                Assert.Equal(10, UnityEngine.Object.FindObjectsOfType<CharacterGachaMultipleResultListItemController>().Length);
+                Assert.Equal(5, account.Stone);
+
+                GameRun.Tap(SceneName.CharacterGachaMultipleEffect + ".OnClickClose");
+                GameRun.Until(() => GameObject.Find(SceneName.CharacterGachaMultipleEffect) == null && !FadeManager.Instance.IsFade);
+                Assert.True(Shows("label  stoneLabel: 5"));
+            }
+        }
+
+        [Fact]
+        public void AMultipleAccessoryDrawShowsItsElevenAccessoriesAndClosesBackToTheGacha()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = BootToTheSpecialGacha(server);
+                GameRun.Tap("viewController.OnClickGoToAccessory");
+                GameRun.Until(() => Application.loadedLevelName == SceneName.AccessoryGacha && !FadeManager.Instance.IsFade);
+
+                Draw("AccessoryGachaScene.OnClickMultipleGacha", "CommonPopup(Clone).OnClickRight", SceneName.AccessoryGachaMultipleEffect);
+                Assert.Equal(11, account.Accessories.Count);
+                Assert.Equal(1000, account.Coin);
+                Assert.Equal(11, player::Player.Program.Screen().Split('\n').Count(l => l.StartsWith("label  title: Accessory name")));
+
+                GameRun.Tap("view.OnTouchEffectScreen");
+                GameRun.Tap("view.OnTouchResultButton");
+                GameRun.Until(() => GameObject.Find(SceneName.AccessoryGachaMultipleEffect) == null && !FadeManager.Instance.IsFade);
+                Assert.True(Shows("label  coinLabel: 1000"));
+            }
+        }
     }
 }

@@ -137,5 +137,87 @@ namespace Game.Tests
                 Assert.True(Shows("label  coinLabel: 1000"));
             }
         }
+
+        [Fact]
+        public void TheAccessoryBoxFromTheCompositionListsTheAccessoriesAndSellsTheChosenOne()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+                server.State.AddAccessory(account, 1);
+                server.State.AddAccessory(account, 2);
+                bool refreshed = false;
+                ApiRequest.Call<PersonMeResponse>(null, r => refreshed = true);
+                GameRun.Until(() => refreshed);
+                GameRun.Tap("footerController/view.OnClickHomeButton");
+                Loaded(SceneName.Home);
+                GameRun.Tap("view.OnClickAccessoryCompsition");
+                GameRun.Until(() => Application.loadedLevelName == SceneName.AccessoryComposition && !FadeManager.Instance.IsFade);
+                EngineHost.Run(90);   // the greeting, after which the buttons act
+                GameRun.Tap("view.OnClickList");
+                Loaded(SceneName.AccessoryBox);
+                Assert.True(Shows("label  itemCountLabel: 2"));
+
+                GameRun.Tap("AccessoryBoxCellView(Clone).OnTouchup");   // the newest, accessory 2
+                GameRun.Until(() => Shows("label  salePriceLabel: 200"));
+                GameRun.Tap("confirmView.OnSaleBtn");
+                GameRun.Until(() => Shows("label  itemCountLabel: 1"));
+                Assert.Equal(1, account.Accessories.Single().AccessoryId);
+                Assert.Equal(10200, account.Coin);
+                Assert.True(Shows("label  personCoin: 10200"));
+            }
+        }
+
+        [Fact]
+        public void TheFacebookListOfADeviceNotSignedInOffersTheDataLinkAndGoesBackToFriends()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+                GameRun.Tap("footerController/view.OnClickHomeButton");
+                Loaded(SceneName.Home);
+                GameRun.Tap("view.OnClickFriend");
+                Loaded(SceneName.Friend);
+                GameRun.Tap("view.OpenFacebookList");
+                Loaded(SceneName.FacebookList);
+                Assert.True(GameObject.Find("dataLinkContainer").activeInHierarchy);
+                Assert.Null(GameObject.Find("scrollViewContainer"));   // no list without a sign-in
+
+                GameRun.Tap("view.OnClickBackButton");
+                Loaded(SceneName.Friend);
+            }
+        }
+
+        [Fact]
+        public void TheHudsFooterBadgesItsHomeButtonWhileTheServerHoldsANewFriendRequest()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+                Assert.Null(GameObject.Find("footerController/buttonViewController/buttons1/badge"));
+                server.State.FriendRequests.Add(new gameserver::GameServer.FriendRequest { Id = server.State.NextId(), From = 2, To = Jalvezo.Common.User.Instance.PersonId });
+
+                GameRun.Tap("footerController/view.OnClickHomeButton");
+                Loaded(SceneName.Home);
+                Assert.NotNull(GameObject.Find("footerController/buttonViewController/buttons1/badge"));
+            }
+        }
+
+        [Fact]
+        public void TheTutorialScenarioScenePlaysTheAfterTutorialStoryThenOpensTheQuestMap()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+                SceneManager.GotoScene(SceneName.TutorialScenario);   // no caller in the game's code
+                GameRun.Until(() => GameObject.Find(SceneName.Scenario) != null);
+                var engine = GameObject.Find(SceneName.Scenario).GetComponentInChildren<Utage.AdvEngine>();
+                GameRun.Until(() => engine.IsStarted);
+                Assert.Equal(TutorialScenarioSceneController.AfterTutorialScenario, engine.CurrentLabel);
+
+                GameRun.Until(() => Application.loadedLevelName == SceneName.QuestMap && !FadeManager.Instance.IsFade);
+                Assert.NotNull(GameObject.Find("footerController"));
+            }
+        }
     }
 }

@@ -213,6 +213,7 @@ namespace GameServer
                 bool first = !Cleared(a, s);
                 if (first) { a.Results.Add(new StageResult { StageId = s.Id, Difficulty = s.Difficulty }); c.S.Give(a, 3, 0, 1); }
                 a.Coin += s.Coin;
+                c.S.AddItem(a, s.DropItemId, 1);
                 c.S.AddPersonExp(a, s.PersonExp);
                 var party = a.Parties.First(p => p.Id == a.CurrentPartyId);
                 var mastered = new List<object>();
@@ -226,7 +227,7 @@ namespace GameServer
                 var remain = c.Longs("remain_person_ids").Select(x => (int)x).ToList();
                 return W.D("history", W.D("id", m.Code, "person_id", a.PersonId, "result", c.Str("result"), "cleared", true, "score", null,
                         "total_coin", s.Coin, "character_exp", 10 * s.PersonExp, "bonus_exp_rate", 100, "bonus_coin_rate", 100, "enemy_group_ids", null,
-                        "enemy_drop", new List<object>(), "stage_drop", s.DropItemId.ToString(),
+                        "enemy_drop", new List<object>(), "stage_drop", W.D((m.Members.IndexOf(a.PersonId) + 1).ToString(), s.DropItemId),
                         "partners", m.Members.Where(id => id != a.PersonId).Select(id => (object)W.SimplePerson(c.S, c.S.Person(id))).ToList(),
                         "random_drop", null, "initial_person_list", m.Members.Cast<object>().ToList()),
                     "master_bonuses", mastered, "achieved_mission_ids", new List<object>(), "first_encounters", new List<object>(),

@@ -52,7 +52,11 @@ namespace Game.Tests
             var party = User.Instance.PersonInfo.CurrentParty;
             var friend = User.Instance.PersonInfo.ToMultiPerson();
             friend.Id = server.State.Accounts[0].PersonId;
-            return new PhotonPlayerProperty(friend, party.characters[1].ToMultiCharacter(), party.characters[0].ToMultiCharacter(), party.id).Serialize();
+            var first = party.characters[1].ToMultiCharacter();
+            var second = party.characters[0].ToMultiCharacter();
+            first.StackId += 1000; // the friend's own characters
+            second.StackId += 1000;
+            return new PhotonPlayerProperty(friend, first, second, party.id).Serialize();
         }
 
         /// <summary>A room for stage 1 hosted in the Photon cloud by another device's player.</summary>
@@ -126,6 +130,30 @@ namespace Game.Tests
                 view.RPC("OnNotifyReadyToStart", PhotonTargets.All, friend);
                 GameRun.Until(() => !FadeManager.Instance.IsFade && !string.IsNullOrEmpty(BootTests.Label("maxWaveLabel")));
                 Assert.Equal(server.State.M.EnemyGroups(offer.Stage).Count.ToString(), BootTests.Label("maxWaveLabel"));
+
+                // The host's turns go by its auto button; the friend's device starts each of its turns and attacks.
+                var me = server.State.Person(User.Instance.PersonId);
+                int coin = me.Coin, items;
+                me.Items.TryGetValue(offer.Stage.DropItemId, out items);
+                var puzzle = UnityEngine.Object.FindObjectOfType<QuestMultiPuzzleCtrl>();
+                var puzzleView = puzzle.gameObject.GetPhotonView();
+                int percent = User.Instance.PersonInfo.AutoAttackRankValue + User.Instance.PersonInfo.AutoAttackOperationValue;
+                GameRun.Tap("autoButton.OnClickButton");
+                GameRun.Until(() =>
+                {
+                    if (Application.loadedLevelName == "QuestMultiScene" && puzzle.InTurn && !puzzle.isMyTurn && puzzle.netTimer.isWaitingTurnStart)
+                    {
+                        puzzleView.RPC("RecieveRPCCommand", PhotonTargets.AllBuffered, (byte)QuestMultiPuzzleCtrl.RPCCmd.NetTimerStart, null);
+                        puzzleView.RPC("RecieveRPCCommand", PhotonTargets.AllBuffered, (byte)QuestMultiPuzzleCtrl.RPCCmd.StartAttackAuto, new object[] { percent });
+                    }
+                    return Application.loadedLevelName == "QuestResultScene";
+                }, 60);
+
+                // Every wave has fallen; the host's clear ended the multi quest on the server with its rewards.
+                Assert.Equal(new[] { me.PersonId, server.State.Accounts[0].PersonId }, puzzle.ClearedPersonIds);
+                Assert.True(offer.Ended);
+                Assert.Equal(coin + offer.Stage.Coin, me.Coin);
+                Assert.Equal(items + 1, me.Items[offer.Stage.DropItemId]);
             }
         }
 

@@ -101,7 +101,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AHostsRoomStartsTheMultiQuestOnceAFriendHasJoined()
+        public void AHostsRoomPlaysTheMultiQuestWithAFriendToItsClear()
         {
             using (var server = LoggedIn())
             {
@@ -137,7 +137,10 @@ namespace Game.Tests
                 me.Items.TryGetValue(offer.Stage.DropItemId, out items);
                 var puzzle = UnityEngine.Object.FindObjectOfType<QuestMultiPuzzleCtrl>();
                 var puzzleView = puzzle.gameObject.GetPhotonView();
-                int percent = User.Instance.PersonInfo.AutoAttackRankValue + User.Instance.PersonInfo.AutoAttackOperationValue;
+                // The friend's chat message shows in its balloon.
+                puzzleView.RPC("ShowChatMessageRPC", PhotonTargets.AllBuffered, friend, "hello", false);
+                Assert.Contains(UnityEngine.Object.FindObjectsOfType<UILabel>(), l => l.text == "hello" && l.gameObject.activeInHierarchy);
+                int percent = 100; // the friend's auto attack rate (its rank's and its play's percent)
                 GameRun.Tap("autoButton.OnClickButton");
                 GameRun.Until(() =>
                 {

@@ -100,36 +100,45 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>The host's departure to a room that a friend's device joins, and the multi quest's start; returns the friend's actor ID.</summary>
+        static int StartWithAFriend(gameserver::GameServer.Server server)
+        {
+            // Departure for a multi quest: the offer opens the room with its code, and the host is in it alone.
+            SceneManager.GotoSceneWithMenuSetAsync(SceneName.QuestDepartureMulti, QuestDepartureMultiSceneController.CreateParams(1, 1, Peldaria.DifficultyCode.normal));
+            GameRun.Until(() => Application.loadedLevelName == "QuestDepartureMultiScene" && !FadeManager.Instance.IsFade);
+            GameRun.Tap("footerView.OnDepartureBtn");
+            GameRun.Until(() => Application.loadedLevelName == "QuestMultiRoomScene" && !FadeManager.Instance.IsFade);
+            var offer = server.State.Multi.Values.Single();
+            Assert.Equal(offer.Code.ToString(), BootTests.Label("roomId"));
+            Assert.True(PhotonNetwork.isMasterClient);
+
+            // A friend's device joins; the host's start closes the room and runs the multi quest.
+            int friend = Photon.PhotonCloud.JoinRoom(PhotonNetwork.room.name, "friend", Friend(server));
+            GameRun.Until(() => PhotonNetwork.playerList.Length == 2);
+            GameRun.Tap("roomFooterView.OnStartBtn");
+            // The quest's loading screen stays up (syncing) until every player's scene has started.
+            GameRun.Until(() => Application.loadedLevelName == "QuestMultiScene" && UnityEngine.Object.FindObjectOfType<QuestMultiSceneCtrl>() != null);
+            Assert.True(offer.Started);
+            Assert.Equal(2, PhotonNetwork.room.playerCount);
+            Assert.False(PhotonNetwork.room.open);
+
+            // The battle waits for every player's scene and start; the friend's device reports both.
+            var view = UnityEngine.Object.FindObjectOfType<QuestMultiSceneCtrl>().gameObject.GetPhotonView();
+            view.RPC("OnNotifySceneReady", PhotonTargets.All, friend);
+            view.RPC("OnNotifyReadyToStart", PhotonTargets.All, friend);
+            GameRun.Until(() => !FadeManager.Instance.IsFade && !string.IsNullOrEmpty(BootTests.Label("maxWaveLabel")));
+            Assert.Equal(server.State.M.EnemyGroups(offer.Stage).Count.ToString(), BootTests.Label("maxWaveLabel"));
+
+            return friend;
+        }
+
         [Fact]
         public void AHostsRoomPlaysTheMultiQuestWithAFriendToItsClear()
         {
             using (var server = LoggedIn())
             {
-                // Departure for a multi quest: the offer opens the room with its code, and the host is in it alone.
-                SceneManager.GotoSceneWithMenuSetAsync(SceneName.QuestDepartureMulti, QuestDepartureMultiSceneController.CreateParams(1, 1, Peldaria.DifficultyCode.normal));
-                GameRun.Until(() => Application.loadedLevelName == "QuestDepartureMultiScene" && !FadeManager.Instance.IsFade);
-                GameRun.Tap("footerView.OnDepartureBtn");
-                GameRun.Until(() => Application.loadedLevelName == "QuestMultiRoomScene" && !FadeManager.Instance.IsFade);
+                int friend = StartWithAFriend(server);
                 var offer = server.State.Multi.Values.Single();
-                Assert.Equal(offer.Code.ToString(), BootTests.Label("roomId"));
-                Assert.True(PhotonNetwork.isMasterClient);
-
-                // A friend's device joins; the host's start closes the room and runs the multi quest.
-                int friend = Photon.PhotonCloud.JoinRoom(PhotonNetwork.room.name, "friend", Friend(server));
-                GameRun.Until(() => PhotonNetwork.playerList.Length == 2);
-                GameRun.Tap("roomFooterView.OnStartBtn");
-                // The quest's loading screen stays up (syncing) until every player's scene has started.
-                GameRun.Until(() => Application.loadedLevelName == "QuestMultiScene" && UnityEngine.Object.FindObjectOfType<QuestMultiSceneCtrl>() != null);
-                Assert.True(offer.Started);
-                Assert.Equal(2, PhotonNetwork.room.playerCount);
-                Assert.False(PhotonNetwork.room.open);
-
-                // The battle waits for every player's scene and start; the friend's device reports both.
-                var view = UnityEngine.Object.FindObjectOfType<QuestMultiSceneCtrl>().gameObject.GetPhotonView();
-                view.RPC("OnNotifySceneReady", PhotonTargets.All, friend);
-                view.RPC("OnNotifyReadyToStart", PhotonTargets.All, friend);
-                GameRun.Until(() => !FadeManager.Instance.IsFade && !string.IsNullOrEmpty(BootTests.Label("maxWaveLabel")));
-                Assert.Equal(server.State.M.EnemyGroups(offer.Stage).Count.ToString(), BootTests.Label("maxWaveLabel"));
 
                 // The host's turns go by its auto button; the friend's device starts each of its turns and attacks.
                 var me = server.State.Person(User.Instance.PersonId);
@@ -157,6 +166,26 @@ namespace Game.Tests
                 Assert.True(offer.Ended);
                 Assert.Equal(coin + offer.Stage.Coin, me.Coin);
                 Assert.Equal(items + 1, me.Items[offer.Stage.DropItemId]);
+            }
+        }
+
+        [Fact]
+        public void AFriendWhoseTurnNeverStartsIsKickedAndTheHostPlaysItsCharacters()
+        {
+            using (var server = LoggedIn())
+            {
+                StartWithAFriend(server);
+                var puzzle = UnityEngine.Object.FindObjectOfType<QuestMultiPuzzleCtrl>();
+                GameRun.Tap("autoButton.OnClickButton");
+
+                // The friend's device never starts its turn: once the start timer runs out, the host kicks it.
+                GameRun.Until(() => puzzle.turnOwnerList.All(p => p.isLocal), 60);
+                Assert.Equal(1, PhotonNetwork.room.playerCount);
+                Assert.Equal(new[] { User.Instance.PersonId }, puzzle.GetRemainPersonIds());
+                // The host's auto attack plays the friend's characters' turns.
+                GameRun.Until(() => puzzle.isMyTurn && puzzle.UnitCtrl.CharacterUnits.IndexOf(puzzle.UnitCtrl.GetCurrentTurnCharacter()) % 2 == 1 && puzzle.InTurn, 60);
+                int hp = puzzle.EnemyCtrl.AllEnemies.SelectMany(w => w).Sum(e => e.Data.CurrentHP);
+                GameRun.Until(() => puzzle.EnemyCtrl.AllEnemies.SelectMany(w => w).Sum(e => e.Data.CurrentHP) < hp, 30);
             }
         }
 

@@ -115,6 +115,7 @@ namespace Player
             EngineHost.RegisterListSize("QuestDeparturePartySelectorView.modelShowcases", 4); // and the party selector's showcase of each
             EngineHost.RegisterListSize("QuestMultiUIChatController.categoryButtons", 4); // one a WordCategory (favorite, greeting, operation, custom)
             EngineHost.RegisterListSize("ObjectReferenceEffectController.objects", 4); // an effect's anchors: the victory cut-in holds the party (three and a friend)
+            EngineHost.RegisterListSize("ResultMasterBonusController.modelContainer", 4); // the result's model places (the party and the friend)
         }
 
         static void Frame()

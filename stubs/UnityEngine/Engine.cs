@@ -659,6 +659,8 @@ namespace UnityEngine
                         {
                             // An array or list of references: each unset element gets its placeholder too.
                             var items = (System.Collections.IList)v;
+                            int want; // a list the class starts empty holds the host's size for it
+                            if (!ft.IsArray && items.Count == 0 && listSizes.TryGetValue(t.Name + "." + f.Name, out want)) for (int i = 0; i < want; i++) items.Add(null);
                             for (int i = 0; i < items.Count && fillBudget > 0; i++)
                             {
                                 if (Object.IsAlive(items[i] as Object)) continue;

@@ -1,4 +1,7 @@
+extern alias gameserver;
+extern alias player;
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.IO;
 using Microsoft.Data.Sqlite;
@@ -58,6 +61,72 @@ namespace Game.Tests
         static QuestEnemyAction Action(QuestEnemyAttackTrigger trigger, int triggerValue = 0)
         {
             return new QuestEnemyAction { trigger = trigger, trigger_value = triggerValue };
+        }
+
+        /// <summary>Boots to the quest map with a party of that many (the main character and others), departs with
+        /// the first helper into the first stage and waits for its first wave.</summary>
+        static gameserver::GameServer.Account Depart(gameserver::GameServer.Server server, int partySize)
+        {
+            var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+            var state = server.State;
+            foreach (var id in state.M.CharacterJobs.Keys.Where(k => k != state.M.MainCharacterId).Take(partySize - 1))
+            {
+                var chara = state.AddCharacter(account, id, state.M.CharacterJobs[id][0]);
+                account.Parties[0].Members.Add(new gameserver::GameServer.PartyMember { StackId = chara.StackId, JobId = chara.CurrentJob });
+            }
+            bool done = false;
+            ApiRequest.Login(() => done = true);
+            GameRun.Until(() => done);
+            GameRun.Tap("stageButtons0.OnStageClick");
+            GameRun.Until(() => UnityEngine.Object.FindObjectOfType<Jalvezo.Common.QuestStageBottomPopupView>() != null);
+            UnityEngine.Object.FindObjectOfType<Jalvezo.Common.QuestStageBottomPopupView>().OnSoloBtn();
+            GameRun.Until(() => Application.loadedLevelName == "QuestDepartureSoloScene" && !FadeManager.Instance.IsFade);
+            UnityEngine.Object.FindObjectsOfType<QuestHelperRowView>()[0].OnTouchup();
+            GameRun.Tap("partiesView.OnQuestStartBtn");
+            QuestPuzzleCtrl puzzle = null;
+            GameRun.Until(() => (puzzle = UnityEngine.Object.FindObjectOfType<QuestPuzzleCtrl>()) != null && puzzle.Wave == 1 && puzzle.UnitCtrl.CharacterUnits != null, 60);
+            return account;
+        }
+
+        static void TapUntil(Func<bool> done)
+        {
+            for (int i = 0; i < 20 && !done(); i++)
+            {
+                EngineHost.Run(60);
+                if (!done()) GameRun.Tap("QuestResultScene.OnClickScreen");
+            }
+            Assert.True(done());
+        }
+
+        static bool Shows(string line) { return player::Player.Program.Screen().Contains(line); }
+
+        [Fact]
+        public void AStageWonFromTheMapShowsTheServersRewardsOnItsResultAndGoesBackToTheMap()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = Depart(server, 3);
+                var stage = server.State.M.Stage(1, 1);
+                int coin = account.Coin, exp = account.Exp;
+                GameRun.Tap("autoButton.OnClickButton");
+                GameRun.Until(() => Application.loadedLevelName == "QuestResultScene" && !FadeManager.Instance.IsFade, 300);
+
+                // The server's stage end: the person's coin and exp, the stage cleared and the next one open.
+                Assert.Equal(coin + stage.Coin, account.Coin);
+                Assert.Equal(exp + stage.PersonExp, account.Exp);
+                Assert.Contains(account.Results, r => r.StageId == stage.Id && r.Difficulty == stage.Difficulty);
+
+                // Taps step through the rewards, the score and the missions to the helper, whose button leads to the map.
+                var result = UnityEngine.Object.FindObjectOfType<QuestResultSceneController>();
+                TapUntil(() => result.State == QuestResultSceneController.ResultState.RewordEnd);
+                Assert.True(Shows("label  getExpLabel: " + stage.PersonExp));
+                Assert.True(Shows("label  coinLabel: " + stage.Coin));
+                TapUntil(() => result.State == QuestResultSceneController.ResultState.FriendRequest);
+                Assert.True(Shows("label  highScoreLabel: " + account.Results[0].Highscore));
+                GameRun.Tap("friendRequestController.OnClickButton");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
+                Assert.Equal(account.Coin.ToString(), BootTests.Label("coinLabel"));
+            }
         }
 
         [Fact]

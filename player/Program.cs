@@ -3,6 +3,8 @@
 // controller), loads IntroScene, runs the frame loop at 30 frames a second, and reads typed commands:
 //   tap NAME    a tap on the active object of that name (NAME.OnClickX: on its button wired to that handler)
 //   type NAME TEXT  the keyboard's text into the text field of that object
+//   press NAME / move NAME / release   a finger down on that object's place on the screen (or X Y), moved, lifted
+//   (a line may hold several commands separated by ';')
 //   screen      prints the active widgets: each label's text, each sprite, each button
 //   frames N    runs N frames
 //   quit
@@ -79,7 +81,7 @@ namespace Player
             var reader = new Thread(() =>
             {
                 string line;
-                while ((line = Console.ReadLine()) != null) lock (commands) commands.Enqueue(line);
+                while ((line = Console.ReadLine()) != null) lock (commands) foreach (var one in line.Split(';')) commands.Enqueue(one);
                 lock (commands) commands.Enqueue("quit");
             });
             reader.IsBackground = true;
@@ -115,6 +117,10 @@ namespace Player
             EngineHost.RegisterListSize("QuestDeparturePartySelectorView.modelShowcases", 4); // and the party selector's showcase of each
             EngineHost.RegisterListSize("QuestMultiUIChatController.categoryButtons", 4); // one a WordCategory (favorite, greeting, operation, custom)
             EngineHost.RegisterListSize("ObjectReferenceEffectController.objects", 4); // an effect's anchors: the victory cut-in holds the party (three and a friend)
+            // The quest's unit camera looks down on the board from 28.5 above it (the depth the board's touch reads), drawn over the scene.
+            Action<UnityEngine.Object> unitCamera = o => { var c = (Camera)o; c.transform.position = new Vector3(0f, 28.5f, 0f); c.transform.eulerAngles = new Vector3(90f, 0f, 0f); c.depth = 1f; };
+            EngineHost.RegisterSceneValues("QuestPuzzleCtrl.unitCamera", unitCamera);
+            EngineHost.RegisterSceneValues("QuestPanelCtrl.unitCamera", unitCamera);
         }
 
         static void Frame()
@@ -151,11 +157,25 @@ namespace Player
                     if (field == null) Console.WriteLine("no text field named " + (words.Length > 0 ? words[0] : ""));
                     else field.value = words[1];
                     return true;
+                case "press":
+                case "move":
+                    // NAME (where that object shows) or X Y (a screen point, from the bottom left).
+                    var xy = (parts.Length < 2 ? "" : parts[1]).Split(' ');
+                    float x, y;
+                    var at = xy.Length == 2 && float.TryParse(xy[0], out x) && float.TryParse(xy[1], out y) ? new Vector3(x, y, 0f)
+                        : Target(parts.Length < 2 ? "" : parts[1]) == null ? (Vector3?)null : ScreenPoint(Target(parts[1]));
+                    if (at == null) Console.WriteLine("no active object named " + (parts.Length < 2 ? "" : parts[1]));
+                    else if (parts[0] == "press") EngineHost.Press(at.Value);
+                    else EngineHost.Move(at.Value);
+                    return true;
+                case "release":
+                    EngineHost.Release();
+                    return true;
                 case "screen":
                     Console.Write(Screen());
                     return true;
                 default:
-                    Console.WriteLine("commands: tap NAME, type NAME TEXT, screen, frames N, quit");
+                    Console.WriteLine("commands: tap NAME, type NAME TEXT, press NAME|X Y, move NAME|X Y, release, screen, frames N, quit");
                     return true;
             }
         }
@@ -168,6 +188,18 @@ namespace Player
             var found = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(b => b.name == name.Substring(0, dot)
                 && b.GetType().GetMethod(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
             return found == null ? null : found.gameObject;
+        }
+
+        // Where the object shows on the screen: through the camera drawn last (the highest depth) of those whose view holds it.
+        public static Vector3 ScreenPoint(GameObject target)
+        {
+            var cameras = Camera.allCameras.Where(c => (c.cullingMask & (1 << target.layer)) != 0).OrderByDescending(c => c.depth);
+            foreach (var camera in cameras)
+            {
+                var view = camera.WorldToViewportPoint(target.transform.position);
+                if (view.z > 0f && view.x >= 0f && view.x <= 1f && view.y >= 0f && view.y <= 1f) return camera.WorldToScreenPoint(target.transform.position);
+            }
+            return Vector3.zero;
         }
 
         // The active widgets, one a line: each label's text, each sprite, each button (a component's OnClick handler).

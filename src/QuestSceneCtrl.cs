@@ -945,6 +945,8 @@ public class QuestSceneCtrl : BaseSceneController
 		}
 
 		this.InitializeOnAwake(info, characters, controller, resume);
+		if (par.IsTutorial) QuestTutorialManager.Instance.InvokeFirstTutorial(this.puzzleCtrl);
+		else QuestTutorialManager.Instance.InvokeTutorialByGeo(this.puzzleCtrl, info.area_id, info.stage_id, info.difficulty);
 
 		DeadCauseManager.Instance.Init(info,true);
 	}

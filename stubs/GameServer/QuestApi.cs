@@ -197,7 +197,7 @@ namespace GameServer
             });
             On("/tutorial/quest", c => {
                 // The tutorial's party of four (the quest's places): character 1 and the tutorial characters in their
-                // first job; the first stage's enemies.
+                // first job.
                 var st = c.S;
                 var guest = new Account { Name = "" };
                 var chars = st.M.Db.Query("SELECT 1 AS character_m_id, " + st.M.CharacterJobs[1][0] + " AS rarity3_job_m_id UNION ALL SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m").Select(r => {
@@ -205,7 +205,10 @@ namespace GameServer
                     ch.Jobs.Add(new JobState { JobId = ch.CurrentJob });
                     return (object)W.Character(st, guest, ch);
                 }).ToList();
-                return W.D("characters", chars, "enemy_groups", st.M.EnemyGroups(st.M.Stages.First()));
+                // Its three waves (the first tutorial's script): the first stage's two, its first wave's second enemy alone between.
+                var groups = st.M.EnemyGroups(st.M.Stages.First());
+                groups.Insert(1, W.D("enemy_list", ((List<object>)((Dictionary<string, object>)groups[0])["enemy_list"]).Skip(1).ToList()));
+                return W.D("characters", chars, "enemy_groups", groups);
             });
         }
 

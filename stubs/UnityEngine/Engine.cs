@@ -19,6 +19,14 @@ namespace UnityEngine
         // Sets how many entries a serialized list of references ("Class.field") holds, as its scene file would.
         public static void RegisterListSize(string field, int size) { Engine.listSizes[field] = size; }
 
+        // Sets up the placeholder that fills a serialized field ("Class.field") as its scene file would (its place, its camera).
+        public static void RegisterSceneValues(string field, Action<Object> set) { Engine.sceneValues[field] = set; }
+
+        // The first mouse button (a finger) goes down at a screen point in the next frame, moves, and is lifted in the frame after.
+        public static void Press(Vector3 screenPoint) { Input.pointer = screenPoint; Input.downFrame = Time.frameCount + 1; }
+        public static void Move(Vector3 screenPoint) { Input.pointer = screenPoint; }
+        public static void Release() { Input.upFrame = Math.Max(Time.frameCount, Input.downFrame) + 1; }
+
         // Runs one frame (1/30 s of game time).
         public static void Step() { Engine.Step(); }
 
@@ -57,6 +65,7 @@ namespace UnityEngine
         static int fillBudget;
         const int FillDepth = 6, FillBudget = 2000, SceneRow = 7;
         internal static readonly Dictionary<string, int> listSizes = new Dictionary<string, int>();
+        internal static readonly Dictionary<string, Action<Object>> sceneValues = new Dictionary<string, Action<Object>>();
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -654,6 +663,8 @@ namespace UnityEngine
                             own.Add(ft);
                             Object p = Placeholder(held, f.Name, c.transform);
                             if ((object)p != null) f.SetValue(c, p);
+                            Action<Object> set;
+                            if ((object)p != null && sceneValues.TryGetValue(t.Name + "." + f.Name, out set)) set(p);
                         }
                         else if (v is System.Collections.IList && ElementType(ft) != null && typeof(Object).IsAssignableFrom(ElementType(ft)))
                         {
@@ -799,6 +810,7 @@ namespace UnityEngine
             Random.InitState(0);
             Resources.ClearCache();
             listSizes.Clear();
+            sceneValues.Clear();
             PlayerPrefs.Reload();
             EngineHost.QuitRequested = false;
         }

@@ -39,7 +39,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition { get { return pointer; } }
         public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
         public static bool mousePresent { get { return false; } }
         public static int touchCount { get { return 0; } }
@@ -62,9 +62,15 @@ namespace UnityEngine
         public static bool GetKeyUp(string name) { return false; }
         // A host tap (UICamera.Tap) presses the first button in the next frame and lifts it in the one after.
         internal static int tapFrame = -1;
-        public static bool GetMouseButton(int button) { return button == 0 && Time.frameCount == tapFrame; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && Time.frameCount == tapFrame; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == tapFrame + 1; }
+        // The host's finger (EngineHost.Press/Move/Release): down at a screen point from the next frame, up in the frame after.
+        internal static int downFrame = -1, upFrame = -1;
+        internal static Vector3 pointer;
+        public static bool GetMouseButton(int button)
+        {
+            return button == 0 && (Time.frameCount == tapFrame || (downFrame >= 0 && Time.frameCount >= downFrame && (upFrame < downFrame || Time.frameCount < upFrame)));
+        }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && (Time.frameCount == tapFrame || Time.frameCount == downFrame); }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && (Time.frameCount == tapFrame + 1 || Time.frameCount == upFrame); }
         public static float GetAxis(string axisName) { return 0f; }
         public static float GetAxisRaw(string axisName) { return 0f; }
         public static bool GetButton(string buttonName) { return false; }

@@ -34,7 +34,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time_ = 0; unscaledTime_ = 0; frameCount_ = 0; timeScale_ = 1f; levelLoadTime = 0; Input.tapFrame = -1;
+            time_ = 0; unscaledTime_ = 0; frameCount_ = 0; timeScale_ = 1f; levelLoadTime = 0; Input.tapFrame = Input.downFrame = Input.upFrame = -1; Input.pointer = Vector3.zero;
         }
     }
 }

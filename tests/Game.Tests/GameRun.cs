@@ -14,10 +14,19 @@ namespace Game.Tests
     {
         public static gameserver::GameServer.Server StartServer()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            for (int tries = 1; ; tries++)
+            {
+                var listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                try { return StartServer(port); }
+                catch (SocketException) when (tries < 3) { } // another test took the port meanwhile
+            }
+        }
+
+        static gameserver::GameServer.Server StartServer(int port)
+        {
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
             Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + port);
             EngineHost.Reset(); // PlayerPrefs from the new folder

@@ -108,6 +108,11 @@ namespace Game.Tests
                 var account = Depart(server, 3);
                 var stage = server.State.M.Stage(1, 1);
                 int coin = account.Coin, exp = account.Exp;
+                // Stage 1-1's two-colours tutorial: its two pages, then the auto button it enables again.
+                GameRun.Tap("TutorialMask(Clone).OnClickEntireMask");
+                EngineHost.Run(30);
+                GameRun.Tap("TutorialMask(Clone).OnClickEntireMask");
+                EngineHost.Run(30);
                 GameRun.Tap("autoButton.OnClickButton");
                 GameRun.Until(() => Application.loadedLevelName == "QuestResultScene" && !FadeManager.Instance.IsFade, 300);
 

@@ -9,7 +9,8 @@ namespace Game.Tests
 {
     // The boot as the player runs it: IntroScene, the master version, the client database download
     // and decrypt, the title and its login, the update download, the quest map with the header and
-    // footer, then the footer's home button to HomeScene.
+    // footer, then the footer's home button to HomeScene. These are a returning device's (past the first
+    // quest); a fresh device's title leads to the first tutorial quest first (QuestStageTests).
     [Collection("Engine")]
     public class BootTests : IDisposable
     {

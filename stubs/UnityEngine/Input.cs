@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): device input and the device itself (Input, Screen,
-// SystemInfo, on-screen keyboard, movies, cache, immediate-mode GUI, Android bridge). No device is
-// attached: nothing is pressed or touched, the screen has a fixed size, the Android bridge answers nothing.
+// SystemInfo, on-screen keyboard, movies, cache, immediate-mode GUI, Android bridge). The host's one finger
+// (a host tap, EngineHost.Press/Move/Release) is the first mouse button; no key is pressed, the screen has a
+// fixed size, the Android bridge answers nothing.
 using System;
 using System.Collections.Generic;
 

@@ -60,7 +60,7 @@ namespace Player
             { "DownloadScene", "DownloadSceneController" }, { "JobChangeScene", "JobChangeSceneController" },
             { "CharacterListScene", "CharacterListSceneController" },
             { "TutorialScenarioScene", "TutorialScenarioSceneController" },
-            { "ExchangeShopScene", "ExchangeShopSceneController" }, { "QuestClearLimitScene", "QuestClearLimitSceneController" },
+            { "ExchangeShopScene", "ExchangeShopSceneController" }, { "QuestClearLimitScene", "QuestClearLimitController" },
             { "ScenarioArchiveScene", "ScenarioArchiveSceneController" }, { "ChatCustomizeScene", "ChatCustomizeSceneController" },
         };
 
@@ -117,6 +117,7 @@ namespace Player
             EngineHost.RegisterListSize("QuestDeparturePartySelectorView.modelShowcases", 4); // and the party selector's showcase of each
             EngineHost.RegisterListSize("QuestMultiUIChatController.categoryButtons", 4); // one a WordCategory (favorite, greeting, operation, custom)
             EngineHost.RegisterListSize("ObjectReferenceEffectController.objects", 4); // an effect's anchors: the victory cut-in holds the party (three and a friend)
+            EngineHost.RegisterListSize("ResultMasterBonusController.modelContainer", 4); // the result's model places (the party and the friend)
             // The quest's unit camera looks down on the board from 28.5 above it (the depth the board's touch reads), drawn over the scene.
             Action<UnityEngine.Object> unitCamera = o => { var c = (Camera)o; c.transform.position = new Vector3(0f, 28.5f, 0f); c.transform.eulerAngles = new Vector3(90f, 0f, 0f); c.depth = 1f; };
             EngineHost.RegisterSceneValues("QuestPuzzleCtrl.unitCamera", unitCamera);

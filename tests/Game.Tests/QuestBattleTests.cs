@@ -108,6 +108,8 @@ namespace Game.Tests
                 var account = Depart(server, 3);
                 var stage = server.State.M.Stage(1, 1);
                 int coin = account.Coin, exp = account.Exp;
+                // Area 1's first stage opens its two colours tutorial: two pages, then the auto button is free.
+                for (int i = 0; i < 2; i++) { GameRun.Until(() => QuestTutorialMaskController.IsVisibleMask); GameRun.Tap("TutorialMask(Clone).OnClickEntireMask"); }
                 GameRun.Tap("autoButton.OnClickButton");
                 GameRun.Until(() => Application.loadedLevelName == "QuestResultScene" && !FadeManager.Instance.IsFade, 300);
 

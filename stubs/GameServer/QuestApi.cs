@@ -284,7 +284,8 @@ namespace GameServer
                 "achieved_mission_ids", achieved, "first_encounters", new List<object>(), "encounter_achieved_count", 0,
                 "person", W.Person(st, a), "stage_unlocked", first && next != null,
                 "next_area", first && next != null && next.AreaId != s.AreaId ? (object)next.AreaId : null,
-                "next_difficulty", first && next != null && next.AreaId != s.AreaId ? (object)next.Difficulty : null,
+                // The difficulty the area's first full clear opens in that area (hard after normal).
+                "next_difficulty", areaFirst && st.M.Stages.Any(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty + 1) ? (object)(s.Difficulty + 1) : null,
                 "last_highscore", lastHigh, "my_highscore", result.Highscore,
                 "friend_result", st.Accounts.Where(x => a.Friends.Contains(x.PersonId)).Select(x => (object)W.D("friend_person", W.SimplePerson(st, x),
                     "highscore", x.Results.Where(r => r.StageId == s.Id && r.Difficulty == s.Difficulty).Select(r => r.Highscore).FirstOrDefault())).ToList(),

@@ -52,10 +52,15 @@ namespace Game.Tests
                 var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
                 GameRun.Tap("footerController/view.OnClickHomeButton");
                 Loaded(SceneName.Home);
-                foreach (var stage in new[] { 1, 2, 3, 201, 202, 203 })
+                foreach (var stage in new[] { 1, 2, 3, 201, 202 })
                     account.Results.Add(new gameserver::GameServer.StageResult { StageId = stage, Difficulty = 1 });
                 CurrentQuest.Instance.Update(2, 203, DifficultyCode.normal);
-                QuestMapEffectManager.Instance.Update(null, (int)DifficultyCode.hard);   // as stage 203's first clear saves it
+                QuestStageEndResponse end = null;   // the last normal stage's first clear, which the result saves
+                ApiRequest.Call<QuestStageStartResponse>(new Dictionary<string, object> { { "stage_id", 203 }, { "difficulty", 1 } }, r =>
+                    ApiRequest.Call<QuestStageEndResponse>(new Dictionary<string, object> { { "result", "{}" }, { "session_id", account.SessionId } },
+                        e => end = new QuestStageEndResponse((System.Collections.IDictionary)e)));
+                GameRun.Until(() => end != null);
+                QuestMapEffectManager.Instance.Update(end.next_area, end.next_difficulty, end.stage_unlocked);
                 GameRun.Tap("footerController/view.OnClickQuestButton");
                 Loaded(SceneName.QuestClearLimit);
                 Assert.True(Shows("label  nextAreaLabel: Quest area lock next"));

@@ -1,4 +1,5 @@
 extern alias gameserver;
+extern alias player;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -186,6 +187,25 @@ namespace Game.Tests
                 GameRun.Until(() => puzzle.isMyTurn && puzzle.UnitCtrl.CharacterUnits.IndexOf(puzzle.UnitCtrl.GetCurrentTurnCharacter()) % 2 == 1 && puzzle.InTurn, 60);
                 int hp = puzzle.EnemyCtrl.AllEnemies.SelectMany(w => w).Sum(e => e.Data.CurrentHP);
                 GameRun.Until(() => puzzle.EnemyCtrl.AllEnemies.SelectMany(w => w).Sum(e => e.Data.CurrentHP) < hp, 30);
+            }
+        }
+
+        [Fact]
+        public void TheHostsRetireFailsTheMultiQuestOnTheServerAndReturnsToTheMap()
+        {
+            using (var server = LoggedIn())
+            {
+                StartWithAFriend(server);
+                var offer = server.State.Multi.Values.Single();
+                // On the host's turn, the pause popup's retire, confirmed, leaves the room and fails the quest on the server.
+                var puzzle = UnityEngine.Object.FindObjectOfType<QuestMultiPuzzleCtrl>();
+                GameRun.Until(() => puzzle.Wave == 1 && puzzle.isMyTurn && puzzle.InTurn, 60);
+                GameRun.Tap("uiView.OnClickPause");
+                GameRun.Tap("PausePopup(Clone).OnClickRetire");
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade, 60);
+                Assert.True(offer.Ended);
+                Assert.False(PhotonNetwork.inRoom);
             }
         }
 

@@ -195,7 +195,10 @@ namespace GameServer
             On("/multiquest/stage_start", c => {
                 var m = MultiOf(c);
                 if (m.Started) { throw new ApiException(ErrorCode.MULTIQUEST_STARTED); }
-                foreach (var id in c.Longs("party_ids")) { if (!m.Members.Contains((int)id) && c.S.Person((int)id) != null) { m.Members.Add((int)id); } }
+                foreach (var id in c.Longs("party_ids")) {
+                    var owner = c.S.Accounts.FirstOrDefault(x => x.Parties.Any(p => p.Id == id));
+                    if (owner != null && !m.Members.Contains(owner.PersonId)) { m.Members.Add(owner.PersonId); }
+                }
                 if (!m.Members.Contains(c.A.PersonId)) { m.Members.Add(c.A.PersonId); }
                 int stamina = c.S.StaminaNow(c.A);
                 if (stamina < StaminaPerStage) { throw new ApiException(ErrorCode.STAMINA_NOT_ENOUGH); }

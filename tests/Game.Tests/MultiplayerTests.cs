@@ -1,5 +1,4 @@
 extern alias gameserver;
-extern alias player;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,12 +51,13 @@ namespace Game.Tests
         {
             var party = User.Instance.PersonInfo.CurrentParty;
             var friend = User.Instance.PersonInfo.ToMultiPerson();
-            friend.Id = server.State.Accounts[0].PersonId;
+            var account = server.State.Accounts[0];
+            friend.Id = account.PersonId;
             var first = party.characters[1].ToMultiCharacter();
             var second = party.characters[0].ToMultiCharacter();
             first.StackId += 1000; // the friend's own characters
             second.StackId += 1000;
-            return new PhotonPlayerProperty(friend, first, second, party.id).Serialize();
+            return new PhotonPlayerProperty(friend, first, second, account.Parties[0].Id).Serialize();
         }
 
         /// <summary>A room for stage 1 hosted in the Photon cloud by another device's player.</summary>
@@ -165,6 +165,7 @@ namespace Game.Tests
                 // Every wave has fallen; the host's clear ended the multi quest on the server with its rewards.
                 Assert.Equal(new[] { me.PersonId, server.State.Accounts[0].PersonId }, puzzle.ClearedPersonIds);
                 Assert.True(offer.Ended);
+                Assert.Equal(new[] { me.PersonId, server.State.Accounts[0].PersonId }, offer.Members);
                 Assert.Equal(coin + offer.Stage.Coin, me.Coin);
                 Assert.Equal(items + 1, me.Items[offer.Stage.DropItemId]);
             }

@@ -168,6 +168,18 @@ namespace Game.Tests
                 Assert.Equal(new[] { me.PersonId, server.State.Accounts[0].PersonId }, offer.Members);
                 Assert.Equal(coin + offer.Stage.Coin, me.Coin);
                 Assert.Equal(items + 1, me.Items[offer.Stage.DropItemId]);
+
+                // Taps step through the result to the friend met there, whose button leads to the map.
+                var result = UnityEngine.Object.FindObjectOfType<QuestResultSceneController>();
+                for (int i = 0; i < 20 && result.State != QuestResultSceneController.ResultState.FriendRequest; i++)
+                {
+                    EngineHost.Run(60);
+                    if (result.State != QuestResultSceneController.ResultState.FriendRequest) GameRun.Tap("QuestResultScene.OnClickScreen");
+                }
+                Assert.Equal(server.State.Accounts[0].Name, BootTests.Label("nameLabel"));
+                GameRun.Tap("friendRequestController.OnClickButton");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
+                Assert.Equal(me.Coin.ToString(), BootTests.Label("coinLabel"));
             }
         }
 

@@ -51,12 +51,13 @@ namespace Game.Tests
         {
             var party = User.Instance.PersonInfo.CurrentParty;
             var friend = User.Instance.PersonInfo.ToMultiPerson();
-            friend.Id = server.State.Accounts[0].PersonId;
+            var account = server.State.Accounts[0];
+            friend.Id = account.PersonId;
             var first = party.characters[1].ToMultiCharacter();
             var second = party.characters[0].ToMultiCharacter();
             first.StackId += 1000; // the friend's own characters
             second.StackId += 1000;
-            return new PhotonPlayerProperty(friend, first, second, party.id).Serialize();
+            return new PhotonPlayerProperty(friend, first, second, account.Parties[0].Id).Serialize();
         }
 
         /// <summary>A room for stage 1 hosted in the Photon cloud by another device's player.</summary>
@@ -164,8 +165,21 @@ namespace Game.Tests
                 // Every wave has fallen; the host's clear ended the multi quest on the server with its rewards.
                 Assert.Equal(new[] { me.PersonId, server.State.Accounts[0].PersonId }, puzzle.ClearedPersonIds);
                 Assert.True(offer.Ended);
+                Assert.Equal(new[] { me.PersonId, server.State.Accounts[0].PersonId }, offer.Members);
                 Assert.Equal(coin + offer.Stage.Coin, me.Coin);
                 Assert.Equal(items + 1, me.Items[offer.Stage.DropItemId]);
+
+                // Taps step through the result to the friend met there, whose button leads to the map.
+                var result = UnityEngine.Object.FindObjectOfType<QuestResultSceneController>();
+                for (int i = 0; i < 20 && result.State != QuestResultSceneController.ResultState.FriendRequest; i++)
+                {
+                    EngineHost.Run(60);
+                    if (result.State != QuestResultSceneController.ResultState.FriendRequest) GameRun.Tap("QuestResultScene.OnClickScreen");
+                }
+                Assert.Equal(server.State.Accounts[0].Name, BootTests.Label("nameLabel"));
+                GameRun.Tap("friendRequestController.OnClickButton");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
+                Assert.Equal(me.Coin.ToString(), BootTests.Label("coinLabel"));
             }
         }
 
@@ -186,6 +200,25 @@ namespace Game.Tests
                 GameRun.Until(() => puzzle.isMyTurn && puzzle.UnitCtrl.CharacterUnits.IndexOf(puzzle.UnitCtrl.GetCurrentTurnCharacter()) % 2 == 1 && puzzle.InTurn, 60);
                 int hp = puzzle.EnemyCtrl.AllEnemies.SelectMany(w => w).Sum(e => e.Data.CurrentHP);
                 GameRun.Until(() => puzzle.EnemyCtrl.AllEnemies.SelectMany(w => w).Sum(e => e.Data.CurrentHP) < hp, 30);
+            }
+        }
+
+        [Fact]
+        public void TheHostsRetireFailsTheMultiQuestOnTheServerAndReturnsToTheMap()
+        {
+            using (var server = LoggedIn())
+            {
+                StartWithAFriend(server);
+                var offer = server.State.Multi.Values.Single();
+                // On the host's turn, the pause popup's retire, confirmed, leaves the room and fails the quest on the server.
+                var puzzle = UnityEngine.Object.FindObjectOfType<QuestMultiPuzzleCtrl>();
+                GameRun.Until(() => puzzle.Wave == 1 && puzzle.isMyTurn && puzzle.InTurn, 60);
+                GameRun.Tap("uiView.OnClickPause");
+                GameRun.Tap("PausePopup(Clone).OnClickRetire");
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade, 60);
+                Assert.True(offer.Ended);
+                Assert.False(PhotonNetwork.inRoom);
             }
         }
 

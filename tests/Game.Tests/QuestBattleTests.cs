@@ -63,13 +63,13 @@ namespace Game.Tests
             return new QuestEnemyAction { trigger = trigger, trigger_value = triggerValue };
         }
 
-        /// <summary>Boots to the quest map with a party of that many (the main character and others), departs with
+        /// <summary>Boots to the quest map with a party of three (the main character and two others), departs with
         /// the first helper into the first stage and waits for its first wave.</summary>
-        static gameserver::GameServer.Account Depart(gameserver::GameServer.Server server, int partySize)
+        static gameserver::GameServer.Account Depart(gameserver::GameServer.Server server)
         {
             var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
             var state = server.State;
-            foreach (var id in state.M.CharacterJobs.Keys.Where(k => k != state.M.MainCharacterId).Take(partySize - 1))
+            foreach (var id in state.M.CharacterJobs.Keys.Where(k => k != state.M.MainCharacterId).Take(2))
             {
                 var chara = state.AddCharacter(account, id, state.M.CharacterJobs[id][0]);
                 account.Parties[0].Members.Add(new gameserver::GameServer.PartyMember { StackId = chara.StackId, JobId = chara.CurrentJob });
@@ -105,15 +105,17 @@ namespace Game.Tests
         {
             using (var server = GameRun.StartServer())
             {
-                var account = Depart(server, 3);
+                var account = Depart(server);
                 var stage = server.State.M.Stage(1, 1);
-                int coin = account.Coin, exp = account.Exp;
+                int coin = account.Coin, exp = account.Exp, items;
+                account.Items.TryGetValue(stage.DropItemId, out items);
                 GameRun.Tap("autoButton.OnClickButton");
                 GameRun.Until(() => Application.loadedLevelName == "QuestResultScene" && !FadeManager.Instance.IsFade, 300);
 
                 // The server's stage end: the person's coin and exp, the stage cleared and the next one open.
                 Assert.Equal(coin + stage.Coin, account.Coin);
                 Assert.Equal(exp + stage.PersonExp, account.Exp);
+                Assert.Equal(items + 1, account.Items[stage.DropItemId]);
                 Assert.Contains(account.Results, r => r.StageId == stage.Id && r.Difficulty == stage.Difficulty);
 
                 // Taps step through the rewards, the score and the missions to the helper, whose button leads to the map.
@@ -126,6 +128,24 @@ namespace Game.Tests
                 GameRun.Tap("friendRequestController.OnClickButton");
                 GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
                 Assert.Equal(account.Coin.ToString(), BootTests.Label("coinLabel"));
+            }
+        }
+
+        [Fact]
+        public void ADefeatedPartyRetiresAndTheServerIsToldTheStageFailed()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = Depart(server);
+                var units = UnityEngine.Object.FindObjectOfType<QuestPuzzleCtrl>().UnitCtrl.CharacterUnits;
+                units[0].Damage(QuestDamageManager.Instance.BattleInfo.TotalHP, null);   // a hit of the party's whole HP
+                GameRun.Tap("StoneUseConfirmPopup(Clone).OnClickNo");   // no continue: the retire confirmation
+                GameRun.Tap("ConfirmRetiredPopup(Clone).OnClickAccept");
+                GameRun.Until(() => account.Progress == null);   // the server's stage failed
+                GameRun.Until(() => BootTests.Label("message") == "Quest dead reason single play");   // the defeat's tip, then the map
+                GameRun.Tap("Toast(Clone).OnClickScreen");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
+                Assert.Empty(account.Results);
             }
         }
 

@@ -109,6 +109,11 @@ namespace Game.Tests
                 var stage = server.State.M.Stage(1, 1);
                 int coin = account.Coin, exp = account.Exp, items;
                 account.Items.TryGetValue(stage.DropItemId, out items);
+                // The first stage's two-colours tutorial: two hints, the second pointing at the auto button.
+                GameRun.Tap("TutorialMask(Clone).OnClickEntireMask");
+                EngineHost.Run(30);
+                GameRun.Tap("TutorialMask(Clone).OnClickEntireMask");
+                EngineHost.Run(30);
                 GameRun.Tap("autoButton.OnClickButton");
                 GameRun.Until(() => Application.loadedLevelName == "QuestResultScene" && !FadeManager.Instance.IsFade, 300);
 

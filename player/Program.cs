@@ -122,6 +122,9 @@ namespace Player
             Action<UnityEngine.Object> unitCamera = o => { var c = (Camera)o; c.transform.position = new Vector3(0f, 28.5f, 0f); c.transform.eulerAngles = new Vector3(90f, 0f, 0f); c.depth = 1f; };
             EngineHost.RegisterSceneValues("QuestPuzzleCtrl.unitCamera", unitCamera);
             EngineHost.RegisterSceneValues("QuestPanelCtrl.unitCamera", unitCamera);
+            EngineHost.RegisterSceneValues("QuestUICtrl.dropItemCounter", o => ((Component)o).GetComponentInChildren<UILabel>().text = "0"); // the drops' count starts at 0
+            // The result's slide tells its scene when it ends.
+            EngineHost.RegisterSceneValues("QuestResultSceneController.slideTransition", o => { var s = (SlideTransition)o; s.Behaviour = s.transform.parent.GetComponent<QuestResultSceneController>(); s.EndEventName = "OnEndSlide"; });
         }
 
         static void Frame()

@@ -453,7 +453,6 @@ public partial class QuestResultSceneController : BaseSceneController
 
         this.response = ApplicationCache.Instance.Get<QuestClearResponse> (ClearResponseCacheKey);
         ApplicationCache.Instance.Remove (ClearResponseCacheKey);
-        slideTransition.Behaviour = this; slideTransition.EndEventName = "OnEndSlide"; // as the scene file wires the slide's end
 
         QuestStageConstMaster questStageConstMaster = null;
         

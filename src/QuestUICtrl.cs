@@ -872,7 +872,6 @@ public class QuestUICtrl : MonoBehaviour
     private void Start()
     {
         manaburstGauge.UpdateManaburstStatus(0.0f);
-        dropItemCounter.Text = "0"; // the scene file's count
 
         manaburstGaugePosition = manaburstGauge.GetComponentInChildren<UIRect>().GetNGUIScreenPosition();
 

@@ -676,7 +676,10 @@ namespace UnityEngine
                             {
                                 if (Object.IsAlive(items[i] as Object)) continue;
                                 fillBudget--;
+                                var outer = new Dictionary<Type, Object>(fillShared); // each element holds its own parts, as a list's entries do
                                 items[i] = Placeholder(ElementType(ft), f.Name + i, c.transform);
+                                fillShared.Clear();
+                                foreach (var kv in outer) fillShared[kv.Key] = kv.Value;
                             }
                         }
                         else if (v != null) continue;

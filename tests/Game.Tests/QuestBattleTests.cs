@@ -123,15 +123,18 @@ namespace Game.Tests
                 Assert.Equal(items + 1, account.Items[stage.DropItemId]);
                 Assert.Contains(account.Results, r => r.StageId == stage.Id && r.Difficulty == stage.Difficulty);
 
-                // Taps step through the rewards, the score and the missions to the helper, whose button leads to the map.
+                // Taps step through the rewards, the score and the missions to the helper: a friend request, then the map.
                 var result = UnityEngine.Object.FindObjectOfType<QuestResultSceneController>();
                 TapUntil(() => result.State == QuestResultSceneController.ResultState.RewordEnd);
                 Assert.True(Shows("label  getExpLabel: " + stage.PersonExp));
                 Assert.True(Shows("label  coinLabel: " + stage.Coin));
                 TapUntil(() => result.State == QuestResultSceneController.ResultState.FriendRequest);
                 Assert.True(Shows("label  highScoreLabel: " + account.Results[0].Highscore));
+                GameRun.Tap("listController0");   // the helper chosen for a friend request
                 GameRun.Tap("friendRequestController.OnClickButton");
+                GameRun.Tap("CommonPopup(Clone).OnClickMiddle");
                 GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
+                Assert.Contains(server.State.Accounts.First(a => a.Name == "Alda").PersonId, account.Friends);   // a resident player accepts at once
                 Assert.Equal(account.Coin.ToString(), BootTests.Label("coinLabel"));
             }
         }

@@ -106,11 +106,13 @@ namespace GameServer
             var a = new Account { PersonId = 100001 + Accounts.Count, Name = name, Coin = 10000, Stone = 50, Medal = 0,
                 CreatedAt = Now, LastLoginAt = Now, Stamina = M.StaminaMax, MaxPercent = 100, MaxChains = 10, MaxPanels = 10 };
             Accounts.Add(a);
-            var main = AddCharacter(a, M.MainCharacterId, M.CharacterJobs[M.MainCharacterId][0]);
-            // Every party holds at least its leader (a party screen shows its first member): the main character.
+            // A party is three (the quest's places and the party screens have no empty place): the main character and the
+            // first two of the tutorial quest's characters.
+            var members = new[] { M.MainCharacterId }.Concat(M.Db.Query("SELECT character_m_id FROM tutorial_character_m ORDER BY character_m_id LIMIT 2")
+                .Select(r => Masters.I(r["character_m_id"]))).Select(id => AddCharacter(a, id, M.CharacterJobs[id][0])).ToList();
             for (int page = 1; page <= 3; page++) {
                 var party = new Party { Id = NextId(), PageId = page };
-                party.Members.Add(new PartyMember { StackId = main.StackId, JobId = main.CurrentJob });
+                foreach (var m in members) party.Members.Add(new PartyMember { StackId = m.StackId, JobId = m.CurrentJob });
                 a.Parties.Add(party);
             }
             a.CurrentPartyId = a.Parties[0].Id;

@@ -286,15 +286,15 @@ namespace Game.Tests
             {
                 a.Results.Add(new gameserver::GameServer.StageResult { StageId = 101, Difficulty = 1 });   // mission 1: clear a stage
                 Go<MissionBingoSceneController>(SceneName.MissionBingo);
-                Assert.Equal("10", Label("challengePointLabel"));
+                Assert.Equal("20", Label("challengePointLabel"));   // and mission 2: the new account's party of three
 
                 var bingo = Find<MissionBingoViewController>("MissionBingoScene/viewController");
                 bingo.OnClickOpenPanel();
                 GameRun.Until(() => a.OpenedPanels.Count == 1);
                 var effect = Find<BingoEffectController>("effectController");
                 GameRun.Until(() => { effect.ChangeNextStateAction(); return !bingo.IsPlayingEffect; });
-                Assert.Equal("0", Label("challengePointLabel"));
-                Assert.Equal(0, a.MissionPoint);
+                Assert.Equal("10", Label("challengePointLabel"));
+                Assert.Equal(10, a.MissionPoint);
                 Assert.Equal(10500, a.Coin);
             }
         }
@@ -305,6 +305,7 @@ namespace Game.Tests
             Account a;
             using (var server = LogIn(out a))
             {
+                a.MissionDone[2] = 1;   // the party mission's points already spent
                 Go<MissionBingoSceneController>(SceneName.MissionBingo);
                 Find<MissionBingoViewController>("MissionBingoScene/viewController").OnClickOpenPanel();
 
@@ -324,11 +325,12 @@ namespace Game.Tests
                 var detail = Modal<MissionDetailSceneController>(SceneName.MissionDetail);
                 Assert.Equal(3, detail.ViewModel.MissionList.Count);
 
+                Func<string[]> progress = () => UnityEngine.Object.FindObjectsOfType<MissionDetailItemView>()
+                    .Where(v => v.gameObject.activeInHierarchy).Select(v => v.GetComponentsInChildren<UILabel>().First(l => l.name == "progressLabel").text).ToArray();
                 Find<MissionDetailView>("MissionDetailScene/view").OnClickClear();
-                Assert.Equal("1 / 1", Label("progressLabel"));
+                Assert.Equal(new[] { "1 / 1", "2 / 2" }, progress());   // a stage cleared, a party of two (a new account's is three)
                 Find<MissionDetailView>("MissionDetailScene/view").OnClickNormal();
-                Assert.Equal(new[] { "1 / 2", "0 / 1" }, UnityEngine.Object.FindObjectsOfType<MissionDetailItemView>()
-                    .Where(v => v.gameObject.activeInHierarchy).Select(v => v.GetComponentsInChildren<UILabel>().First(l => l.name == "progressLabel").text));
+                Assert.Equal(new[] { "0 / 1" }, progress());
             }
         }
 

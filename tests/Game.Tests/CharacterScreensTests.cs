@@ -54,6 +54,16 @@ namespace Game.Tests
             ((JobTreeCommand)typeof(JobTreeSceneController).GetField("command", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene)).UpdateSelectJob(job);
         }
 
+        // A tap on the main character's item of the character list (the party's three are listed).
+        static void ChooseMainCharacter()
+        {
+            var chara = typeof(CharacterListItemController).GetField("chara", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Func<CharacterListItemController> main = () => UnityEngine.Object.FindObjectsOfType<CharacterListItemController>()
+                .FirstOrDefault(i => { var c = (Peldaria.PersonCharacter)chara.GetValue(i); return c != null && c.character_m_id == 1; });
+            GameRun.Until(() => !FadeManager.Instance.IsFade && main() != null);
+            main().OnClickMySelf();
+        }
+
         static string Screen() { return player::Player.Program.Screen(); }
 
         static void Powerup(int items)
@@ -187,7 +197,7 @@ namespace Game.Tests
                 Goto("OnClickCharacterButton", "CharacterListScene");
                 Assert.Contains("charaName: " + account.Name, Screen());
 
-                Tap("CharacterListItem(Clone).OnClickMySelf");
+                ChooseMainCharacter();
                 GameRun.Until(() => Application.loadedLevelName == "JobTreeScene" && !FadeManager.Instance.IsFade);
                 Assert.Contains("jobName: Job name 301", Screen());
 
@@ -210,7 +220,7 @@ namespace Game.Tests
                     server.State.AddItem(a, 10, 2);
                 });
                 Goto("OnClickCharacterButton", "CharacterListScene");
-                Tap("CharacterListItem(Clone).OnClickMySelf");
+                ChooseMainCharacter();
                 GameRun.Until(() => Application.loadedLevelName == "JobTreeScene" && !FadeManager.Instance.IsFade);
 
                 SelectJob(201);
@@ -239,7 +249,7 @@ namespace Game.Tests
                     j.Exp = server.State.M.TotalExp(40);
                 });
                 Goto("OnClickCharacterButton", "CharacterListScene");
-                Tap("CharacterListItem(Clone).OnClickMySelf");
+                ChooseMainCharacter();
                 GameRun.Until(() => Application.loadedLevelName == "JobTreeScene" && !FadeManager.Instance.IsFade);
                 SelectJob(401);
                 Tap("evolveConfirmView.OnPositiveBtn");

@@ -22,16 +22,7 @@ namespace Game.Tests
         {
             using (var server = GameRun.StartServer())
             {
-                var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
-                var state = server.State;
-                foreach (var id in state.M.CharacterJobs.Keys.Where(k => k != state.M.MainCharacterId).Take(2))
-                {
-                    var chara = state.AddCharacter(account, id, state.M.CharacterJobs[id][0]);
-                    account.Parties[0].Members.Add(new gameserver::GameServer.PartyMember { StackId = chara.StackId, JobId = chara.CurrentJob });
-                }
-                bool done = false;
-                ApiRequest.Login(() => done = true);   // the full party of three, as the party edit leaves it
-                GameRun.Until(() => done);
+                var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);   // a new account's party of three
                 GameRun.Tap("stageButtons0.OnStageClick");
                 GameRun.Until(() => UnityEngine.Object.FindObjectOfType<QuestStageBottomPopupView>() != null);
                 UnityEngine.Object.FindObjectOfType<QuestStageBottomPopupView>().OnSoloBtn();

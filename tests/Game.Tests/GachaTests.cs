@@ -1,6 +1,7 @@
 extern alias gameserver;
 extern alias player;
 using System;
+using System.Linq;
 using Jalvezo.Common;
 using UnityEngine;
 using Xunit;
@@ -45,6 +46,9 @@ namespace Game.Tests
 
         static bool Shows(string line) { return player::Player.Program.Screen().Contains(line); }
 
+        // The characters' jobs drawn so far on the server: a job counts its luck (one when new, one more each time it is drawn again).
+        static int Drawn(gameserver::GameServer.Account a) { return a.Characters.Sum(c => c.Jobs.Sum(j => j.Luck)); }
+
         [Fact]
         public void ACharacterDrawSpendsStonesAddsTheCharacterAndPlaysTheSingleEffect()
         {
@@ -53,13 +57,14 @@ namespace Game.Tests
                 var account = Boot(server);
                 Gacha(GachaSelectSceneController.Target.Character, SceneName.CharacterGacha);
                 Assert.True(Shows("label  stoneLabel: 50"));
+                int drawn = Drawn(account);
 
                 GameRun.Tap("viewController.OnClickCharacterSingleGacha");
                 GameRun.Tap("StoneUseConfirmPopup(Clone).OnClickYes");
                 GameRun.Until(() => GameObject.Find(SceneName.CharacterGachaSingleEffect) != null && !FadeManager.Instance.IsFade);
-                Assert.Equal(2, account.Characters.Count);
+                Assert.Equal(drawn + 1, Drawn(account));
                 Assert.Equal(45, account.Stone);
-                Assert.Equal(2, User.Instance.Characters.Count);
+                Assert.Equal(account.Characters.Count, User.Instance.Characters.Count);
 
                 // A tap skips the summoning, a second the reveal; then the effect closes.
                 GameRun.Tap(SceneName.CharacterGachaSingleEffect);
@@ -79,6 +84,7 @@ namespace Game.Tests
             {
                 var account = Boot(server);
                 account.Stone = 3;
+                int drawn = Drawn(account);
                 LogIn();
                 Gacha(GachaSelectSceneController.Target.Character, SceneName.CharacterGacha);
 
@@ -86,7 +92,7 @@ namespace Game.Tests
                 EngineHost.Run(2);
                 Assert.True(Shows("Common error lack stone"));
                 Assert.Null(GameObject.Find("StoneUseConfirmPopup(Clone)"));
-                Assert.Single(account.Characters);
+                Assert.Equal(drawn, Drawn(account));
                 GameRun.Tap("CommonPopup(Clone).OnClickLeft");
             }
         }
@@ -98,6 +104,7 @@ namespace Game.Tests
             {
                 var account = Boot(server);
                 server.State.AddItem(account, 20, 1);
+                int drawn = Drawn(account);
                 LogIn();
                 Gacha(GachaSelectSceneController.Target.Character, SceneName.CharacterGacha);
 
@@ -106,7 +113,7 @@ namespace Game.Tests
                 GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
                 GameRun.Until(() => GameObject.Find(SceneName.CharacterGachaSingleEffect) != null);
                 Assert.False(account.Items.ContainsKey(20));
-                Assert.Equal(2, account.Characters.Count);
+                Assert.Equal(drawn + 1, Drawn(account));
             }
         }
 

@@ -27,20 +27,11 @@ namespace Game.Tests
             Photon.PhotonCloud.Reset();
         }
 
-        /// <summary>Boots to the quest map, gives the account a second party member on the server (multiplayer
-        /// sends two characters) and logs in again so the game reads it.</summary>
+        /// <summary>Boots to the quest map (a new account's party of three; multiplayer sends the first two).</summary>
         static gameserver::GameServer.Server LoggedIn()
         {
             var server = GameRun.StartServer();
-            var account = BootTests.BootToTheMenuSet(server);
-            var state = server.State;
-            int charaId = 0;
-            foreach (var id in state.M.CharacterJobs.Keys) if (id != state.M.MainCharacterId) { charaId = id; break; }
-            var chara = state.AddCharacter(account, charaId, state.M.CharacterJobs[charaId][0]);
-            account.Parties[0].Members.Add(new gameserver::GameServer.PartyMember { StackId = chara.StackId, JobId = chara.CurrentJob });
-            bool done = false;
-            ApiRequest.Login(() => done = true);
-            GameRun.Until(() => done);
+            BootTests.BootToTheMenuSet(server);
             return server;
         }
 

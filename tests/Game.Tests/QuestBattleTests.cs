@@ -63,20 +63,11 @@ namespace Game.Tests
             return new QuestEnemyAction { trigger = trigger, trigger_value = triggerValue };
         }
 
-        /// <summary>Boots to the quest map with a party of three (the main character and two others), departs with
+        /// <summary>Boots to the quest map with the new account's party of three, departs with
         /// the first helper into the first stage and waits for its first wave.</summary>
         static gameserver::GameServer.Account Depart(gameserver::GameServer.Server server)
         {
             var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
-            var state = server.State;
-            foreach (var id in state.M.CharacterJobs.Keys.Where(k => k != state.M.MainCharacterId).Take(2))
-            {
-                var chara = state.AddCharacter(account, id, state.M.CharacterJobs[id][0]);
-                account.Parties[0].Members.Add(new gameserver::GameServer.PartyMember { StackId = chara.StackId, JobId = chara.CurrentJob });
-            }
-            bool done = false;
-            ApiRequest.Login(() => done = true);
-            GameRun.Until(() => done);
             GameRun.Tap("stageButtons0.OnStageClick");
             GameRun.Until(() => UnityEngine.Object.FindObjectOfType<Jalvezo.Common.QuestStageBottomPopupView>() != null);
             UnityEngine.Object.FindObjectOfType<Jalvezo.Common.QuestStageBottomPopupView>().OnSoloBtn();

@@ -206,7 +206,8 @@ namespace Player
             return Vector3.zero;
         }
 
-        // The active widgets, one a line: each label's text, each sprite, each button (a component's OnClick handler).
+        // The active widgets, one a line: each label's text, each sprite, each button (a component's OnClick, OnTouch, On...Btn
+        // or On...Button handler, the names the scene files wire buttons to).
         public static string Screen()
         {
             var text = new System.Text.StringBuilder();
@@ -218,7 +219,8 @@ namespace Player
             foreach (var slider in UnityEngine.Object.FindObjectsOfType<UISlider>()) text.AppendLine("slider " + slider.name + ": " + slider.value);
             foreach (var behaviour in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>())
                 foreach (var click in behaviour.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .Where(m => m.Name.StartsWith("OnClick") && m.GetParameters().Length == 0).Select(m => m.Name).Distinct())
+                    .Where(m => m.GetParameters().Length == 0 && (m.Name.StartsWith("OnClick") || m.IsPublic && m.Name.StartsWith("On")
+                        && (m.Name.StartsWith("OnTouch") || m.Name.EndsWith("Btn") || m.Name.EndsWith("Button")))).Select(m => m.Name).Distinct())
                     text.AppendLine("button " + behaviour.name + (click == "OnClick" ? "" : "." + click));
             return text.ToString();
         }

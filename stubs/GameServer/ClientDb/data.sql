@@ -182,7 +182,7 @@ INSERT INTO effect_path_tree_m (id, category1, category2) VALUES (1, 'effect', '
 INSERT INTO effect_path_tree_m (id, category1, category2) VALUES (103, 'effect', 'skill'), (106, 'effect', 'unit'), (107, 'effect', 'quest'), (109, 'effect', 'panel'), (110, 'effect', 'ui'), (203, 'effect', 'gacha'), (208, 'effect', 'result');
 INSERT INTO sns_share_word_m (id, share_type, platform, share_word, graphic) VALUES (1, 1, 1, 'SNS_SHARE_WORD_1', 'share_1');
 INSERT INTO tutorial_dialog_m (id, type, title, sub_title, description, prefab, next_id) VALUES (1, 1, 'TUTORIAL_DIALOG_TITLE_1', 'TUTORIAL_DIALOG_SUBTITLE_1', 'TUTORIAL_DIALOG_DESCRIPTION_1', 'TutorialDialog', 0);
-INSERT INTO tutorial_screen_m (id, phase, mark_key, description, tap_kind, for_return, next_id) VALUES (1, 1, 'home_quest', 'TUTORIAL_SCREEN_1', 1, 0, 0);
+INSERT INTO tutorial_screen_m (id, phase, mark_key, description, tap_kind, for_return, next_id) VALUES (1, 1, 'QuestHelperTarget', 'TUTORIAL_SCREEN_1', 1, 0, 0);
 
 -- Dictionary texts: every DictionaryKeys key and the keys named above, in plain words.
 INSERT INTO dictionary_m (common_keyword, en, ja) VALUES

@@ -164,11 +164,13 @@ namespace Player
                 case "press":
                 case "move":
                     // NAME (where that object shows) or X Y (a screen point, from the bottom left).
-                    var xy = (parts.Length < 2 ? "" : parts[1]).Split(' ');
+                    var where = parts.Length < 2 ? "" : parts[1];
+                    var xy = where.Split(' ');
                     float x, y;
-                    var at = xy.Length == 2 && float.TryParse(xy[0], out x) && float.TryParse(xy[1], out y) ? new Vector3(x, y, 0f)
-                        : Target(parts.Length < 2 ? "" : parts[1]) == null ? (Vector3?)null : ScreenPoint(Target(parts[1]));
-                    if (at == null) Console.WriteLine("no active object named " + (parts.Length < 2 ? "" : parts[1]));
+                    Vector3? at = null;
+                    if (xy.Length == 2 && float.TryParse(xy[0], out x) && float.TryParse(xy[1], out y)) at = new Vector3(x, y, 0f);
+                    else { var pressed = Target(where); if (pressed != null) at = ScreenPoint(pressed); }
+                    if (at == null) Console.WriteLine("no active object named " + where);
                     else if (parts[0] == "press") EngineHost.Press(at.Value);
                     else EngineHost.Move(at.Value);
                     return true;

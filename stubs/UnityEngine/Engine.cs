@@ -676,10 +676,7 @@ namespace UnityEngine
                             {
                                 if (Object.IsAlive(items[i] as Object)) continue;
                                 fillBudget--;
-                                var outer = new Dictionary<Type, Object>(fillShared); // each element holds its own parts, as a list's entries do
-                                items[i] = Placeholder(ElementType(ft), f.Name + i, c.transform);
-                                fillShared.Clear();
-                                foreach (var kv in outer) fillShared[kv.Key] = kv.Value;
+                                items[i] = EntryPlaceholder(ElementType(ft), f.Name + i, c.transform);
                             }
                         }
                         else if (v != null) continue;
@@ -692,14 +689,7 @@ namespace UnityEngine
                             int size;
                             // A list of references holds as many blank slots as the host says the scene file fills.
                             if (listSizes.TryGetValue(t.Name + "." + f.Name, out size))
-                                for (int i = 0; i < size; i++)
-                                {
-                                    // Each entry is its own copy (a prefab's row): it holds its own parts, not its siblings'.
-                                    var outer = new Dictionary<Type, Object>(fillShared);
-                                    list.Add(Placeholder(et, f.Name + i, c.transform));
-                                    fillShared.Clear();
-                                    foreach (var kv in outer) fillShared[kv.Key] = kv.Value;
-                                }
+                                for (int i = 0; i < size; i++) list.Add(EntryPlaceholder(et, f.Name + i, c.transform));
                             // A row of engine or UI objects (points, toggles, textures, cursors, stars): a scene file holds one
                             // a slot, each under its own holder.
                             else if (c.m_GameObject.m_IsPlaceholder && et.Assembly == StubsAssembly && typeof(Object).IsAssignableFrom(et))
@@ -714,6 +704,16 @@ namespace UnityEngine
                 }
             }
             finally { fillStack.Remove(type); }
+        }
+
+        // An entry of an array or list is its own copy (a prefab's row): it holds its own parts, not its siblings'.
+        static Object EntryPlaceholder(Type type, string name, Transform parent)
+        {
+            var outer = new Dictionary<Type, Object>(fillShared);
+            var entry = Placeholder(type, name, parent);
+            fillShared.Clear();
+            foreach (var kv in outer) fillShared[kv.Key] = kv.Value;
+            return entry;
         }
 
         static Type ElementType(Type t)

@@ -49,7 +49,7 @@ namespace Game.Tests
             Array.Copy(encrypted, 0, body, 16, encrypted.Length);
             File.Delete(dbPath);
 
-            int port = FreePort();
+            int port = GameRun.FreePort();
             Environment.SetEnvironmentVariable("GAME_SERVER_HOST", "127.0.0.1:" + port);
             string requested = null;
             using (var server = new HttpListener())
@@ -95,15 +95,6 @@ namespace Game.Tests
             var view = (MaintenanceView)typeof(MaintenanceSceneController).GetField("view", flags).GetValue(controller);
             var label = (UILabel)typeof(MaintenanceView).GetField("descriptionLabel", flags).GetValue(view);
             Assert.Equal("back at 15:00", label.text);
-        }
-
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
     }
 }

@@ -44,7 +44,6 @@ namespace Game.Tests
             Open(SceneName.GachaSelect, GachaSelectSceneController.CreateParam(target), loaded);
         }
 
-        static bool Shows(string line) { return player::Player.Program.Screen().Contains(line); }
 
         // The characters' jobs drawn so far on the server: a job counts its luck (one when new, one more each time it is drawn again).
         static int Drawn(gameserver::GameServer.Account a) { return a.Characters.Sum(c => c.Jobs.Sum(j => j.Luck)); }
@@ -56,7 +55,7 @@ namespace Game.Tests
             {
                 var account = Boot(server);
                 Gacha(GachaSelectSceneController.Target.Character, SceneName.CharacterGacha);
-                Assert.True(Shows("label  stoneLabel: 50"));
+                Assert.True(GameRun.Shows("label  stoneLabel: 50"));
                 int drawn = Drawn(account);
 
                 GameRun.Tap("viewController.OnClickCharacterSingleGacha");
@@ -73,7 +72,7 @@ namespace Game.Tests
                 EngineHost.Run(2);
                 GameRun.Tap(SceneName.CharacterGachaSingleEffect + ".OnClickClose");
                 GameRun.Until(() => GameObject.Find(SceneName.CharacterGachaSingleEffect) == null && !FadeManager.Instance.IsFade);
-                Assert.True(Shows("label  stoneLabel: 45"));
+                Assert.True(GameRun.Shows("label  stoneLabel: 45"));
             }
         }
 
@@ -90,7 +89,7 @@ namespace Game.Tests
 
                 GameRun.Tap("viewController.OnClickCharacterSingleGacha");
                 EngineHost.Run(2);
-                Assert.True(Shows("Common error lack stone"));
+                Assert.True(GameRun.Shows("Common error lack stone"));
                 Assert.Null(GameObject.Find("StoneUseConfirmPopup(Clone)"));
                 Assert.Equal(drawn, Drawn(account));
                 GameRun.Tap("CommonPopup(Clone).OnClickLeft");
@@ -124,19 +123,19 @@ namespace Game.Tests
             {
                 var account = Boot(server);
                 Gacha(GachaSelectSceneController.Target.Accessory, SceneName.AccessoryGacha);
-                Assert.True(Shows("label  priceLabel: 1000"));
+                Assert.True(GameRun.Shows("label  priceLabel: 1000"));
 
                 GameRun.Tap("AccessoryGachaScene.OnClickSingleGacha");
                 GameRun.Tap("CommonPopup(Clone).OnClickRight");
                 GameRun.Until(() => GameObject.Find(SceneName.AccessoryGachaSingleEffect) != null && !FadeManager.Instance.IsFade);
                 Assert.Single(account.Accessories);
                 Assert.Equal(9000, account.Coin);
-                Assert.True(Shows("label  title: Accessory name " + account.Accessories[0].AccessoryId));
+                Assert.True(GameRun.Shows("label  title: Accessory name " + account.Accessories[0].AccessoryId));
 
                 GameRun.Tap("view.OnTouchEffectScreen");
                 GameRun.Tap("view.OnTouchResultButton");
                 GameRun.Until(() => GameObject.Find(SceneName.AccessoryGachaSingleEffect) == null && !FadeManager.Instance.IsFade);
-                Assert.True(Shows("label  coinLabel: 9000"));
+                Assert.True(GameRun.Shows("label  coinLabel: 9000"));
             }
         }
 
@@ -155,12 +154,12 @@ namespace Game.Tests
                 EngineHost.Run(30);
                 GameRun.Tap("ListItem(Clone).OnClickItem");
                 EngineHost.Run(30);
-                Assert.True(Shows("label  mainlabel: Scenario title 1"));
+                Assert.True(GameRun.Shows("label  mainlabel: Scenario title 1"));
                 GameRun.Tap("ScenarioListItem(Clone).OnClickItem");
                 GameRun.Until(() => GameObject.Find(SceneName.Scenario) != null);
                 GameRun.Until(() => GameObject.Find(SceneName.Scenario) == null && !FadeManager.Instance.IsFade);
                 Assert.Equal(SceneName.ScenarioArchive, Application.loadedLevelName);
-                Assert.True(Shows("label  mainlabel: Scenario title 1"));
+                Assert.True(GameRun.Shows("label  mainlabel: Scenario title 1"));
             }
         }
     }

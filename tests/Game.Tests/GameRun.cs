@@ -16,11 +16,7 @@ namespace Game.Tests
         {
             for (int tries = 1; ; tries++)
             {
-                var listener = new TcpListener(IPAddress.Loopback, 0);
-                listener.Start();
-                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-                listener.Stop();
-                try { return StartServer(port); }
+                try { return StartServer(FreePort()); }
                 catch (SocketException) when (tries < 3) { } // another test took the port meanwhile
             }
         }
@@ -33,6 +29,18 @@ namespace Game.Tests
             player::Player.Program.RegisterScenes();
             return gameserver::GameServer.Server.Start(port);
         }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        // Whether the player's screen shows that line.
+        public static bool Shows(string line) { return player::Player.Program.Screen().Contains(line); }
 
         public static void Until(Func<bool> done, int seconds = 20)
         {

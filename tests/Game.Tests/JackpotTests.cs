@@ -57,7 +57,7 @@ namespace Game.Tests
         [Fact]
         public void AnApiRequestReachesTheServerAndItsHandlerRunsInTheFrameLoop()
         {
-            int port = FreePort();
+            int port = GameRun.FreePort();
             string received = null;
             using (var server = new HttpListener())
             {
@@ -151,7 +151,7 @@ namespace Game.Tests
         [Fact]
         public void AStonePurchaseThroughBillingManagerEndsUnpaid()
         {
-            int port = FreePort();
+            int port = GameRun.FreePort();
             var paths = new List<string>();
             using (var server = new HttpListener())
             {
@@ -209,15 +209,6 @@ namespace Game.Tests
                 if (!done()) Thread.Sleep(10);
             }
             Assert.True(done(), "nothing arrived within 500 frames");
-        }
-
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
         }
     }
 }

@@ -89,7 +89,6 @@ namespace Game.Tests
             Assert.True(done());
         }
 
-        static bool Shows(string line) { return player::Player.Program.Screen().Contains(line); }
 
         [Fact]
         public void AStageWonFromTheMapShowsTheServersRewardsOnItsResultAndGoesBackToTheMap()
@@ -114,10 +113,10 @@ namespace Game.Tests
                 // Taps step through the rewards, the score and the missions to the helper: a friend request, then the map.
                 var result = UnityEngine.Object.FindObjectOfType<QuestResultSceneController>();
                 TapUntil(() => result.State == QuestResultSceneController.ResultState.RewordEnd);
-                Assert.True(Shows("label  getExpLabel: " + stage.PersonExp));
-                Assert.True(Shows("label  coinLabel: " + stage.Coin));
+                Assert.True(GameRun.Shows("label  getExpLabel: " + stage.PersonExp));
+                Assert.True(GameRun.Shows("label  coinLabel: " + stage.Coin));
                 TapUntil(() => result.State == QuestResultSceneController.ResultState.FriendRequest);
-                Assert.True(Shows("label  highScoreLabel: " + account.Results[0].Highscore));
+                Assert.True(GameRun.Shows("label  highScoreLabel: " + account.Results[0].Highscore));
                 GameRun.Tap("listController0");   // the helper chosen for a friend request
                 GameRun.Tap("friendRequestController.OnClickButton");
                 GameRun.Tap("CommonPopup(Clone).OnClickMiddle");

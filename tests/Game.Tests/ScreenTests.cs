@@ -19,7 +19,6 @@ namespace Game.Tests
 
         public void Dispose() { EngineHost.Reset(); }
 
-        static bool Shows(string line) { return player::Player.Program.Screen().Contains(line); }
 
         static void Loaded(string scene)
         {
@@ -63,7 +62,7 @@ namespace Game.Tests
                 QuestMapEffectManager.Instance.Update(end.next_area, end.next_difficulty, end.stage_unlocked);
                 GameRun.Tap("footerController/view.OnClickQuestButton");
                 Loaded(SceneName.QuestClearLimit);
-                Assert.True(Shows("label  nextAreaLabel: Quest area lock next"));
+                Assert.True(GameRun.Shows("label  nextAreaLabel: Quest area lock next"));
 
                 GameRun.Tap(SceneName.QuestClearLimit + ".OnClickClose");
                 GameRun.Until(() => GameObject.Find(SceneName.QuestClearLimit) == null && !FadeManager.Instance.IsFade);
@@ -93,7 +92,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = BootToTheSpecialGacha(server);
-                GameRun.Until(() => Shows("label  characterJobName: Job name 201  Character name 4"));
+                GameRun.Until(() => GameRun.Shows("label  characterJobName: Job name 201  Character name 4"));
 
                 Draw("viewController.OnClickCharacterSingleGacha", "StoneUseConfirmPopup(Clone).OnClickYes", SceneName.CharacterGachaSingleEffect);
                 Assert.Equal(40, account.Stone);   // the special gacha's price, 10
@@ -118,7 +117,7 @@ namespace Game.Tests
 
                 GameRun.Tap(SceneName.CharacterGachaMultipleEffect + ".OnClickClose");
                 GameRun.Until(() => GameObject.Find(SceneName.CharacterGachaMultipleEffect) == null && !FadeManager.Instance.IsFade);
-                Assert.True(Shows("label  stoneLabel: 5"));
+                Assert.True(GameRun.Shows("label  stoneLabel: 5"));
             }
         }
 
@@ -139,7 +138,7 @@ namespace Game.Tests
                 GameRun.Tap("view.OnTouchEffectScreen");
                 GameRun.Tap("view.OnTouchResultButton");
                 GameRun.Until(() => GameObject.Find(SceneName.AccessoryGachaMultipleEffect) == null && !FadeManager.Instance.IsFade);
-                Assert.True(Shows("label  coinLabel: 1000"));
+                Assert.True(GameRun.Shows("label  coinLabel: 1000"));
             }
         }
 
@@ -161,15 +160,15 @@ namespace Game.Tests
                 EngineHost.Run(90);   // the greeting, after which the buttons act
                 GameRun.Tap("view.OnClickList");
                 Loaded(SceneName.AccessoryBox);
-                Assert.True(Shows("label  itemCountLabel: 2"));
+                Assert.True(GameRun.Shows("label  itemCountLabel: 2"));
 
                 GameRun.Tap("AccessoryBoxCellView(Clone).OnTouchup");   // the newest, accessory 2
-                GameRun.Until(() => Shows("label  salePriceLabel: 200"));
+                GameRun.Until(() => GameRun.Shows("label  salePriceLabel: 200"));
                 GameRun.Tap("confirmView.OnSaleBtn");
-                GameRun.Until(() => Shows("label  itemCountLabel: 1"));
+                GameRun.Until(() => GameRun.Shows("label  itemCountLabel: 1"));
                 Assert.Equal(1, account.Accessories.Single().AccessoryId);
                 Assert.Equal(10200, account.Coin);
-                Assert.True(Shows("label  personCoin: 10200"));
+                Assert.True(GameRun.Shows("label  personCoin: 10200"));
             }
         }
 

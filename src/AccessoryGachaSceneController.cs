@@ -72,6 +72,7 @@ public class AccessoryGachaSceneController : BaseSceneController
         {
             var res = new GachaPlayAccessoryResponse(response);
             User.Instance.PersonInfo.coin -= isBulk ? gacha.bulk_price : gacha.price;
+            User.Instance.Accessories.AddRange(res.accessories);
             SceneManager.UpdateHeader();
             SceneManager.OpenModalScene(isBulk ? SceneName.AccessoryGachaMultipleEffect : SceneName.AccessoryGachaSingleEffect,
                 AccessoryGachaEffectSceneController.CreateParam(res.accessories, res.new_accessory_ids));

@@ -281,12 +281,12 @@ namespace GameServer
                 var jobs = c.S.M.CharacterJobs[id];
                 // A draw gives the character's first job (the gacha shows its featured characters in their top job).
                 int job = jobs[0];
-                var drawn = new Chara { StackId = 0, CharacterId = id, CurrentJob = job, InitialJob = job };
-                drawn.Jobs.Add(new JobState { JobId = job, CreatedAt = c.S.Now });
-                got.Add(W.Character(c.S, a, drawn));
                 var chara = c.S.AddCharacter(a, id, job);
                 if (!mine.Contains(chara)) { mine.Add(chara); }
-                ((Dictionary<string, object>)got[got.Count - 1])["stack_id"] = chara.StackId;
+                // Each drawn copy is the character in the drawn job as it stands after this draw (its luck risen on a job held).
+                var drawn = new Chara { StackId = chara.StackId, CharacterId = id, CurrentJob = job, InitialJob = job };
+                drawn.Jobs.Add(chara.Jobs.First(j => j.JobId == job));
+                got.Add(W.Character(c.S, a, drawn));
                 contents.Add(c.S.M.GachaContent(g, 1, id));
             }
             History(c, g, contents);

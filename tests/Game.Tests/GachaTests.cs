@@ -77,6 +77,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATenDrawOfHeldCharactersShowsEachCopysLuckRisingFromTheHeldLuck()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var account = Boot(server);
+                foreach (var id in new[] { 4, 5 }) server.State.AddCharacter(account, id, server.State.M.CharacterJobs[id][0]);
+                foreach (var job in account.Characters.SelectMany(c => c.Jobs)) job.Luck = 3;
+                LogIn();
+                Gacha(GachaSelectSceneController.Target.Character, SceneName.CharacterGacha);
+
+                GameRun.Tap("viewController.OnClickCharacterMultipleGacha");
+                GameRun.Tap("StoneUseConfirmPopup(Clone).OnClickYes");
+                GameRun.Until(() => GameObject.Find(SceneName.CharacterGachaMultipleEffect) != null && !FadeManager.Instance.IsFade);
+                var effect = UnityEngine.Object.FindObjectOfType<CharacterGachaMultipleEffectSceneController>();
+                GameRun.Until(() => { GameRun.Tap(SceneName.CharacterGachaMultipleEffect); return effect.Ended; });
+
+                // Every gacha character is held at luck 3: each drawn copy shows 4, 5, ... up to its job's luck on the server.
+                var shown = player::Player.Program.Screen().Split('\n').Where(l => l.StartsWith("label  luck: ")).Select(l => int.Parse(l.Substring(13))).OrderBy(l => l);
+                var risen = account.Characters.SelectMany(c => c.Jobs).SelectMany(j => Enumerable.Range(4, j.Luck - 3)).OrderBy(l => l);
+                Assert.Equal(risen, shown);
+            }
+        }
+
+        [Fact]
         public void WithTooFewStonesTheDrawOffersTheStoneShopAndDrawsNothing()
         {
             using (var server = GameRun.StartServer())
@@ -116,8 +140,21 @@ namespace Game.Tests
             }
         }
 
+        // The accessory box, from home through the composition, shows that count.
+        static void Box(int count)
+        {
+            GameRun.Tap("footerController/view.OnClickHomeButton");
+            GameRun.Until(() => Application.loadedLevelName == SceneName.Home && !FadeManager.Instance.IsFade);
+            GameRun.Tap("view.OnClickAccessoryCompsition");
+            GameRun.Until(() => Application.loadedLevelName == SceneName.AccessoryComposition && !FadeManager.Instance.IsFade);
+            EngineHost.Run(90);   // the greeting, after which the buttons act
+            GameRun.Tap("view.OnClickList");
+            GameRun.Until(() => GameObject.Find(SceneName.AccessoryBox) != null && !FadeManager.Instance.IsFade);
+            Assert.True(GameRun.Shows("label  itemCountLabel: " + count));
+        }
+
         [Fact]
-        public void AnAccessoryDrawSpendsCoinAddsTheAccessoryAndShowsItInTheEffect()
+        public void AnAccessoryDrawSpendsCoinAddsTheAccessoryAndShowsItInTheEffectAndTheBox()
         {
             using (var server = GameRun.StartServer())
             {
@@ -136,6 +173,17 @@ namespace Game.Tests
                 GameRun.Tap("view.OnTouchResultButton");
                 GameRun.Until(() => GameObject.Find(SceneName.AccessoryGachaSingleEffect) == null && !FadeManager.Instance.IsFade);
                 Assert.True(GameRun.Shows("label  coinLabel: 9000"));
+                Box(1);
+
+                // A set of eleven after it, in the same session.
+                Gacha(GachaSelectSceneController.Target.Accessory, SceneName.AccessoryGacha);
+                GameRun.Tap("AccessoryGachaScene.OnClickMultipleGacha");
+                GameRun.Tap("CommonPopup(Clone).OnClickRight");
+                GameRun.Until(() => GameObject.Find(SceneName.AccessoryGachaMultipleEffect) != null && !FadeManager.Instance.IsFade);
+                GameRun.Tap("view.OnTouchEffectScreen");
+                GameRun.Tap("view.OnTouchResultButton");
+                GameRun.Until(() => GameObject.Find(SceneName.AccessoryGachaMultipleEffect) == null && !FadeManager.Instance.IsFade);
+                Box(12);
             }
         }
 

@@ -62,10 +62,11 @@ public class DataLinkManager
 		return options.Count > 0;
 	}
 
-	/// <summary>Takes over the linked account chosen in the result and logs in as it.</summary>
+	/// <summary>Takes over the linked account chosen in the result and logs in as it, past the tutorial that account went through.</summary>
 	public void Transfer(DataLinkResult dataLinkResult, Action<DataLinkResult> callback)
 	{
 		DataLinkApiRequest.LoginAfterTransfer(dataLinkResult, response => {
+			AccountTutorialUtil.AllPass();
 			var result = new DataLinkResult(DataLinkErrorType.None);
 			result.ServiceType = dataLinkResult.ServiceType;
 			result.Id = dataLinkResult.Id;

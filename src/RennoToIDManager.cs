@@ -48,7 +48,7 @@ public class RennoToIDManager : SocialManagerBase
 		Application.OpenURL(url);
 	}
 
-	/// <summary>The browser returned to the app (rennoto_id host of the URL scheme).</summary>
+	/// <summary>The browser returned to the app (RennoToIDConfig.Host of the URL scheme).</summary>
 	public void UrlSchemeCallback(Uri uri)
 	{
 		var query = Jackpot.QueryParameter.ParseQuery(uri.Query);

@@ -4,11 +4,11 @@ public class SocialPlatformMessageReceiver : Jackpot.Social.Invitation.SocialInv
 
     protected override void OnUrlSchemeReceived(System.Uri uri)
     {
-        // Only the "rennoto_id" and "multi" hosts are handled; any other host is ignored. For
+        // Only the RennoToIDConfig.Host and "multi" hosts are handled; any other host is ignored. For
         // "multi", the "code" query value is cached under RoomCodeCacheKey.
         switch (uri.Host)
         {
-            case "rennoto_id":
+            case RennoToIDConfig.Host:
                 RennoToIDManager.Instance.UrlSchemeCallback(uri);
                 break;
             case "multi":

@@ -4,6 +4,8 @@
 //   tap NAME    a tap on the active object of that name (NAME.OnClickX: on its button wired to that handler)
 //   type NAME TEXT  the keyboard's text into the text field of that object
 //   press NAME / move NAME / release   a finger down on that object's place on the screen (or X Y), moved, lifted
+//   url URL     the platform opens the game with that URL (as a sign-in page returns to the app)
+//   page TEXT   the shown web view's page sends the game that message (as a tap on its link does)
 //   (a line may hold several commands separated by ';')
 //   screen      prints the active widgets: each label's text, each sprite, each button
 //   frames N    runs N frames
@@ -180,10 +182,32 @@ namespace Player
                 case "screen":
                     Console.Write(Screen());
                     return true;
+                case "url":
+                    OpenUrl(parts.Length < 2 ? "" : parts[1]);
+                    return true;
+                case "page":
+                    PageMessage(parts.Length < 2 ? "" : parts[1]);
+                    return true;
                 default:
-                    Console.WriteLine("commands: tap NAME, type NAME TEXT, press NAME|X Y, move NAME|X Y, release, screen, frames N, quit");
+                    Console.WriteLine("commands: tap NAME, type NAME TEXT, press NAME|X Y, move NAME|X Y, release, screen, url URL, page TEXT, frames N, quit");
                     return true;
             }
+        }
+
+        // The platform opening the game with a URL: it tells the object that receives the platform's messages.
+        public static void OpenUrl(string url)
+        {
+            var receiver = GameObject.Find(Jackpot.PlatformMessage.PlatformMessageSetting.ReceiverName);
+            if (receiver == null) Console.WriteLine("no receiver of the platform's messages");
+            else receiver.SendMessage("HandleOpenUrl", url);
+        }
+
+        // The page of the web view shown on top sending the game a message.
+        public static void PageMessage(string message)
+        {
+            var page = NativeWebView.WebViewWindow.Front;
+            if (page == null) Console.WriteLine("no web view shown");
+            else page.PostMessageFromPage(message);
         }
 
         // The active object of that name (or path); for NAME.OnClickX the newest one with that handler (a modal over its scene).

@@ -1,7 +1,7 @@
 // Stand-in for the platform's native web view (the embedded browser the game shows pages in).
 // It fetches nothing: it keeps what the game gives it (the page address, its visibility, its
 // margins, the default headers, the scripts to run) and tells of each load at once, as a page
-// that loaded. A host or test may post a message from the page with PostMessageFromPage.
+// that loaded. The host may post a message from the shown page (Front) with PostMessageFromPage.
 using System;
 using System.Collections.Generic;
 
@@ -9,6 +9,11 @@ namespace NativeWebView
 {
 	public class WebViewWindow
 	{
+		private static readonly List<WebViewWindow> open = new List<WebViewWindow>();
+
+		/// <summary>The window shown on top: the newest visible one not closed, or null.</summary>
+		public static WebViewWindow Front { get { return open.FindLast(w => w.Visible); } }
+
 		private readonly List<string> history = new List<string>();
 		private int position = -1;
 
@@ -43,6 +48,7 @@ namespace NativeWebView
 			Margins = new int[4];
 			DefaultHeaders = new Dictionary<string, string>();
 			EvaluatedScripts = new List<string>();
+			open.Add(this);
 		}
 
 		public void Load(string url)
@@ -116,6 +122,7 @@ namespace NativeWebView
 		{
 			IsClosed = true;
 			Visible = false;
+			open.Remove(this);
 		}
 
 		private void Show(string url)

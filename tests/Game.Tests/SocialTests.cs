@@ -1,4 +1,5 @@
 extern alias gameserver;
+extern alias player;
 using System;
 using System.Linq;
 using Jalvezo.Common;
@@ -168,36 +169,41 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheHelpWebViewLoadsItsPageAndItsContactLinkWritesAMail()
+        public void TheHelpPagesLinksWriteTheContactMailAndOpenTheRefundScreenWithTheServersStones()
         {
             using (var server = LogIn())
             {
-                new MenuSceneCommand(new MenuSceneViewModel()).OpenHelp();
+                Me(server).Stone = 42;
+                Goto("MenuScene");
+                GameRun.Tap("MenuScene/view.OnClickHelp");
                 GameRun.Until(() => Find<CustomUIWebView>() != null && Find<CustomUIWebView>().Visible);
-                var page = Find<CustomUIWebView>();
                 var mail = new System.IO.StringWriter();
                 var output = Console.Out;
                 Console.SetOut(mail);
-                try { page.HandleReceiveMessage("ContactUsMailA=support@example.com"); }
+                try { player::Player.Program.PageMessage("ContactUsMailA=support@example.com"); }
                 finally { Console.SetOut(output); }
                 Assert.Contains("mailto:support@example.com", mail.ToString());
+
+                player::Player.Program.PageMessage("Scene=RefundScene");
+                GameRun.Until(() => BootTests.Label("freeResidueLabel") == "42");
             }
         }
 
         [Fact]
-        public void AnIdServiceCodeLinkedToAnotherAccountTransfersItAndLogsIntoIt()
+        public void AnIdServiceCodeLinkedToAnotherAccountTransfersItFromTheTitleAndLogsIntoIt()
         {
-            using (var server = LogIn())
+            using (var server = GameRun.StartServer())
             {
                 server.State.Person(Alda).DataLinkIds[3] = "code-1";
-                Goto("SettingsScene");
-                GameRun.Tap("settingsView.OnClickDataLink");
+                Jackpot.Accounts.SessionKey.Clear(); // a new device, not yet logged in
+                Application.LoadLevel("IntroScene");
+                GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
+                GameRun.Tap("view.OnClickDataLinkage");
                 GameRun.Tap("StackableCommonPopup(Clone).OnClickLeft");
                 GameRun.Tap("DataLinkLoginPopup(Clone).OnClickRennoToID");
-                // The id service's sign-in page sends the app back its code, as the platform delivers a URL.
-                GameObject.Find("PlatformMessageReceiver").SendMessage("HandleOpenUrl", "com.example.puzlan://rennoto_id?code=code-1");
-                GameRun.Until(() => GameObject.Find("DataLinkTransferConfirmPopup(Clone)") != null);
-                Assert.Equal("Alda", Label("linkedName"));
+                // The id service's sign-in page returns to the app with the code of the identity it answers.
+                player::Player.Program.OpenUrl(RennoToIDConfig.AppCallbackUrl + "?code=code-1");
+                GameRun.Until(() => BootTests.Label("linkedName") == "Alda");
                 GameRun.Tap("DataLinkTransferConfirmPopup(Clone).OnClickYes");
                 GameRun.Tap("DataLinkDeleteStoneConfirmPopup(Clone).OnClickYes");
                 GameRun.Tap("DataLinkTransferFinalConfirmPopup(Clone).OnClickYes");
@@ -206,19 +212,7 @@ namespace Game.Tests
                 GameRun.Tap("StackableCommonPopup(Clone).OnClickMiddle");
                 GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
                 GameRun.Tap("view.OnClickScreen");
-                GameRun.Tap("CommonPopup(Clone).OnClickRight");
-                GameRun.Until(() => server.State.LastLogin.PersonId == Alda);
-            }
-        }
-
-        [Fact]
-        public void TheRefundScreenShowsTheServersStones()
-        {
-            using (var server = LogIn())
-            {
-                Me(server).Stone = 42;
-                SceneManager.GotoScene("RefundScene");
-                GameRun.Until(() => GameObject.Find("freeResidueLabel") != null && Label("freeResidueLabel") == "42");
+                GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && BootTests.Label("playerNameLabel") == "Alda", 60);
             }
         }
 

@@ -68,7 +68,7 @@ namespace GameServer
                 var d = W.Me(c.S, a);
                 d["session_key"] = c.Mask(a.SessionKey);
                 d["quest_progress"] = a.Progress == null ? null : Progress(a);
-                // Chat and the WSNet lobby are served on this same host and port (WsNet/WsNetEndpoints.cs).
+                // Chat and the WSNet lobby are served on this same host and port (Chat/ChatServer.cs, WsNet/WsNetEndpoints.cs).
                 string host = c.Host;
                 d["chat_app_code"] = "game-chat";
                 d["chat_ws_server"] = "ws://" + host + "/chat";

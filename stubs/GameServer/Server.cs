@@ -1,5 +1,5 @@
 // Stand-in for the game's server: the HTTP side (HttpListener on an internal loopback port, behind Front). Each request goes
-// first to the WSNet endpoints, then to the client database download, then to the API handler of
+// first to the WSNet endpoints and the chat (Chat/ChatServer.cs), then to the client database download, then to the API handler of
 // its path under /<ApiDictionary.Version>. Every API answer is a JSON object carrying `timestamp`
 // and `error_code`, with the X-SV-SYMBOL header the client's responses require.
 using System;
@@ -77,6 +77,9 @@ namespace GameServer
         {
             try {
                 if (wsNetHook != null && (bool)wsNetHook.Invoke(null, new object[] { ctx })) {
+                    return;
+                }
+                if (ChatService.ChatServer.TryHandle(ctx)) {
                     return;
                 }
                 string path = ctx.Request.Url.AbsolutePath;

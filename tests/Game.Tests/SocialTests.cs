@@ -238,13 +238,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AFriendsProfileOpensTheDirectChatAndItsTalkReachesTheFriend()
+        public void AFriendsProfileOpensTheDirectChatWhoseTalksReachTheFriendsDeviceThroughTheServer()
         {
             using (var server = LogIn())
             {
-                var friend = ChatService.ChatServer.Instance.Connect("ws", "game-chat", Alda.ToString(), "Alda", "");
+                // The friend's device: its own messaging client on the chat address of the login answer.
+                var friend = new Jackpot.Messaging.MessagingClient();
                 string heard = null;
-                friend.TalkReceived += talk => heard = talk.Text;
+                friend.TalkReceived += talk => heard = talk.Message;
+                friend.Connect(Jackpot.ApplicationCache.Instance.Get<string>(ChatConfig.WebSocketUriKey), "game-chat", Alda.ToString(), "Alda", "", null, null);
+                GameRun.Until(() => friend.IsConnected);
                 Me(server).Friends.Add(Alda);
                 server.State.Person(Alda).Friends.Add(User.Instance.PersonId);
                 SceneManager.OpenModalScene(SceneName.Profile, ProfileSceneController.CreateParams(Alda, ProfileSceneController.WhereOpenedProfile.FriendList));
@@ -257,7 +260,9 @@ namespace Game.Tests
                 Type("input", "hi Alda");
                 GameRun.Tap("MessageEditView(Clone).OnClickSend");
                 GameRun.Until(() => heard == "hi Alda");
-                friend.Close();
+                friend.OpenDirectChannel(User.Instance.PersonId.ToString(), channel => friend.Talk(channel.Id, "hi from Alda", null, null), null);
+                GameRun.Until(() => GameRun.Shows("hi from Alda"));
+                friend.Disconnect();
             }
         }
 

@@ -1,27 +1,35 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ChatService;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using WebSocketSharp;
 
 namespace Jackpot.Messaging
 {
 	/// <summary>
-	/// A connection to the chat service for one user: channels (the world chat, direct chats),
-	/// talks and the users' profiles. Each call answers through its callbacks; TalkReceived
-	/// tells of talks posted to the user's channels.
+	/// A connection to the chat service for one user, a WebSocket to the service's address:
+	/// channels (the world chat, direct chats), talks and the users' profiles. Each call is a JSON
+	/// request {"id", "op", ...} answered with {"id", "result"} or {"id", "error", "message"}, and
+	/// answers through its callbacks; TalkReceived tells of talks ({"talk"}) that others post to the
+	/// user's channels. Callbacks and talks run on the main thread (MainThreadDispatcher).
 	/// </summary>
 	public class MessagingClient
 	{
-		private ChatSession session;
+		private readonly Dictionary<int, Action<JObject>> pending = new Dictionary<int, Action<JObject>>();
+		private WebSocket socket;
+		private string userId;
+		private int lastId;
 
 		public bool IsConnected
 		{
-			get { return session != null && session.IsOpen; }
+			get { return socket != null && userId != null; }
 		}
 
 		public string UserId
 		{
-			get { return session == null ? null : session.UserId; }
+			get { return socket == null ? null : userId; }
 		}
 
 		public event Action<Talk> TalkReceived;
@@ -32,37 +40,55 @@ namespace Jackpot.Messaging
 		public void Connect(string uri, string appCode, string userId, string name, string info, Action onConnected, Action<MessagingError> onError)
 		{
 			Disconnect();
-			Run(() =>
+			MainThreadDispatcher.Initialize();
+			var ws = new WebSocket(uri);
+			socket = ws;
+			ws.OnMessage += (sender, e) => OnMessage(ws, JObject.Parse(e.Data));
+			ws.OnClose += (sender, e) => MainThreadDispatcher.Post(() => OnClosed(ws));
+			var request = new JObject { { "app_code", appCode }, { "user_id", userId }, { "name", name }, { "info", info } };
+			string text = Request("connect", request, result =>
 			{
-				session = ChatServer.Instance.Connect(uri, appCode, userId, name, info);
-				session.TalkReceived += OnTalk;
+				this.userId = userId;
 				if (onConnected != null)
 				{
 					onConnected();
 				}
 			}, onError, MessagingErrorKind.LoginFailed);
+			Task.Run(() =>
+			{
+				ws.Connect();
+				if (ws.ReadyState == WebSocketState.Open)
+				{
+					ws.Send(text);
+				}
+				else
+				{
+					MainThreadDispatcher.Post(() => OnClosed(ws));
+				}
+			});
 		}
 
 		public void Disconnect()
 		{
-			if (session != null)
+			var ws = socket;
+			socket = null;
+			userId = null;
+			pending.Clear();
+			if (ws != null)
 			{
-				session.TalkReceived -= OnTalk;
-				session.Close();
-				session = null;
+				Task.Run(() => ws.Close());
 			}
 		}
 
 		public void JoinWorldChannel(string channelId, Action<Channel> onJoined, Action<MessagingError> onError)
 		{
-			Call(s => onJoined(ToChannel(s.JoinWorld(channelId))), onError);
+			Call("join_world", new JObject { { "channel_id", channelId } }, r => onJoined(ToChannel(r)), onError);
 		}
 
 		public void LeaveWorldChannel(string channelId, Action onLeft, Action<MessagingError> onError)
 		{
-			Call(s =>
+			Call("leave_world", new JObject { { "channel_id", channelId } }, r =>
 			{
-				s.LeaveWorld(channelId);
 				if (onLeft != null)
 				{
 					onLeft();
@@ -72,19 +98,19 @@ namespace Jackpot.Messaging
 
 		public void OpenDirectChannel(string otherUserId, Action<Channel> onOpened, Action<MessagingError> onError)
 		{
-			Call(s => onOpened(ToChannel(s.OpenDirect(otherUserId))), onError);
+			Call("open_direct", new JObject { { "user_id", otherUserId } }, r => onOpened(ToChannel(r)), onError);
 		}
 
 		public void GetChannels(Action<List<Channel>> onChannels, Action<MessagingError> onError)
 		{
-			Call(s => onChannels(s.GetChannels().Select(ToChannel).ToList()), onError);
+			Call("channels", new JObject(), r => onChannels(r.Select(ToChannel).ToList()), onError);
 		}
 
 		public void Talk(string channelId, string message, Action<Talk> onTalked, Action<MessagingError> onError)
 		{
-			Call(s =>
+			Call("talk", new JObject { { "channel_id", channelId }, { "message", message } }, r =>
 			{
-				var talk = ToTalk(s.Post(channelId, message));
+				var talk = ToTalk(r);
 				if (onTalked != null)
 				{
 					onTalked(talk);
@@ -95,16 +121,17 @@ namespace Jackpot.Messaging
 		/// <summary>The latest talks of a channel, oldest first, at most max.</summary>
 		public void GetTalks(string channelId, int max, Action<List<Talk>> onTalks, Action<MessagingError> onError)
 		{
-			Call(s => onTalks(s.GetTalks(channelId, max).Select(ToTalk).ToList()), onError);
+			Call("talks", new JObject { { "channel_id", channelId }, { "max", max } }, r => onTalks(r.Select(ToTalk).ToList()), onError);
 		}
 
 		/// <summary>The profiles of the users the service knows among userIds.</summary>
 		public void GetUsers(IEnumerable<string> userIds, Action<List<User>> onUsers, Action<MessagingError> onError)
 		{
-			Call(s => onUsers(s.GetUsers(userIds).Select(u => new User(u.UserId, u.Name, u.Info)).ToList()), onError);
+			Call("users", new JObject { { "user_ids", new JArray(userIds.ToArray()) } },
+				r => onUsers(r.Select(u => new User((string)u["UserId"], (string)u["Name"], (string)u["Info"])).ToList()), onError);
 		}
 
-		private void Call(Action<ChatSession> action, Action<MessagingError> onError)
+		private void Call(string op, JObject request, Action<JToken> onResult, Action<MessagingError> onError)
 		{
 			if (!IsConnected)
 			{
@@ -114,24 +141,65 @@ namespace Jackpot.Messaging
 				}
 				return;
 			}
-			Run(() => action(session), onError, MessagingErrorKind.Error);
+			socket.Send(Request(op, request, onResult, onError, MessagingErrorKind.Error));
 		}
 
-		private static void Run(Action action, Action<MessagingError> onError, MessagingErrorKind otherwise)
+		/// <summary>The request's text; its answer goes to onResult, or as an error to onError.</summary>
+		private string Request(string op, JObject request, Action<JToken> onResult, Action<MessagingError> onError, MessagingErrorKind otherwise)
 		{
-			MessagingError error;
-			try
+			request["id"] = ++lastId;
+			request["op"] = op;
+			pending[lastId] = answer =>
 			{
-				action();
+				var code = (string)answer["error"];
+				if (code == null)
+				{
+					onResult(answer["result"]);
+				}
+				else if (onError != null)
+				{
+					onError(new MessagingError(KindOf(code, otherwise), (string)answer["message"]));
+				}
+			};
+			return request.ToString(Formatting.None);
+		}
+
+		private void OnMessage(WebSocket ws, JObject message)
+		{
+			MainThreadDispatcher.Post(() =>
+			{
+				Action<JObject> answer;
+				var handler = TalkReceived;
+				if (ws != socket)
+				{
+					return;
+				}
+				if (message["talk"] != null && handler != null)
+				{
+					handler(ToTalk(message["talk"]));
+				}
+				else if (message["id"] != null && pending.TryGetValue((int)message["id"], out answer))
+				{
+					pending.Remove((int)message["id"]);
+					answer(message);
+				}
+			});
+		}
+
+		/// <summary>The connection is lost: the calls still waiting fail.</summary>
+		private void OnClosed(WebSocket ws)
+		{
+			if (ws != socket)
+			{
 				return;
 			}
-			catch (ChatServiceException e)
+			socket = null;
+			userId = null;
+			var waiting = pending.Values.ToList();
+			pending.Clear();
+			foreach (var answer in waiting)
 			{
-				error = new MessagingError(KindOf(e.Code, otherwise), e.Message);
-			}
-			if (onError != null)
-			{
-				onError(error);
+				answer(new JObject { { "error", "closed" }, { "message", "the connection is closed" } });
 			}
 		}
 
@@ -149,24 +217,16 @@ namespace Jackpot.Messaging
 			}
 		}
 
-		private void OnTalk(ChatTalkRecord record)
+		private static Channel ToChannel(JToken record)
 		{
-			var handler = TalkReceived;
-			if (handler != null)
-			{
-				handler(ToTalk(record));
-			}
+			var type = (string)record["Kind"] == "direct" ? ChannelType.ONE_TO_ONE : ChannelType.OPEN;
+			return new Channel((string)record["Id"], type, record["UserIds"].ToObject<List<string>>(), (DateTime)record["LastTalkedTime"]);
 		}
 
-		private static Channel ToChannel(ChatChannelRecord record)
+		private static Talk ToTalk(JToken record)
 		{
-			var type = record.Kind == "direct" ? ChannelType.ONE_TO_ONE : ChannelType.OPEN;
-			return new Channel(record.Id, type, new List<string>(record.UserIds), record.LastTalkedTime);
-		}
-
-		private static Talk ToTalk(ChatTalkRecord record)
-		{
-			return new Talk(record.Id, record.ChannelId, record.UserId, record.Text, record.CreatedAt, record.IsSystem, record.IsAutoPosting, record.AutoPostingPersonId);
+			return new Talk((string)record["Id"], (string)record["ChannelId"], (string)record["UserId"], (string)record["Text"], (DateTime)record["CreatedAt"],
+				(bool)record["IsSystem"], (bool)record["IsAutoPosting"], (string)record["AutoPostingPersonId"]);
 		}
 	}
 }

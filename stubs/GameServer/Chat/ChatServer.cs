@@ -1,9 +1,18 @@
 // Stand-in for the hosted chat service the game connects to over WebSocket (the service behind
-// Jackpot.Messaging): users, channels and talks are held in memory, in this process, and every
-// session connected to it sees the others' talks at once.
+// Jackpot.Messaging), the chat part of the game's server stand-in: a WebSocket at /chat per user,
+// speaking JSON text messages. A request {"id", "op", ...} ("connect" first) is answered with
+// {"id", "result"} or {"id", "error", "message"}; each talk is sent on as {"talk"} to the other
+// connected users of its channel. Users, channels and talks are held in memory.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.WebSockets;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace ChatService
 {
@@ -60,12 +69,110 @@ namespace ChatService
 		private readonly List<ChatSession> sessions = new List<ChatSession>();
 		private int talkCount;
 
+		private static readonly JsonSerializerOptions json = new JsonSerializerOptions { IncludeFields = true };
+
 		public static ChatServer Instance { get { return instance; } }
+
+		/// <summary>Takes the request when it opens the chat's WebSocket (served on a task of its own); false otherwise.</summary>
+		public static bool TryHandle(HttpListenerContext ctx)
+		{
+			if (ctx.Request.Url.AbsolutePath != "/chat" || !ctx.Request.IsWebSocketRequest)
+			{
+				return false;
+			}
+			Task.Run(() => Serve(ctx));
+			return true;
+		}
+
+		private static async Task Serve(HttpListenerContext ctx)
+		{
+			WebSocket socket = (await ctx.AcceptWebSocketAsync(null)).WebSocket;
+			ChatSession session = null;
+			var sendLock = new SemaphoreSlim(1, 1);
+			Action<string> send = async text =>
+			{
+				await sendLock.WaitAsync();
+				try { await socket.SendAsync(new ArraySegment<byte>(Encoding.UTF8.GetBytes(text)), WebSocketMessageType.Text, true, CancellationToken.None); }
+				catch (Exception) { }
+				finally { sendLock.Release(); }
+			};
+			var buffer = new byte[16 * 1024];
+			try
+			{
+				while (socket.State == WebSocketState.Open)
+				{
+					var message = new MemoryStream();
+					WebSocketReceiveResult result;
+					do
+					{
+						result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+						message.Write(buffer, 0, result.Count);
+					} while (!result.EndOfMessage);
+					if (result.MessageType == WebSocketMessageType.Close)
+					{
+						await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None);
+						break;
+					}
+					using (var doc = JsonDocument.Parse(message.ToArray()))
+					{
+						var request = doc.RootElement;
+						var answer = new Dictionary<string, object> { { "id", request.GetProperty("id").GetInt32() } };
+						try
+						{
+							answer["result"] = Answer(request, ref session, send);
+						}
+						catch (ChatServiceException e)
+						{
+							answer["error"] = e.Code;
+							answer["message"] = e.Message;
+						}
+						lock (instance.gate)
+						{
+							send(JsonSerializer.Serialize(answer, json));
+						}
+					}
+				}
+			}
+			catch (Exception)
+			{
+			}
+			if (session != null)
+			{
+				session.Close();
+			}
+		}
+
+		private static object Answer(JsonElement request, ref ChatSession session, Action<string> send)
+		{
+			Func<string, string> arg = key => request.TryGetProperty(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : null;
+			string op = arg("op");
+			if (op == "connect")
+			{
+				session = instance.Connect(arg("app_code"), arg("user_id"), arg("name"), arg("info"));
+				session.TalkReceived += talk => send(JsonSerializer.Serialize(new Dictionary<string, object> { { "talk", talk } }, json));
+				return null;
+			}
+			if (session == null)
+			{
+				throw new ChatServiceException("closed", "not connected");
+			}
+			switch (op)
+			{
+				case "join_world": return session.JoinWorld(arg("channel_id"));
+				case "leave_world": session.LeaveWorld(arg("channel_id")); return null;
+				case "open_direct": return session.OpenDirect(arg("user_id"));
+				case "channels": return session.GetChannels();
+				case "talk": return session.Post(arg("channel_id"), arg("message"));
+				case "talks": return session.GetTalks(arg("channel_id"), request.GetProperty("max").GetInt32());
+				case "users": return session.GetUsers(request.GetProperty("user_ids").EnumerateArray().Select(u => u.GetString()).ToList());
+			}
+			throw new ChatServiceException("invalid_request", "no operation " + op);
+		}
 
 		/// <summary>
 		/// Opens a session for a user of an app (any non-empty app code is accepted).
 		/// </summary>
-		public ChatSession Connect(string uri, string appCode, string userId, string name, string info)
+		public ChatSession Connect(string appCode, string userId, string name, string info)
 		{
 			if (string.IsNullOrEmpty(appCode))
 			{
@@ -188,7 +295,7 @@ namespace ChatService
 				};
 				talks.Add(talk);
 				channel.LastTalkedTime = talk.CreatedAt;
-				receivers = sessions.Where(s => channel.UserIds.Contains(s.UserId)).ToList();
+				receivers = sessions.Where(s => s.UserId != userId && channel.UserIds.Contains(s.UserId)).ToList();
 			}
 			foreach (var session in receivers)
 			{
@@ -240,7 +347,7 @@ namespace ChatService
 
 		public bool IsOpen { get { return !closed; } }
 
-		/// <summary>Talks posted to the session's channels (its own too), as they are posted.</summary>
+		/// <summary>Talks that others post to the session's channels, as they are posted.</summary>
 		public event Action<ChatTalkRecord> TalkReceived;
 
 		public ChatChannelRecord JoinWorld(string channelId) { Check(); return server.JoinWorld(UserId, channelId); }

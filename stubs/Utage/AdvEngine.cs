@@ -92,14 +92,13 @@ namespace Utage
         public AdvSettingDataManager DataManager { get { return settingData; } }
         public string RootResourceDir { get { return rootResourceDir; } }
 
-        public AdvUiManager UiManager
+        public AdvUiManager UiManager { get { return uiManager; } }
+
+        // The scene's UI, which a tap on the screen reaches: the engine's own where its scene file gives none.
+        void Awake()
         {
-            get
-            {
-                if (uiManager == null) uiManager = GetComponentInChildren<AdvUiManager>();
-                if (uiManager == null) uiManager = gameObject.AddComponent<AdvUiManager>();
-                return uiManager;
-            }
+            if (uiManager == null) uiManager = GetComponentInChildren<AdvUiManager>();
+            if (uiManager == null) uiManager = gameObject.AddComponent<AdvUiManager>();
         }
 
         /// <summary>True when no scenario is playing (before the start and after the end).</summary>

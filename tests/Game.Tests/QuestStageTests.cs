@@ -45,6 +45,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ATapOnTheScreenTurnsThePageOfTheFirstQuestsStory()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                Application.LoadLevel("IntroScene");
+                GameRun.Until(() => Application.loadedLevelName == "TitleScene");
+                EngineHost.Run(60);
+                GameRun.Tap("view.OnClickScreen");
+                EngineHost.Run(30);
+                GameRun.Tap("CommonPopup(Clone).OnClickRight");
+                Utage.AdvEngine story = null;
+                GameRun.Until(() => (story = UnityEngine.Object.FindObjectOfType<Utage.AdvEngine>()) != null && story.Page.IsWaitInput, 60);
+                GameRun.Tap("engine");
+                EngineHost.Run(2);
+                Assert.True(story.IsEndScenario);   // its one page turned at once (unturned, it waits two seconds)
+            }
+        }
+
+        [Fact]
         public void AFreshDevicePlaysTheFirstTutorialQuestByHandToHome()
         {
             using (var server = GameRun.StartServer())

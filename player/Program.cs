@@ -123,8 +123,35 @@ namespace Player
             EngineHost.RegisterSceneValues("QuestPuzzleCtrl.unitCamera", unitCamera);
             EngineHost.RegisterSceneValues("QuestPanelCtrl.unitCamera", unitCamera);
             EngineHost.RegisterSceneValues("QuestUICtrl.dropItemCounter", o => ((Component)o).GetComponentInChildren<UILabel>().text = "0"); // the drops' count starts at 0
+            // The job tree's touch handler picks the nodes through the tree's camera. A node's prefab holds its collider and
+            // its children's row above it, and no more parts (a tutorial marker only where the tutorial adds one).
+            EngineHost.RegisterSceneValues("JobTreeCameraController.camera", o => new GameObject("easyTouch").AddComponent<Jalvezo.Common.EasyTouchHandler>().Camera = (Camera)o);
+            EngineHost.RegisterSceneValues("JobNodeView.guideContainer", o =>
+            {
+                var node = ((Component)o).transform.parent.gameObject;
+                ((Component)o).transform.localPosition = new Vector3(0f, 200f, 0f);
+                node.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
+                EngineHost.Given(node);
+            });
+            // The effects' animators sit on the objects their clips' events reach: the composition's "combine" clip ends
+            // with the result's balloon, the evolutions' timelines (their entry states) end the effect.
+            EngineHost.RegisterSceneValues("AccessoryCompositionSceneController.effectController", o => typeof(AccessoryCompositionEffectController)
+                .GetField("animationController", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, Clip((Component)o, "combine", 1f, "ShowBalloonResult")));
+            EngineHost.RegisterSceneValues("EvolutionEffectSceneController.evolutionController", o => Clip((Component)o, "", 5f, "OnFinished"));
+            EngineHost.RegisterSceneValues("SpecialEvolutionEffectSceneController.effectView", o => Clip((Component)o, "", 5f, "OnEffectFinish"));
             // The result's slide tells its scene when it ends.
             EngineHost.RegisterSceneValues("QuestResultSceneController.slideTransition", o => { var s = (SlideTransition)o; s.Behaviour = s.transform.parent.GetComponent<QuestResultSceneController>(); s.EndEventName = "OnEndSlide"; });
+        }
+
+        // An animator on the object of that component whose state plays a clip of that length, its events at the clip's end.
+        static Animator Clip(Component on, string state, float length, params string[] events)
+        {
+            var clips = new AnimatorOverrideController();
+            clips[state] = new AnimationClip { length = length };
+            foreach (var e in events) clips[state].AddEvent(new AnimationEvent { time = length, functionName = e });
+            var animator = on.gameObject.AddComponent<Animator>();
+            animator.runtimeAnimatorController = clips;
+            return animator;
         }
 
         static void Frame()

@@ -1,5 +1,7 @@
-// Stand-in for EasyTouch: the touch-gesture component. Its gesture events are static C# events; no
-// touch hardware raises them: a host or test raises one with Raise.
+// Stand-in for EasyTouch: the touch-gesture component. Its gesture events are static C# events; the active
+// instance raises touch down (each frame the host's finger is held) and touch up (where it lifts) from the
+// first mouse button, as EasyTouch reads a device without touches. A host tap is NGUI's (a widget was hit,
+// where the handlers drop the touch), so it raises nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -42,6 +44,13 @@ public class EasyTouch : MonoBehaviour
     void Awake()
     {
         if (instance == null) instance = this;
+    }
+
+    void Update()
+    {
+        bool held = Input.GetMouseButton(0);
+        if (instance != this || Time.frameCount == Input.tapFrame || Time.frameCount == Input.tapFrame + 1 || !(held || Input.GetMouseButtonUp(0))) return;
+        Raise(held ? EventName.On_TouchDown : EventName.On_TouchUp, new Gesture { touchCount = 1, position = Input.mousePosition });
     }
 
     /// <summary>Raises the named gesture event to its subscribers.</summary>

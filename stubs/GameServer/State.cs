@@ -121,6 +121,7 @@ namespace GameServer
             a.Presents.Add(new Present { Id = (int)NextId(), ContentType = 3, Amount = 10, Title = "PRESENT_TITLE_WELCOME", Route = 4, CreatedAt = Now });
             a.Presents.Add(new Present { Id = (int)NextId(), ContentType = 2, ContentId = 20, Amount = 1, Title = "PRESENT_TITLE_WELCOME", Route = 4, CreatedAt = Now });
             a.Presents.Add(new Present { Id = (int)NextId(), ContentType = 8, ContentId = 1, Amount = 2, Title = "PRESENT_TITLE_WELCOME", Route = 4, CreatedAt = Now });
+            a.Presents.Add(new Present { Id = (int)NextId(), ContentType = 2, ContentId = 10, Amount = 2, Title = "PRESENT_TITLE_WELCOME", Route = 4, CreatedAt = Now });
             return a;
         }
 

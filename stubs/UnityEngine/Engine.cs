@@ -43,6 +43,9 @@ namespace UnityEngine
 
         // True for a blank object that stands for a scene-file object or an asset the project does not ship.
         public static bool IsPlaceholder(GameObject go) { return (object)go != null && go.m_IsPlaceholder; }
+
+        // The host has given a placeholder its prefab's parts (in its scene values): it answers GetComponent with those alone.
+        public static void Given(GameObject go) { go.m_IsPlaceholder = false; }
     }
 
     internal static class Engine

@@ -142,6 +142,14 @@ namespace Game.Tests
                 Assert.Equal(2, a.Accessories[0].Effects.Count);
                 Assert.Equal(9900, a.Coin);
                 Assert.Equal(2, User.Instance.Accessories[0].slot_effects.Count);
+
+                // The combine clip ends in the result's balloon; its close button shows, and closed, the next composition is chosen.
+                GameRun.Until(() => GameRun.Shows("label  message: "));
+                EngineHost.Run(30);
+                GameRun.Tap("AccessoryCompositionScene/view.OnClickResultClose");
+                GameRun.Until(() => !GameRun.Shows("label  message: "));
+                GameRun.Tap("AccessoryCompositionScene/view.OnClickSelect");
+                GameRun.Until(Started<AccessoryCompositionSelectSceneController>);
             }
         }
 

@@ -47,21 +47,16 @@ namespace Game.Tests
             GameRun.Tap(name);
         }
 
-        // A touch on a job tree node selects its job (JobNodeView.OnTouchUp; the blank node answers for a tutorial marker it lacks).
-        static void SelectJob(int job)
-        {
-            var scene = UnityEngine.Object.FindObjectsOfType<JobTreeSceneController>()[0];
-            ((JobTreeCommand)typeof(JobTreeSceneController).GetField("command", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene)).UpdateSelectJob(job);
-        }
+        // A tap on the main character's item of the character list (the first of the party's three).
+        static void ChooseMainCharacter() { Tap("grid/CharacterListItem(Clone).OnClickMySelf"); }
 
-        // A tap on the main character's item of the character list (the party's three are listed).
-        static void ChooseMainCharacter()
+        // The finger on a job tree node where the tree's camera shows it (its layers in a column, 224 apart).
+        static void PressNode(float y)
         {
-            var chara = typeof(CharacterListItemController).GetField("chara", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            Func<CharacterListItemController> main = () => UnityEngine.Object.FindObjectsOfType<CharacterListItemController>()
-                .FirstOrDefault(i => { var c = (Peldaria.PersonCharacter)chara.GetValue(i); return c != null && c.character_m_id == 1; });
-            GameRun.Until(() => !FadeManager.Instance.IsFade && main() != null);
-            main().OnClickMySelf();
+            EngineHost.Press(new Vector3(320f, y, 0f));
+            EngineHost.Run(3);
+            EngineHost.Release();
+            EngineHost.Run(3);
         }
 
         static string Screen() { return player::Player.Program.Screen(); }
@@ -148,9 +143,9 @@ namespace Game.Tests
                 Tap("bottomStoneConsumeView.OnPositiveBtn");
                 Tap("stoneConfirmView.PositiveBtn");
 
-                // Level 1 to 3: 100 and 300 exp, at 100 exp a stone.
+                // Level 1 to 3: 100 and 300 exp, a stone each at 1000 exp a stone.
                 GameRun.Until(() => account.Characters[0].Jobs[0].Level == 3);
-                Assert.Equal(46, account.Stone);
+                Assert.Equal(48, account.Stone);
                 GameRun.Until(() => Screen().Contains("currentLv: 3"));
             }
         }
@@ -223,14 +218,14 @@ namespace Game.Tests
                 ChooseMainCharacter();
                 GameRun.Until(() => Application.loadedLevelName == "JobTreeScene" && !FadeManager.Instance.IsFade);
 
-                SelectJob(201);
+                PressNode(456f);
+                GameRun.Until(() => Screen().Contains("necessaryCoin: 4000"));   // its evolve confirmation
                 Tap("evolveConfirmView.OnPositiveBtn");
 
                 GameRun.Until(() => account.Characters[0].Jobs.Any(j => j.JobId == 201));
                 Assert.Equal(6000, account.Coin);
                 Assert.False(account.Items.ContainsKey(10));
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<EvolutionEffectSceneController>().Length > 0, 30);
-                Tap("evolutionController.OnFinished");   // the effect clip's last event, as its scene file wires it
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<EvolutionEffectSceneController>().Length == 0 && Screen().Contains("jobName: Job name 201"));
             }
         }
@@ -251,12 +246,12 @@ namespace Game.Tests
                 Goto("OnClickCharacterButton", "CharacterListScene");
                 ChooseMainCharacter();
                 GameRun.Until(() => Application.loadedLevelName == "JobTreeScene" && !FadeManager.Instance.IsFade);
-                SelectJob(401);
+                PressNode(903f);
                 Tap("evolveConfirmView.OnPositiveBtn");
 
                 GameRun.Until(() => account.Characters[0].Jobs.Any(j => j.JobId == 401));
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<SpecialEvolutionEffectSceneController>().Length > 0 && !FadeManager.Instance.IsFade, 30);
-                Tap("effectView.OnEffectFinish");   // the effect clip's last event, as its scene file wires it
+                EngineHost.Run(150);   // the effect's timeline
                 Tap("effectView.OnMaskTouch");
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<SpecialEvolutionEffectSceneController>().Length == 0 && Screen().Contains("jobName: Job name 401"));
             }

@@ -7,7 +7,7 @@ INSERT INTO asset_version_m (app_version, id) VALUES ('1.0.0', 1);
 
 INSERT INTO constant_m (constant_key, constant_value) VALUES
  ('BeforeTutorialTipsIds1', 1), ('BeforeTutorialTipsIds2', 2), ('BeforeTutorialTipsIds3', 3),
- ('COST_OPEN_BINGO_PANEL', 10), ('JOB_ITEM_GETEXP_COIN_RATE', 100), ('JOB_STONE_TO_EXP', 100),
+ ('COST_OPEN_BINGO_PANEL', 10), ('JOB_ITEM_GETEXP_COIN_RATE', 100), ('JOB_STONE_TO_EXP', 1000),
  ('MainCharacterIdKey', 1), ('StaminaRegenerableMax', 30), ('StaminaRegenarateDuration', 300),
  ('StaminaRegenerationCost', 1), ('StaminaRegenerationByStone', 30), ('AccessoryMaxAmount', 100),
  ('EQUIP_SELL_RATE_1', 100), ('EQUIP_SELL_RATE_2', 150), ('EQUIP_SELL_RATE_3', 200),

@@ -160,7 +160,7 @@ namespace Game.Tests
             using (var server = LogIn(out a))
             {
                 Modal<PresentBoxSceneController>(SceneName.PresentBox);
-                int count = a.Presents.Count;   // the welcome presents: stones, an item and two accessories
+                int count = a.Presents.Count;   // the welcome presents: stones, an item, two accessories and two evolve materials
                 GameRun.Until(() => Label("PresentBoxScene/controller/presentCountLabel") == count.ToString());
 
                 Find<PresentItemController>("PresentListItem(Clone)").OnClickItem();   // the newest one

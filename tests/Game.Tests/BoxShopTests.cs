@@ -142,6 +142,14 @@ namespace Game.Tests
                 Assert.Equal(2, a.Accessories[0].Effects.Count);
                 Assert.Equal(9900, a.Coin);
                 Assert.Equal(2, User.Instance.Accessories[0].slot_effects.Count);
+
+                // The combine clip ends in the result's balloon; its close button shows, and closed, the next composition is chosen.
+                GameRun.Until(() => GameRun.Shows("label  message: "));
+                EngineHost.Run(30);
+                GameRun.Tap("AccessoryCompositionScene/view.OnClickResultClose");
+                GameRun.Until(() => !GameRun.Shows("label  message: "));
+                GameRun.Tap("AccessoryCompositionScene/view.OnClickSelect");
+                GameRun.Until(Started<AccessoryCompositionSelectSceneController>);
             }
         }
 
@@ -152,7 +160,7 @@ namespace Game.Tests
             using (var server = LogIn(out a))
             {
                 Modal<PresentBoxSceneController>(SceneName.PresentBox);
-                int count = a.Presents.Count;   // the welcome presents: stones, an item and two accessories
+                int count = a.Presents.Count;   // the welcome presents: stones, an item, two accessories and two evolve materials
                 GameRun.Until(() => Label("PresentBoxScene/controller/presentCountLabel") == count.ToString());
 
                 Find<PresentItemController>("PresentListItem(Clone)").OnClickItem();   // the newest one

@@ -7,7 +7,8 @@ namespace WSNet
     /// <summary>
     /// Custom property values travel and are kept by the server in Photon's format (Protocol);
     /// keys starting with ':' are plain values the server filters rooms by. These parameters carry
-    /// such property tables.
+    /// such property tables (a table of them by actor too); a raised event's content (Data) travels
+    /// in Protocol's format as well.
     /// </summary>
     internal static class PropertyCoding
     {
@@ -58,6 +59,11 @@ namespace WSNet
             {
                 parameters[NonceParameter] = nonce;
             }
+            if (opCode == OperationCode.RaiseEvent && parameters.ContainsKey(ParameterCode.Data))
+            {
+                originals[ParameterCode.Data] = parameters[ParameterCode.Data];
+                parameters[ParameterCode.Data] = Protocol.Serialize(parameters[ParameterCode.Data]);
+            }
             foreach (byte code in PropertyCoding.PropertyParameters)
             {
                 object value;
@@ -95,6 +101,11 @@ namespace WSNet
             {
                 return;
             }
+            object data;
+            if (msg.Parameters.TryGetValue(ParameterCode.Data, out data) && data is byte[])
+            {
+                msg.Parameters[ParameterCode.Data] = Protocol.Deserialize((byte[])data);
+            }
             foreach (byte code in PropertyCoding.PropertyParameters)
             {
                 object value;
@@ -103,14 +114,20 @@ namespace WSNet
                 {
                     continue;
                 }
-                Hashtable decoded = new Hashtable();
-                foreach (System.Collections.DictionaryEntry e in props)
-                {
-                    byte[] bytes = e.Value as byte[];
-                    decoded[e.Key] = !PropertyCoding.IsPlain(e.Key) && bytes != null ? Protocol.Deserialize(bytes) : e.Value;
-                }
-                msg.Parameters[code] = decoded;
+                msg.Parameters[code] = Decode(props);
             }
+        }
+
+        private static Hashtable Decode(Hashtable props)
+        {
+            Hashtable decoded = new Hashtable();
+            foreach (System.Collections.DictionaryEntry e in props)
+            {
+                byte[] bytes = e.Value as byte[];
+                Hashtable inner = e.Value as Hashtable;
+                decoded[e.Key] = inner != null ? Decode(inner) : !PropertyCoding.IsPlain(e.Key) && bytes != null ? Protocol.Deserialize(bytes) : e.Value;
+            }
+            return decoded;
         }
     }
 }

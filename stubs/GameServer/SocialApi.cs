@@ -8,7 +8,7 @@ using Peldaria;
 namespace GameServer
 {
     public class MissionState { public int Id; public int Status; public int Current; public int Total; }
-    public class MultiStage { public int Code; public int Master; public StageDef Stage; public List<int> Members = new List<int>(); public bool Started; public bool Ended; }
+    public class MultiStage { public int Code; public int Master; public StageDef Stage; public List<int> Members = new List<int>(), Cleared = new List<int>(); public bool Started; public bool Ended; }
 
     public static partial class Api
     {
@@ -226,8 +226,10 @@ namespace GameServer
                         mastered.Add(W.D("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", c.S.M.JobMaster(chara.CurrentJob)["master_bonus"]));
                     }
                 }
-                m.Ended = true;
+                // Each remaining member's device clears it; the last one's ends it.
                 var remain = c.Longs("remain_person_ids").Select(x => (int)x).ToList();
+                m.Cleared.Add(a.PersonId);
+                m.Ended = remain.All(m.Cleared.Contains);
                 return W.D("history", W.D("id", m.Code, "person_id", a.PersonId, "result", c.Str("result"), "cleared", true, "score", null,
                         "total_coin", s.Coin, "character_exp", 10 * s.PersonExp, "bonus_exp_rate", 100, "bonus_coin_rate", 100, "enemy_group_ids", null,
                         "enemy_drop", new List<object>(), "stage_drop", W.D((m.Members.IndexOf(a.PersonId) + 1).ToString(), s.DropItemId),

@@ -1,7 +1,6 @@
 // Stand-in for the Photon client library (ExitGames.Client.Photon): the peer base class, the listener
 // interface, the request/response/event records and the code tables that the game's files use.
-// The peer base keeps its incoming traffic in a queue that DispatchIncomingCommands hands to the
-// listener, so derived transports (the in-process cloud, WSNet's WebSocket peer) share one shape.
+// The peer base is the shape of a transport, which the game's own (WSNet's WebSocket peer) fills.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -148,14 +147,12 @@ namespace ExitGames.Client.Photon
     }
 
     /// <summary>
-    /// The peer: a transport that queues what arrives and hands it to the listener from
-    /// DispatchIncomingCommands, one item a call. This base delivers what is queued with Enqueue
-    /// (used by the in-process cloud); derived transports override the members they carry.
+    /// The peer: the base of a transport, which hands what arrives to its listener from
+    /// DispatchIncomingCommands. The game's transport (WSNet's WebSocket peer) overrides the members
+    /// it carries; this base carries nothing.
     /// </summary>
     public class PhotonPeer
     {
-        private readonly Queue<Action> incoming = new Queue<Action>();
-
         public PhotonPeer(IPhotonPeerListener listener) : this(listener, ConnectionProtocol.Udp) { }
         public PhotonPeer(IPhotonPeerListener listener, bool useTcp) : this(listener, useTcp ? ConnectionProtocol.Tcp : ConnectionProtocol.Udp) { }
         public PhotonPeer(IPhotonPeerListener listener, ConnectionProtocol protocolType)
@@ -171,45 +168,19 @@ namespace ExitGames.Client.Photon
         public string ServerAddress { get; protected set; }
         public int ServerTimeInMilliSeconds { get; protected set; }
 
-        /// <summary>Queues work for the next DispatchIncomingCommands (the frame loop).</summary>
-        protected void Enqueue(Action item)
-        {
-            lock (incoming) incoming.Enqueue(item);
-        }
-
         public virtual bool Connect(string serverAddress, string applicationName)
         {
-            ServerAddress = serverAddress;
-            PeerState = PeerStateValue.Connecting;
-            Enqueue(() =>
-            {
-                PeerState = PeerStateValue.Connected;
-                Listener.OnStatusChanged(StatusCode.Connect);
-            });
-            return true;
+            return false;
         }
 
         public virtual void Disconnect()
         {
-            if (PeerState == PeerStateValue.Disconnected) return;
-            PeerState = PeerStateValue.Disconnecting;
-            Enqueue(() =>
-            {
-                PeerState = PeerStateValue.Disconnected;
-                Listener.OnStatusChanged(StatusCode.Disconnect);
-            });
         }
 
-        /// <summary>Runs one queued item; returns whether more are waiting.</summary>
+        /// <summary>Hands one arrived item to the listener; returns whether more are waiting.</summary>
         public virtual bool DispatchIncomingCommands()
         {
-            Action item = null;
-            lock (incoming)
-            {
-                if (incoming.Count > 0) item = incoming.Dequeue();
-            }
-            if (item != null) item();
-            lock (incoming) return incoming.Count > 0;
+            return false;
         }
 
         public virtual bool SendOutgoingCommands()
@@ -219,7 +190,6 @@ namespace ExitGames.Client.Photon
 
         public virtual void FetchServerTimestamp()
         {
-            Enqueue(() => ServerTimeInMilliSeconds = Environment.TickCount);
         }
 
         /// <summary>The base transport carries no operations of its own; derived peers do.</summary>

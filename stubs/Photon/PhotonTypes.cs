@@ -147,9 +147,9 @@ public class RoomInfo
     {
         foreach (System.Collections.DictionaryEntry e in props)
         {
-            if (e.Key is byte)
+            if (!(e.Key is string))
             {
-                byte k = (byte)e.Key;
+                byte k = Convert.ToByte(e.Key);
                 if (k == GamePropertyKey.MaxPlayers) maxPlayersField = Convert.ToByte(e.Value);
                 else if (k == GamePropertyKey.IsOpen) openField = (bool)e.Value;
                 else if (k == GamePropertyKey.IsVisible) visibleField = (bool)e.Value;
@@ -181,15 +181,10 @@ public class RoomInfo
     }
 }
 
-/// <summary>The room this client is in: its state lives in the cloud and changes go there.</summary>
+/// <summary>The room this client is in: its state as the room's server reported it; changes go there.</summary>
 public class Room : RoomInfo
 {
-    internal Photon.PhotonCloud.CloudRoom cloud;
-
-    internal Room(Photon.PhotonCloud.CloudRoom cloud) : base(cloud.Name, null)
-    {
-        this.cloud = cloud;
-    }
+    internal NetworkingPeer peer;
 
     public Room(string roomName, RoomOptions options) : base(roomName, null)
     {
@@ -202,46 +197,46 @@ public class Room : RoomInfo
         }
     }
 
-    public override Hashtable customProperties
-    {
-        get { return cloud != null ? cloud.Properties : customPropertiesField; }
-    }
-
     public new int playerCount
     {
-        get { return cloud != null ? cloud.Players.Count : playerCountField; }
+        get { return peer != null ? peer.mPlayerListCopy.Length : playerCountField; }
     }
 
     protected override int PlayerCountShown { get { return playerCount; } }
 
     public override bool open
     {
-        get { return cloud != null ? cloud.IsOpen : openField; }
-        set { if (cloud != null) cloud.IsOpen = value; else openField = value; }
+        get { return openField; }
+        set { SetProperty(GamePropertyKey.IsOpen, value); }
     }
 
     public override bool visible
     {
-        get { return cloud != null ? cloud.IsVisible : visibleField; }
-        set { if (cloud != null) cloud.IsVisible = value; else visibleField = value; }
+        get { return visibleField; }
+        set { SetProperty(GamePropertyKey.IsVisible, value); }
     }
 
     public override byte maxPlayers
     {
-        get { return cloud != null ? cloud.MaxPlayers : maxPlayersField; }
-        set { if (cloud != null) cloud.MaxPlayers = value; else maxPlayersField = value; }
+        get { return maxPlayersField; }
+        set { SetProperty(GamePropertyKey.MaxPlayers, value); }
     }
 
-    /// <summary>Merges the properties into the room (a null value removes a key) and tells the room's clients.</summary>
+    private void SetProperty(byte key, object value)
+    {
+        Hashtable props = new Hashtable();
+        props[key] = value;
+        InternalCacheProperties(props);
+        if (peer != null) peer.OpSetProperties(0, props);
+    }
+
+    /// <summary>Merges the properties into the room (a null value removes a key) and tells the room's server.</summary>
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
         if (propertiesToSet == null) return;
-        Hashtable changed = Photon.PhotonCloud.OverTheWire(StringKeys(propertiesToSet));
-        Photon.PhotonCloud.Store(customProperties, changed);
-        if (cloud != null)
-        {
-            PhotonNetwork.networkingPeer.Post(() => NetworkingPeer.SendMonoMessage("OnPhotonCustomRoomPropertiesChanged", changed));
-        }
+        Hashtable changed = StringKeys(propertiesToSet);
+        InternalCacheProperties(changed);
+        if (peer != null) peer.OpSetProperties(0, changed);
     }
 }
 
@@ -249,6 +244,7 @@ public class PhotonPlayer
 {
     private readonly bool local;
     private string nameField = "";
+    internal NetworkingPeer peer;
 
     public PhotonPlayer(bool isLocal, int actorID, string name)
     {
@@ -273,18 +269,30 @@ public class PhotonPlayer
         get { return PhotonNetwork.masterClient == this; }
     }
 
-    /// <summary>Merges the properties (a null value removes a key); in a room the room's clients are told.</summary>
+    /// <summary>The player's name among the properties its client sends the room's server.</summary>
+    internal const byte NameKey = 255;
+
+    internal void InternalCacheProperties(Hashtable props)
+    {
+        foreach (System.Collections.DictionaryEntry e in props)
+        {
+            if (!(e.Key is string))
+            {
+                if (Convert.ToInt32(e.Key) == NameKey) nameField = (string)e.Value;
+                continue;
+            }
+            if (e.Value == null) customProperties.Remove(e.Key);
+            else customProperties[e.Key] = e.Value;
+        }
+    }
+
+    /// <summary>Merges the properties (a null value removes a key); in a room the room's server tells its players.</summary>
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
         if (propertiesToSet == null) return;
-        Hashtable changed = Photon.PhotonCloud.OverTheWire(RoomInfo.StringKeys(propertiesToSet));
-        Photon.PhotonCloud.Store(customProperties, changed);
-        if (PhotonNetwork.inRoom)
-        {
-            PhotonNetwork.networkingPeer.PushPlayerProperties(this);
-            PhotonPlayer self = this;
-            PhotonNetwork.networkingPeer.Post(() => NetworkingPeer.SendMonoMessage("OnPhotonPlayerPropertiesChanged", new object[] { self, changed }));
-        }
+        Hashtable changed = RoomInfo.StringKeys(propertiesToSet);
+        InternalCacheProperties(changed);
+        if (peer != null && peer.CurrentGame != null) peer.OpSetProperties(ID, changed);
     }
 
     public override bool Equals(object p)
@@ -334,8 +342,8 @@ public struct PhotonMessageInfo
 
 /// <summary>
 /// A networked object's view: RPC calls the [PunRPC] method of that name on the components of
-/// this object, here for this client (the targets that include it), as the room's server would
-/// send it back.
+/// this object on the targets' clients, through the room's server (All runs here at once and is
+/// sent to the others).
 /// </summary>
 public class PhotonView : UnityEngine.MonoBehaviour
 {
@@ -346,45 +354,31 @@ public class PhotonView : UnityEngine.MonoBehaviour
 
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        bool reachesMe;
-        switch (target)
+        if (!PhotonNetwork.inRoom)
         {
-            case PhotonTargets.Others:
-            case PhotonTargets.OthersBuffered:
-                reachesMe = false;
-                break;
-            case PhotonTargets.MasterClient:
-                reachesMe = PhotonNetwork.player.isMasterClient;
-                break;
-            default:
-                reachesMe = true;
-                break;
+            Debug.LogError("RPC " + methodName + " needs a room");
+            return;
         }
-        if (!reachesMe) return;
-        PhotonView view = this;
         object[] args = parameters ?? new object[0];
-        PhotonMessageInfo info = new PhotonMessageInfo(PhotonNetwork.player, Environment.TickCount, this);
-        if (target == PhotonTargets.AllViaServer || target == PhotonTargets.AllBufferedViaServer || target == PhotonTargets.MasterClient)
-        {
-            PhotonNetwork.networkingPeer.Post(() => view.ExecuteRpc(methodName, args, info));
-        }
-        else
-        {
-            ExecuteRpc(methodName, args, info);
-        }
+        bool toOthers = target == PhotonTargets.All || target == PhotonTargets.AllBuffered;
+        if (toOthers) Execute(this, methodName, args, new PhotonMessageInfo(PhotonNetwork.player, Environment.TickCount, this));
+        toOthers |= target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered;
+        byte group = toOthers ? (byte)0 : target == PhotonTargets.MasterClient ? (byte)2 : (byte)1;
+        PhotonNetwork.networkingPeer.OpRaiseEvent(NetworkingPeer.RpcEvent, new object[] { methodName, args }, group);
     }
 
     /// <summary>
-    /// Calls the method on this object's components. A scene's view sits on the object whose
-    /// components take its RPCs; when this object has none that do (a view standing alone, as the
-    /// blank placeholder of an unwired scene field), the live components that declare it take it.
+    /// Calls the method on the view's components. A scene's view sits on the object whose
+    /// components take its RPCs; when there is none that does (an RPC from another client, or a
+    /// view standing alone as the blank placeholder of an unwired scene field), the live
+    /// components that declare it take it.
     /// </summary>
-    internal void ExecuteRpc(string methodName, object[] args, PhotonMessageInfo info)
+    internal static void Execute(PhotonView view, string methodName, object[] args, PhotonMessageInfo info)
     {
-        if (!InvokeOn(gameObject.GetComponents<UnityEngine.MonoBehaviour>(), methodName, args, info)
+        if ((view == null || !InvokeOn(view.gameObject.GetComponents<UnityEngine.MonoBehaviour>(), methodName, args, info))
             && !InvokeOn((UnityEngine.MonoBehaviour[])UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>(), methodName, args, info))
         {
-            Debug.LogError("PhotonView with ID " + viewID + ": no [PunRPC] method " + methodName + " on " + gameObject.name);
+            Debug.LogError("no [PunRPC] method " + methodName);
         }
     }
 
@@ -426,7 +420,7 @@ namespace Photon
     }
 }
 
-/// <summary>Registers the serializers for Unity's value types with the protocol (none needed in process).</summary>
+/// <summary>Registers the serializers for Unity's value types with the protocol (the game sends none).</summary>
 public static class CustomTypes
 {
     public static bool Registered { get; private set; }

@@ -15,6 +15,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using Jalvezo.Common;
 using UnityEngine;
 
 namespace Player
@@ -118,6 +119,14 @@ namespace Player
             EngineHost.RegisterListSize("QuestMultiUIChatController.categoryButtons", 4); // one a WordCategory (favorite, greeting, operation, custom)
             EngineHost.RegisterListSize("ObjectReferenceEffectController.objects", 4); // an effect's anchors: the victory cut-in holds the party (three and a friend)
             EngineHost.RegisterListSize("ResultMasterBonusController.modelContainer", 4); // the result's model places (the party and the friend)
+            EngineHost.RegisterListSize("QuestUIAutoSkillDialog.items", 4); // the auto-skill dialog's rows, one a party place (four)
+            EngineHost.RegisterOwnPart("ButtonAction"); // a button is its holder's own
+            EngineHost.RegisterOwnPart("BottomViewPopup"); // and so is a view's popup frame
+            WireButton("StageButtonController.buttonAction", "OnStageClick");
+            WireButton("QuestUIForceAttackButton.inputArea", "OnClickButton");
+            WireButton("ResultFriendRequestController.requestButton", "OnClickButton", true); // shown when the helpers' icons are done
+            foreach (var view in new[] { "ItemBoxSaleView", "ShopPurchaseView", "ExchangeShopPurchasePopupView", "PowerupBottomConsumeView", "PowerupBottomStoneConsumeView" })
+                WireSlider(view + ".slider", "UpdateCurrentAmount");
             // The quest's unit camera looks down on the board from 28.5 above it (the depth the board's touch reads), drawn over the scene.
             Action<UnityEngine.Object> unitCamera = o => { var c = (Camera)o; c.transform.position = new Vector3(0f, 28.5f, 0f); c.transform.eulerAngles = new Vector3(90f, 0f, 0f); c.depth = 1f; };
             EngineHost.RegisterSceneValues("QuestPuzzleCtrl.unitCamera", unitCamera);
@@ -147,13 +156,8 @@ namespace Player
                     for (int i = 0; i < n && !EngineHost.QuitRequested; i++) Frame();
                     return true;
                 case "tap":
-                    // NAME, or NAME.OnClickX for a button whose click the scene file would have wired to that handler.
                     var name = parts.Length < 2 ? "" : parts[1];
-                    int dot = name.IndexOf('.');
-                    var target = Target(name);
-                    if (target == null) Console.WriteLine("no active object named " + name);
-                    else if (dot < 0) UICamera.Tap(target);
-                    else target.SendMessage(name.Substring(dot + 1));
+                    if (!Tap(name)) Console.WriteLine("no active object named " + name);
                     return true;
                 case "type":
                     var words = parts.Length < 2 ? new string[0] : parts[1].Split(new[] { ' ' }, 2);
@@ -186,13 +190,76 @@ namespace Player
             }
         }
 
+        // A finger's tap on the active object of that name (or path), or for NAME.OnClickX on the button the scene file wires
+        // to that handler of the object; UICamera delivers it, so a disabled or hidden button does nothing. A finger taps
+        // once a frame: a second tap waits for the next frame (when the first button gives up its input lock).
+        public static bool Tap(string name)
+        {
+            if (lastTap == Time.frameCount) EngineHost.Step();
+            var target = Target(name);
+            if (target == null) return false;
+            lastTap = Time.frameCount;
+            int dot = name.IndexOf('.');
+            if (dot < 0) UICamera.Tap(target);
+            else UICamera.Tap(Button(target, name.Substring(dot + 1)), false);
+            return true;
+        }
+
+        static int lastTap = -1;
+        static readonly FieldInfo ClickField = typeof(ButtonAction).GetField("onClick", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        // The button wired to the handler of a component of that object: one a field holds or the code wires, else the
+        // object's own button for it (a child named after the handler), as the scene file holds it.
+        static GameObject Button(GameObject holder, string handler)
+        {
+            var owner = holder.GetComponents<MonoBehaviour>().First(b => Handler(b, handler) != null);
+            var wired = holder.GetComponentsInChildren<ButtonAction>(true).FirstOrDefault(b => Clicks(b).Any(d => d.target == owner && d.methodName == handler));
+            if (wired != null) return wired.gameObject;
+            var made = new GameObject(handler);
+            made.layer = holder.layer;
+            made.transform.SetParent(holder.transform, false);
+            Clicks(made.AddComponent<ButtonAction>()).Add(new EventDelegate(owner, handler));
+            return made;
+        }
+
+        static List<EventDelegate> Clicks(ButtonAction button) { return (List<EventDelegate>)ClickField.GetValue(button); }
+
+        static MethodInfo Handler(MonoBehaviour behaviour, string name)
+        {
+            return behaviour.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+        }
+
+        // The component on the part's parent (the part's holder) with that handler.
+        static MonoBehaviour Owner(UnityEngine.Object part, string handler)
+        {
+            var holder = part is GameObject ? ((GameObject)part).transform.parent : ((Component)part).transform.parent;
+            return holder.GetComponents<MonoBehaviour>().First(b => Handler(b, handler) != null);
+        }
+
+        // The scene file's wiring: the button a field ("Class.field") holds clicks that handler of its holder (hidden: the
+        // button starts inactive, shown by the code); the slider a field holds runs that handler on its change.
+        static void WireButton(string field, string handler, bool hidden = false)
+        {
+            EngineHost.RegisterSceneValues(field, o =>
+            {
+                var button = (o as ButtonAction) ?? ((GameObject)o).GetComponent<ButtonAction>();
+                Clicks(button).Add(new EventDelegate(Owner(o, handler), handler));
+                if (hidden) button.gameObject.SetActive(false);
+            });
+        }
+
+        static void WireSlider(string field, string handler)
+        {
+            EngineHost.RegisterSceneValues(field, o => ((UISlider)o).onChange.Add(new EventDelegate(Owner(o, handler), handler)));
+        }
+
         // The active object of that name (or path); for NAME.OnClickX the newest one with that handler (a modal over its scene).
         public static GameObject Target(string name)
         {
             int dot = name.IndexOf('.');
             if (dot < 0 || name.LastIndexOf('/', dot) >= 0) return GameObject.Find(dot < 0 ? name : name.Substring(0, dot));
             var found = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().LastOrDefault(b => b.name == name.Substring(0, dot)
-                && b.GetType().GetMethod(name.Substring(dot + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+                && Handler(b, name.Substring(dot + 1)) != null);
             return found == null ? null : found.gameObject;
         }
 

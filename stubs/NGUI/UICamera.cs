@@ -101,11 +101,13 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>Host entry: a finger touches the target and lifts at once. As NGUI does, the target gets
-    /// OnPress(true), becomes the selected object, then gets OnPress(false) and OnClick.</summary>
-    public static void Tap(GameObject target)
+    /// OnPress(true), becomes the selected object, then gets OnPress(false) and OnClick. With mouse, the first
+    /// mouse button goes down and up at the pointer too (a button's tap by its handler, whose place on the
+    /// screen no layout gives, leaves the mouse and a finger on the board alone).</summary>
+    public static void Tap(GameObject target, bool mouse = true)
     {
         if (target == null) return;
-        Input.tapFrame = Time.frameCount + 1;
+        if (mouse) Input.tapFrame = Time.frameCount + 1;
         current = FindCameraForLayer(target.layer);
         currentScheme = ControlScheme.Touch;
         currentTouchID = 0;

@@ -22,6 +22,9 @@ namespace UnityEngine
         // Sets up the placeholder that fills a serialized field ("Class.field") as its scene file would (its place, its camera).
         public static void RegisterSceneValues(string field, Action<Object> set) { Engine.sceneValues[field] = set; }
 
+        // Each field of that component type holds its own part (a view's own button or frame), not one shared in the fill.
+        public static void RegisterOwnPart(string typeName) { Engine.ownParts.Add(typeName); }
+
         // The first mouse button (a finger) goes down at a screen point in the next frame, moves, and is lifted in the frame after.
         public static void Press(Vector3 screenPoint) { Input.pointer = screenPoint; Input.downFrame = Time.frameCount + 1; }
         public static void Move(Vector3 screenPoint) { Input.pointer = screenPoint; }
@@ -49,6 +52,7 @@ namespace UnityEngine
     {
         const BindingFlags AllInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         static readonly Assembly StubsAssembly = typeof(Engine).Assembly;
+        static readonly MethodInfo MemberwiseCopy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -66,6 +70,7 @@ namespace UnityEngine
         const int FillDepth = 6, FillBudget = 2000, SceneRow = 7;
         internal static readonly Dictionary<string, int> listSizes = new Dictionary<string, int>();
         internal static readonly Dictionary<string, Action<Object>> sceneValues = new Dictionary<string, Action<Object>>();
+        internal static readonly HashSet<string> ownParts = new HashSet<string>();
         static bool inFrame;
 
         internal static string loadedLevelName = "";
@@ -614,11 +619,25 @@ namespace UnityEngine
                 return copy;
             }
             IList list = value as IList;
-            if (list != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>)
-                && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
+            Type et = list != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>) ? value.GetType().GetGenericArguments()[0] : null;
+            if (et != null && typeof(Object).IsAssignableFrom(et))
             {
                 IList copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (object item in list) copy.Add(Remap(item, map));
+                return copy;
+            }
+            // A list of serialized plain objects (the event delegates of a button or slider) is copied item by item,
+            // their references pointing into the copy.
+            if (et != null && et.IsClass && et != typeof(string) && et.IsDefined(typeof(SerializableAttribute), false))
+            {
+                IList copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (object item in list)
+                {
+                    object one = item == null ? null : MemberwiseCopy.Invoke(item, null);
+                    for (Type t = et; one != null && t != typeof(object); t = t.BaseType)
+                        foreach (FieldInfo f in t.GetFields(AllInstance | BindingFlags.DeclaredOnly)) f.SetValue(one, Remap(f.GetValue(item), map));
+                    copy.Add(one);
+                }
                 return copy;
             }
             return value;
@@ -646,7 +665,8 @@ namespace UnityEngine
             var own = new List<Type>();
             try
             {
-                for (Type t = type; t != null && t.Assembly != StubsAssembly; t = t.BaseType)
+                // A game class built on a stand-in's widget (an input field) gets that widget's fields filled too.
+                for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 {
                     foreach (FieldInfo f in t.GetFields(AllInstance | BindingFlags.DeclaredOnly))
                     {
@@ -658,7 +678,7 @@ namespace UnityEngine
                             if (Object.IsAlive(v as Object) || fillBudget <= 0) continue;
                             Object shared;
                             Type held = AsOwnerHoldsIt(type, t, ft);
-                            if (!own.Contains(ft) && (fillShared.TryGetValue(held, out shared) || (shared = fillShared.Values.FirstOrDefault(held.IsInstanceOfType)) != null) && Object.IsAlive(shared)) { f.SetValue(c, shared); continue; }
+                            if (!own.Contains(ft) && !ownParts.Contains(ft.Name) && (fillShared.TryGetValue(held, out shared) || (shared = fillShared.Values.FirstOrDefault(held.IsInstanceOfType)) != null) && Object.IsAlive(shared)) { f.SetValue(c, shared); continue; }
                             fillBudget--;
                             own.Add(ft);
                             Object p = Placeholder(held, f.Name, c.transform);
@@ -816,6 +836,7 @@ namespace UnityEngine
             Resources.ClearCache();
             listSizes.Clear();
             sceneValues.Clear();
+            ownParts.Clear();
             PlayerPrefs.Reload();
             EngineHost.QuitRequested = false;
         }

@@ -72,15 +72,20 @@ namespace Game.Tests
             using (var server = LogIn(out a))
             {
                 var command = Go<ItemBoxSceneController>(SceneName.ItemBox).Command;
-                var cell = command.boxVM.Cells.First(c => c.Master.id == 1);
-                cell.SelectedCount = 2;
-                command.UpdateCells(cell);
-                Assert.Equal("20", Label("salePriceLabel"));
+                GameRun.Tap("grid/ItemBoxGridCell(Clone).OnTouchup");   // item 1 (five), two chosen with the + button
+                GameRun.Tap("ItemBoxSaleView(Clone).OnIncreaseBtn");
+                GameRun.Tap("ItemBoxSaleView(Clone).OnIncreaseBtn");
+                GameRun.Tap("ItemBoxSaleView(Clone).OnBuyBtn");
+                GameRun.Tap("ItemBoxGridCell(Clone).OnTouchup");   // item 30 (three), one
+                GameRun.Tap("ItemBoxSaleView(Clone).OnIncreaseBtn");
+                GameRun.Tap("ItemBoxSaleView(Clone).OnBuyBtn");
+                Assert.Equal("120", Label("salePriceLabel"));
 
-                Find<ItemSaleConfirmBottomView>("ItemBoxScene/confirmView").OnSaleBtn();
-                GameRun.Until(() => User.Instance.PersonInfo.coin == 10020);
+                GameRun.Tap("confirmView.OnSaleBtn");
+                GameRun.Until(() => User.Instance.PersonInfo.coin == 10120);
                 Assert.Equal(3, a.Items[1]);
-                Assert.Equal(10020, a.Coin);
+                Assert.Equal(2, a.Items[30]);
+                Assert.Equal(10120, a.Coin);
                 Assert.Equal(3, command.boxVM.Cells.First(c => c.Master.id == 1).Item.amount);
             }
         }
@@ -194,9 +199,12 @@ namespace Game.Tests
             Account a;
             using (var server = LogIn(out a))
             {
-                var shop = Go<ShopSceneController>(SceneName.Shop);
-                var content = ApiResponseHelper.GetResponseInstance<ShopContentListResponse>().shop_contents.First(c => c.content.content_id == 2);
-                shop.Command.RequestBuy(content, 2, () => { });
+                Go<ShopSceneController>(SceneName.Shop);
+                GameRun.Tap("view.OnOpenCoinShopView");
+                GameRun.Tap("grid/ShopContentRow(Clone).OnBuy");   // item 2, two chosen with the + button
+                GameRun.Tap("ShopPurchaseView(Clone).OnIncreaseBtn");
+                GameRun.Tap("ShopPurchaseView(Clone).OnBuyBtn");
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
 
                 GameRun.Until(() => Label("personCoin") == "9000");
                 Assert.Equal(9000, a.Coin);
@@ -266,9 +274,7 @@ namespace Game.Tests
                 Go<ExchangeShopSceneController>(SceneName.ExchangeShop);
                 Find<ExchangeShopViewController>("ExchangeShopScene/view").OnClickEventRowButton();
                 Find<ExchangeContentRowView>("ExchangeContentRow(Clone)").OnClickExchange();   // three tickets for item 20
-                var confirm = Find<ExchangeShopPurchasePopupView>("ExchangeConfirmPopup(Clone)");
-                confirm.UpdateCurrentAmount();   // the slider's change: one exchange
-                confirm.OnClickOk();
+                Find<ExchangeShopPurchasePopupView>("ExchangeConfirmPopup(Clone)").OnClickOk();   // one exchange
                 GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
 
                 GameRun.Until(() => User.Instance.Items.Any(i => i.item_m_id == 20));

@@ -70,7 +70,6 @@ namespace Game.Tests
         {
             Tap("PowerupItemCell(Clone).OnTouchup");
             for (int i = 0; i < items; i++) Tap("bottomConsumeView.OnIncreaseBtn");
-            Tap("bottomConsumeView.UpdateCurrentAmount");   // the slider's change, as its scene file wires it
             Tap("bottomConsumeView.OnPositiveBtn");
             Tap("execView.OnExecBtn");
         }
@@ -141,10 +140,13 @@ namespace Game.Tests
             {
                 var account = LogIn(server);
                 Goto("OnClickPartyButton", "PartyScene");
-                Tap("partyCharacterStatusView.OnClickPowerup");
-                Tap("execView.OnExecStoneBtn");
+                var log = new System.IO.StringWriter();
+                var stdout = Console.Out;
+                Console.SetOut(log);
+                try { Tap("partyCharacterStatusView.OnClickPowerup"); Tap("execView.OnExecStoneBtn"); }
+                finally { Console.SetOut(stdout); }
+                Assert.DoesNotContain("Already set content", log.ToString());   // each view has its own popup frame
                 Tap("bottomStoneConsumeView.OnIncreaseBtn");
-                Tap("bottomStoneConsumeView.UpdateCurrentAmount");   // the slider's change, as its scene file wires it
                 Tap("bottomStoneConsumeView.OnPositiveBtn");
                 Tap("stoneConfirmView.PositiveBtn");
 

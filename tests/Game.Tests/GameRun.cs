@@ -53,14 +53,8 @@ namespace Game.Tests
             }
         }
 
-        // A tap on the active object of that name; "NAME.OnClickX" calls the handler its button would be wired to.
-        public static void Tap(string name)
-        {
-            int dot = name.IndexOf('.');
-            Until(() => player::Player.Program.Target(name) != null);
-            var target = player::Player.Program.Target(name);
-            if (dot < 0) UICamera.Tap(target);
-            else target.SendMessage(name.Substring(dot + 1));
-        }
+        // The player's tap, once the object shows: on the active object of that name, or "NAME.OnClickX" on the button
+        // wired to that handler.
+        public static void Tap(string name) { Until(() => player::Player.Program.Tap(name)); }
     }
 }

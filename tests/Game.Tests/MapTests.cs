@@ -45,16 +45,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALockedStageIsNotChosenByItsButton()
+        public void ALockedStagesButtonDoesNothingAndAnOpenOnesOpensItsPopup()
         {
             using (var server = GameRun.StartServer())
             {
                 BootToMap(server, a => { });
-                var locked = Buttons()[2];
-                Assert.False(Enabled(locked));
-                UICamera.Tap(locked.GetComponentInChildren<ButtonAction>().gameObject);
+                Assert.False(Enabled(Buttons()[2]));
+                GameRun.Tap("stageButtons2/buttonAction");
                 EngineHost.Run(30);
-                Assert.Equal(1, CurrentQuest.Instance.StageId);
+                Assert.False(GameRun.Shows("missionLabel1"));   // no stage popup, the map stays
+                Assert.Equal("QuestMapScene", Application.loadedLevelName);
+                GameRun.Tap("stageButtons0/buttonAction");
+                GameRun.Until(() => GameRun.Shows("missionLabel1"));
             }
         }
 

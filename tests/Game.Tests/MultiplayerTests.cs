@@ -168,6 +168,7 @@ namespace Game.Tests
                     if (result.State != QuestResultSceneController.ResultState.FriendRequest) GameRun.Tap("QuestResultScene.OnClickScreen");
                 }
                 Assert.Equal(server.State.Accounts[0].Name, BootTests.Label("nameLabel"));
+                GameRun.Until(() => GameObject.Find("requestButton") != null);   // the OK shows once the helpers' icons are done
                 GameRun.Tap("friendRequestController.OnClickButton");
                 GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
                 Assert.Equal(me.Coin.ToString(), BootTests.Label("coinLabel"));

@@ -65,9 +65,10 @@ namespace Game.Tests
 
         /// <summary>Boots to the quest map with the new account's party of three, departs with
         /// the first helper into the first stage and waits for its first wave.</summary>
-        static gameserver::GameServer.Account Depart(gameserver::GameServer.Server server)
+        static gameserver::GameServer.Account Depart(gameserver::GameServer.Server server, Func<bool> reached = null)
         {
             var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+            GameRun.Until(() => !UnityEngine.Object.FindObjectOfType<QuestMapView>().UnlockEffect.IsPlayingEffect);   // the stage buttons act after the map's effect
             GameRun.Tap("stageButtons0.OnStageClick");
             GameRun.Until(() => UnityEngine.Object.FindObjectOfType<Jalvezo.Common.QuestStageBottomPopupView>() != null);
             UnityEngine.Object.FindObjectOfType<Jalvezo.Common.QuestStageBottomPopupView>().OnSoloBtn();
@@ -75,8 +76,20 @@ namespace Game.Tests
             UnityEngine.Object.FindObjectsOfType<QuestHelperRowView>()[0].OnTouchup();
             GameRun.Tap("partiesView.OnQuestStartBtn");
             QuestPuzzleCtrl puzzle = null;
-            GameRun.Until(() => (puzzle = UnityEngine.Object.FindObjectOfType<QuestPuzzleCtrl>()) != null && puzzle.Wave == 1 && puzzle.UnitCtrl.CharacterUnits != null, 60);
+            GameRun.Until(reached ?? (() => (puzzle = UnityEngine.Object.FindObjectOfType<QuestPuzzleCtrl>()) != null && puzzle.Wave == 1 && puzzle.UnitCtrl.CharacterUnits != null), 60);
             return account;
+        }
+
+        [Fact]
+        public void TheAutoSkillDialogListsTheAutoSkillOfEachPartyPlace()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                Depart(server, () => GameRun.Shows("label  friendHeaderLabel"));   // the dialog a stage opens with
+                var rows = player::Player.Program.Screen().Split('\n').Where(l => l.StartsWith("label  skillNameLabel: "));
+                var units = UnityEngine.Object.FindObjectOfType<QuestPuzzleCtrl>().UnitCtrl.CharacterUnits;   // the party's three and the helper
+                Assert.Equal(units.Select(u => "label  skillNameLabel: " + u.Data.AutoSkill.Name), rows);
+            }
         }
 
         static void TapUntil(Func<bool> done)
@@ -118,6 +131,7 @@ namespace Game.Tests
                 TapUntil(() => result.State == QuestResultSceneController.ResultState.FriendRequest);
                 Assert.True(GameRun.Shows("label  highScoreLabel: " + account.Results[0].Highscore));
                 GameRun.Tap("listController0");   // the helper chosen for a friend request
+                GameRun.Until(() => GameObject.Find("requestButton") != null);   // the OK shows once the helpers' icons are done
                 GameRun.Tap("friendRequestController.OnClickButton");
                 GameRun.Tap("CommonPopup(Clone).OnClickMiddle");
                 GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);

@@ -146,6 +146,7 @@ namespace Game.Tests
                 GameRun.Until(() => Me(server).Comment == "Hello there" && GameObject.Find("InputPopUp(Clone)") == null);
 
                 GameRun.Tap("profileView.OnClickButtonUpper");
+                GameRun.Until(() => GameRun.Shows("label  label: " + Me(server).Name));   // the name's field opens with the name
                 Type("textBox", "Nadia");
                 GameRun.Tap("InputPopUp(Clone).RightButtonClick");
                 GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");

@@ -167,6 +167,13 @@ namespace GameServer
 
         public int Int(string key, int fallback = 0) { return (int)Long(key, fallback); }
 
+        /// <summary>The difficulty as the client sends it: DifficultyCode's name (MiniJSON writes an enum so) or its number; normal when absent.</summary>
+        public int Difficulty()
+        {
+            DifficultyCode d;
+            return Enum.TryParse(Str("difficulty", "normal"), out d) ? (int)d : (int)DifficultyCode.normal;
+        }
+
         public string Str(string key, string fallback = "")
         {
             object v;

@@ -231,7 +231,7 @@ namespace GameServer
             });
             On("/gacha/tutorial_gacha", c => {
                 var a = c.A;
-                if (a.TutorialCharacterId != null) { throw new ApiException(ErrorCode.ALREADY_PLAY_TUTORIAL_GACHA); }
+                if (a.TutorialCharacterId != 0) { throw new ApiException(ErrorCode.ALREADY_PLAY_TUTORIAL_GACHA); }
                 var ids = c.S.M.Db.Query("SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m");
                 var pick = ids[c.S.Rng.Next(ids.Count)];
                 var chara = c.S.AddCharacter(a, Masters.I(pick["character_m_id"]), Masters.I(pick["rarity3_job_m_id"]));

@@ -105,9 +105,10 @@ namespace GameServer
         // A job's total exp at a level, as the client's JobUtil reckons it from exp_coefficient (100).
         public int TotalExp(int level) { return level <= 1 ? 0 : 100 * (level - 1) * (level - 1); }
 
-        public StageDef Stage(int stageId, int difficulty)
+        /// <summary>A stage is named by its area, its number there and its difficulty.</summary>
+        public StageDef Stage(int areaId, int stageId, int difficulty)
         {
-            return Stages.FirstOrDefault(s => s.Id == stageId && s.Difficulty == difficulty) ?? Stages.FirstOrDefault(s => s.Id == stageId);
+            return Stages.FirstOrDefault(s => s.AreaId == areaId && s.Id == stageId && s.Difficulty == difficulty);
         }
 
         public int PersonLevel(int exp)
@@ -165,8 +166,11 @@ namespace GameServer
         {
             var groups = new List<object>();
             int scale = s == null ? 1 : Math.Max(1, s.Id % 100);
-            groups.Add(W.D("enemy_list", new List<object> { Enemy(1, 1, 20 * scale, 50 * scale, 2), Enemy(2, 2, 20 * scale, 60 * scale, 3) }));
-            groups.Add(W.D("enemy_list", new List<object> { Enemy(3, 3, 40 * scale, 90 * scale, 3) }));
+            // The stage to lose, area 1's stage 2 (normal): its enemies, which live some turns, hit three times as hard, enough
+            // to defeat a party.
+            int hit = s != null && s.AreaId == 1 && s.Id == 2 && s.Difficulty == 1 ? 3 : 1;
+            groups.Add(W.D("enemy_list", new List<object> { Enemy(1, 1, 20 * scale, 50 * scale * hit, 2), Enemy(2, 2, 20 * scale, 60 * scale * hit, 3) }));
+            groups.Add(W.D("enemy_list", new List<object> { Enemy(3, 3, 40 * scale, 90 * scale * hit, 3) }));
             return groups;
         }
 

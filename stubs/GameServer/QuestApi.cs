@@ -1,7 +1,9 @@
 // Stand-in for the game's server: quests. Stages come from the client database's
-// quest_stage_const_m; a stage is open when it is the first of its difficulty or the one before it
-// is cleared. A start takes stamina (a special stage takes its ticket) and opens a session; the
-// end gives person and character exp, coin and drops, marks the stage and its missions cleared.
+// quest_stage_const_m, each named by its area, its number there and its difficulty; a stage is open
+// when the one before it in its area is cleared, an area's first when the area before is cleared
+// (normal) or the area is cleared in the easier difficulty (hard). A start takes stamina (a special
+// stage takes its ticket) and opens a session; the end gives person and character exp, coin and
+// drops, marks the stage and its missions cleared and pays the missions achieved.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,18 +15,22 @@ namespace GameServer
     {
         private const int StaminaPerStage = 5;
 
-        private static bool Cleared(Account a, StageDef s) { return a.Results.Any(r => r.StageId == s.Id && r.Difficulty == s.Difficulty); }
+        private static StageResult Result(Account a, StageDef s) { return a.Results.FirstOrDefault(r => r.AreaId == s.AreaId && r.StageId == s.Id && r.Difficulty == s.Difficulty); }
 
-        private static bool Unlocked(GameState st, Account a, StageDef s)
+        internal static bool Cleared(Account a, StageDef s) { return Result(a, s) != null; }
+
+        internal static bool Unlocked(GameState st, Account a, StageDef s)
         {
             if (s.Difficulty == 0) { return true; }
-            var line = st.M.Stages.Where(x => x.Difficulty == s.Difficulty).ToList();
-            int i = line.IndexOf(s);
-            if (i > 0) { return Cleared(a, line[i - 1]); }
-            if (s.Difficulty == 1) { return true; }
-            var easier = st.M.Stage(s.Id, s.Difficulty - 1);
-            return easier != null && easier.Difficulty == s.Difficulty - 1 && Cleared(a, easier);
+            var area = st.M.Stages.Where(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty).ToList();
+            int i = area.IndexOf(s);
+            if (i > 0) { return Cleared(a, area[i - 1]); }
+            var before = s.Difficulty == 1 ? st.M.Stages.TakeWhile(x => x != s).LastOrDefault(x => x.Difficulty == 1)
+                : st.M.Stages.LastOrDefault(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty - 1);
+            return before == null || Cleared(a, before);
         }
+
+        private static StageDef Stage(Call c) { return c.S.M.Stage(c.Int("area_id", 1), c.Int("stage_id"), c.Difficulty()); }
 
         private static Dictionary<string, object> StageMaster(StageDef s)
         {
@@ -34,7 +40,7 @@ namespace GameServer
 
         private static List<object> MissionStatus(Account a, StageDef s)
         {
-            var r = a.Results.FirstOrDefault(x => x.StageId == s.Id && x.Difficulty == s.Difficulty);
+            var r = Result(a, s);
             return Enumerable.Range(1, 3).Select(m => (object)W.D("quest_mission_m_id", m, "cleared", r != null && r.Missions[m - 1])).ToList();
         }
 
@@ -42,7 +48,7 @@ namespace GameServer
         {
             return st.M.Stages.Where(s => s.Difficulty > 0).GroupBy(s => new { s.AreaId, s.Difficulty }).Where(g => Unlocked(st, a, g.First()))
                 .Select(g => (object)W.D("stage_id", g.Where(s => Unlocked(st, a, s)).Max(s => s.Id), "area_id", g.Key.AreaId, "difficulty", g.Key.Difficulty,
-                    "total_mission_count", 3 * g.Count(), "cleared_mission_count", a.Results.Where(r => g.Any(s => s.Id == r.StageId && s.Difficulty == r.Difficulty)).Sum(r => r.Missions.Count(m => m))))
+                    "total_mission_count", 3 * g.Count(), "cleared_mission_count", g.Where(s => Cleared(a, s)).Sum(s => Result(a, s).Missions.Count(m => m))))
                 .ToList();
         }
 
@@ -71,11 +77,10 @@ namespace GameServer
             On("/quest/status", c => W.D("difficulty_progresses", AreaProgress(c.S, c.A)));
             On("/quest/area", c => {
                 var a = c.A;
-                int area = c.Int("area_id", 1), difficulty = c.Int("difficulty", 1);
+                int area = c.Int("area_id", 1), difficulty = c.Difficulty();
                 var stages = c.S.M.Stages.Where(s => s.AreaId == area && s.Difficulty == difficulty).ToList();
                 if (stages.Count == 0 || !Unlocked(c.S, a, stages[0])) { throw new ApiException(ErrorCode.QUEST_AREA_IS_LOCKED); }
-                return W.D("cleared_results", a.Results.Where(r => stages.Any(s => s.Id == r.StageId && s.Difficulty == r.Difficulty))
-                        .Select(r => (object)W.D("stage_id", r.StageId, "mission_status_list", MissionStatus(a, c.S.M.Stage(r.StageId, r.Difficulty)))).ToList(),
+                return W.D("cleared_results", stages.Where(s => Cleared(a, s)).Select(s => (object)W.D("stage_id", s.Id, "mission_status_list", MissionStatus(a, s))).ToList(),
                     "unlocked_stages", stages.Where(s => Unlocked(c.S, a, s)).Select(s => (object)StageMaster(s)).ToList(),
                     "difficulty_progresses", AreaProgress(c.S, a), "present_count", a.Presents.Count,
                     "informations", new List<object> { W.D("target", "gacha", "image", "home_info_gacha") });
@@ -99,7 +104,7 @@ namespace GameServer
             });
             On("/quest/stage_start", c => {
                 var a = c.A;
-                var s = c.S.M.Stage(c.Int("stage_id"), c.Int("difficulty", 1));
+                var s = Stage(c);
                 if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
                 if (!Unlocked(c.S, a, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
                 if (a.Accessories.Count >= 100) { throw new ApiException(ErrorCode.ACCESSORY_IS_FULL); }
@@ -150,7 +155,7 @@ namespace GameServer
             On("/quest/resume", c => {
                 var a = c.A;
                 if (a.Progress == null) { throw new ApiException(ErrorCode.ILLEGAL_RESUME_DATA); }
-                var s = c.S.M.Stage(Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
+                var s = c.S.M.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
                 var partner = Partner(c, Masters.I(a.Progress["partner_person_id"]));
                 return W.D("start_info", StartInfo(c.S, s, a, (List<object>)a.Progress["_boost"]), "partner_character", a.Progress["partner_character"],
                     "continue_count", a.Progress["continue_count"], "battle_id", a.Progress["battle_id"], "party_id", a.Progress["party_id"],
@@ -165,11 +170,11 @@ namespace GameServer
             On("/quest/scenario_stage", c => {
                 // A stage that is only a scenario: seeing it clears it.
                 var a = c.A;
-                var s = c.S.M.Stage(c.Int("stage_id"), c.Int("difficulty", 1));
+                var s = Stage(c);
                 if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
                 foreach (var id in c.Longs("scenario_ids")) { if (!a.SeenScenarios.Contains((int)id)) { a.SeenScenarios.Add((int)id); } }
                 bool first = !Cleared(a, s);
-                if (first) { a.Results.Add(new StageResult { StageId = s.Id, Difficulty = s.Difficulty }); c.S.Give(a, 3, 0, 1); }
+                if (first) { a.Results.Add(new StageResult { AreaId = s.AreaId, StageId = s.Id, Difficulty = s.Difficulty }); c.S.Give(a, 3, 0, 1); }
                 return W.D("stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null, "area_first_clear_incentive", null);
             });
             On("/quest/scenario_seen", c => {
@@ -177,9 +182,9 @@ namespace GameServer
                 return Ok();
             });
             On("/quest/stage_ranking", c => {
-                var s = c.S.M.Stage(c.Int("stage_id"), c.Int("difficulty", 1));
+                var s = Stage(c);
                 var me = c.A;
-                Func<Account, int> score = x => { var r = s == null ? null : x.Results.FirstOrDefault(y => y.StageId == s.Id && y.Difficulty == s.Difficulty); return r == null ? 0 : r.Highscore; };
+                Func<Account, int> score = x => { var r = s == null ? null : Result(x, s); return r == null ? 0 : r.Highscore; };
                 return W.D("my_highscore", score(me), "friend_result", c.S.Accounts.Where(x => me.Friends.Contains(x.PersonId))
                     .Select(x => (object)W.D("friend_person", W.SimplePerson(c.S, x), "highscore", score(x))).ToList());
             });
@@ -190,7 +195,7 @@ namespace GameServer
             });
             On("/quest/stage_validator", c => {
                 var other = c.S.Person(c.Int("person_id")) ?? c.A;
-                var s = c.S.M.Stage(c.Int("stage_id"), c.Int("difficulty", 1));
+                var s = Stage(c);
                 if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
                 if (!Unlocked(c.S, other, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
                 return Ok();
@@ -222,7 +227,7 @@ namespace GameServer
             var st = c.S;
             var a = c.A;
             if (a.Progress == null || c.Long("session_id", a.SessionId) != a.SessionId) { throw new ApiException(ErrorCode.QUEST_NOT_STARTED); }
-            var s = st.M.Stage(Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
+            var s = st.M.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
             var detail = Json.ParseObject(c.Str("result"));
             Func<string, int> d = k => detail.ContainsKey(k) ? Masters.I(detail[k]) : 0;
             bool cleared = !c.Has("cleared") || c.Bool("cleared");
@@ -231,14 +236,15 @@ namespace GameServer
             a.Progress = null;
             if (!cleared) { return W.D("history", History(st, a, s, progress, partner, false, 0, 0, 0), "person", W.Person(st, a)); }
 
-            var result = a.Results.FirstOrDefault(r => r.StageId == s.Id && r.Difficulty == s.Difficulty);
+            var result = Result(a, s);
             bool first = result == null;
-            if (first) { result = new StageResult { StageId = s.Id, Difficulty = s.Difficulty }; a.Results.Add(result); }
+            if (first) { result = new StageResult { AreaId = s.AreaId, StageId = s.Id, Difficulty = s.Difficulty }; a.Results.Add(result); }
             bool areaFirst = first && st.M.Stages.Where(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty).All(x => Cleared(a, x));
-            // The stage's missions (quest_mission_m) by their type (QuestMissionCode) against the result.
+            // The stage's missions (quest_mission_m) by their type (QuestMissionCode) against the result; a newly
+            // achieved one pays its content.
             var achieved = new List<object>();
             int continues = Masters.I(progress["continue_count"]);
-            foreach (var m in st.M.Db.Query("SELECT id, type, count FROM quest_mission_m WHERE id IN (1, 2, 3) ORDER BY id")) {
+            foreach (var m in st.M.Db.Query("SELECT * FROM quest_mission_m WHERE id IN (1, 2, 3) ORDER BY id")) {
                 int id = Masters.I(m["id"]), count = Masters.I(m["count"]);
                 bool met;
                 switch (Masters.I(m["type"])) {
@@ -249,7 +255,11 @@ namespace GameServer
                 case 9: met = d("max_chains") >= count; break;
                 default: met = true; break;
                 }
-                if (met && !result.Missions[id - 1]) { result.Missions[id - 1] = true; achieved.Add(id); }
+                if (met && !result.Missions[id - 1]) {
+                    result.Missions[id - 1] = true;
+                    achieved.Add(id);
+                    st.Give(a, Masters.I(m["content_type"]), Masters.I(m["content_id"]), Masters.I(m["content_amount"]));
+                }
             }
             bool missionComplete = achieved.Count > 0 && result.Missions.All(m => m);
             int lastHigh = result.Highscore;
@@ -285,13 +295,14 @@ namespace GameServer
                 "area_first_clear_incentive", areaFirst ? Masters.Incentive(s.AreaId, "QUEST_AREA_FIRST_CLEAR", 3, 0, 5) : null,
                 "stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null,
                 "achieved_mission_ids", achieved, "first_encounters", new List<object>(), "encounter_achieved_count", 0,
-                "person", W.Person(st, a), "stage_unlocked", first && next != null,
-                "next_area", first && next != null && next.AreaId != s.AreaId ? (object)next.AreaId : null,
+                // The next stage of the area, or at the area's first full clear the next area when that opens.
+                "person", W.Person(st, a), "stage_unlocked", first && next != null && next.AreaId == s.AreaId,
+                "next_area", areaFirst && next != null && Unlocked(st, a, next) ? (object)next.AreaId : null,
                 // The difficulty the area's first full clear opens in that area (hard after normal).
                 "next_difficulty", areaFirst && st.M.Stages.Any(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty + 1) ? (object)(s.Difficulty + 1) : null,
                 "last_highscore", lastHigh, "my_highscore", result.Highscore,
                 "friend_result", st.Accounts.Where(x => a.Friends.Contains(x.PersonId)).Select(x => (object)W.D("friend_person", W.SimplePerson(st, x),
-                    "highscore", x.Results.Where(r => r.StageId == s.Id && r.Difficulty == s.Difficulty).Select(r => r.Highscore).FirstOrDefault())).ToList(),
+                    "highscore", Cleared(x, s) ? Result(x, s).Highscore : 0)).ToList(),
                 "friend_person_ids", a.Friends.Cast<object>().ToList());
         }
 

@@ -184,7 +184,7 @@ namespace GameServer
             On("/multiquest/user_init", c => Ok());
             On("/multiquest/offer", c => {
                 var a = c.A;
-                var s = c.S.M.Stage(c.Int("stage_id"), c.Int("difficulty", 1));
+                var s = Stage(c);
                 if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
                 if (!Unlocked(c.S, a, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
                 var m = new MultiStage { Code = (int)c.S.NextId(), Master = a.PersonId, Stage = s };
@@ -214,7 +214,7 @@ namespace GameServer
                 var m = MultiOf(c);
                 var s = m.Stage;
                 bool first = !Cleared(a, s);
-                if (first) { a.Results.Add(new StageResult { StageId = s.Id, Difficulty = s.Difficulty }); c.S.Give(a, 3, 0, 1); }
+                if (first) { a.Results.Add(new StageResult { AreaId = s.AreaId, StageId = s.Id, Difficulty = s.Difficulty }); c.S.Give(a, 3, 0, 1); }
                 a.Coin += s.Coin;
                 c.S.AddItem(a, s.DropItemId, 1);
                 c.S.AddPersonExp(a, s.PersonExp);

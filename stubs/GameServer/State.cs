@@ -16,7 +16,7 @@ namespace GameServer
     public class Accessory { public long Id; public int AccessoryId; public long AddedAt; public List<int[]> Effects = new List<int[]>(); }
     public class Present { public int Id; public int ContentType; public int ContentId; public int Amount; public string Title; public int Route; public long CreatedAt; }
     public class FriendRequest { public long Id; public int From; public int To; public long At; }
-    public class StageResult { public int StageId; public int Difficulty; public bool[] Missions = new bool[3]; public int Highscore; }
+    public class StageResult { public int AreaId, StageId; public int Difficulty; public bool[] Missions = new bool[3]; public int Highscore; }
 
     public class Account
     {
@@ -33,7 +33,7 @@ namespace GameServer
         public int Language = 2;
         public bool IsAdult, ReviewDone, PushEnable = true;
         public int MaxPercent, MaxChains, MaxPanels;
-        public int? TutorialCharacterId;
+        public int TutorialCharacterId;
         public List<Chara> Characters = new List<Chara>();
         public List<Party> Parties = new List<Party>();
         public long CurrentPartyId;

@@ -108,12 +108,10 @@ namespace GameServer
 
         public static List<object> QuestStatus(GameState s, Account a)
         {
-            // The furthest stage cleared in each area and difficulty; the first area's normal is open from the start (stage 0).
-            var status = L(a.Results.GroupBy(r => new { Area = s.M.Stage(r.StageId, r.Difficulty).AreaId, r.Difficulty }),
-                g => D("difficulty", g.Key.Difficulty, "area_id", g.Key.Area, "stage_id", g.Max(r => r.StageId)));
-            var first = s.M.Stages.First(st => st.Difficulty == 1);
-            if (!a.Results.Any(r => r.Difficulty == 1 && s.M.Stage(r.StageId, 1).AreaId == first.AreaId)) { status.Insert(0, D("difficulty", 1, "area_id", first.AreaId, "stage_id", 0)); }
-            return status;
+            // Each area and difficulty open to the account, with the furthest stage cleared there (0: none yet).
+            var open = s.M.Stages.Where(st => st.Difficulty > 0).GroupBy(st => new { st.AreaId, st.Difficulty }).Where(g => Api.Unlocked(s, a, g.First()));
+            return L(open, g => D("difficulty", g.Key.Difficulty, "area_id", g.Key.AreaId,
+                "stage_id", g.Where(st => Api.Cleared(a, st)).Select(st => st.Id).DefaultIfEmpty(0).Max()));
         }
 
         public static List<object> DataLinks(Account a)

@@ -41,6 +41,17 @@ namespace Game.Tests
             return server.State.LastLogin;
         }
 
+        // Back to the title by the menu and logged in again, to the quest map.
+        internal static void LogInAgain()
+        {
+            GameRun.Tap("footerController/view.OnClickMenuButton");
+            GameRun.Until(() => Application.loadedLevelName == "MenuScene" && !FadeManager.Instance.IsFade);
+            GameRun.Tap("MenuScene/view.OnClickTitle");
+            GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
+            GameRun.Tap("view.OnClickScreen");
+            GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
+        }
+
         [Fact]
         public void TheBootReachesHomeWithTheServersPersonInTheHeader()
         {
@@ -66,12 +77,7 @@ namespace Game.Tests
                 var person = BootToTheMenuSet(server);
                 int accounts = server.State.Accounts.Count;
                 server.State.LastLogin = null;
-                GameRun.Tap("footerController/view.OnClickMenuButton");
-                GameRun.Until(() => Application.loadedLevelName == "MenuScene" && !FadeManager.Instance.IsFade);
-                GameRun.Tap("MenuScene/view.OnClickTitle");
-                GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
-                GameRun.Tap("view.OnClickScreen");
-                GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
+                LogInAgain();
                 Assert.Same(person, server.State.LastLogin);
                 Assert.Equal(accounts, server.State.Accounts.Count);
             }

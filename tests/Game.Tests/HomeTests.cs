@@ -55,6 +55,11 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var person = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+                // The bonus waits while the tutorial gacha is due: past it, the device logs in again (the menu's title), and the
+                // bonus follows the tutorial character's next border.
+                person.TutorialCharacterId = 2;
+                BootTests.LogInAgain();
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickMiddle");
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<UILabel>().Any(l => l.text == "Today's bonus: Item name 1 x1"));
                 var bonus = person.Presents.Single(p => p.Route == 1);
                 Assert.Equal(new[] { 2, 1, 1 }, new[] { bonus.ContentType, bonus.ContentId, bonus.Amount });
@@ -74,6 +79,8 @@ namespace Game.Tests
                 SceneManager.GotoScene(SceneName.Download, DownloadSceneController.CreateParams(DownloadSceneController.ScenePhase.Tutorial), false);
                 GameRun.Until(() => Application.loadedLevelName == "DownloadScene" && BootTests.Label("percentage") == "100");
                 Assert.Equal("Loading title 1", BootTests.Label("title"));
+                GameRun.Tap("tispListView.OnRightBtn");
+                GameRun.Until(() => BootTests.Label("title") == "Loading title 2" && BootTests.Label("description") == "Loading description 2");
                 GameRun.Until(() => Application.loadedLevelName == "QuestMapScene");
             }
         }

@@ -31,7 +31,7 @@ namespace Game.Tests
         {
             using (var server = GameRun.StartServer())
             {
-                var person = BootToMap(server, a => a.Results.Add(new gameserver::GameServer.StageResult { StageId = 1, Difficulty = 1, Missions = new[] { true, false, true } }));
+                var person = BootToMap(server, a => a.Results.Add(new gameserver::GameServer.StageResult { AreaId = 1, StageId = 1, Difficulty = 1, Missions = new[] { true, false, true } }));
                 var buttons = Buttons();
                 Assert.Equal(new[] { 1, 2, 3 }, buttons.Select(b => b.ID));
                 Assert.Equal(new[] { true, true, false }, buttons.Select(Enabled));  // stage 1 cleared, 2 unlocked, 3 locked
@@ -97,7 +97,7 @@ namespace Game.Tests
             {
                 BootToMap(server, a =>
                 {
-                    a.Results.Add(new gameserver::GameServer.StageResult { StageId = 1, Difficulty = 1 });
+                    a.Results.Add(new gameserver::GameServer.StageResult { AreaId = 1, StageId = 1, Difficulty = 1 });
                     QuestMapEffectManager.Instance.Update(null, null, true);   // as the result of stage 1's first clear saves it
                 });
                 var next = Buttons()[1];

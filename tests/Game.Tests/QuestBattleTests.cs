@@ -96,7 +96,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = Depart(server);
-                var stage = server.State.M.Stage(1, 1);
+                var stage = server.State.M.Stage(1, 1, 1);
                 int coin = account.Coin, exp = account.Exp, items;
                 account.Items.TryGetValue(stage.DropItemId, out items);
                 // Area 1's first stage opens its two colours tutorial: two pages, then the auto button is free.
@@ -104,11 +104,12 @@ namespace Game.Tests
                 GameRun.Tap("autoButton.OnClickButton");
                 GameRun.Until(() => Application.loadedLevelName == "QuestResultScene" && !FadeManager.Instance.IsFade, 300);
 
-                // The server's stage end: the person's coin and exp, the stage cleared and the next one open.
-                Assert.Equal(coin + stage.Coin, account.Coin);
+                // The server's stage end: the person's coin (the stage's and its no-continue mission's 100) and exp, the stage
+                // cleared and the next one open.
+                Assert.Equal(coin + stage.Coin + 100, account.Coin);
                 Assert.Equal(exp + stage.PersonExp, account.Exp);
                 Assert.Equal(items + 1, account.Items[stage.DropItemId]);
-                Assert.Contains(account.Results, r => r.StageId == stage.Id && r.Difficulty == stage.Difficulty);
+                Assert.Contains(account.Results, r => r.AreaId == 1 && r.StageId == stage.Id && r.Difficulty == stage.Difficulty);
 
                 // Taps step through the rewards, the score and the missions to the helper: a friend request, then the map.
                 var result = UnityEngine.Object.FindObjectOfType<QuestResultSceneController>();
@@ -123,6 +124,7 @@ namespace Game.Tests
                 GameRun.Until(() => Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade);
                 Assert.Contains(server.State.Accounts.First(a => a.Name == "Alda").PersonId, account.Friends);   // a resident player accepts at once
                 Assert.Equal(account.Coin.ToString(), BootTests.Label("coinLabel"));
+                Assert.Equal(account.Stone.ToString(), BootTests.Label("stoneLabel"));
             }
         }
 

@@ -127,7 +127,8 @@ INSERT INTO accessory_m (id, name, job_kind, rarity, description, passive_effect
  (3, 'ACCESSORY_NAME_3', 2, 3, 'ACCESSORY_DESCRIPTION_3', 1, 3, 10, 0, 5, 0, 'acc_3', 500, 0, 1, 'ACCESSORY_COMPOSITION_3');
 INSERT INTO accessory_composition_price_m (rarity, price, consume_material_rate) VALUES (1, 100, 100), (2, 300, 100), (3, 1000, 100);
 
--- Quests: area 1 and 2 (normal), area 101 (special). Area 1's stages are 1-3 (the tutorials' area 1 stage 1), the others' area * 100 + n.
+-- Quests: area 1 (two colours) and 2 (three colours), normal and hard; area 101 (special). Each area numbers its
+-- stages from 1 (the tutorials' area 1 and 2 stage 1), each locked by the one before.
 INSERT INTO quest_area_m (id, name, kind, minimap, background) VALUES
  (1, 'QUEST_AREA_NAME_1', 5, 'minimap_1', 'bg_area_1'),
  (2, 'QUEST_AREA_NAME_2', 5, 'minimap_2', 'bg_area_2'),
@@ -135,19 +136,19 @@ INSERT INTO quest_area_m (id, name, kind, minimap, background) VALUES
 INSERT INTO quest_area_lock_m (max_playable_area_id, next_update_description, next_area_description, next_area_message, image) VALUES
  (2, 'QUEST_AREA_LOCK_UPDATE', 'QUEST_AREA_LOCK_NEXT', 'QUEST_AREA_LOCK_MESSAGE', 'area_lock');
 INSERT INTO quest_stage_const_m (area_id, stage_id, difficulty, recommended_job, target_turn, locking_stage_id, multiplay_only, rare_item_ids, scenario_only, panel_type, single_only) VALUES
- (1, 1, 1, 1, 5, 0, 0, '10', 0, 1, 0), (1, 2, 1, 2, 6, 0, 0, '10', 0, 1, 0), (1, 3, 1, 3, 8, 0, 0, '10', 0, 1, 0),
- (1, 1, 2, 1, 6, 0, 0, '10', 0, 1, 0), (1, 2, 2, 2, 7, 0, 0, '10', 0, 1, 0), (1, 3, 2, 3, 9, 0, 0, '10', 0, 1, 0),
- (2, 201, 1, 1, 6, 0, 0, '10', 0, 1, 0), (2, 202, 1, 2, 8, 0, 0, '10', 0, 1, 0), (2, 203, 1, 3, 9, 0, 0, '10', 0, 1, 0),
- (2, 201, 2, 1, 7, 0, 0, '10', 0, 1, 0), (2, 202, 2, 2, 9, 0, 0, '10', 0, 1, 0), (2, 203, 2, 3, 10, 0, 0, '10', 0, 1, 0),
+ (1, 1, 1, 1, 5, 0, 0, '10', 0, 1, 0), (1, 2, 1, 2, 6, 1, 0, '10', 0, 1, 0), (1, 3, 1, 3, 8, 2, 0, '10', 0, 1, 0),
+ (1, 1, 2, 1, 6, 0, 0, '10', 0, 1, 0), (1, 2, 2, 2, 7, 1, 0, '10', 0, 1, 0), (1, 3, 2, 3, 9, 2, 0, '10', 0, 1, 0),
+ (2, 1, 1, 1, 6, 0, 0, '10', 0, 2, 0), (2, 2, 1, 2, 8, 1, 0, '10', 0, 2, 0), (2, 3, 1, 3, 9, 2, 0, '10', 0, 2, 0),
+ (2, 1, 2, 1, 7, 0, 0, '10', 0, 2, 0), (2, 2, 2, 2, 9, 1, 0, '10', 0, 2, 0), (2, 3, 2, 3, 10, 2, 0, '10', 0, 2, 0),
  (101, 10101, 0, 1, 5, 0, 0, '20', 0, 1, 0),
  (99, 99, 1, 1, 5, 0, 0, '', 0, 2, 1);
 INSERT INTO quest_stage_model_m (area_id, id, ground_model, ui_texture, normal_bgm, boss_bgm, ambient_sound, name, cleared_image, cleared_message) VALUES
  (1, 1, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_101', 'cleared_1', 'QUEST_STAGE_CLEARED_101'),
  (1, 2, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_102', 'cleared_1', 'QUEST_STAGE_CLEARED_102'),
  (1, 3, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_103', 'cleared_1', 'QUEST_STAGE_CLEARED_103'),
- (2, 201, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_201', 'cleared_2', 'QUEST_STAGE_CLEARED_201'),
- (2, 202, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_202', 'cleared_2', 'QUEST_STAGE_CLEARED_202'),
- (2, 203, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_203', 'cleared_2', 'QUEST_STAGE_CLEARED_203'),
+ (2, 1, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_201', 'cleared_2', 'QUEST_STAGE_CLEARED_201'),
+ (2, 2, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_202', 'cleared_2', 'QUEST_STAGE_CLEARED_202'),
+ (2, 3, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_203', 'cleared_2', 'QUEST_STAGE_CLEARED_203'),
  (101, 10101, 'ground_3', 'ui_3', 'bgm_normal', 'bgm_boss', 'ambient_3', 'QUEST_STAGE_NAME_10101', 'cleared_3', 'QUEST_STAGE_CLEARED_10101'),
  (99, 99, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_99', 'cleared_1', 'QUEST_STAGE_CLEARED_99');
 INSERT INTO quest_mission_m (id, type, count, content_type, content_id, content_amount) VALUES
@@ -158,7 +159,9 @@ INSERT INTO enemy_model_manage_m (id, json) VALUES (1, '{"name":"enemy_1","anima
 INSERT INTO quest_enemy_cutin_m (action_id, image, message, sound_event) VALUES (3, 'cutin_3', 'ENEMY_ACTION_CUTIN_3', 'se_cutin');
 INSERT INTO quest_boost_m (boost_type, level, title, description, stone, value) VALUES
  (24, 1, 'QUEST_BOOST_TITLE_1', 'QUEST_BOOST_DESCRIPTION_1', 1, 10), (38, 1, 'QUEST_BOOST_TITLE_2', 'QUEST_BOOST_DESCRIPTION_2', 1, 10),
- (9, 1, 'QUEST_BOOST_TITLE_3', 'QUEST_BOOST_DESCRIPTION_3', 1, 10), (39, 1, 'QUEST_BOOST_TITLE_4', 'QUEST_BOOST_DESCRIPTION_4', 1, 10);
+ (9, 1, 'QUEST_BOOST_TITLE_3', 'QUEST_BOOST_DESCRIPTION_3', 1, 10), (39, 1, 'QUEST_BOOST_TITLE_4', 'QUEST_BOOST_DESCRIPTION_4', 1, 10),
+ (24, 0, 'QUEST_BOOST_TITLE_1', 'QUEST_BOOST_DESCRIPTION_1', 0, 0), (38, 0, 'QUEST_BOOST_TITLE_2', 'QUEST_BOOST_DESCRIPTION_2', 0, 0),
+ (9, 0, 'QUEST_BOOST_TITLE_3', 'QUEST_BOOST_DESCRIPTION_3', 0, 0), (39, 0, 'QUEST_BOOST_TITLE_4', 'QUEST_BOOST_DESCRIPTION_4', 0, 0);
 INSERT INTO dummy_partner_m (id, name, user_comment, level, character_m_id, job_m_id, job_level, accessory_m_id, last_login_at, release_start, release_end) VALUES
  (1, 'Helper', 'Hello', 5, 4, 101, 10, 1, 0, 0, 2000000000);
 INSERT INTO scenario_m (id, title, subtitle, label, filename, "trigger", area_id, stage_id) VALUES
@@ -174,15 +177,21 @@ INSERT INTO mission_m (id, mission_group, type, start_trigger, trigger_condition
 
 INSERT INTO shop_m (id, shop_type, shop_title, description) VALUES (1, 1, 'SHOP_TITLE_MEDAL', 'SHOP_DESCRIPTION_MEDAL'), (2, 2, 'SHOP_TITLE_COIN', 'SHOP_DESCRIPTION_COIN');
 INSERT INTO trigger_present_condition_m (id, title, present_type, target_value, target_rarity, give_coin_amount, difficulty, area_id, stage_id) VALUES
- (1, 'TRIGGER_PRESENT_TITLE_1', 1, 1, 0, 100, 1, 1, 3);
+ (1, 'TRIGGER_PRESENT_TITLE_1', 1, 1, 4, 100, 1, 1, 3);
 INSERT INTO loading_m (id, title, description, asset) VALUES (1, 'LOADING_TITLE_1', 'LOADING_DESCRIPTION_1', 'loading_1'),
  (2, 'LOADING_TITLE_2', 'LOADING_DESCRIPTION_2', 'loading_2'), (3, 'LOADING_TITLE_3', 'LOADING_DESCRIPTION_3', 'loading_3');
 INSERT INTO eula_m (category, description) VALUES ('terms', 'EULA_TERMS'), ('privacy', 'EULA_PRIVACY');
 INSERT INTO effect_path_tree_m (id, category1, category2) VALUES (1, 'effect', 'common');
 INSERT INTO effect_path_tree_m (id, category1, category2) VALUES (103, 'effect', 'skill'), (106, 'effect', 'unit'), (107, 'effect', 'quest'), (109, 'effect', 'panel'), (110, 'effect', 'ui'), (203, 'effect', 'gacha'), (208, 'effect', 'result');
 INSERT INTO sns_share_word_m (id, share_type, platform, share_word, graphic) VALUES (1, 1, 1, 'SNS_SHARE_WORD_1', 'share_1');
-INSERT INTO tutorial_dialog_m (id, type, title, sub_title, description, prefab, next_id) VALUES (1, 1, 'TUTORIAL_DIALOG_TITLE_1', 'TUTORIAL_DIALOG_SUBTITLE_1', 'TUTORIAL_DIALOG_DESCRIPTION_1', 'TutorialDialog', 0);
-INSERT INTO tutorial_screen_m (id, phase, mark_key, description, tap_kind, for_return, next_id) VALUES (1, 1, 'QuestHelperTarget', 'TUTORIAL_SCREEN_1', 1, 0, 0);
+INSERT INTO tutorial_dialog_m (id, type, title, sub_title, description, prefab, next_id) VALUES (1, 1, 'TUTORIAL_DIALOG_TITLE_1', 'TUTORIAL_DIALOG_SUBTITLE_1', 'TUTORIAL_DIALOG_DESCRIPTION_1', 'TutorialDialog', 0),
+ (2, 8, 'TUTORIAL_DIALOG_TITLE_2', 'TUTORIAL_DIALOG_SUBTITLE_2', 'TUTORIAL_DIALOG_DESCRIPTION_2', 'TutorialDialog', 0);
+-- The dialog pages' image (the prefab the dialog rows name) as the asset bundle master lists it.
+INSERT INTO asset_bundle_m (id, asset_bundle_name, version, ios_file_size, ios_checksum, android_file_size, android_checksum, dependencies, download_type) VALUES
+ ('20001', 'AssetBundles/Default/Prefabs/Tutorial/TutorialDialog.prefab.unity3d', '1', 0, '', 0, '', '', 0);
+-- The tutorial gacha's page (phase 12) stays over the gacha until a tap on it after the free single draw.
+INSERT INTO tutorial_screen_m (id, phase, mark_key, description, tap_kind, for_return, next_id) VALUES (1, 1, 'QuestHelperTarget', 'TUTORIAL_SCREEN_1', 1, 0, 0),
+ (2, 12, 'CharacterGachaSingle', 'TUTORIAL_SCREEN_2', 2, 0, 0);
 
 -- Dictionary texts: every DictionaryKeys key and the keys named above, in plain words.
 INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
@@ -689,9 +698,9 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('QUEST_PRIOR_AREA_NO', 'Quest prior area no {0}', 'Quest prior area no {0}'),
  ('QUEST_PRIOR_AREA_LOCK', 'Quest prior area lock {0}', 'Quest prior area lock {0}'),
  ('QUEST_PRIOR_SECRET_AREA', 'Quest prior secret area', 'Quest prior secret area'),
- ('QUEST_PRIOR_AREA_RELEASE', 'Quest prior area release', 'Quest prior area release'),
+ ('QUEST_PRIOR_AREA_RELEASE', 'Quest prior area release {0} {1}', 'Quest prior area release {0} {1}'),
  ('QUEST_PRIOR_AREA_CLEAR', 'Quest prior area clear', 'Quest prior area clear'),
- ('QUEST_PRIOR_DIFFICULTY_RELEASE', 'Quest prior difficulty release', 'Quest prior difficulty release'),
+ ('QUEST_PRIOR_DIFFICULTY_RELEASE', 'Quest prior difficulty release {0}', 'Quest prior difficulty release {0}'),
  ('QUEST_PRIOR_MULTI_RELEASE', 'Quest prior multi release', 'Quest prior multi release'),
  ('QUEST_PRIOR_MISSION_ACHIEVEMENT', 'Quest prior mission achievement', 'Quest prior mission achievement'),
  ('QUEST_PRIOR_RANKING', 'Quest prior ranking', 'Quest prior ranking'),
@@ -925,7 +934,7 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('TITLE_DATA_LINKAGE', 'Title data linkage', 'Title data linkage'),
  ('TITLE_CACHE_CLEAR', 'Title cache clear', 'Title cache clear'),
  ('TITLE_CONTACT_US', 'Title contact us', 'Title contact us'),
- ('TITLE_VERSION', 'Title version', 'Title version'),
+ ('TITLE_VERSION', 'Title version {0}', 'Title version {0}'),
  ('TITLE_CACHE_CLEAR_CONFIRM', 'Title cache clear confirm', 'Title cache clear confirm'),
  ('TITLE_CACHE_CLEAR_CONFIRM_2', 'Title cache clear confirm 2', 'Title cache clear confirm 2'),
  ('TITLE_CACHE_CLEARED', 'Title cache cleared', 'Title cache cleared'),
@@ -1126,13 +1135,21 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('TRIGGER_PRESENT_TITLE_1', 'Trigger present title 1', 'Trigger present title 1'),
  ('LOADING_TITLE_1', 'Loading title 1', 'Loading title 1'),
  ('LOADING_DESCRIPTION_1', 'Loading description 1', 'Loading description 1'),
+ ('LOADING_TITLE_2', 'Loading title 2', 'Loading title 2'),
+ ('LOADING_DESCRIPTION_2', 'Loading description 2', 'Loading description 2'),
+ ('LOADING_TITLE_3', 'Loading title 3', 'Loading title 3'),
+ ('LOADING_DESCRIPTION_3', 'Loading description 3', 'Loading description 3'),
  ('EULA_TERMS', 'Eula terms', 'Eula terms'),
  ('EULA_PRIVACY', 'Eula privacy', 'Eula privacy'),
  ('SNS_SHARE_WORD_1', 'Sns share word 1', 'Sns share word 1'),
  ('TUTORIAL_DIALOG_TITLE_1', 'Tutorial dialog title 1', 'Tutorial dialog title 1'),
  ('TUTORIAL_DIALOG_SUBTITLE_1', 'Tutorial dialog subtitle 1', 'Tutorial dialog subtitle 1'),
  ('TUTORIAL_DIALOG_DESCRIPTION_1', 'Tutorial dialog description 1', 'Tutorial dialog description 1'),
+ ('TUTORIAL_DIALOG_TITLE_2', 'Tutorial dialog title 2', 'Tutorial dialog title 2'),
+ ('TUTORIAL_DIALOG_SUBTITLE_2', 'Tutorial dialog subtitle 2', 'Tutorial dialog subtitle 2'),
+ ('TUTORIAL_DIALOG_DESCRIPTION_2', 'Tutorial dialog description 2', 'Tutorial dialog description 2'),
  ('TUTORIAL_SCREEN_1', 'Tutorial screen 1', 'Tutorial screen 1'),
+ ('TUTORIAL_SCREEN_2', 'Tutorial screen 2', 'Tutorial screen 2'),
  ('default_name_0', 'Arin', 'Arin'),
  ('default_name_1', 'Bela', 'Bela'),
  ('default_name_2', 'Cato', 'Cato'),

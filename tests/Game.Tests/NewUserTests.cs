@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     // A new account's way on from the first quest map, against the server stand-in's answers: the tutorial gacha, the
     // stage to lose and its continue, area 1's last clear opening hard and area 2, the hard map's stage, area 2's
-    // three colours tutorial, and the data rows the title, the download and the departure show.
+    // three colours tutorial, and the data rows the title and the departure show.
     [Collection("Engine")]
     public class NewUserTests : IDisposable
     {

@@ -137,6 +137,7 @@ namespace Game.Tests
         {
             GameRun.Tap("stageButtons0.OnStageClick");
             GameRun.Tap("bottomPopup.OnRecruitBtn");
+            GameRun.Tap("TutorialDialog(Clone).OnClickClose");   // the recruit's first dialog tutorial
             GameRun.Until(() => Application.loadedLevelName == "QuestDepartureMultiScene" && !FadeManager.Instance.IsFade);
             GameRun.Tap("footerView.OnDepartureBtn");
             GameRun.Until(() => Application.loadedLevelName == "QuestMultiRoomScene" && !FadeManager.Instance.IsFade);

@@ -55,7 +55,8 @@ public class DifficultyController : MonoBehaviour
 		var current = CurrentQuest.Instance;
 		if (current.Difficulty == difficulty || !IsOpen(difficulty))
 			return;
-		current.Update(current.AreaId, current.StageId, difficulty);
+		// The map opens at the furthest stage open in that difficulty, as the world map's area does.
+		current.Update(current.AreaId, Jalvezo.Common.User.Instance.QuestStatusService.GetUnlockQuestStages(current.AreaId, difficulty).Max(), difficulty);
 		SceneManager.GotoScene(SceneName.QuestMap);
 	}
 }

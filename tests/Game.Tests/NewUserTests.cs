@@ -143,8 +143,12 @@ namespace Game.Tests
             {
                 var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
                 Cleared(server, account, 3);   // area 1's normal, which opens its hard
+                BootTests.LogInAgain();
+                GameRun.Tap("stageButtons2.OnStageClick");   // the map's character at stage 3, which the hard map has locked
+                GameRun.Tap("bottomPopup.OnCloseBtn");
                 GameRun.Tap("difficultyView.OnClickHard");
                 GameRun.Until(() => Loaded("QuestMapScene") && CurrentQuest.Instance.Difficulty == Peldaria.DifficultyCode.hard);
+                Assert.Equal(1, CurrentQuest.Instance.StageId);
                 Depart(0);
                 Assert.Equal(new object[] { 1, 1, 2 }, new[] { account.Progress["area_id"], account.Progress["stage_id"], account.Progress["difficulty"] });
             }

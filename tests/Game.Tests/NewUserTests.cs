@@ -143,7 +143,7 @@ namespace Game.Tests
             {
                 var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
                 Cleared(server, account, 3);   // area 1's normal, which opens its hard
-                BootTests.LogInAgain();
+                BootTests.LogInAgain();   // so the device knows hard's open stages, as after a clear
                 GameRun.Tap("stageButtons2.OnStageClick");   // the map's character at stage 3, which the hard map has locked
                 GameRun.Tap("bottomPopup.OnCloseBtn");
                 GameRun.Tap("difficultyView.OnClickHard");

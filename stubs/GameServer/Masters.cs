@@ -166,11 +166,11 @@ namespace GameServer
         {
             var groups = new List<object>();
             int scale = s == null ? 1 : Math.Max(1, s.Id % 100);
-            // The stage to lose, area 1's stage 2 (normal): its enemies, which live some turns, hit three times as hard, enough
-            // to defeat a party.
-            int hit = s != null && s.AreaId == 1 && s.Id == 2 && s.Difficulty == 1 ? 3 : 1;
-            groups.Add(W.D("enemy_list", new List<object> { Enemy(1, 1, 20 * scale, 50 * scale * hit, 2), Enemy(2, 2, 20 * scale, 60 * scale * hit, 3) }));
-            groups.Add(W.D("enemy_list", new List<object> { Enemy(3, 3, 40 * scale, 90 * scale * hit, 3) }));
+            // The stage to lose, area 1's stage 2 (normal): its enemies live some turns (25 times the life) and hit three times
+            // as hard, enough to defeat a party.
+            int hit = s != null && s.AreaId == 1 && s.Id == 2 && s.Difficulty == 1 ? 3 : 1, life = hit == 1 ? 1 : 25;
+            groups.Add(W.D("enemy_list", new List<object> { Enemy(1, 1, 20 * scale * life, 50 * scale * hit, 2), Enemy(2, 2, 20 * scale * life, 60 * scale * hit, 3) }));
+            groups.Add(W.D("enemy_list", new List<object> { Enemy(3, 3, 40 * scale * life, 90 * scale * hit, 3) }));
             return groups;
         }
 

@@ -133,9 +133,9 @@ namespace Game.Tests
         /// The host recruits from stage 1, the friend's device finds the room by its code in its lobby and
         /// joins it ready, the host starts, and the friend's device reports its scene and start; returns the friend.
         /// </summary>
-        NetworkingPeer StartWithAFriend()
+        NetworkingPeer StartWithAFriend(int stageButton = 0)
         {
-            GameRun.Tap("stageButtons0.OnStageClick");
+            GameRun.Tap("stageButtons" + stageButton + ".OnStageClick");
             GameRun.Tap("bottomPopup.OnRecruitBtn");
             GameRun.Tap("TutorialDialog(Clone).OnClickClose");   // the recruit's first dialog tutorial
             GameRun.Until(() => Application.loadedLevelName == "QuestDepartureMultiScene" && !FadeManager.Instance.IsFade);
@@ -219,7 +219,8 @@ namespace Game.Tests
         public void AFriendWhoseTurnNeverStartsIsKickedAndTheHostPlaysItsCharacters()
         {
             LoggedIn();
-            var friend = StartWithAFriend();
+            NewUserTests.Cleared(server, server.State.LastLogin, 1);
+            var friend = StartWithAFriend(1);   // the stage to lose, whose enemies live past the host's first turns
             var puzzle = UnityEngine.Object.FindObjectOfType<QuestMultiPuzzleCtrl>();
             GameRun.Tap("autoButton.OnClickButton");
 

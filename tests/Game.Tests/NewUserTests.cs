@@ -22,7 +22,7 @@ namespace Game.Tests
         static bool Loaded(string scene) { return Application.loadedLevelName == scene && !FadeManager.Instance.IsFade; }
 
         // The account's stages cleared on the server, then the quest map reloaded (the footer's quest button).
-        static void Cleared(gameserver::GameServer.Server server, gameserver::GameServer.Account account, int count)
+        internal static void Cleared(gameserver::GameServer.Server server, gameserver::GameServer.Account account, int count)
         {
             foreach (var s in server.State.M.Stages.Where(s => s.Difficulty == 1).Take(count))
                 account.Results.Add(new gameserver::GameServer.StageResult { AreaId = s.AreaId, StageId = s.Id, Difficulty = 1 });

@@ -32,11 +32,11 @@ INSERT INTO constant_m (constant_key, constant_value) VALUES
  ('BurnDamageRate', 10), ('DarkDamageRate', 10), ('FreezePauseTime', 200),
  ('EnemyWeakRate', 150), ('EnemyNeutralRate', 100), ('EnemyDurableRate', 50),
  ('AutoRecoveryRateMin', 1), ('AutoRecoveryRateMax', 5), ('AutoRecoveryJudgeRange', 30),
- ('AutoAttackOperationRate', 50), ('AutoAttackOperationMax', 5);
+ ('AutoAttackOperationRate', 50), ('AutoAttackOperationMax', 20);
 
 INSERT INTO person_level_m (level, level_exp, friend_limit, autoplay_effection) VALUES
- (1, 0, 20, 0), (2, 100, 20, 0), (3, 300, 22, 0), (4, 600, 24, 1), (5, 1000, 26, 1),
- (6, 1500, 28, 1), (7, 2100, 30, 1), (8, 2800, 30, 1), (9, 3600, 30, 1), (10, 4500, 30, 1);
+ (1, 0, 20, 80), (2, 100, 20, 80), (3, 300, 22, 80), (4, 600, 24, 85), (5, 1000, 26, 85),
+ (6, 1500, 28, 85), (7, 2100, 30, 85), (8, 2800, 30, 85), (9, 3600, 30, 85), (10, 4500, 30, 85);
 
 -- Characters: 1 is the main character (its name is the player's).
 INSERT INTO character_m (id, tree_id, default_name, description, model_id) VALUES

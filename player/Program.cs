@@ -263,7 +263,7 @@ namespace Player
         // object's own button for it (a child named after the handler), as the scene file holds it.
         static GameObject Button(GameObject holder, string handler)
         {
-            var owner = holder.GetComponents<MonoBehaviour>().First(b => Handler(b, handler) != null);
+            var owner = Owner(holder, handler);
             var wired = holder.GetComponentsInChildren<ButtonAction>(true).FirstOrDefault(b => Clicks(b).Any(d => d.target == owner && d.methodName == handler));
             if (wired != null) return wired.gameObject;
             var made = new GameObject(handler);
@@ -280,10 +280,9 @@ namespace Player
             return behaviour.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
         }
 
-        // The component on the part's parent (the part's holder) with that handler.
-        static MonoBehaviour Owner(UnityEngine.Object part, string handler)
+        // The component of that object with that handler.
+        static MonoBehaviour Owner(GameObject holder, string handler)
         {
-            var holder = part is GameObject ? ((GameObject)part).transform.parent : ((Component)part).transform.parent;
             return holder.GetComponents<MonoBehaviour>().First(b => Handler(b, handler) != null);
         }
 
@@ -294,14 +293,14 @@ namespace Player
             EngineHost.RegisterSceneValues(field, o =>
             {
                 var button = (o as ButtonAction) ?? ((GameObject)o).GetComponent<ButtonAction>();
-                Clicks(button).Add(new EventDelegate(Owner(o, handler), handler));
+                Clicks(button).Add(new EventDelegate(Owner(button.transform.parent.gameObject, handler), handler));
                 if (hidden) button.gameObject.SetActive(false);
             });
         }
 
         static void WireSlider(string field, string handler)
         {
-            EngineHost.RegisterSceneValues(field, o => ((UISlider)o).onChange.Add(new EventDelegate(Owner(o, handler), handler)));
+            EngineHost.RegisterSceneValues(field, o => ((UISlider)o).onChange.Add(new EventDelegate(Owner(((UISlider)o).transform.parent.gameObject, handler), handler)));
         }
 
         // The active object of that name (or path); for NAME.OnClickX the newest one with that handler (a modal over its scene).

@@ -19,7 +19,7 @@ namespace GameServer
 
         internal static bool Cleared(Account a, StageDef s) { return Result(a, s) != null; }
 
-        internal static bool Unlocked(GameState st, Account a, StageDef s)
+        private static bool Unlocked(GameState st, Account a, StageDef s)
         {
             if (s.Difficulty == 0) { return true; }
             var area = st.M.Stages.Where(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty).ToList();
@@ -44,11 +44,19 @@ namespace GameServer
             return Enumerable.Range(1, 3).Select(m => (object)W.D("quest_mission_m_id", m, "cleared", r != null && r.Missions[m - 1])).ToList();
         }
 
+        private static int Highscore(Account a, StageDef s) { var r = Result(a, s); return r == null ? 0 : r.Highscore; }
+
+        /// <summary>Each area and difficulty open to the account: its stages, in order.</summary>
+        internal static IEnumerable<List<StageDef>> OpenAreas(GameState st, Account a)
+        {
+            return st.M.Stages.Where(s => s.Difficulty > 0).GroupBy(s => new { s.AreaId, s.Difficulty }).Select(g => g.ToList()).Where(g => Unlocked(st, a, g[0]));
+        }
+
         private static List<object> AreaProgress(GameState st, Account a)
         {
-            return st.M.Stages.Where(s => s.Difficulty > 0).GroupBy(s => new { s.AreaId, s.Difficulty }).Where(g => Unlocked(st, a, g.First()))
-                .Select(g => (object)W.D("stage_id", g.Where(s => Unlocked(st, a, s)).Max(s => s.Id), "area_id", g.Key.AreaId, "difficulty", g.Key.Difficulty,
-                    "total_mission_count", 3 * g.Count(), "cleared_mission_count", g.Where(s => Cleared(a, s)).Sum(s => Result(a, s).Missions.Count(m => m))))
+            return OpenAreas(st, a)
+                .Select(g => (object)W.D("stage_id", g.Where(s => Unlocked(st, a, s)).Max(s => s.Id), "area_id", g[0].AreaId, "difficulty", g[0].Difficulty,
+                    "total_mission_count", 3 * g.Count, "cleared_mission_count", g.Select(s => Result(a, s)).Where(r => r != null).Sum(r => r.Missions.Count(m => m))))
                 .ToList();
         }
 
@@ -184,7 +192,7 @@ namespace GameServer
             On("/quest/stage_ranking", c => {
                 var s = Stage(c);
                 var me = c.A;
-                Func<Account, int> score = x => { var r = s == null ? null : Result(x, s); return r == null ? 0 : r.Highscore; };
+                Func<Account, int> score = x => s == null ? 0 : Highscore(x, s);
                 return W.D("my_highscore", score(me), "friend_result", c.S.Accounts.Where(x => me.Friends.Contains(x.PersonId))
                     .Select(x => (object)W.D("friend_person", W.SimplePerson(c.S, x), "highscore", score(x))).ToList());
             });
@@ -302,7 +310,7 @@ namespace GameServer
                 "next_difficulty", areaFirst && st.M.Stages.Any(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty + 1) ? (object)(s.Difficulty + 1) : null,
                 "last_highscore", lastHigh, "my_highscore", result.Highscore,
                 "friend_result", st.Accounts.Where(x => a.Friends.Contains(x.PersonId)).Select(x => (object)W.D("friend_person", W.SimplePerson(st, x),
-                    "highscore", Cleared(x, s) ? Result(x, s).Highscore : 0)).ToList(),
+                    "highscore", Highscore(x, s))).ToList(),
                 "friend_person_ids", a.Friends.Cast<object>().ToList());
         }
 

@@ -109,8 +109,7 @@ namespace GameServer
         public static List<object> QuestStatus(GameState s, Account a)
         {
             // Each area and difficulty open to the account, with the furthest stage cleared there (0: none yet).
-            var open = s.M.Stages.Where(st => st.Difficulty > 0).GroupBy(st => new { st.AreaId, st.Difficulty }).Where(g => Api.Unlocked(s, a, g.First()));
-            return L(open, g => D("difficulty", g.Key.Difficulty, "area_id", g.Key.AreaId,
+            return L(Api.OpenAreas(s, a), g => D("difficulty", g[0].Difficulty, "area_id", g[0].AreaId,
                 "stage_id", g.Where(st => Api.Cleared(a, st)).Select(st => st.Id).DefaultIfEmpty(0).Max()));
         }
 

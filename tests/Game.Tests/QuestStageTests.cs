@@ -34,6 +34,17 @@ namespace Game.Tests
 
         void Lift() { EngineHost.Release(); EngineHost.Run(5); }
 
+        // A fresh device's title, tapped, and its policy accepted: the first quest follows.
+        static void AcceptThePolicyOnTheTitle()
+        {
+            Application.LoadLevel("IntroScene");
+            GameRun.Until(() => Application.loadedLevelName == "TitleScene");
+            EngineHost.Run(60);
+            GameRun.Tap("view.OnClickScreen");
+            EngineHost.Run(30);
+            GameRun.Tap("CommonPopup(Clone).OnClickRight");
+        }
+
         void Pages(int count)
         {
             for (int i = 0; i < count; i++)
@@ -49,12 +60,7 @@ namespace Game.Tests
         {
             using (var server = GameRun.StartServer())
             {
-                Application.LoadLevel("IntroScene");
-                GameRun.Until(() => Application.loadedLevelName == "TitleScene");
-                EngineHost.Run(60);
-                GameRun.Tap("view.OnClickScreen");
-                EngineHost.Run(30);
-                GameRun.Tap("CommonPopup(Clone).OnClickRight");
+                AcceptThePolicyOnTheTitle();
                 Utage.AdvEngine story = null;
                 GameRun.Until(() => (story = UnityEngine.Object.FindObjectOfType<Utage.AdvEngine>()) != null && story.Page.IsWaitInput, 60);
                 GameRun.Tap("engine");
@@ -68,12 +74,7 @@ namespace Game.Tests
         {
             using (var server = GameRun.StartServer())
             {
-                Application.LoadLevel("IntroScene");
-                GameRun.Until(() => Application.loadedLevelName == "TitleScene");
-                EngineHost.Run(60);
-                GameRun.Tap("view.OnClickScreen");
-                EngineHost.Run(30);
-                GameRun.Tap("CommonPopup(Clone).OnClickRight");
+                AcceptThePolicyOnTheTitle();
                 GameRun.Until(() => (puzzle = UnityEngine.Object.FindObjectOfType<QuestPuzzleCtrl>()) != null && QuestTutorialMaskController.IsVisibleMask, 60);
                 Assert.True(QuestTutorialManager.Instance.IsFirstTutorial);
                 Assert.Null(GameObject.Find("autoButton"));

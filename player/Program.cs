@@ -136,7 +136,22 @@ namespace Player
             EngineHost.RegisterSceneValues("QuestUICtrl.dropItemCounter", o => ((Component)o).GetComponentInChildren<UILabel>().text = "0"); // the drops' count starts at 0
             // The job tree's touch handler picks the nodes through the tree's camera. A node's prefab holds its collider and
             // its children's row above it, and no more parts (a tutorial marker only where the tutorial adds one).
-            EngineHost.RegisterSceneValues("JobTreeCameraController.camera", o => new GameObject("easyTouch").AddComponent<Jalvezo.Common.EasyTouchHandler>().Camera = (Camera)o);
+            // The scene's 2D tutorial hole markers of the rarity 4 and 5 nodes (a node's size), which the nodes the tutorial
+            // marks move over themselves, see the tree through that camera too.
+            EngineHost.RegisterSceneValues("JobTreeCameraController.camera", o =>
+            {
+                new GameObject("easyTouch").AddComponent<Jalvezo.Common.EasyTouchHandler>().Camera = (Camera)o;
+                var helperCamera = typeof(TutorialHoleMarker).GetField("cameraForHelper", BindingFlags.Instance | BindingFlags.NonPublic);
+                foreach (var key in new[] { TutorialMarkerKey.Rarity3TreeNodeTarget, TutorialMarkerKey.Rarity4TreeNodeTarget })
+                {
+                    var marker = new GameObject(key.ToString());
+                    marker.AddComponent<UIWidget>();
+                    TutorialHoleMarker.Marking(marker, key);
+                    var m = marker.GetComponent<TutorialHoleMarker>();
+                    UnityEngine.Object.Destroy(((Camera)helperCamera.GetValue(m)).gameObject);   // the blank one of the fill
+                    helperCamera.SetValue(m, o);
+                }
+            });
             EngineHost.RegisterSceneValues("JobNodeView.guideContainer", o =>
             {
                 var node = ((Component)o).transform.parent.gameObject;

@@ -17,11 +17,11 @@ namespace Game.Tests
 
         public void Dispose() { EngineHost.Reset(); }
 
-        // The boot to the quest map with the menu set (BootTests); a seed changes the account on the server, and the
-        // game reads it again (person/me).
-        static Account LogIn(gameserver::GameServer.Server server, Action<Account> seed = null)
+        // The boot to the quest map with the menu set (BootTests, pastFirstStage as there); a seed changes the account on the
+        // server, and the game reads it again (person/me).
+        static Account LogIn(gameserver::GameServer.Server server, Action<Account> seed = null, bool pastFirstStage = false)
         {
-            var account = BootTests.BootToTheMenuSet(server);
+            var account = BootTests.BootToTheMenuSet(server, pastFirstStage);
             ConstantManager.Initialize();   // the constants of this run's client database (the table is read once a process)
             if (seed != null)
             {
@@ -229,6 +229,38 @@ namespace Game.Tests
                 Assert.False(account.Items.ContainsKey(10));
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<EvolutionEffectSceneController>().Length > 0, 30);
                 GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<EvolutionEffectSceneController>().Length == 0 && Screen().Contains("jobName: Job name 201"));
+            }
+        }
+
+        // The tutorial character's rarity 3 evolution page holes its rarity 4 node (the scene's marker that the node moves over
+        // itself); the node's press moves it on, and back from the evolution the rarity 4 job master's page starts. The quest
+        // map's border step at area 1's stage 10 permits the two and opens this tree; this data set's area 1 has three stages.
+        [Fact]
+        public void TheTutorialCharactersEvolutionPageHolesItsRarity4NodeWhosePressMovesItOn()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                LogIn(server, a =>
+                {
+                    var drawn = server.State.AddCharacter(a, 4, 101);   // the tutorial gacha's, its rarity 3 job mastered
+                    a.TutorialCharacterId = 4;
+                    drawn.Jobs[0].Level = 20;
+                    drawn.Jobs[0].Exp = server.State.M.TotalExp(20);
+                    server.State.AddItem(a, 10, 2);
+                }, pastFirstStage: true);
+                TutorialController.Instance.PermitTutorialScreenPhase(Peldaria.TutorialScreenPhase.rarity3_evolution, Peldaria.TutorialScreenPhase.rarity4_job_master);
+                Goto("OnClickCharacterButton", "CharacterListScene");
+                Tap("CharacterListItem(Clone).OnClickMySelf");   // the newest, the drawn character
+                GameRun.Until(() => Screen().Contains("label: Tutorial screen 4"));
+                var node = player::Player.Program.ScreenPoint(UnityEngine.Object.FindObjectsOfType<JobNodeView>().First(n => n.Job.master.id == 201).gameObject);
+                var marker = GameObject.Find("Rarity3TreeNodeTarget");
+                Assert.Equal(node, player::Player.Program.ScreenPoint(marker));
+                Assert.Equal((Vector2)marker.transform.position, (Vector2)UnityEngine.Object.FindObjectOfType<TutorialMaskController>().Hole.transform.position);
+
+                PressNode(node.y);
+                Assert.True(TutorialController.Instance.IsEnded(Peldaria.TutorialScreenPhase.rarity3_evolution));
+                Tap("evolveConfirmView.OnPositiveBtn");
+                GameRun.Until(() => Screen().Contains("label: Tutorial screen 5"), 30);
             }
         }
 

@@ -189,9 +189,17 @@ INSERT INTO tutorial_dialog_m (id, type, title, sub_title, description, prefab, 
 -- The dialog pages' image (the prefab the dialog rows name) as the asset bundle master lists it.
 INSERT INTO asset_bundle_m (id, asset_bundle_name, version, ios_file_size, ios_checksum, android_file_size, android_checksum, dependencies, download_type) VALUES
  ('20001', 'AssetBundles/Default/Prefabs/Tutorial/TutorialDialog.prefab.unity3d', '1', 0, '', 0, '', '', 0);
--- The tutorial gacha's page (phase 12) stays over the gacha until a tap on it after the free single draw.
+-- The tutorial gacha's page (phase 12) stays over the gacha until a tap on it after the free single draw. The tutorial
+-- character's: its rarity 3 job master's (7) over the powerup's border material and its evolutions' (8, 10) over the
+-- job tree's rarity 4 and 5 nodes, each moved on by a tap in its hole; its rarity 4 job master's (9, begun on the tree
+-- after the evolution, or in the powerup) and its rarity 5's (11, on the tree or the quest map) by a tap on the page.
 INSERT INTO tutorial_screen_m (id, phase, mark_key, description, tap_kind, for_return, next_id) VALUES (1, 1, 'QuestHelperTarget', 'TUTORIAL_SCREEN_1', 1, 0, 0),
- (2, 12, 'CharacterGachaSingle', 'TUTORIAL_SCREEN_2', 2, 0, 0);
+ (2, 12, 'CharacterGachaSingle', 'TUTORIAL_SCREEN_2', 2, 0, 0),
+ (3, 7, 'PowerupMaterialTarget', 'TUTORIAL_SCREEN_3', 1, 0, 0),
+ (4, 8, 'Rarity3TreeNodeTarget', 'TUTORIAL_SCREEN_4', 1, 0, 0),
+ (5, 9, 'PowerupMaterialTarget', 'TUTORIAL_SCREEN_5', 2, 0, 0),
+ (6, 10, 'Rarity4TreeNodeTarget', 'TUTORIAL_SCREEN_6', 1, 0, 0),
+ (7, 11, 'Rarity4TreeNodeTarget', 'TUTORIAL_SCREEN_7', 2, 0, 0);
 
 -- Dictionary texts: every DictionaryKeys key and the keys named above, in plain words.
 INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
@@ -1199,6 +1207,11 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('TUTORIAL_DIALOG_DESCRIPTION_2', 'Tutorial dialog description 2', 'Tutorial dialog description 2'),
  ('TUTORIAL_SCREEN_1', 'Tutorial screen 1', 'Tutorial screen 1'),
  ('TUTORIAL_SCREEN_2', 'Tutorial screen 2', 'Tutorial screen 2'),
+ ('TUTORIAL_SCREEN_3', 'Tutorial screen 3', 'Tutorial screen 3'),
+ ('TUTORIAL_SCREEN_4', 'Tutorial screen 4', 'Tutorial screen 4'),
+ ('TUTORIAL_SCREEN_5', 'Tutorial screen 5', 'Tutorial screen 5'),
+ ('TUTORIAL_SCREEN_6', 'Tutorial screen 6', 'Tutorial screen 6'),
+ ('TUTORIAL_SCREEN_7', 'Tutorial screen 7', 'Tutorial screen 7'),
  ('default_name_0', 'Arin', 'Arin'),
  ('default_name_1', 'Bela', 'Bela'),
  ('default_name_2', 'Cato', 'Cato'),

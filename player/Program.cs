@@ -111,6 +111,20 @@ namespace Player
                 if (controller != null) EngineHost.RegisterScene(SceneTable[i, 0], controller);
             }
             EngineHost.RegisterListSize("TabViewController.tabs", 3); // the chat's world, invitation and direct tabs
+            // They are one group (a tap on one turns the others off), and each shows its view (and its input area) while it is on.
+            EngineHost.RegisterSceneValues("ChatViewController.tabView", o =>
+            {
+                var chat = ((Component)o).transform.parent;
+                var shows = new[] { new[] { "worldChatView", "inputArea" }, new[] { "inviteChatView" }, new[] { "directChatView", "directInputArea" } };
+                var tabs = ((Component)o).GetComponentsInChildren<UIToggle>(true);
+                for (int i = 0; i < tabs.Length; i++)
+                {
+                    var tab = tabs[i];
+                    var parts = shows[i];
+                    tab.group = 1;
+                    tab.onChange.Add(new EventDelegate(() => { foreach (var part in parts) chat.Find(part).gameObject.SetActive(tab.value); }));
+                }
+            });
             EngineHost.RegisterListSize("MissionBingoView.grid9PanelList", 9); // the bingo card's nine panels
             EngineHost.RegisterListSize("MissionBingoView.bingoEffectParentForTutorial", 9); // and their effect holders
             EngineHost.RegisterListSize("BingoLineView.bingoLineList", 12); // a card's line overlays (eight on the nine-panel card)
@@ -124,6 +138,7 @@ namespace Player
             EngineHost.RegisterListSize("QuestUIAutoSkillDialog.items", 4); // the auto-skill dialog's rows, one a party place (four)
             EngineHost.RegisterOwnPart("ButtonAction"); // a button is its holder's own
             EngineHost.RegisterOwnPart("BottomViewPopup"); // and so is a view's popup frame
+            EngineHost.RegisterOwnPart("TalkListViewController"); // and a chat view's talk list
             WireButton("StageButtonController.buttonAction", "OnStageClick");
             WireButton("QuestUIForceAttackButton.inputArea", "OnClickButton");
             WireButton("ResultFriendRequestController.requestButton", "OnClickButton", true); // shown when the helpers' icons are done

@@ -182,8 +182,8 @@ public class ChatManager
 		client.OpenDirectChannel(otherUserId, channel => {
 			channels[channel.Id] = channel;
 			RaiseChannelInfoUpdated();
-			// The partner's profile is kept before the caller shows their name.
-			RequestUserInfo(new[] { otherUserId }, list => {
+			// The partner's and the person's own profiles (the speakers of its talks) are kept before the caller shows their names.
+			RequestUserInfo(new[] { otherUserId, Jalvezo.Common.User.Instance.PersonId.ToString() }, list => {
 				if (onOpened != null) {
 					onOpened(channel);
 				}

@@ -67,7 +67,7 @@ public class TalkListViewController : MonoBehaviour
         {
             var row = Jalvezo.Utils.Unity.LoadPrefab(TalkRowPrefabPath);
             Jalvezo.Utils.Unity.AddChild(this.table.gameObject, row);
-            row.GetComponentInChildren<UILabel>().text = SpeakerName(talk, users) + "\n" + talk.Message;
+            row.GetComponentInChildren<UILabel>(true).text = SpeakerName(talk, users) + "\n" + talk.Message; // (the list of a hidden tab too)
         }
         var rows = new List<Transform>();
         foreach (Transform child in this.table.transform)

@@ -227,13 +227,12 @@ namespace Game.Tests
                 GameRun.Tap("ChatView(Clone).OnInputAreaClick");
                 Type("input", "hello all");
                 GameRun.Tap("MessageEditView(Clone).OnClickSend");
-                GameRun.Until(() => GameObject.Find("TalkListItem(Clone)") != null);
-                Assert.Contains("hello all", Label("TalkListItem(Clone)"));
+                GameRun.Until(() => GameRun.Shows("hello all")); // (the world's earlier talks are listed too)
             }
         }
 
         [Fact]
-        public void AFriendsProfileOpensTheDirectChatWhoseTalksReachTheFriendsDeviceThroughTheServer()
+        public void AFriendsProfileOpensTheDirectTabWhoseTalksGoBothWaysUnderTheSpeakersNamesApartFromTheWorldTab()
         {
             using (var server = LogIn())
             {
@@ -251,12 +250,21 @@ namespace Game.Tests
                 GameRun.Until(() => Find<DirectChatViewController>() != null && Find<DirectChatViewController>().IsTalking);
                 Assert.Equal("Alda", Label("partnerNameLabel"));
 
+                // The tabs are one group: after the world tab, the direct tab's tap leaves it the one on.
+                GameRun.Tap("tabs0");
+                GameRun.Tap("tabs2");
                 GameRun.Tap("ChatView(Clone).OnInputAreaClick");
                 Type("input", "hi Alda");
                 GameRun.Tap("MessageEditView(Clone).OnClickSend");
                 GameRun.Until(() => heard == "hi Alda");
+                GameRun.Until(() => GameRun.Shows("TalkListItem(Clone): " + User.Instance.PersonInfo.name + "\nhi Alda"));
                 friend.OpenDirectChannel(User.Instance.PersonId.ToString(), channel => friend.Talk(channel.Id, "hi from Alda", null, null), null);
+                friend.JoinWorldChannel(ChatManager.Instance.GetWorldChatChannel().Id, channel => friend.Talk(channel.Id, "hello from Alda", null, null), null);
                 GameRun.Until(() => GameRun.Shows("hi from Alda"));
+                // Each tab shows its own list.
+                GameRun.Tap("tabs0");
+                GameRun.Until(() => GameRun.Shows("hello from Alda"));
+                Assert.False(GameRun.Shows("hi from Alda"));
                 friend.Disconnect();
             }
         }

@@ -88,6 +88,7 @@ namespace GameServer
                 string name = c.Str("name", c.A.Name).Trim();
                 if (name.Length == 0 || name.Length > 10) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
                 c.A.Name = name;
+                ChatService.ChatServer.Instance.Rename(c.A.PersonId.ToString(), name);
                 return Ok();
             });
             On("/person/update_comment", c => { c.A.Comment = c.Str("comment"); return Ok(); });

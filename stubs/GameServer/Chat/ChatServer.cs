@@ -191,6 +191,19 @@ namespace ChatService
 			}
 		}
 
+		/// <summary>The game's server telling the service a person's new name (its profile changed).</summary>
+		public void Rename(string userId, string name)
+		{
+			lock (gate)
+			{
+				ChatUserRecord user;
+				if (users.TryGetValue(userId, out user))
+				{
+					user.Name = name;
+				}
+			}
+		}
+
 		internal void Close(ChatSession session)
 		{
 			lock (gate)

@@ -171,7 +171,7 @@ namespace Player
             Thread.Sleep(33);
         }
 
-        static bool Run(string command)
+        public static bool Run(string command)
         {
             var parts = command.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0) return true;
@@ -190,9 +190,9 @@ namespace Player
                     return true;
                 case "type":
                     var words = parts.Length < 2 ? new string[0] : parts[1].Split(new[] { ' ' }, 2);
-                    var field = words.Length < 2 || GameObject.Find(words[0]) == null ? null : GameObject.Find(words[0]).GetComponentInChildren<UIInput>();
+                    var field = words.Length < 1 || GameObject.Find(words[0]) == null ? null : GameObject.Find(words[0]).GetComponentInChildren<UIInput>();
                     if (field == null) Console.WriteLine("no text field named " + (words.Length > 0 ? words[0] : ""));
-                    else field.value = words[1];
+                    else field.value = words.Length < 2 ? "" : words[1];
                     return true;
                 case "press":
                 case "move":

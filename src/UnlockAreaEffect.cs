@@ -114,7 +114,8 @@ public class UnlockAreaEffect : BaseUnlockedQuestEffect
     private void CharaAppearEnter()
     {
         // 解放先のエリアにキャラモデルを表示
-        CurrentQuest.Instance.AreaId = QuestMapEffectManager.Instance.UnlockedAreaId.Value;
+        var areaId = QuestMapEffectManager.Instance.UnlockedAreaId.Value;
+        CurrentQuest.Instance.Update(areaId, User.Instance.QuestStatusService.GetUnlockQuestStages(areaId, CurrentQuest.Instance.Difficulty).Max(), CurrentQuest.Instance.Difficulty);
         this.view.StandModelOnCurrentArea();
 
         // エフェクト管理クラスの中身を破棄

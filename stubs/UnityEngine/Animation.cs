@@ -155,8 +155,9 @@ namespace UnityEngine
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
         public float GetFloat(int id) { return GetFloat(NameOf(id)); }
 
-        // Without a time, a state that is already playing goes on; otherwise it starts at normalizedTime.
-        public void Play(string stateName) { if (m_State != stateName) Enter(stateName, 0f, false); }
+        // Without a time, a state that is already playing goes on (one whose clip has ended, which the controller
+        // has left, starts again); otherwise it starts at normalizedTime.
+        public void Play(string stateName) { if (m_State != stateName || m_Elapsed >= Length) Enter(stateName, 0f, false); }
         public void Play(string stateName, int layer) { Play(stateName); }
         public void Play(string stateName, int layer, float normalizedTime)
         {

@@ -123,7 +123,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CompositionMovesTheMaterialsEffectToTheBaseAndConsumesTheMaterial()
+        public void CompositionMovesTheMaterialsEffectToTheBaseAndConsumesTheMaterialTwiceInOneVisit()
         {
             Account a;
             using (var server = LogIn(out a))
@@ -153,8 +153,19 @@ namespace Game.Tests
                 EngineHost.Run(30);
                 GameRun.Tap("AccessoryCompositionScene/view.OnClickResultClose");
                 GameRun.Until(() => !GameRun.Shows("label  message: "));
+                server.State.AddAccessory(a, 1);   // a material for the next
+                Refresh();
                 GameRun.Tap("AccessoryCompositionScene/view.OnClickSelect");
                 GameRun.Until(Started<AccessoryCompositionSelectSceneController>);
+
+                // A second composition in the same visit plays the combine clip again, to its balloon and close.
+                GameRun.Tap("grid/AccessoryCompositionItem(Clone).OnClickThumbnail");
+                GameRun.Tap("AccessoryCompositionItem(Clone).OnClickThumbnail");
+                GameRun.Tap("popupController.OnClickAllow");
+                GameRun.Until(() => GameRun.Shows("label  message: "));
+                EngineHost.Run(30);
+                GameRun.Tap("AccessoryCompositionScene/view.OnClickResultClose");
+                GameRun.Until(() => !GameRun.Shows("label  message: "));
             }
         }
 

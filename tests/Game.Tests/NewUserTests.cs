@@ -110,7 +110,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AreaOnesLastClearAnnouncesHardAndTheNewAreaWhoseMapOpensFromTheWorldMap()
+        public void AreaOnesLastClearAnnouncesHardAndTheNewAreaWhoseFirstStageOpensThereAndFromTheWorldMap()
         {
             using (var server = GameRun.StartServer())
             {
@@ -122,18 +122,29 @@ namespace Game.Tests
                 GameRun.Until(() => Loaded("WorldMapScene") && GameRun.Shows("label  message: Quest prior area release 2 Quest area name 2"), 30);
                 GameRun.Tap("Toast(Clone).OnClickScreen");
                 GameRun.Until(() => Loaded("QuestMapScene") && CurrentQuest.Instance.AreaId == 2, 30);
+                GameRun.Tap("TutorialDialog(Clone).OnClickClose");
+                StageOnesPopup();
 
                 // Back on the world map, area 2's button opens its quest map at its first stage.
                 GameRun.Tap("mapUIView.OnWorldButtonClick");
                 GameRun.Until(() => Loaded("WorldMapScene"));
-                GameRun.Tap("areaMaps0.OnAreaButton");
-                GameRun.Until(() => Loaded("QuestMapScene") && CurrentQuest.Instance.AreaId == 1);
-                GameRun.Tap("mapUIView.OnWorldButtonClick");
-                GameRun.Until(() => Loaded("WorldMapScene"));
                 GameRun.Tap("areaMaps1.OnAreaButton");
                 GameRun.Until(() => Loaded("QuestMapScene") && CurrentQuest.Instance.AreaId == 2);
-                Assert.Equal(1, CurrentQuest.Instance.StageId);
+                StageOnesPopup();
             }
+        }
+
+        // The current stage is the area's first, whose button opens its popup with nothing thrown; the popup closed.
+        static void StageOnesPopup()
+        {
+            Assert.Equal(1, CurrentQuest.Instance.StageId);
+            var log = new System.IO.StringWriter();
+            var stdout = Console.Out;
+            Console.SetOut(log);
+            try { GameRun.Tap("stageButtons0/buttonAction"); GameRun.Until(() => GameRun.Shows("missionLabel1")); }
+            finally { Console.SetOut(stdout); }
+            Assert.DoesNotContain("Exception", log.ToString());
+            GameRun.Tap("bottomPopup.OnCloseBtn");
         }
 
         [Fact]

@@ -51,6 +51,17 @@ namespace Game.Tests
             GameObject.Find(input).GetComponent<PwUIInput>().Value = text;
         }
 
+        // What the platform prints (its OpenURL) while the shown web view's page sends the game that message.
+        static string Page(string message)
+        {
+            var log = new System.IO.StringWriter();
+            var output = Console.Out;
+            Console.SetOut(log);
+            try { player::Player.Program.PageMessage(message); }
+            finally { Console.SetOut(output); }
+            return log.ToString();
+        }
+
         // The message of the popup that the action opens (then closed).
         static string Popup(Action action)
         {
@@ -132,7 +143,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OnesOwnProfileSavesANewCommentAndName()
+        public void OnesOwnProfileSavesANewCommentAndNameAndRefusesAnEmptyName()
         {
             using (var server = LogIn())
             {
@@ -152,6 +163,14 @@ namespace Game.Tests
                 GameRun.Tap("InputPopUp(Clone).RightButtonClick");
                 GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
                 GameRun.Until(() => Me(server).Name == "Nadia" && Label("playerName") == "Nadia");
+
+                // The name's field emptied by the keyboard is refused.
+                GameRun.Tap("profileView.OnClickButtonUpper");
+                GameRun.Until(() => GameObject.Find("textBox") != null);
+                player::Player.Program.Run("type textBox");
+                GameRun.Tap("InputPopUp(Clone).RightButtonClick");
+                GameRun.Until(() => GameRun.Shows("label  dialogMessage: Profile error input player name char num"));
+                Assert.Equal("Nadia", Me(server).Name);
             }
         }
 
@@ -178,15 +197,24 @@ namespace Game.Tests
                 Goto("MenuScene");
                 GameRun.Tap("MenuScene/view.OnClickHelp");
                 GameRun.Until(() => Find<CustomUIWebView>() != null && Find<CustomUIWebView>().Visible);
-                var mail = new System.IO.StringWriter();
-                var output = Console.Out;
-                Console.SetOut(mail);
-                try { player::Player.Program.PageMessage("ContactUsMailA=support@example.com"); }
-                finally { Console.SetOut(output); }
-                Assert.Contains("mailto:support@example.com", mail.ToString());
+                Assert.Contains("mailto:support@example.com", Page("ContactUsMailA=support@example.com"));
 
                 player::Player.Program.PageMessage("Scene=RefundScene");
                 GameRun.Until(() => BootTests.Label("freeResidueLabel") == "42");
+            }
+        }
+
+        [Fact]
+        public void TheTitlesContactPageWritesTheMailBeforeTheLogin()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                typeof(User).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);   // the app started anew: no login yet
+                Application.LoadLevel("IntroScene");
+                GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
+                GameRun.Tap("view.OnClickContactUs");
+                GameRun.Until(() => Find<CustomUIWebView>() != null && Find<CustomUIWebView>().Visible);
+                Assert.Contains("OpenURL: mailto:contact@example.com?", Page("ContactUsMailA=contact@example.com"));
             }
         }
 

@@ -57,6 +57,7 @@ namespace Jalvezo.Common
 			DataLinkStatuses = new List<DataLink>();
 			QuestStatusService = new QuestStatusService(new List<PersonQuestAreaDifficulty>());
 			QuestStageBorders = new List<QuestStageBorder>();
+			personInfo = new PrivatePerson { language = LanguageCode.ja };
 		}
 
 		public int PersonId { get; set; }

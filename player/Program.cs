@@ -127,6 +127,53 @@ namespace Player
             WireButton("StageButtonController.buttonAction", "OnStageClick");
             WireButton("QuestUIForceAttackButton.inputArea", "OnClickButton");
             WireButton("ResultFriendRequestController.requestButton", "OnClickButton", true); // shown when the helpers' icons are done
+            // Buttons the code disables or hides, each its view's button of one handler: the gachas', profile's, friends', shop's,
+            // boxes', composition's, powerup's, present box's, chat's, settings', refund's and data link's.
+            WireButton("CharacterGachaViewController.switchBtn", "OnClickSwitchBtn");
+            WireButton("CharacterGachaViewController.specialGachaButton", "OnClickGoToEventGacha");
+            WireButton("SpecialCharacterGachaViewController.switchBtn", "OnClickSwitchBtn");
+            WireButton("AccessoryGachaResultView.effectScreenTouch", "OnTouchEffectScreen");
+            WireButton("ProfileView.upperButtonAction", "OnClickButtonUpper");
+            WireButton("ProfileView.lowerButtonAction", "OnClickButtonLower");
+            WireButton("ProfileView.commentBalloonButton", "OnClickButtonLower"); // the comment's balloon edits it too
+            WireButton("ProfileView.friendIcon", "OnClickButtonLower"); // a friend's mark (shown in place of the lower button) opens the talk
+            foreach (var row in new[] { "FriendSearchResultRowView", "FacebookListRowView", "FriendListRowView" }) WireButton(row + ".button", "OnClickActionButton");
+            WireButton("ShopPurchaseView.positiveBtn", "OnBuyBtn");
+            WireButton("ItemListPageController.prevButton", "GoPrevPage");
+            WireButton("ItemListPageController.nextButton", "GoNextPage");
+            WireButton("ItemSaleConfirmBottomView.SortButton", "ItemBoxHeaderView.OnSortBtn");
+            WireButton("AccessorySaleConfirmBottomView.SortButton", "AccessoryBoxHeaderView.OnSortBtn");
+            WireButton("AccessoryEquipListController.removeButton", "AccessoryEquipView.OnClickRemove");
+            string[] slots = { "OnClickSlot1", "OnClickSlot2", "OnClickSlot3", "OnClickClose" }, allow = { "OnClickAllow", "OnClickDeny" };
+            for (int i = 0; i < slots.Length; i++) WireButton("AccessoryOverwritePopupController.buttons" + i, slots[i]);
+            for (int i = 0; i < allow.Length; i++) WireButton("AccessoryOverwriteConfirmController.buttons" + i, allow[i]);
+            WireButton("AccessoryCompositionConfirmPopupController.allowButton", "OnClickAllow");
+            WireButton("PowerupExecutionView.executionBtn", "OnExecBtn");
+            WireButton("PowerupExecutionView.resetBtn", "OnResetBtn");
+            WireButton("PowerupExecutionView.stoneExecBtn", "OnExecStoneBtn");
+            WireButton("PowerupBottomConsumeView.positiveBtn", "OnPositiveBtn");
+            WireButton("PresentBoxController.getAllButton", "PresentBoxView.OnOpenAll");
+            WireButton("ChatViewController.reconnectButton", "OnReconnectButtonClick");
+            WireButton("ChatViewController.channelButton", "OnChannelButtonClick");
+            WireButton("ChatViewController.inputArea", "OnInputAreaClick");
+            WireButton("ChatViewController.directInputArea", "OnInputAreaClick");
+            WireButton("PushSwitchController.button", "Click");
+            WireButton("RefundSceneController.offerRefundButton", "OnClickRefund");
+            WireButton("DataLinkLoginController.facebookItem", "OnClickFacebook"); // an item's login and logout buttons
+            WireButton("DataLinkLoginController.rennotoIdItem", "OnClickRennoToID");
+            WireButton("DataLinkLoginController.gameServiceItem", "OnClickGameService");
+            // A thumbnail's button (its press shows the detail) is its prefab's own: the code reaches it by the field and on the thumbnail.
+            foreach (var thumbnail in new[] { "CharacterThumbnailController", "ItemThumbnailController", "AccessoryThumbnailController" })
+            {
+                var own = game.GetType(thumbnail).GetField("buttonAction", BindingFlags.Instance | BindingFlags.NonPublic);
+                EngineHost.RegisterSceneValues(thumbnail + ".buttonAction", o =>
+                {
+                    var owner = Owner(((Component)o).transform.parent.gameObject, "OnLongPress");
+                    own.SetValue(owner, owner.GetComponent<ButtonAction>());
+                    Clicks(owner.GetComponent<ButtonAction>()).Add(new EventDelegate(owner, "OnLongPress"));
+                    UnityEngine.Object.Destroy(((Component)o).gameObject);
+                });
+            }
             foreach (var view in new[] { "ItemBoxSaleView", "ShopPurchaseView", "ExchangeShopPurchasePopupView", "PowerupBottomConsumeView", "PowerupBottomStoneConsumeView" })
                 WireSlider(view + ".slider", "UpdateCurrentAmount");
             // The quest's unit camera looks down on the board from 28.5 above it (the depth the board's touch reads), drawn over the scene.
@@ -259,12 +306,13 @@ namespace Player
         static int lastTap = -1;
         static readonly FieldInfo ClickField = typeof(ButtonAction).GetField("onClick", BindingFlags.Instance | BindingFlags.NonPublic);
 
-        // The button wired to the handler of a component of that object: one a field holds or the code wires, else the
-        // object's own button for it (a child named after the handler), as the scene file holds it.
+        // The button wired to the handler of a component of that object: one a field holds or the code wires (a shown and
+        // enabled one first), else the object's own button for it (a child named after the handler), as the scene file holds it.
         static GameObject Button(GameObject holder, string handler)
         {
             var owner = Owner(holder, handler);
-            var wired = holder.GetComponentsInChildren<ButtonAction>(true).FirstOrDefault(b => Clicks(b).Any(d => d.target == owner && d.methodName == handler));
+            var wired = holder.GetComponentsInChildren<ButtonAction>(true).Where(b => Clicks(b).Any(d => d.target == owner && d.methodName == handler))
+                .OrderBy(b => !(b.gameObject.activeInHierarchy && b.Enabled)).FirstOrDefault();
             if (wired != null) return wired.gameObject;
             var made = new GameObject(handler);
             made.layer = holder.layer;
@@ -286,15 +334,23 @@ namespace Player
             return holder.GetComponents<MonoBehaviour>().First(b => Handler(b, handler) != null);
         }
 
-        // The scene file's wiring: the button a field ("Class.field") holds clicks that handler of its holder (hidden: the
+        // The scene file's wiring: the button a field ("Class.field") holds, or the buttons of the object it holds, click that
+        // handler of its holder, or for "View.Handler" of that view of the scene, in which the button then sits (hidden: the
         // button starts inactive, shown by the code); the slider a field holds runs that handler on its change.
         static void WireButton(string field, string handler, bool hidden = false)
         {
+            int dot = handler.IndexOf('.');
+            string view = dot < 0 ? null : handler.Substring(0, dot), name = handler.Substring(dot + 1);
             EngineHost.RegisterSceneValues(field, o =>
             {
-                var button = (o as ButtonAction) ?? ((GameObject)o).GetComponent<ButtonAction>();
-                Clicks(button).Add(new EventDelegate(Owner(button.transform.parent.gameObject, handler), handler));
-                if (hidden) button.gameObject.SetActive(false);
+                var part = o as GameObject ?? ((Component)o).gameObject;
+                var owner = view == null ? Owner(part.transform.parent.gameObject, name) : null;
+                for (var up = part.transform.parent; owner == null; up = up.parent)
+                    owner = up.GetComponentsInChildren<MonoBehaviour>(true).FirstOrDefault(b => b.GetType().Name == view);
+                if (view != null) part.transform.SetParent(owner.transform, false);
+                var buttons = part.GetComponentsInChildren<ButtonAction>(true);
+                foreach (var button in buttons.Length > 0 ? buttons : new[] { part.GetComponent<ButtonAction>() }) Clicks(button).Add(new EventDelegate(owner, name));
+                if (hidden) part.SetActive(false);
             });
         }
 

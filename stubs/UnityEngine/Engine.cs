@@ -19,7 +19,7 @@ namespace UnityEngine
         // Sets how many entries a serialized list of references ("Class.field") holds, as its scene file would.
         public static void RegisterListSize(string field, int size) { Engine.listSizes[field] = size; }
 
-        // Sets up the placeholder that fills a serialized field ("Class.field") as its scene file would (its place, its camera).
+        // Sets up the placeholder that fills a serialized field ("Class.field", "Class.fieldN" for a list's entry N) as its scene file would (its place, its camera).
         public static void RegisterSceneValues(string field, Action<Object> set) { Engine.sceneValues[field] = set; }
 
         // Each field of that component type holds its own part (a view's own button or frame), not one shared in the fill.
@@ -700,6 +700,8 @@ namespace UnityEngine
                                 if (Object.IsAlive(items[i] as Object)) continue;
                                 fillBudget--;
                                 items[i] = EntryPlaceholder(ElementType(ft), f.Name + i, c.transform);
+                                Action<Object> setEntry;
+                                if (items[i] != null && sceneValues.TryGetValue(t.Name + "." + f.Name + i, out setEntry)) setEntry((Object)items[i]);
                             }
                         }
                         else if (v != null) continue;

@@ -91,6 +91,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheSortWhileSellingAndTheMedalShopsOkWithoutMedalsDoNothing()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                Go<ItemBoxSceneController>(SceneName.ItemBox);
+                GameRun.Tap("grid/ItemBoxGridCell(Clone).OnTouchup");   // one of item 1 chosen: the sale's view disables the sort
+                GameRun.Tap("ItemBoxSaleView(Clone).OnIncreaseBtn");
+                GameRun.Tap("ItemBoxSaleView(Clone).OnBuyBtn");
+                GameRun.Tap("headerView.OnSortBtn");
+                EngineHost.Run(30);
+                Assert.Null(GameObject.Find("ItemBoxSortDialog(Clone)"));
+                GameRun.Tap("confirmView.OnCancelBtn");
+                GameRun.Tap("headerView.OnSortBtn");
+                Find<ItemBoxSortDialog>("ItemBoxSortDialog(Clone)");
+
+                Go<ShopSceneController>(SceneName.Shop);
+                GameRun.Tap("view.OnOpenMedalShopView");
+                GameRun.Tap("grid/ShopContentRow(Clone).OnBuy");   // item 1 for 10 medals, none held
+                GameRun.Tap("ShopPurchaseView(Clone).OnBuyBtn");
+                EngineHost.Run(30);
+                Assert.Null(GameObject.Find("StackableCommonPopup(Clone)"));
+            }
+        }
+
+        [Fact]
         public void TheEquipScreenPutsTheChosenAccessoryOnThePartyCharacter()
         {
             Account a;

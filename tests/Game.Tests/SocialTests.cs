@@ -163,6 +163,13 @@ namespace Game.Tests
                 GameRun.Tap("InputPopUp(Clone).RightButtonClick");
                 GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
                 GameRun.Until(() => Me(server).Name == "Nadia" && Label("playerName") == "Nadia");
+                // The chat service, which the login gave the old name, hands other users the new one.
+                var reader = new Jackpot.Messaging.MessagingClient();
+                string read = null;
+                reader.Connect(Jackpot.ApplicationCache.Instance.Get<string>(ChatConfig.WebSocketUriKey), "game-chat", "1", "Reader", "",
+                    () => reader.GetUsers(new[] { User.Instance.PersonId.ToString() }, users => read = users[0].Name, null), null);
+                GameRun.Until(() => read == "Nadia");
+                reader.Disconnect();
 
                 // The name's field emptied by the keyboard is refused.
                 GameRun.Tap("profileView.OnClickButtonUpper");

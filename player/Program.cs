@@ -111,6 +111,20 @@ namespace Player
                 if (controller != null) EngineHost.RegisterScene(SceneTable[i, 0], controller);
             }
             EngineHost.RegisterListSize("TabViewController.tabs", 3); // the chat's world, invitation and direct tabs
+            // They are one group (a tap on one turns the others off), and each shows its view (and its input area) while it is on.
+            EngineHost.RegisterSceneValues("ChatViewController.tabView", o =>
+            {
+                var chat = ((Component)o).transform.parent;
+                var shows = new[] { new[] { "worldChatView", "inputArea" }, new[] { "inviteChatView" }, new[] { "directChatView", "directInputArea" } };
+                var tabs = ((Component)o).GetComponentsInChildren<UIToggle>(true);
+                for (int i = 0; i < tabs.Length; i++)
+                {
+                    var tab = tabs[i];
+                    var parts = shows[i];
+                    tab.group = 1;
+                    tab.onChange.Add(new EventDelegate(() => { foreach (var part in parts) chat.Find(part).gameObject.SetActive(tab.value); }));
+                }
+            });
             EngineHost.RegisterListSize("MissionBingoView.grid9PanelList", 9); // the bingo card's nine panels
             EngineHost.RegisterListSize("MissionBingoView.bingoEffectParentForTutorial", 9); // and their effect holders
             EngineHost.RegisterListSize("BingoLineView.bingoLineList", 12); // a card's line overlays (eight on the nine-panel card)
@@ -124,9 +138,57 @@ namespace Player
             EngineHost.RegisterListSize("QuestUIAutoSkillDialog.items", 4); // the auto-skill dialog's rows, one a party place (four)
             EngineHost.RegisterOwnPart("ButtonAction"); // a button is its holder's own
             EngineHost.RegisterOwnPart("BottomViewPopup"); // and so is a view's popup frame
+            EngineHost.RegisterOwnPart("TalkListViewController"); // and a chat view's talk list
             WireButton("StageButtonController.buttonAction", "OnStageClick");
             WireButton("QuestUIForceAttackButton.inputArea", "OnClickButton");
             WireButton("ResultFriendRequestController.requestButton", "OnClickButton", true); // shown when the helpers' icons are done
+            // Buttons the code disables or hides, each its view's button of one handler: the gachas', profile's, friends', shop's,
+            // boxes', composition's, powerup's, present box's, chat's, settings', refund's and data link's.
+            WireButton("CharacterGachaViewController.switchBtn", "OnClickSwitchBtn");
+            WireButton("CharacterGachaViewController.specialGachaButton", "OnClickGoToEventGacha");
+            WireButton("SpecialCharacterGachaViewController.switchBtn", "OnClickSwitchBtn");
+            WireButton("AccessoryGachaResultView.effectScreenTouch", "OnTouchEffectScreen");
+            WireButton("ProfileView.upperButtonAction", "OnClickButtonUpper");
+            WireButton("ProfileView.lowerButtonAction", "OnClickButtonLower");
+            WireButton("ProfileView.commentBalloonButton", "OnClickButtonLower"); // the comment's balloon edits it too
+            WireButton("ProfileView.friendIcon", "OnClickButtonLower"); // a friend's mark (shown in place of the lower button) opens the talk
+            foreach (var row in new[] { "FriendSearchResultRowView", "FacebookListRowView", "FriendListRowView" }) WireButton(row + ".button", "OnClickActionButton");
+            WireButton("ShopPurchaseView.positiveBtn", "OnBuyBtn");
+            WireButton("ItemListPageController.prevButton", "GoPrevPage");
+            WireButton("ItemListPageController.nextButton", "GoNextPage");
+            WireButton("ItemSaleConfirmBottomView.SortButton", "ItemBoxHeaderView.OnSortBtn");
+            WireButton("AccessorySaleConfirmBottomView.SortButton", "AccessoryBoxHeaderView.OnSortBtn");
+            WireButton("AccessoryEquipListController.removeButton", "AccessoryEquipView.OnClickRemove");
+            string[] slots = { "OnClickSlot1", "OnClickSlot2", "OnClickSlot3", "OnClickClose" }, allow = { "OnClickAllow", "OnClickDeny" };
+            for (int i = 0; i < slots.Length; i++) WireButton("AccessoryOverwritePopupController.buttons" + i, slots[i]);
+            for (int i = 0; i < allow.Length; i++) WireButton("AccessoryOverwriteConfirmController.buttons" + i, allow[i]);
+            WireButton("AccessoryCompositionConfirmPopupController.allowButton", "OnClickAllow");
+            WireButton("PowerupExecutionView.executionBtn", "OnExecBtn");
+            WireButton("PowerupExecutionView.resetBtn", "OnResetBtn");
+            WireButton("PowerupExecutionView.stoneExecBtn", "OnExecStoneBtn");
+            WireButton("PowerupBottomConsumeView.positiveBtn", "OnPositiveBtn");
+            WireButton("PresentBoxController.getAllButton", "PresentBoxView.OnOpenAll");
+            WireButton("ChatViewController.reconnectButton", "OnReconnectButtonClick");
+            WireButton("ChatViewController.channelButton", "OnChannelButtonClick");
+            WireButton("ChatViewController.inputArea", "OnInputAreaClick");
+            WireButton("ChatViewController.directInputArea", "OnInputAreaClick");
+            WireButton("PushSwitchController.button", "Click");
+            WireButton("RefundSceneController.offerRefundButton", "OnClickRefund");
+            WireButton("DataLinkLoginController.facebookItem", "OnClickFacebook"); // an item's login and logout buttons
+            WireButton("DataLinkLoginController.rennotoIdItem", "OnClickRennoToID");
+            WireButton("DataLinkLoginController.gameServiceItem", "OnClickGameService");
+            // A thumbnail's button (its press shows the detail) is its prefab's own: the code reaches it by the field and on the thumbnail.
+            foreach (var thumbnail in new[] { "CharacterThumbnailController", "ItemThumbnailController", "AccessoryThumbnailController" })
+            {
+                var own = game.GetType(thumbnail).GetField("buttonAction", BindingFlags.Instance | BindingFlags.NonPublic);
+                EngineHost.RegisterSceneValues(thumbnail + ".buttonAction", o =>
+                {
+                    var owner = Owner(((Component)o).transform.parent.gameObject, "OnLongPress");
+                    own.SetValue(owner, owner.GetComponent<ButtonAction>());
+                    Clicks(owner.GetComponent<ButtonAction>()).Add(new EventDelegate(owner, "OnLongPress"));
+                    UnityEngine.Object.Destroy(((Component)o).gameObject);
+                });
+            }
             foreach (var view in new[] { "ItemBoxSaleView", "ShopPurchaseView", "ExchangeShopPurchasePopupView", "PowerupBottomConsumeView", "PowerupBottomStoneConsumeView" })
                 WireSlider(view + ".slider", "UpdateCurrentAmount");
             // The quest's unit camera looks down on the board from 28.5 above it (the depth the board's touch reads), drawn over the scene.
@@ -186,7 +248,7 @@ namespace Player
             Thread.Sleep(33);
         }
 
-        static bool Run(string command)
+        public static bool Run(string command)
         {
             var parts = command.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0) return true;
@@ -205,9 +267,9 @@ namespace Player
                     return true;
                 case "type":
                     var words = parts.Length < 2 ? new string[0] : parts[1].Split(new[] { ' ' }, 2);
-                    var field = words.Length < 2 || GameObject.Find(words[0]) == null ? null : GameObject.Find(words[0]).GetComponentInChildren<UIInput>();
+                    var field = words.Length < 1 || GameObject.Find(words[0]) == null ? null : GameObject.Find(words[0]).GetComponentInChildren<UIInput>();
                     if (field == null) Console.WriteLine("no text field named " + (words.Length > 0 ? words[0] : ""));
-                    else field.value = words[1];
+                    else field.value = words.Length < 2 ? "" : words[1];
                     return true;
                 case "press":
                 case "move":
@@ -274,12 +336,13 @@ namespace Player
         static int lastTap = -1;
         static readonly FieldInfo ClickField = typeof(ButtonAction).GetField("onClick", BindingFlags.Instance | BindingFlags.NonPublic);
 
-        // The button wired to the handler of a component of that object: one a field holds or the code wires, else the
-        // object's own button for it (a child named after the handler), as the scene file holds it.
+        // The button wired to the handler of a component of that object: one a field holds or the code wires (a shown and
+        // enabled one first), else the object's own button for it (a child named after the handler), as the scene file holds it.
         static GameObject Button(GameObject holder, string handler)
         {
             var owner = Owner(holder, handler);
-            var wired = holder.GetComponentsInChildren<ButtonAction>(true).FirstOrDefault(b => Clicks(b).Any(d => d.target == owner && d.methodName == handler));
+            var wired = holder.GetComponentsInChildren<ButtonAction>(true).Where(b => Clicks(b).Any(d => d.target == owner && d.methodName == handler))
+                .OrderBy(b => !(b.gameObject.activeInHierarchy && b.Enabled)).FirstOrDefault();
             if (wired != null) return wired.gameObject;
             var made = new GameObject(handler);
             made.layer = holder.layer;
@@ -301,15 +364,23 @@ namespace Player
             return holder.GetComponents<MonoBehaviour>().First(b => Handler(b, handler) != null);
         }
 
-        // The scene file's wiring: the button a field ("Class.field") holds clicks that handler of its holder (hidden: the
+        // The scene file's wiring: the button a field ("Class.field") holds, or the buttons of the object it holds, click that
+        // handler of its holder, or for "View.Handler" of that view of the scene, in which the button then sits (hidden: the
         // button starts inactive, shown by the code); the slider a field holds runs that handler on its change.
         static void WireButton(string field, string handler, bool hidden = false)
         {
+            int dot = handler.IndexOf('.');
+            string view = dot < 0 ? null : handler.Substring(0, dot), name = handler.Substring(dot + 1);
             EngineHost.RegisterSceneValues(field, o =>
             {
-                var button = (o as ButtonAction) ?? ((GameObject)o).GetComponent<ButtonAction>();
-                Clicks(button).Add(new EventDelegate(Owner(button.transform.parent.gameObject, handler), handler));
-                if (hidden) button.gameObject.SetActive(false);
+                var part = o as GameObject ?? ((Component)o).gameObject;
+                var owner = view == null ? Owner(part.transform.parent.gameObject, name) : null;
+                for (var up = part.transform.parent; owner == null; up = up.parent)
+                    owner = up.GetComponentsInChildren<MonoBehaviour>(true).FirstOrDefault(b => b.GetType().Name == view);
+                if (view != null) part.transform.SetParent(owner.transform, false);
+                var buttons = part.GetComponentsInChildren<ButtonAction>(true);
+                foreach (var button in buttons.Length > 0 ? buttons : new[] { part.GetComponent<ButtonAction>() }) Clicks(button).Add(new EventDelegate(owner, name));
+                if (hidden) part.SetActive(false);
             });
         }
 

@@ -91,6 +91,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheSortWhileSellingAndTheMedalShopsOkWithoutMedalsDoNothing()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                Go<ItemBoxSceneController>(SceneName.ItemBox);
+                GameRun.Tap("grid/ItemBoxGridCell(Clone).OnTouchup");   // one of item 1 chosen: the sale's view disables the sort
+                GameRun.Tap("ItemBoxSaleView(Clone).OnIncreaseBtn");
+                GameRun.Tap("ItemBoxSaleView(Clone).OnBuyBtn");
+                GameRun.Tap("headerView.OnSortBtn");
+                EngineHost.Run(30);
+                Assert.Null(GameObject.Find("ItemBoxSortDialog(Clone)"));
+                GameRun.Tap("confirmView.OnCancelBtn");
+                GameRun.Tap("headerView.OnSortBtn");
+                Find<ItemBoxSortDialog>("ItemBoxSortDialog(Clone)");
+
+                Go<ShopSceneController>(SceneName.Shop);
+                GameRun.Tap("view.OnOpenMedalShopView");
+                GameRun.Tap("grid/ShopContentRow(Clone).OnBuy");   // item 1 for 10 medals, none held
+                GameRun.Tap("ShopPurchaseView(Clone).OnBuyBtn");
+                EngineHost.Run(30);
+                Assert.Null(GameObject.Find("StackableCommonPopup(Clone)"));
+            }
+        }
+
+        [Fact]
         public void TheEquipScreenPutsTheChosenAccessoryOnThePartyCharacter()
         {
             Account a;
@@ -123,7 +149,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CompositionMovesTheMaterialsEffectToTheBaseAndConsumesTheMaterial()
+        public void CompositionMovesTheMaterialsEffectToTheBaseAndConsumesTheMaterialTwiceInOneVisit()
         {
             Account a;
             using (var server = LogIn(out a))
@@ -153,8 +179,19 @@ namespace Game.Tests
                 EngineHost.Run(30);
                 GameRun.Tap("AccessoryCompositionScene/view.OnClickResultClose");
                 GameRun.Until(() => !GameRun.Shows("label  message: "));
+                server.State.AddAccessory(a, 1);   // a material for the next
+                Refresh();
                 GameRun.Tap("AccessoryCompositionScene/view.OnClickSelect");
                 GameRun.Until(Started<AccessoryCompositionSelectSceneController>);
+
+                // A second composition in the same visit plays the combine clip again, to its balloon and close.
+                GameRun.Tap("grid/AccessoryCompositionItem(Clone).OnClickThumbnail");
+                GameRun.Tap("AccessoryCompositionItem(Clone).OnClickThumbnail");
+                GameRun.Tap("popupController.OnClickAllow");
+                GameRun.Until(() => GameRun.Shows("label  message: "));
+                EngineHost.Run(30);
+                GameRun.Tap("AccessoryCompositionScene/view.OnClickResultClose");
+                GameRun.Until(() => !GameRun.Shows("label  message: "));
             }
         }
 

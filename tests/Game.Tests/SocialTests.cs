@@ -51,6 +51,17 @@ namespace Game.Tests
             GameObject.Find(input).GetComponent<PwUIInput>().Value = text;
         }
 
+        // What the platform prints (its OpenURL) while the shown web view's page sends the game that message.
+        static string Page(string message)
+        {
+            var log = new System.IO.StringWriter();
+            var output = Console.Out;
+            Console.SetOut(log);
+            try { player::Player.Program.PageMessage(message); }
+            finally { Console.SetOut(output); }
+            return log.ToString();
+        }
+
         // The message of the popup that the action opens (then closed).
         static string Popup(Action action)
         {
@@ -132,7 +143,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OnesOwnProfileSavesANewCommentAndName()
+        public void OnesOwnProfileSavesANewCommentAndNameAndRefusesAnEmptyName()
         {
             using (var server = LogIn())
             {
@@ -152,6 +163,21 @@ namespace Game.Tests
                 GameRun.Tap("InputPopUp(Clone).RightButtonClick");
                 GameRun.Tap("StackableCommonPopup(Clone).OnClickRight");
                 GameRun.Until(() => Me(server).Name == "Nadia" && Label("playerName") == "Nadia");
+                // The chat service, which the login gave the old name, hands other users the new one.
+                var reader = new Jackpot.Messaging.MessagingClient();
+                string read = null;
+                reader.Connect(Jackpot.ApplicationCache.Instance.Get<string>(ChatConfig.WebSocketUriKey), "game-chat", "1", "Reader", "",
+                    () => reader.GetUsers(new[] { User.Instance.PersonId.ToString() }, users => read = users[0].Name, null), null);
+                GameRun.Until(() => read == "Nadia");
+                reader.Disconnect();
+
+                // The name's field emptied by the keyboard is refused.
+                GameRun.Tap("profileView.OnClickButtonUpper");
+                GameRun.Until(() => GameObject.Find("textBox") != null);
+                player::Player.Program.Run("type textBox");
+                GameRun.Tap("InputPopUp(Clone).RightButtonClick");
+                GameRun.Until(() => GameRun.Shows("label  dialogMessage: Profile error input player name char num"));
+                Assert.Equal("Nadia", Me(server).Name);
             }
         }
 
@@ -178,15 +204,24 @@ namespace Game.Tests
                 Goto("MenuScene");
                 GameRun.Tap("MenuScene/view.OnClickHelp");
                 GameRun.Until(() => Find<CustomUIWebView>() != null && Find<CustomUIWebView>().Visible);
-                var mail = new System.IO.StringWriter();
-                var output = Console.Out;
-                Console.SetOut(mail);
-                try { player::Player.Program.PageMessage("ContactUsMailA=support@example.com"); }
-                finally { Console.SetOut(output); }
-                Assert.Contains("mailto:support@example.com", mail.ToString());
+                Assert.Contains("mailto:support@example.com", Page("ContactUsMailA=support@example.com"));
 
                 player::Player.Program.PageMessage("Scene=RefundScene");
                 GameRun.Until(() => BootTests.Label("freeResidueLabel") == "42");
+            }
+        }
+
+        [Fact]
+        public void TheTitlesContactPageWritesTheMailBeforeTheLogin()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                typeof(User).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);   // the app started anew: no login yet
+                Application.LoadLevel("IntroScene");
+                GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
+                GameRun.Tap("view.OnClickContactUs");
+                GameRun.Until(() => Find<CustomUIWebView>() != null && Find<CustomUIWebView>().Visible);
+                Assert.Contains("OpenURL: mailto:contact@example.com?", Page("ContactUsMailA=contact@example.com"));
             }
         }
 
@@ -227,13 +262,12 @@ namespace Game.Tests
                 GameRun.Tap("ChatView(Clone).OnInputAreaClick");
                 Type("input", "hello all");
                 GameRun.Tap("MessageEditView(Clone).OnClickSend");
-                GameRun.Until(() => GameObject.Find("TalkListItem(Clone)") != null);
-                Assert.Contains("hello all", Label("TalkListItem(Clone)"));
+                GameRun.Until(() => GameRun.Shows("hello all")); // (the world's earlier talks are listed too)
             }
         }
 
         [Fact]
-        public void AFriendsProfileOpensTheDirectChatWhoseTalksReachTheFriendsDeviceThroughTheServer()
+        public void AFriendsProfileOpensTheDirectTabWhoseTalksGoBothWaysUnderTheSpeakersNamesApartFromTheWorldTab()
         {
             using (var server = LogIn())
             {
@@ -251,12 +285,21 @@ namespace Game.Tests
                 GameRun.Until(() => Find<DirectChatViewController>() != null && Find<DirectChatViewController>().IsTalking);
                 Assert.Equal("Alda", Label("partnerNameLabel"));
 
+                // The tabs are one group: after the world tab, the direct tab's tap leaves it the one on.
+                GameRun.Tap("tabs0");
+                GameRun.Tap("tabs2");
                 GameRun.Tap("ChatView(Clone).OnInputAreaClick");
                 Type("input", "hi Alda");
                 GameRun.Tap("MessageEditView(Clone).OnClickSend");
                 GameRun.Until(() => heard == "hi Alda");
+                GameRun.Until(() => GameRun.Shows("TalkListItem(Clone): " + User.Instance.PersonInfo.name + "\nhi Alda"));
                 friend.OpenDirectChannel(User.Instance.PersonId.ToString(), channel => friend.Talk(channel.Id, "hi from Alda", null, null), null);
+                friend.JoinWorldChannel(ChatManager.Instance.GetWorldChatChannel().Id, channel => friend.Talk(channel.Id, "hello from Alda", null, null), null);
                 GameRun.Until(() => GameRun.Shows("hi from Alda"));
+                // Each tab shows its own list.
+                GameRun.Tap("tabs0");
+                GameRun.Until(() => GameRun.Shows("hello from Alda"));
+                Assert.False(GameRun.Shows("hi from Alda"));
                 friend.Disconnect();
             }
         }

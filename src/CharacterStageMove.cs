@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Jalvezo.Common;
 using static Jalvezo.Common.TransitionManager;
@@ -104,8 +105,7 @@ public class CharacterStageMove : MonoBehaviour
 		newTargetStageId = null;
 		CharacterTransition();
 
-		// This assumes StageButtons is ordered by stage ID, starting at 1.
-		var gemObject = stageButtons[targetStageId - 1].gameObject;
+		var gemObject = stageButtons.First(button => button.ID == targetStageId).gameObject;
 
 		// カメラをキャラクターの移動先に移動させる
 		cameraMoveTransition = threeDCamera.MoveCameraToTarget(gemObject, CameraRotationTime, () => {

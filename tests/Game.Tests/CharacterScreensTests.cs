@@ -234,28 +234,26 @@ namespace Game.Tests
 
         // The tutorial character's rarity 3 evolution page holes its rarity 4 node (the scene's marker that the node moves over
         // itself); the node's press moves it on, and back from the evolution the rarity 4 job master's page starts. The quest
-        // map's border step at area 1's stage 10 permits the two and opens this tree; this data set's area 1 has three stages.
+        // map's border step at area 1's stage 10, once cleared, permits the two and opens this tree.
         [Fact]
         public void TheTutorialCharactersEvolutionPageHolesItsRarity4NodeWhosePressMovesItOn()
         {
             using (var server = GameRun.StartServer())
             {
-                LogIn(server, a =>
-                {
-                    var drawn = server.State.AddCharacter(a, 4, 101);   // the tutorial gacha's, its rarity 3 job mastered
-                    a.TutorialCharacterId = 4;
-                    drawn.Jobs[0].Level = 20;
-                    drawn.Jobs[0].Exp = server.State.M.TotalExp(20);
-                    server.State.AddItem(a, 10, 2);
-                }, pastFirstStage: true);
-                TutorialController.Instance.PermitTutorialScreenPhase(Peldaria.TutorialScreenPhase.rarity3_evolution, Peldaria.TutorialScreenPhase.rarity4_job_master);
-                Goto("OnClickCharacterButton", "CharacterListScene");
-                Tap("CharacterListItem(Clone).OnClickMySelf");   // the newest, the drawn character
+                var account = LogIn(server, pastFirstStage: true);
+                var drawn = server.State.AddCharacter(account, 4, 101);   // the tutorial gacha's, its rarity 3 job mastered
+                account.TutorialCharacterId = 4;
+                drawn.Jobs[0].Level = 20;
+                drawn.Jobs[0].Exp = server.State.M.TotalExp(20);
+                server.State.AddItem(account, 10, 2);
+                foreach (var s in server.State.M.Stages.Where(s => s.AreaId == 1 && s.Difficulty == 1))   // area 1's stages 1, 5 and 10
+                    account.Results.Add(new gameserver::GameServer.StageResult { AreaId = 1, StageId = s.Id, Difficulty = 1 });
+                BootTests.LogInAgain();   // the device reads them, and the map's border step follows
                 GameRun.Until(() => Screen().Contains("label: Tutorial screen 4"));
                 var node = player::Player.Program.ScreenPoint(UnityEngine.Object.FindObjectsOfType<JobNodeView>().First(n => n.Job.master.id == 201).gameObject);
                 var marker = GameObject.Find("Rarity3TreeNodeTarget");
                 Assert.Equal(node, player::Player.Program.ScreenPoint(marker));
-                Assert.Equal((Vector2)marker.transform.position, (Vector2)UnityEngine.Object.FindObjectOfType<TutorialMaskController>().Hole.transform.position);
+                Assert.True((Vector2)marker.transform.position == (Vector2)UnityEngine.Object.FindObjectOfType<TutorialMaskController>().Hole.transform.position);
 
                 PressNode(node.y);
                 Assert.True(TutorialController.Instance.IsEnded(Peldaria.TutorialScreenPhase.rarity3_evolution));

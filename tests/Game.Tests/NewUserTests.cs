@@ -26,7 +26,9 @@ namespace Game.Tests
         {
             foreach (var s in server.State.M.Stages.Where(s => s.Difficulty == 1).Take(count))
                 account.Results.Add(new gameserver::GameServer.StageResult { AreaId = s.AreaId, StageId = s.Id, Difficulty = 1 });
-            account.TutorialCharacterId = 2;   // past the tutorial gacha (a tutorial character the account holds)
+            account.TutorialCharacterId = 2;   // past the tutorial gacha (a tutorial character the account holds) and the job tree
+            foreach (var phase in new[] { Peldaria.TutorialScreenPhase.rarity3_job_master, Peldaria.TutorialScreenPhase.rarity3_evolution, Peldaria.TutorialScreenPhase.rarity4_job_master })
+                PlayerPrefsUtil.SetInt(PrefKey.TAP_TUTORIAL_FLAGS, PlayerPrefsUtil.GetInt(PrefKey.TAP_TUTORIAL_FLAGS, 0) | 1 << (int)phase);   // tutorials of its borders at 5 and 10
             UnityEngine.Object.Destroy(Find<QuestMapStagesController>().gameObject);
             GameRun.Tap("footerController/view.OnClickQuestButton");
             GameRun.Until(() => Find<QuestMapStagesController>() != null && Loaded("QuestMapScene"));
@@ -155,7 +157,7 @@ namespace Game.Tests
                 var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
                 Cleared(server, account, 3);   // area 1's normal, which opens its hard
                 BootTests.LogInAgain();   // so the device knows hard's open stages, as after a clear
-                GameRun.Tap("stageButtons2.OnStageClick");   // the map's character at stage 3, which the hard map has locked
+                GameRun.Tap("stageButtons2.OnStageClick");   // the map's character at stage 10, which the hard map has locked
                 GameRun.Tap("bottomPopup.OnCloseBtn");
                 GameRun.Tap("difficultyView.OnClickHard");
                 GameRun.Until(() => Loaded("QuestMapScene") && CurrentQuest.Instance.Difficulty == Peldaria.DifficultyCode.hard);

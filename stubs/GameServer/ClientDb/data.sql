@@ -103,9 +103,10 @@ INSERT INTO arousal_skill_m (id, name, description, passive_effect_m_id, effect_
 INSERT INTO panel_effect_m (id, target_type, target_value, change_type, change_rate, effect_value1, effect_value2, effect_value3, count_min, count_max) VALUES
  (0, 0, 0, 0, 0, 0, 0, 0, 0, 0), (1, 1, 1, 1, 100, 0, 0, 0, 1, 3);
 
--- Items: 1-3 powerup, 10 evolve material, 20 gacha ticket, 21 quest ticket, 30 sell only.
+-- Items: 1-3 powerup (1 for every job kind, the tutorial character's border material), 10 evolve material, 20 gacha
+-- ticket, 21 quest ticket, 30 sell only.
 INSERT INTO item_m (id, name, rarity, job_kind, effect_type, effect_value, thumbnail, description, sell_price) VALUES
- (1, 'ITEM_NAME_1', 1, 1, 11, 100, 'item_1', 'ITEM_DESCRIPTION_1', 10),
+ (1, 'ITEM_NAME_1', 1, 4, 11, 100, 'item_1', 'ITEM_DESCRIPTION_1', 10),
  (2, 'ITEM_NAME_2', 1, 2, 11, 100, 'item_2', 'ITEM_DESCRIPTION_2', 10),
  (3, 'ITEM_NAME_3', 1, 3, 11, 100, 'item_3', 'ITEM_DESCRIPTION_3', 10),
  (10, 'ITEM_NAME_10', 2, 4, 15, 1, 'item_10', 'ITEM_DESCRIPTION_10', 50),
@@ -127,8 +128,9 @@ INSERT INTO accessory_m (id, name, job_kind, rarity, description, passive_effect
  (3, 'ACCESSORY_NAME_3', 2, 3, 'ACCESSORY_DESCRIPTION_3', 1, 3, 10, 0, 5, 0, 'acc_3', 500, 0, 1, 'ACCESSORY_COMPOSITION_3');
 INSERT INTO accessory_composition_price_m (rarity, price, consume_material_rate) VALUES (1, 100, 100), (2, 300, 100), (3, 1000, 100);
 
--- Quests: area 1 (two colours) and 2 (three colours), normal and hard; area 101 (special). Each area numbers its
--- stages from 1 (the tutorials' area 1 and 2 stage 1), each locked by the one before.
+-- Quests: area 1 (two colours) and 2 (three colours), normal and hard; area 101 (special). Each area's first stage is
+-- stage 1 (the tutorials' area 1 and 2 stage 1), each locked by the one before; area 1's are 1, 5 and 10, where the
+-- tutorial character's borders are.
 INSERT INTO quest_area_m (id, name, kind, minimap, background) VALUES
  (1, 'QUEST_AREA_NAME_1', 5, 'minimap_1', 'bg_area_1'),
  (2, 'QUEST_AREA_NAME_2', 5, 'minimap_2', 'bg_area_2'),
@@ -136,16 +138,16 @@ INSERT INTO quest_area_m (id, name, kind, minimap, background) VALUES
 INSERT INTO quest_area_lock_m (max_playable_area_id, next_update_description, next_area_description, next_area_message, image) VALUES
  (2, 'QUEST_AREA_LOCK_UPDATE', 'QUEST_AREA_LOCK_NEXT', 'QUEST_AREA_LOCK_MESSAGE', 'area_lock');
 INSERT INTO quest_stage_const_m (area_id, stage_id, difficulty, recommended_job, target_turn, locking_stage_id, multiplay_only, rare_item_ids, scenario_only, panel_type, single_only) VALUES
- (1, 1, 1, 1, 5, 0, 0, '10', 0, 1, 0), (1, 2, 1, 2, 6, 1, 0, '10', 0, 1, 0), (1, 3, 1, 3, 8, 2, 0, '10', 0, 1, 0),
- (1, 1, 2, 1, 6, 0, 0, '10', 0, 1, 0), (1, 2, 2, 2, 7, 1, 0, '10', 0, 1, 0), (1, 3, 2, 3, 9, 2, 0, '10', 0, 1, 0),
+ (1, 1, 1, 1, 5, 0, 0, '10', 0, 1, 0), (1, 5, 1, 2, 6, 1, 0, '10', 0, 1, 0), (1, 10, 1, 3, 8, 5, 0, '10', 0, 1, 0),
+ (1, 1, 2, 1, 6, 0, 0, '10', 0, 1, 0), (1, 5, 2, 2, 7, 1, 0, '10', 0, 1, 0), (1, 10, 2, 3, 9, 5, 0, '10', 0, 1, 0),
  (2, 1, 1, 1, 6, 0, 0, '10', 0, 2, 0), (2, 2, 1, 2, 8, 1, 0, '10', 0, 2, 0), (2, 3, 1, 3, 9, 2, 0, '10', 0, 2, 0),
  (2, 1, 2, 1, 7, 0, 0, '10', 0, 2, 0), (2, 2, 2, 2, 9, 1, 0, '10', 0, 2, 0), (2, 3, 2, 3, 10, 2, 0, '10', 0, 2, 0),
  (101, 10101, 0, 1, 5, 0, 0, '20', 0, 1, 0),
  (99, 99, 1, 1, 5, 0, 0, '', 0, 2, 1);
 INSERT INTO quest_stage_model_m (area_id, id, ground_model, ui_texture, normal_bgm, boss_bgm, ambient_sound, name, cleared_image, cleared_message) VALUES
  (1, 1, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_101', 'cleared_1', 'QUEST_STAGE_CLEARED_101'),
- (1, 2, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_102', 'cleared_1', 'QUEST_STAGE_CLEARED_102'),
- (1, 3, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_103', 'cleared_1', 'QUEST_STAGE_CLEARED_103'),
+ (1, 5, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_105', 'cleared_1', 'QUEST_STAGE_CLEARED_105'),
+ (1, 10, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_110', 'cleared_1', 'QUEST_STAGE_CLEARED_110'),
  (2, 1, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_201', 'cleared_2', 'QUEST_STAGE_CLEARED_201'),
  (2, 2, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_202', 'cleared_2', 'QUEST_STAGE_CLEARED_202'),
  (2, 3, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_203', 'cleared_2', 'QUEST_STAGE_CLEARED_203'),
@@ -166,7 +168,7 @@ INSERT INTO dummy_partner_m (id, name, user_comment, level, character_m_id, job_
  (1, 'Helper', 'Hello', 5, 4, 101, 10, 1, 0, 0, 2000000000);
 INSERT INTO scenario_m (id, title, subtitle, label, filename, "trigger", area_id, stage_id) VALUES
  (1, 'SCENARIO_TITLE_1', 'SCENARIO_SUBTITLE_1', 'prologue', 'scenario_1', 1, 1, 1),
- (2, 'SCENARIO_TITLE_2', 'SCENARIO_SUBTITLE_2', 'chapter1', 'scenario_2', 2, 1, 3);
+ (2, 'SCENARIO_TITLE_2', 'SCENARIO_SUBTITLE_2', 'chapter1', 'scenario_2', 2, 1, 10);
 INSERT INTO scenario_asset_m (id, scenario_file_name, scenario_key_name, texture_file_name) VALUES (1, 'scenario_1', 'prologue', 'scenario_tex_1');
 
 -- Missions (mission_m) shown on the bingo card.
@@ -177,7 +179,7 @@ INSERT INTO mission_m (id, mission_group, type, start_trigger, trigger_condition
 
 INSERT INTO shop_m (id, shop_type, shop_title, description) VALUES (1, 1, 'SHOP_TITLE_MEDAL', 'SHOP_DESCRIPTION_MEDAL'), (2, 2, 'SHOP_TITLE_COIN', 'SHOP_DESCRIPTION_COIN');
 INSERT INTO trigger_present_condition_m (id, title, present_type, target_value, target_rarity, give_coin_amount, difficulty, area_id, stage_id) VALUES
- (1, 'TRIGGER_PRESENT_TITLE_1', 1, 1, 4, 100, 1, 1, 3);
+ (1, 'TRIGGER_PRESENT_TITLE_1', 1, 1, 4, 100, 1, 1, 10), (2, 'TRIGGER_PRESENT_TITLE_2', 2, 1, 3, 100, 1, 1, 5);
 INSERT INTO loading_m (id, title, description, asset) VALUES (1, 'LOADING_TITLE_1', 'LOADING_DESCRIPTION_1', 'loading_1'),
  (2, 'LOADING_TITLE_2', 'LOADING_DESCRIPTION_2', 'loading_2'), (3, 'LOADING_TITLE_3', 'LOADING_DESCRIPTION_3', 'loading_3');
 INSERT INTO eula_m (category, description) VALUES ('terms', 'EULA_TERMS'), ('privacy', 'EULA_PRIVACY');
@@ -1168,10 +1170,10 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('QUEST_AREA_LOCK_MESSAGE', 'Quest area lock message', 'Quest area lock message'),
  ('QUEST_STAGE_NAME_101', 'Quest stage name 101', 'Quest stage name 101'),
  ('QUEST_STAGE_CLEARED_101', 'Quest stage cleared 101', 'Quest stage cleared 101'),
- ('QUEST_STAGE_NAME_102', 'Quest stage name 102', 'Quest stage name 102'),
- ('QUEST_STAGE_CLEARED_102', 'Quest stage cleared 102', 'Quest stage cleared 102'),
- ('QUEST_STAGE_NAME_103', 'Quest stage name 103', 'Quest stage name 103'),
- ('QUEST_STAGE_CLEARED_103', 'Quest stage cleared 103', 'Quest stage cleared 103'),
+ ('QUEST_STAGE_NAME_105', 'Quest stage name 105', 'Quest stage name 105'),
+ ('QUEST_STAGE_CLEARED_105', 'Quest stage cleared 105', 'Quest stage cleared 105'),
+ ('QUEST_STAGE_NAME_110', 'Quest stage name 110', 'Quest stage name 110'),
+ ('QUEST_STAGE_CLEARED_110', 'Quest stage cleared 110', 'Quest stage cleared 110'),
  ('QUEST_STAGE_NAME_201', 'Quest stage name 201', 'Quest stage name 201'),
  ('QUEST_STAGE_CLEARED_201', 'Quest stage cleared 201', 'Quest stage cleared 201'),
  ('QUEST_STAGE_NAME_202', 'Quest stage name 202', 'Quest stage name 202'),
@@ -1204,6 +1206,7 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('SHOP_TITLE_COIN', 'Shop title coin', 'Shop title coin'),
  ('SHOP_DESCRIPTION_COIN', 'Shop description coin', 'Shop description coin'),
  ('TRIGGER_PRESENT_TITLE_1', 'Trigger present title 1', 'Trigger present title 1'),
+ ('TRIGGER_PRESENT_TITLE_2', 'Trigger present title 2', 'Trigger present title 2'),
  ('LOADING_TITLE_1', 'Loading title 1', 'Loading title 1'),
  ('LOADING_DESCRIPTION_1', 'Loading description 1', 'Loading description 1'),
  ('LOADING_TITLE_2', 'Loading title 2', 'Loading title 2'),

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Jalvezo.Common;
 using static Jalvezo.Common.TransitionManager;
@@ -105,7 +104,8 @@ public class CharacterStageMove : MonoBehaviour
 		newTargetStageId = null;
 		CharacterTransition();
 
-		var gemObject = stageButtons.First(button => button.ID == targetStageId).gameObject;
+		// This assumes StageButtons is ordered by stage ID, starting at 1.
+		var gemObject = stageButtons[targetStageId - 1].gameObject;
 
 		// カメラをキャラクターの移動先に移動させる
 		cameraMoveTransition = threeDCamera.MoveCameraToTarget(gemObject, CameraRotationTime, () => {

@@ -129,6 +129,40 @@ namespace Player
             WireButton("ResultFriendRequestController.requestButton", "OnClickButton", true); // shown when the helpers' icons are done
             foreach (var view in new[] { "ItemBoxSaleView", "ShopPurchaseView", "ExchangeShopPurchasePopupView", "PowerupBottomConsumeView", "PowerupBottomStoneConsumeView" })
                 WireSlider(view + ".slider", "UpdateCurrentAmount");
+            // Buttons the code disables or hides, each its view's button of one handler: the multi room's, the job tree's evolve
+            // yes, the world map's areas, the tutorial mask's page, the exchange's, the header's stamina plus, the difficulties',
+            // the stage popup's and rows', the quest's, the result's screen and the bingo's.
+            WireButton("MultiRoomFooterView.startBtn", "OnStartBtn"); WireButton("MultiRoomFooterView.offerBtn", "OnOfferBtn");
+            WireButton("MultiRoomFooterView.readyBtn", "OnReadyBtn"); WireButton("MultiRoomFooterView.unreadyBtn", "OnReadyBtn");
+            WireButton("MultiRoomFooterView.backBtn", "OnBackBtn"); WireButton("MultiRoomHeaderView.boostBtn", "OnBoostBtn");
+            WireButton("MultiRoomPartySelectView.left", "OnLeft"); WireButton("MultiRoomPartySelectView.right", "OnRight");
+            WireButton("RoomCodeSharePopup.worldChatBtn", "OnWorldChatBtn"); WireButton("MultiChatButtonController.button", "OnClickButton");
+            WireButton("BaseIdInputController.submitButton", "OnSubmitClick"); WireButton("BaseIdInputController.backButton", "OnBackClick");
+            WireButton("JobEvolveConfirmBottomView.PositiveBtn", "OnPositiveBtn");
+            WireButton("AreaMapController.buttonAction", "OnAreaButton");
+            WireButton("TutorialMaskController.widget", "OnClickEntireMask"); // the button on the mask's whole widget
+            WireButton("ExchangeShopPurchasePopupView.positiveBtn", "OnClickOk");
+            WireButton("ExchangeShopViewController.slideRowButton", "OnClickEventRowButton");
+            WireButton("HeaderStaminaController.staminaPlusButton", "HeaderView.OnClickStaminaPlus");
+            WireButton("DifficultySelecterView.normal", "OnNormal"); WireButton("DifficultySelecterView.hard", "OnHard");
+            WireButton("DifficultySelecterView.veryHard", "OnVeryHard");
+            WireButton("QuestStageBottomPopupView.soloBtn", "OnSoloBtn"); WireButton("QuestStageBottomPopupView.multiRecruitBtn", "OnRecruitBtn");
+            WireButton("QuestStageBottomPopupView.multiOfferBtn", "OnPartakeBtn"); WireButton("QuestRankingView.rankingButton", "OnTouchUp");
+            WireButton("SpecialScenarioStageRowView.stageBtn", "OnTouchup"); WireButton("SpecialQuestStageRowView.stageBtn", "OnTouchup");
+            WireButton("QuestUISkillConfirmDialog.skillInvokeButton", "OnClickYes"); WireButton("QuestAutoButtonController.button", "OnClickButton");
+            WireButton("QuestBoostContentRowView.leftBtn", "OnLeftBtn"); WireButton("QuestBoostContentRowView.rightBtn", "OnRightBtn");
+            WireButton("QuestResultSceneController.touchHandler", "OnClickScreen");
+            WireButton("MissionBingoViewController.bingoButton", "OnClickOpenPanel"); WireButton("MissionBingoPanelView.button", "OnClickPanel");
+            WireButton("BingoEffectController.waitingCollider", "ChangeNextStateAction");
+            WireButton("AreaAndMissionClearBonusEffectController.mask", "OnClickMask");
+            // The gacha top's single draw button holds the tutorial gacha page's marker, where the page's hole shows.
+            EngineHost.RegisterSceneValues("CharacterGachaViewController.gachaTopView", o =>
+            {
+                var single = Button(((GameObject)o).transform.parent.gameObject, "OnClickCharacterSingleGacha");
+                single.transform.SetParent(((GameObject)o).transform, false);
+                single.AddComponent<UIWidget>();
+                TutorialHoleMarker.Marking(single, TutorialMarkerKey.CharacterGachaSingle);
+            });
             // The quest's unit camera looks down on the board from 28.5 above it (the depth the board's touch reads), drawn over the scene.
             Action<UnityEngine.Object> unitCamera = o => { var c = (Camera)o; c.transform.position = new Vector3(0f, 28.5f, 0f); c.transform.eulerAngles = new Vector3(90f, 0f, 0f); c.depth = 1f; };
             EngineHost.RegisterSceneValues("QuestPuzzleCtrl.unitCamera", unitCamera);
@@ -259,12 +293,13 @@ namespace Player
         static int lastTap = -1;
         static readonly FieldInfo ClickField = typeof(ButtonAction).GetField("onClick", BindingFlags.Instance | BindingFlags.NonPublic);
 
-        // The button wired to the handler of a component of that object: one a field holds or the code wires, else the
-        // object's own button for it (a child named after the handler), as the scene file holds it.
+        // The button wired to the handler of a component of that object: one a field holds or the code wires (a shown and
+        // enabled one first), else the object's own button for it (a child named after the handler), as the scene file holds it.
         static GameObject Button(GameObject holder, string handler)
         {
             var owner = Owner(holder, handler);
-            var wired = holder.GetComponentsInChildren<ButtonAction>(true).FirstOrDefault(b => Clicks(b).Any(d => d.target == owner && d.methodName == handler));
+            var wired = holder.GetComponentsInChildren<ButtonAction>(true).Where(b => Clicks(b).Any(d => d.target == owner && d.methodName == handler))
+                .OrderBy(b => !(b.gameObject.activeInHierarchy && b.Enabled)).FirstOrDefault();
             if (wired != null) return wired.gameObject;
             var made = new GameObject(handler);
             made.layer = holder.layer;
@@ -286,15 +321,23 @@ namespace Player
             return holder.GetComponents<MonoBehaviour>().First(b => Handler(b, handler) != null);
         }
 
-        // The scene file's wiring: the button a field ("Class.field") holds clicks that handler of its holder (hidden: the
+        // The scene file's wiring: the button a field ("Class.field") holds, or the buttons of the object it holds, click that
+        // handler of its holder, or for "View.Handler" of that view of the scene, in which the button then sits (hidden: the
         // button starts inactive, shown by the code); the slider a field holds runs that handler on its change.
         static void WireButton(string field, string handler, bool hidden = false)
         {
+            int dot = handler.IndexOf('.');
+            string view = dot < 0 ? null : handler.Substring(0, dot), name = handler.Substring(dot + 1);
             EngineHost.RegisterSceneValues(field, o =>
             {
-                var button = (o as ButtonAction) ?? ((GameObject)o).GetComponent<ButtonAction>();
-                Clicks(button).Add(new EventDelegate(Owner(button.transform.parent.gameObject, handler), handler));
-                if (hidden) button.gameObject.SetActive(false);
+                var part = o as GameObject ?? ((Component)o).gameObject;
+                var owner = view == null ? Owner(part.transform.parent.gameObject, name) : null;
+                for (var up = part.transform.parent; owner == null; up = up.parent)
+                    owner = up.GetComponentsInChildren<MonoBehaviour>(true).FirstOrDefault(b => b.GetType().Name == view);
+                if (view != null) part.transform.SetParent(owner.transform, false);
+                var buttons = part.GetComponentsInChildren<ButtonAction>(true);
+                foreach (var button in buttons.Length > 0 ? buttons : new[] { part.GetComponent<ButtonAction>() }) Clicks(button).Add(new EventDelegate(owner, name));
+                if (hidden) part.SetActive(false);
             });
         }
 

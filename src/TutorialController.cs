@@ -142,11 +142,15 @@ public class TutorialController : MonoBehaviour
 		}
 	}
 
-	/// <summary>A tap on a marked target (TutorialHoleMarker).</summary>
+	/// <summary>A tap on a marked target (TutorialHoleMarker): the step goes on, or its page takes a tap from then on.</summary>
 	public void OnClickHole(string markerKey)
 	{
-		if (currentInfo != null && currentInfo.IsTapHole && currentInfo.MarkerKeyIsEquals(markerKey)) {
-			Next();
+		if (currentInfo != null && currentInfo.MarkerKeyIsEquals(markerKey)) {
+			if (currentInfo.IsTapHole) {
+				Next();
+			} else {
+				mask.SetEnabledEntireMaskCollider(true);
+			}
 		}
 	}
 
@@ -181,7 +185,9 @@ public class TutorialController : MonoBehaviour
 		} else {
 			mask.HideDescriptionUI(info.IsDrawHole);
 		}
-		// A step without a tap target goes on with a tap anywhere on the mask.
+		// A step without a tap target goes on with a tap anywhere on the mask; where its hole shows a target, once the
+		// target has been tapped.
+		mask.SetEnabledEntireMaskCollider(!info.IsDrawHole);
 		mask.SetEvent(() => {
 			if (currentInfo == info && !info.IsTapHole) {
 				Next();

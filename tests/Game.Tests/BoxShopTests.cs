@@ -30,7 +30,7 @@ namespace Game.Tests
         }
 
         // What the server holds now, read back as the game does (person/me refreshes the user).
-        static void Refresh()
+        internal static void Refresh()
         {
             bool done = false;
             ApiRequest.Call<PersonMeResponse>(null, r => done = true);

@@ -40,6 +40,7 @@ namespace Game.Tests
                 var person = BootTests.BootToTheMenuSet(server);
                 Go("footerController/view.OnClickHomeButton", "HomeScene");
                 server.State.SetStamina(person, 10);
+                BoxShopTests.Refresh();   // the device's person data: the header shows its plus below full stamina
 
                 GameRun.Tap("headerController/view.OnClickStaminaPlus");
                 GameRun.Tap("StoneUseConfirmPopup(Clone).OnClickYes");

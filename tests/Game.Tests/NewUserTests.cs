@@ -70,6 +70,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ButtonsTheGameDisablesOrHidesTakeNoTap()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                BootTests.BootToTheMenuSet(server, pastFirstStage: true);
+                // The tutorial gacha's page takes no tap before the draw: the draw stays the tutorial's.
+                GameRun.Until(() => BootTests.Label("dialogMessage") == "Quest prior goto tutorial gacha");
+                GameRun.Tap("StackableCommonPopup(Clone).OnClickMiddle");
+                GameRun.Until(() => Loaded(SceneName.CharacterGacha) && GameRun.Shows("label  label: Tutorial screen 2"));
+                GameRun.Tap("TutorialMask(Clone).OnClickEntireMask");
+                EngineHost.Run(10);
+                Assert.True(TutorialController.Instance.IsStartedTutorial);
+
+                // At full stamina the header hides its plus: no refill is offered.
+                GameRun.Tap("headerController/view.OnClickStaminaPlus");
+                EngineHost.Run(30);
+                Assert.Null(GameObject.Find("StoneUseConfirmPopup(Clone)"));
+
+                // Before area 1's clear, area 2 is the world map's secret area: its button does nothing (its handler would
+                // look for the area's open stages).
+                GameRun.Tap("footerController/view.OnClickQuestButton");
+                GameRun.Until(() => Loaded("QuestMapScene"));
+                GameRun.Tap("mapUIView.OnWorldButtonClick");
+                GameRun.Until(() => Loaded("WorldMapScene"));
+                var log = new System.IO.StringWriter();
+                var stdout = Console.Out;
+                Console.SetOut(log);
+                try { GameRun.Tap("areaMaps1.OnAreaButton"); EngineHost.Run(30); }
+                finally { Console.SetOut(stdout); }
+                Assert.DoesNotContain("Exception", log.ToString());
+                Assert.Equal("WorldMapScene", Application.loadedLevelName);
+            }
+        }
+
+        [Fact]
         public void TheStageToLoseDefeatsTheAutoPartyAndItsContinueSpendsAStoneAndGoesOn()
         {
             using (var server = GameRun.StartServer())

@@ -191,6 +191,40 @@ namespace Player
             }
             foreach (var view in new[] { "ItemBoxSaleView", "ShopPurchaseView", "ExchangeShopPurchasePopupView", "PowerupBottomConsumeView", "PowerupBottomStoneConsumeView" })
                 WireSlider(view + ".slider", "UpdateCurrentAmount");
+            // Buttons the code disables or hides, each its view's button of one handler: the multi room's, the job tree's evolve
+            // yes, the world map's areas, the tutorial mask's page, the exchange's, the header's stamina plus, the difficulties',
+            // the stage popup's and rows', the quest's, the result's screen and the bingo's.
+            WireButton("MultiRoomFooterView.startBtn", "OnStartBtn"); WireButton("MultiRoomFooterView.offerBtn", "OnOfferBtn");
+            WireButton("MultiRoomFooterView.readyBtn", "OnReadyBtn"); WireButton("MultiRoomFooterView.unreadyBtn", "OnReadyBtn");
+            WireButton("MultiRoomFooterView.backBtn", "OnBackBtn"); WireButton("MultiRoomHeaderView.boostBtn", "OnBoostBtn");
+            WireButton("MultiRoomPartySelectView.left", "OnLeft"); WireButton("MultiRoomPartySelectView.right", "OnRight");
+            WireButton("RoomCodeSharePopup.worldChatBtn", "OnWorldChatBtn"); WireButton("MultiChatButtonController.button", "OnClickButton");
+            WireButton("BaseIdInputController.submitButton", "OnSubmitClick"); WireButton("BaseIdInputController.backButton", "OnBackClick");
+            WireButton("JobEvolveConfirmBottomView.PositiveBtn", "OnPositiveBtn");
+            WireButton("AreaMapController.buttonAction", "OnAreaButton");
+            WireButton("TutorialMaskController.widget", "OnClickEntireMask"); // the button on the mask's whole widget
+            WireButton("ExchangeShopPurchasePopupView.positiveBtn", "OnClickOk");
+            WireButton("ExchangeShopViewController.slideRowButton", "OnClickEventRowButton");
+            WireButton("HeaderStaminaController.staminaPlusButton", "HeaderView.OnClickStaminaPlus");
+            WireButton("DifficultySelecterView.normal", "OnNormal"); WireButton("DifficultySelecterView.hard", "OnHard");
+            WireButton("DifficultySelecterView.veryHard", "OnVeryHard");
+            WireButton("QuestStageBottomPopupView.soloBtn", "OnSoloBtn"); WireButton("QuestStageBottomPopupView.multiRecruitBtn", "OnRecruitBtn");
+            WireButton("QuestStageBottomPopupView.multiOfferBtn", "OnPartakeBtn"); WireButton("QuestRankingView.rankingButton", "OnTouchUp");
+            WireButton("SpecialScenarioStageRowView.stageBtn", "OnTouchup"); WireButton("SpecialQuestStageRowView.stageBtn", "OnTouchup");
+            WireButton("QuestUISkillConfirmDialog.skillInvokeButton", "OnClickYes"); WireButton("QuestAutoButtonController.button", "OnClickButton");
+            WireButton("QuestBoostContentRowView.leftBtn", "OnLeftBtn"); WireButton("QuestBoostContentRowView.rightBtn", "OnRightBtn");
+            WireButton("QuestResultSceneController.touchHandler", "OnClickScreen");
+            WireButton("MissionBingoViewController.bingoButton", "OnClickOpenPanel"); WireButton("MissionBingoPanelView.button", "OnClickPanel");
+            WireButton("BingoEffectController.waitingCollider", "ChangeNextStateAction");
+            WireButton("AreaAndMissionClearBonusEffectController.mask", "OnClickMask");
+            // The gacha top's single draw button holds the tutorial gacha page's marker, where the page's hole shows.
+            EngineHost.RegisterSceneValues("CharacterGachaViewController.gachaTopView", o =>
+            {
+                var single = Button(((GameObject)o).transform.parent.gameObject, "OnClickCharacterSingleGacha");
+                single.transform.SetParent(((GameObject)o).transform, false);
+                single.AddComponent<UIWidget>();
+                TutorialHoleMarker.Marking(single, TutorialMarkerKey.CharacterGachaSingle);
+            });
             // The quest's unit camera looks down on the board from 28.5 above it (the depth the board's touch reads), drawn over the scene.
             Action<UnityEngine.Object> unitCamera = o => { var c = (Camera)o; c.transform.position = new Vector3(0f, 28.5f, 0f); c.transform.eulerAngles = new Vector3(90f, 0f, 0f); c.depth = 1f; };
             EngineHost.RegisterSceneValues("QuestPuzzleCtrl.unitCamera", unitCamera);

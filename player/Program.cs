@@ -128,7 +128,7 @@ namespace Player
             EngineHost.RegisterListSize("MissionBingoView.grid9PanelList", 9); // the bingo card's nine panels
             EngineHost.RegisterListSize("MissionBingoView.bingoEffectParentForTutorial", 9); // and their effect holders
             EngineHost.RegisterListSize("BingoLineView.bingoLineList", 12); // a card's line overlays (eight on the nine-panel card)
-            EngineHost.RegisterListSize("QuestMapStagesController.stageButtons", 3); // an area prefab's stage buttons (three stages an area)
+            EngineHost.RegisterListSize("QuestMapStagesController.stageButtons", 10); // an area prefab's stage buttons (ten stages an area)
             EngineHost.RegisterListSize("WorldMapView.areaMaps", 2); // the world map's area maps (the playable areas 1 and 2)
             EngineHost.RegisterListSize("QuestDepartureParties3DView.modelViews", 4); // the departure stage's model slots, one a party place (four)
             EngineHost.RegisterListSize("QuestDeparturePartySelectorView.modelShowcases", 4); // and the party selector's showcase of each

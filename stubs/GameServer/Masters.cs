@@ -9,7 +9,7 @@ using System.Linq;
 namespace GameServer
 {
     public class JobDef { public int Id; public int Kind; public int Rarity; public int NextJobId; }
-    public class StageDef { public int Id; public int AreaId; public int Difficulty; public int Place; public int PersonExp; public int Coin; public int DropItemId; }
+    public class StageDef { public int Id; public int AreaId; public int Difficulty; public int PersonExp; public int Coin; public int DropItemId; }
     public class GachaDef { public int Id; public int Type; public string Title; public int CostType; public int CostId; public int Price; public int BulkCount; public int BulkPrice; public int[] CharacterIds; public int[] AccessoryIds; }
     public class ShopDef { public int Id; public int ContentType; public int ContentId; public int Amount; public int CostType; public int Cost; }
     public class ExchangeDef { public int Id; public int ShopId; public int ItemId; public int Require; public int ContentType; public int ContentId; public int Amount; public int Limit; }
@@ -80,12 +80,10 @@ namespace GameServer
             foreach (var r in db.Query("SELECT * FROM item_m")) { Items[I(r["id"])] = r; }
             foreach (var r in db.Query("SELECT * FROM accessory_m")) { Accessories[I(r["id"])] = r; }
             // Area 99 is the tutorial quest's stage, on no map.
-            // A stage's rewards and its enemies' strength grow with its place in its area and difficulty (1, 2, 3).
             foreach (var r in db.Query("SELECT area_id, stage_id, difficulty FROM quest_stage_const_m WHERE area_id <> 99 ORDER BY area_id, difficulty, stage_id")) {
-                int area = I(r["area_id"]), difficulty = I(r["difficulty"]);
-                int place = Stages.Count(s => s.AreaId == area && s.Difficulty == difficulty) + 1;
-                Stages.Add(new StageDef { Id = I(r["stage_id"]), AreaId = area, Difficulty = difficulty, Place = place,
-                    PersonExp = 10 * place, Coin = 100 * place, DropItemId = 1 + place % 3 });
+                int stage = I(r["stage_id"]);
+                Stages.Add(new StageDef { Id = stage, AreaId = I(r["area_id"]), Difficulty = I(r["difficulty"]),
+                    PersonExp = 10 * (stage % 100), Coin = 100 * (stage % 100), DropItemId = 1 + stage % 3 });
             }
             foreach (var r in db.Query("SELECT level_exp FROM person_level_m ORDER BY level")) { PersonLevelExp.Add(I(r["level_exp"])); }
             var consts = db.Query("SELECT constant_key, constant_value FROM constant_m").ToDictionary(r => (string)r["constant_key"], r => I(r["constant_value"]));
@@ -167,10 +165,10 @@ namespace GameServer
         public List<object> EnemyGroups(StageDef s)
         {
             var groups = new List<object>();
-            int scale = s == null ? 1 : s.Place;
-            // The stage to lose, area 1's stage 5 (normal): its enemies live some turns (25 times the life) and hit three times
+            int scale = s == null ? 1 : Math.Max(1, s.Id % 100);
+            // The stage to lose, area 1's stage 2 (normal): its enemies live some turns (25 times the life) and hit three times
             // as hard, enough to defeat a party.
-            int hit = s != null && s.AreaId == 1 && s.Id == 5 && s.Difficulty == 1 ? 3 : 1, life = hit == 1 ? 1 : 25;
+            int hit = s != null && s.AreaId == 1 && s.Id == 2 && s.Difficulty == 1 ? 3 : 1, life = hit == 1 ? 1 : 25;
             groups.Add(W.D("enemy_list", new List<object> { Enemy(1, 1, 20 * scale * life, 50 * scale * hit, 2), Enemy(2, 2, 20 * scale * life, 60 * scale * hit, 3) }));
             groups.Add(W.D("enemy_list", new List<object> { Enemy(3, 3, 40 * scale * life, 90 * scale * hit, 3) }));
             return groups;

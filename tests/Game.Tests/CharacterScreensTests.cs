@@ -233,8 +233,8 @@ namespace Game.Tests
         }
 
         // The tutorial character's rarity 3 evolution page holes its rarity 4 node (the scene's marker that the node moves over
-        // itself); the node's press moves it on, and back from the evolution the rarity 4 job master's page starts. The quest
-        // map's border step at area 1's stage 10, once cleared, permits the two and opens this tree.
+        // itself); the node's press moves it on, and back from the evolution the rarity 4 job master's page starts, which a tap
+        // ends. The quest map's border step at area 1's stage 10, once cleared, permits the two and opens this tree.
         [Fact]
         public void TheTutorialCharactersEvolutionPageHolesItsRarity4NodeWhosePressMovesItOn()
         {
@@ -246,7 +246,7 @@ namespace Game.Tests
                 drawn.Jobs[0].Level = 20;
                 drawn.Jobs[0].Exp = server.State.M.TotalExp(20);
                 server.State.AddItem(account, 10, 2);
-                foreach (var s in server.State.M.Stages.Where(s => s.AreaId == 1 && s.Difficulty == 1))   // area 1's stages 1, 5 and 10
+                foreach (var s in server.State.M.Stages.Where(s => s.AreaId == 1 && s.Difficulty == 1))   // area 1's stages 1 to 10
                     account.Results.Add(new gameserver::GameServer.StageResult { AreaId = 1, StageId = s.Id, Difficulty = 1 });
                 BootTests.LogInAgain();   // the device reads them, and the map's border step follows
                 GameRun.Until(() => Screen().Contains("label: Tutorial screen 4"));
@@ -259,6 +259,8 @@ namespace Game.Tests
                 Assert.True(TutorialController.Instance.IsEnded(Peldaria.TutorialScreenPhase.rarity3_evolution));
                 Tap("evolveConfirmView.OnPositiveBtn");
                 GameRun.Until(() => Screen().Contains("label: Tutorial screen 5"), 30);
+                Tap("TutorialMask(Clone).OnClickEntireMask");   // a page without a hole, which a tap ends
+                Assert.True(TutorialController.Instance.IsEnded(Peldaria.TutorialScreenPhase.rarity4_job_master));
             }
         }
 

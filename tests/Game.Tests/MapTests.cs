@@ -33,12 +33,12 @@ namespace Game.Tests
             {
                 var person = BootToMap(server, a => a.Results.Add(new gameserver::GameServer.StageResult { AreaId = 1, StageId = 1, Difficulty = 1, Missions = new[] { true, false, true } }));
                 var buttons = Buttons();
-                Assert.Equal(new[] { 1, 5, 10 }, buttons.Select(b => b.ID));
-                Assert.Equal(new[] { true, true, false }, buttons.Select(Enabled));  // stage 1 cleared, 5 unlocked, 10 locked
+                Assert.Equal(Enumerable.Range(1, 10), buttons.Select(b => b.ID));
+                Assert.Equal(new[] { true, true }.Concat(Enumerable.Repeat(false, 8)), buttons.Select(Enabled));  // stage 1 cleared, 2 unlocked, 3-10 locked
 
                 GameRun.Tap("stageButtons1.OnStageClick");
                 GameRun.Until(() => BootTests.Label("missionLabel1") != null);
-                Assert.Equal(5, CurrentQuest.Instance.StageId);
+                Assert.Equal(2, CurrentQuest.Instance.StageId);
                 UnityEngine.Object.FindObjectOfType<QuestStageBottomPopupView>().OnSoloBtn();   // its start button
                 GameRun.Until(() => Application.loadedLevelName == "QuestDepartureSoloScene");
             }
@@ -105,7 +105,7 @@ namespace Game.Tests
                 var next = Buttons()[1];
                 GameRun.Until(() => !QuestMapEffectManager.Instance.IsNormalStageUnlocked);
                 Assert.True(Enabled(next));
-                Assert.Equal(5, CurrentQuest.Instance.StageId);
+                Assert.Equal(2, CurrentQuest.Instance.StageId);
             }
         }
 

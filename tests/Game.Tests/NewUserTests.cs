@@ -152,8 +152,8 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
-                Cleared(server, account, 2);
-                WinToTheMap(Depart(2));
+                Cleared(server, account, 9);
+                WinToTheMap(Depart(9));
                 GameRun.Until(() => GameRun.Shows("label  messageLabel: Quest prior difficulty release Quest prior mode hard"), 30);
                 GameRun.Tap("Toast(Clone).OnClickScreen");
                 GameRun.Until(() => Loaded("WorldMapScene") && GameRun.Shows("label  message: Quest prior area release 2 Quest area name 2"), 30);
@@ -190,9 +190,9 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
-                Cleared(server, account, 3);   // area 1's normal, which opens its hard
+                Cleared(server, account, 10);   // area 1's normal, which opens its hard
                 BootTests.LogInAgain();   // so the device knows hard's open stages, as after a clear
-                GameRun.Tap("stageButtons2.OnStageClick");   // the map's character at stage 10, which the hard map has locked
+                GameRun.Tap("stageButtons9.OnStageClick");   // the map's character at stage 10, which the hard map has locked
                 GameRun.Tap("bottomPopup.OnCloseBtn");
                 GameRun.Tap("difficultyView.OnClickHard");
                 GameRun.Until(() => Loaded("QuestMapScene") && CurrentQuest.Instance.Difficulty == Peldaria.DifficultyCode.hard);
@@ -208,7 +208,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
-                Cleared(server, account, 3);
+                Cleared(server, account, 10);
                 // Logged in again (the menu's title), so the device knows area 2; the world map opens it.
                 BootTests.LogInAgain();
                 GameRun.Tap("mapUIView.OnWorldButtonClick");

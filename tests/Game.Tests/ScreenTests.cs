@@ -51,11 +51,11 @@ namespace Game.Tests
                 var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
                 GameRun.Tap("footerController/view.OnClickHomeButton");
                 Loaded(SceneName.Home);
-                foreach (var stage in server.State.M.Stages.Where(s => s.Difficulty == 1).Take(5))   // all but area 2's last
+                foreach (var stage in server.State.M.Stages.Where(s => s.Difficulty == 1).Take(19))   // all but area 2's last
                     account.Results.Add(new gameserver::GameServer.StageResult { AreaId = stage.AreaId, StageId = stage.Id, Difficulty = 1 });
-                CurrentQuest.Instance.Update(2, 3, DifficultyCode.normal);
+                CurrentQuest.Instance.Update(2, 10, DifficultyCode.normal);
                 QuestStageEndResponse end = null;   // the last normal stage's first clear, which the result saves
-                ApiRequest.Call<QuestStageStartResponse>(new Dictionary<string, object> { { "area_id", 2 }, { "stage_id", 3 }, { "difficulty", 1 } }, r =>
+                ApiRequest.Call<QuestStageStartResponse>(new Dictionary<string, object> { { "area_id", 2 }, { "stage_id", 10 }, { "difficulty", 1 } }, r =>
                     ApiRequest.Call<QuestStageEndResponse>(new Dictionary<string, object> { { "result", "{}" }, { "session_id", account.SessionId } },
                         e => end = new QuestStageEndResponse((System.Collections.IDictionary)e)));
                 GameRun.Until(() => end != null);

@@ -128,9 +128,8 @@ INSERT INTO accessory_m (id, name, job_kind, rarity, description, passive_effect
  (3, 'ACCESSORY_NAME_3', 2, 3, 'ACCESSORY_DESCRIPTION_3', 1, 3, 10, 0, 5, 0, 'acc_3', 500, 0, 1, 'ACCESSORY_COMPOSITION_3');
 INSERT INTO accessory_composition_price_m (rarity, price, consume_material_rate) VALUES (1, 100, 100), (2, 300, 100), (3, 1000, 100);
 
--- Quests: area 1 (two colours) and 2 (three colours), normal and hard; area 101 (special). Each area's first stage is
--- stage 1 (the tutorials' area 1 and 2 stage 1), each locked by the one before; area 1's are 1, 5 and 10, where the
--- tutorial character's borders are.
+-- Quests: area 1 (two colours) and 2 (three colours), normal and hard, ten stages each; area 101 (special). Each area
+-- numbers its stages from 1 (the tutorials' area 1 and 2 stage 1), each locked by the one before.
 INSERT INTO quest_area_m (id, name, kind, minimap, background) VALUES
  (1, 'QUEST_AREA_NAME_1', 5, 'minimap_1', 'bg_area_1'),
  (2, 'QUEST_AREA_NAME_2', 5, 'minimap_2', 'bg_area_2'),
@@ -138,19 +137,37 @@ INSERT INTO quest_area_m (id, name, kind, minimap, background) VALUES
 INSERT INTO quest_area_lock_m (max_playable_area_id, next_update_description, next_area_description, next_area_message, image) VALUES
  (2, 'QUEST_AREA_LOCK_UPDATE', 'QUEST_AREA_LOCK_NEXT', 'QUEST_AREA_LOCK_MESSAGE', 'area_lock');
 INSERT INTO quest_stage_const_m (area_id, stage_id, difficulty, recommended_job, target_turn, locking_stage_id, multiplay_only, rare_item_ids, scenario_only, panel_type, single_only) VALUES
- (1, 1, 1, 1, 5, 0, 0, '10', 0, 1, 0), (1, 5, 1, 2, 6, 1, 0, '10', 0, 1, 0), (1, 10, 1, 3, 8, 5, 0, '10', 0, 1, 0),
- (1, 1, 2, 1, 6, 0, 0, '10', 0, 1, 0), (1, 5, 2, 2, 7, 1, 0, '10', 0, 1, 0), (1, 10, 2, 3, 9, 5, 0, '10', 0, 1, 0),
- (2, 1, 1, 1, 6, 0, 0, '10', 0, 2, 0), (2, 2, 1, 2, 8, 1, 0, '10', 0, 2, 0), (2, 3, 1, 3, 9, 2, 0, '10', 0, 2, 0),
- (2, 1, 2, 1, 7, 0, 0, '10', 0, 2, 0), (2, 2, 2, 2, 9, 1, 0, '10', 0, 2, 0), (2, 3, 2, 3, 10, 2, 0, '10', 0, 2, 0),
+ (1, 1, 1, 1, 5, 0, 0, '10', 0, 1, 0), (1, 2, 1, 2, 6, 1, 0, '10', 0, 1, 0), (1, 3, 1, 3, 8, 2, 0, '10', 0, 1, 0), (1, 4, 1, 1, 9, 3, 0, '10', 0, 1, 0), (1, 5, 1, 2, 10, 4, 0, '10', 0, 1, 0),
+ (1, 6, 1, 3, 11, 5, 0, '10', 0, 1, 0), (1, 7, 1, 1, 12, 6, 0, '10', 0, 1, 0), (1, 8, 1, 2, 13, 7, 0, '10', 0, 1, 0), (1, 9, 1, 3, 14, 8, 0, '10', 0, 1, 0), (1, 10, 1, 1, 15, 9, 0, '10', 0, 1, 0),
+ (1, 1, 2, 1, 6, 0, 0, '10', 0, 1, 0), (1, 2, 2, 2, 7, 1, 0, '10', 0, 1, 0), (1, 3, 2, 3, 9, 2, 0, '10', 0, 1, 0), (1, 4, 2, 1, 10, 3, 0, '10', 0, 1, 0), (1, 5, 2, 2, 11, 4, 0, '10', 0, 1, 0),
+ (1, 6, 2, 3, 12, 5, 0, '10', 0, 1, 0), (1, 7, 2, 1, 13, 6, 0, '10', 0, 1, 0), (1, 8, 2, 2, 14, 7, 0, '10', 0, 1, 0), (1, 9, 2, 3, 15, 8, 0, '10', 0, 1, 0), (1, 10, 2, 1, 16, 9, 0, '10', 0, 1, 0),
+ (2, 1, 1, 1, 6, 0, 0, '10', 0, 2, 0), (2, 2, 1, 2, 8, 1, 0, '10', 0, 2, 0), (2, 3, 1, 3, 9, 2, 0, '10', 0, 2, 0), (2, 4, 1, 1, 10, 3, 0, '10', 0, 2, 0), (2, 5, 1, 2, 11, 4, 0, '10', 0, 2, 0),
+ (2, 6, 1, 3, 12, 5, 0, '10', 0, 2, 0), (2, 7, 1, 1, 13, 6, 0, '10', 0, 2, 0), (2, 8, 1, 2, 14, 7, 0, '10', 0, 2, 0), (2, 9, 1, 3, 15, 8, 0, '10', 0, 2, 0), (2, 10, 1, 1, 16, 9, 0, '10', 0, 2, 0),
+ (2, 1, 2, 1, 7, 0, 0, '10', 0, 2, 0), (2, 2, 2, 2, 9, 1, 0, '10', 0, 2, 0), (2, 3, 2, 3, 10, 2, 0, '10', 0, 2, 0), (2, 4, 2, 1, 11, 3, 0, '10', 0, 2, 0), (2, 5, 2, 2, 12, 4, 0, '10', 0, 2, 0),
+ (2, 6, 2, 3, 13, 5, 0, '10', 0, 2, 0), (2, 7, 2, 1, 14, 6, 0, '10', 0, 2, 0), (2, 8, 2, 2, 15, 7, 0, '10', 0, 2, 0), (2, 9, 2, 3, 16, 8, 0, '10', 0, 2, 0), (2, 10, 2, 1, 17, 9, 0, '10', 0, 2, 0),
  (101, 10101, 0, 1, 5, 0, 0, '20', 0, 1, 0),
  (99, 99, 1, 1, 5, 0, 0, '', 0, 2, 1);
 INSERT INTO quest_stage_model_m (area_id, id, ground_model, ui_texture, normal_bgm, boss_bgm, ambient_sound, name, cleared_image, cleared_message) VALUES
  (1, 1, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_101', 'cleared_1', 'QUEST_STAGE_CLEARED_101'),
+ (1, 2, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_102', 'cleared_1', 'QUEST_STAGE_CLEARED_102'),
+ (1, 3, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_103', 'cleared_1', 'QUEST_STAGE_CLEARED_103'),
+ (1, 4, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_104', 'cleared_1', 'QUEST_STAGE_CLEARED_104'),
  (1, 5, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_105', 'cleared_1', 'QUEST_STAGE_CLEARED_105'),
+ (1, 6, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_106', 'cleared_1', 'QUEST_STAGE_CLEARED_106'),
+ (1, 7, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_107', 'cleared_1', 'QUEST_STAGE_CLEARED_107'),
+ (1, 8, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_108', 'cleared_1', 'QUEST_STAGE_CLEARED_108'),
+ (1, 9, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_109', 'cleared_1', 'QUEST_STAGE_CLEARED_109'),
  (1, 10, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_110', 'cleared_1', 'QUEST_STAGE_CLEARED_110'),
  (2, 1, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_201', 'cleared_2', 'QUEST_STAGE_CLEARED_201'),
  (2, 2, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_202', 'cleared_2', 'QUEST_STAGE_CLEARED_202'),
  (2, 3, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_203', 'cleared_2', 'QUEST_STAGE_CLEARED_203'),
+ (2, 4, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_204', 'cleared_2', 'QUEST_STAGE_CLEARED_204'),
+ (2, 5, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_205', 'cleared_2', 'QUEST_STAGE_CLEARED_205'),
+ (2, 6, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_206', 'cleared_2', 'QUEST_STAGE_CLEARED_206'),
+ (2, 7, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_207', 'cleared_2', 'QUEST_STAGE_CLEARED_207'),
+ (2, 8, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_208', 'cleared_2', 'QUEST_STAGE_CLEARED_208'),
+ (2, 9, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_209', 'cleared_2', 'QUEST_STAGE_CLEARED_209'),
+ (2, 10, 'ground_2', 'ui_2', 'bgm_normal', 'bgm_boss', 'ambient_2', 'QUEST_STAGE_NAME_210', 'cleared_2', 'QUEST_STAGE_CLEARED_210'),
  (101, 10101, 'ground_3', 'ui_3', 'bgm_normal', 'bgm_boss', 'ambient_3', 'QUEST_STAGE_NAME_10101', 'cleared_3', 'QUEST_STAGE_CLEARED_10101'),
  (99, 99, 'ground_1', 'ui_1', 'bgm_normal', 'bgm_boss', 'ambient_1', 'QUEST_STAGE_NAME_99', 'cleared_1', 'QUEST_STAGE_CLEARED_99');
 INSERT INTO quest_mission_m (id, type, count, content_type, content_id, content_amount) VALUES
@@ -194,14 +211,15 @@ INSERT INTO asset_bundle_m (id, asset_bundle_name, version, ios_file_size, ios_c
 -- The tutorial gacha's page (phase 12) stays over the gacha until a tap on it after the free single draw. The tutorial
 -- character's: its rarity 3 job master's (7) over the powerup's border material and its evolutions' (8, 10) over the
 -- job tree's rarity 4 and 5 nodes, each moved on by a tap in its hole; its rarity 4 job master's (9, begun on the tree
--- after the evolution, or in the powerup) and its rarity 5's (11, on the tree or the quest map) by a tap on the page.
+-- after the evolution, or in the powerup) and its rarity 5's (11, on the tree or the quest map), pages without a hole,
+-- by a tap on the page.
 INSERT INTO tutorial_screen_m (id, phase, mark_key, description, tap_kind, for_return, next_id) VALUES (1, 1, 'QuestHelperTarget', 'TUTORIAL_SCREEN_1', 1, 0, 0),
  (2, 12, 'CharacterGachaSingle', 'TUTORIAL_SCREEN_2', 2, 0, 0),
  (3, 7, 'PowerupMaterialTarget', 'TUTORIAL_SCREEN_3', 1, 0, 0),
  (4, 8, 'Rarity3TreeNodeTarget', 'TUTORIAL_SCREEN_4', 1, 0, 0),
- (5, 9, 'PowerupMaterialTarget', 'TUTORIAL_SCREEN_5', 2, 0, 0),
+ (5, 9, 'EMPTY', 'TUTORIAL_SCREEN_5', 2, 0, 0),
  (6, 10, 'Rarity4TreeNodeTarget', 'TUTORIAL_SCREEN_6', 1, 0, 0),
- (7, 11, 'Rarity4TreeNodeTarget', 'TUTORIAL_SCREEN_7', 2, 0, 0);
+ (7, 11, 'EMPTY', 'TUTORIAL_SCREEN_7', 2, 0, 0);
 
 -- Dictionary texts: every DictionaryKeys key and the keys named above, in plain words.
 INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
@@ -1170,8 +1188,22 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('QUEST_AREA_LOCK_MESSAGE', 'Quest area lock message', 'Quest area lock message'),
  ('QUEST_STAGE_NAME_101', 'Quest stage name 101', 'Quest stage name 101'),
  ('QUEST_STAGE_CLEARED_101', 'Quest stage cleared 101', 'Quest stage cleared 101'),
+ ('QUEST_STAGE_NAME_102', 'Quest stage name 102', 'Quest stage name 102'),
+ ('QUEST_STAGE_CLEARED_102', 'Quest stage cleared 102', 'Quest stage cleared 102'),
+ ('QUEST_STAGE_NAME_103', 'Quest stage name 103', 'Quest stage name 103'),
+ ('QUEST_STAGE_CLEARED_103', 'Quest stage cleared 103', 'Quest stage cleared 103'),
+ ('QUEST_STAGE_NAME_104', 'Quest stage name 104', 'Quest stage name 104'),
+ ('QUEST_STAGE_CLEARED_104', 'Quest stage cleared 104', 'Quest stage cleared 104'),
  ('QUEST_STAGE_NAME_105', 'Quest stage name 105', 'Quest stage name 105'),
  ('QUEST_STAGE_CLEARED_105', 'Quest stage cleared 105', 'Quest stage cleared 105'),
+ ('QUEST_STAGE_NAME_106', 'Quest stage name 106', 'Quest stage name 106'),
+ ('QUEST_STAGE_CLEARED_106', 'Quest stage cleared 106', 'Quest stage cleared 106'),
+ ('QUEST_STAGE_NAME_107', 'Quest stage name 107', 'Quest stage name 107'),
+ ('QUEST_STAGE_CLEARED_107', 'Quest stage cleared 107', 'Quest stage cleared 107'),
+ ('QUEST_STAGE_NAME_108', 'Quest stage name 108', 'Quest stage name 108'),
+ ('QUEST_STAGE_CLEARED_108', 'Quest stage cleared 108', 'Quest stage cleared 108'),
+ ('QUEST_STAGE_NAME_109', 'Quest stage name 109', 'Quest stage name 109'),
+ ('QUEST_STAGE_CLEARED_109', 'Quest stage cleared 109', 'Quest stage cleared 109'),
  ('QUEST_STAGE_NAME_110', 'Quest stage name 110', 'Quest stage name 110'),
  ('QUEST_STAGE_CLEARED_110', 'Quest stage cleared 110', 'Quest stage cleared 110'),
  ('QUEST_STAGE_NAME_201', 'Quest stage name 201', 'Quest stage name 201'),
@@ -1180,6 +1212,20 @@ INSERT INTO dictionary_m (common_keyword, en, ja) VALUES
  ('QUEST_STAGE_CLEARED_202', 'Quest stage cleared 202', 'Quest stage cleared 202'),
  ('QUEST_STAGE_NAME_203', 'Quest stage name 203', 'Quest stage name 203'),
  ('QUEST_STAGE_CLEARED_203', 'Quest stage cleared 203', 'Quest stage cleared 203'),
+ ('QUEST_STAGE_NAME_204', 'Quest stage name 204', 'Quest stage name 204'),
+ ('QUEST_STAGE_CLEARED_204', 'Quest stage cleared 204', 'Quest stage cleared 204'),
+ ('QUEST_STAGE_NAME_205', 'Quest stage name 205', 'Quest stage name 205'),
+ ('QUEST_STAGE_CLEARED_205', 'Quest stage cleared 205', 'Quest stage cleared 205'),
+ ('QUEST_STAGE_NAME_206', 'Quest stage name 206', 'Quest stage name 206'),
+ ('QUEST_STAGE_CLEARED_206', 'Quest stage cleared 206', 'Quest stage cleared 206'),
+ ('QUEST_STAGE_NAME_207', 'Quest stage name 207', 'Quest stage name 207'),
+ ('QUEST_STAGE_CLEARED_207', 'Quest stage cleared 207', 'Quest stage cleared 207'),
+ ('QUEST_STAGE_NAME_208', 'Quest stage name 208', 'Quest stage name 208'),
+ ('QUEST_STAGE_CLEARED_208', 'Quest stage cleared 208', 'Quest stage cleared 208'),
+ ('QUEST_STAGE_NAME_209', 'Quest stage name 209', 'Quest stage name 209'),
+ ('QUEST_STAGE_CLEARED_209', 'Quest stage cleared 209', 'Quest stage cleared 209'),
+ ('QUEST_STAGE_NAME_210', 'Quest stage name 210', 'Quest stage name 210'),
+ ('QUEST_STAGE_CLEARED_210', 'Quest stage cleared 210', 'Quest stage cleared 210'),
  ('QUEST_STAGE_NAME_10101', 'Quest stage name 10101', 'Quest stage name 10101'),
  ('QUEST_STAGE_CLEARED_10101', 'Quest stage cleared 10101', 'Quest stage cleared 10101'),
  ('ENEMY_NAME_1', 'Enemy name 1', 'Enemy name 1'),

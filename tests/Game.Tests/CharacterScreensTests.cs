@@ -135,12 +135,8 @@ namespace Game.Tests
             {
                 var account = LogIn(server);
                 Goto("OnClickPartyButton", "PartyScene");
-                var log = new System.IO.StringWriter();
-                var stdout = Console.Out;
-                Console.SetOut(log);
-                try { Tap("partyCharacterStatusView.OnClickPowerup"); Tap("execView.OnExecStoneBtn"); }
-                finally { Console.SetOut(stdout); }
-                Assert.DoesNotContain("Already set content", log.ToString());   // each view has its own popup frame
+                var log = GameRun.Printed(() => { Tap("partyCharacterStatusView.OnClickPowerup"); Tap("execView.OnExecStoneBtn"); });
+                Assert.DoesNotContain("Already set content", log);   // each view has its own popup frame
                 Tap("bottomStoneConsumeView.OnIncreaseBtn");
                 Tap("bottomStoneConsumeView.OnPositiveBtn");
                 Tap("stoneConfirmView.PositiveBtn");

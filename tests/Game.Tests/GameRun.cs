@@ -56,5 +56,16 @@ namespace Game.Tests
         // The player's tap, once the object shows: on the active object of that name, or "NAME.OnClickX" on the button
         // wired to that handler.
         public static void Tap(string name) { Until(() => player::Player.Program.Tap(name)); }
+
+        // What the game prints (its log, the platform's OpenURL) while the action runs.
+        public static string Printed(Action action)
+        {
+            var log = new System.IO.StringWriter();
+            var output = Console.Out;
+            Console.SetOut(log);
+            try { action(); }
+            finally { Console.SetOut(output); }
+            return log.ToString();
+        }
     }
 }

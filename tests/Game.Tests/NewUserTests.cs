@@ -96,12 +96,7 @@ namespace Game.Tests
                 GameRun.Until(() => Loaded("QuestMapScene"));
                 GameRun.Tap("mapUIView.OnWorldButtonClick");
                 GameRun.Until(() => Loaded("WorldMapScene"));
-                var log = new System.IO.StringWriter();
-                var stdout = Console.Out;
-                Console.SetOut(log);
-                try { GameRun.Tap("areaMaps1.OnAreaButton"); EngineHost.Run(30); }
-                finally { Console.SetOut(stdout); }
-                Assert.DoesNotContain("Exception", log.ToString());
+                Assert.DoesNotContain("Exception", GameRun.Printed(() => { GameRun.Tap("areaMaps1.OnAreaButton"); EngineHost.Run(30); }));
                 Assert.Equal("WorldMapScene", Application.loadedLevelName);
             }
         }
@@ -175,12 +170,7 @@ namespace Game.Tests
         static void StageOnesPopup()
         {
             Assert.Equal(1, CurrentQuest.Instance.StageId);
-            var log = new System.IO.StringWriter();
-            var stdout = Console.Out;
-            Console.SetOut(log);
-            try { GameRun.Tap("stageButtons0/buttonAction"); GameRun.Until(() => GameRun.Shows("missionLabel1")); }
-            finally { Console.SetOut(stdout); }
-            Assert.DoesNotContain("Exception", log.ToString());
+            Assert.DoesNotContain("Exception", GameRun.Printed(() => { GameRun.Tap("stageButtons0/buttonAction"); GameRun.Until(() => GameRun.Shows("missionLabel1")); }));
             GameRun.Tap("bottomPopup.OnCloseBtn");
         }
 

@@ -52,15 +52,7 @@ namespace Game.Tests
         }
 
         // What the platform prints (its OpenURL) while the shown web view's page sends the game that message.
-        static string Page(string message)
-        {
-            var log = new System.IO.StringWriter();
-            var output = Console.Out;
-            Console.SetOut(log);
-            try { player::Player.Program.PageMessage(message); }
-            finally { Console.SetOut(output); }
-            return log.ToString();
-        }
+        static string Page(string message) { return GameRun.Printed(() => player::Player.Program.PageMessage(message)); }
 
         // The message of the popup that the action opens (then closed).
         static string Popup(Action action)

@@ -200,6 +200,15 @@ namespace Player
             WireButton("MultiRoomPartySelectView.left", "OnLeft"); WireButton("MultiRoomPartySelectView.right", "OnRight");
             WireButton("RoomCodeSharePopup.worldChatBtn", "OnWorldChatBtn"); WireButton("MultiChatButtonController.button", "OnClickButton");
             WireButton("BaseIdInputController.submitButton", "OnSubmitClick"); WireButton("BaseIdInputController.backButton", "OnBackClick");
+            // The id input's ten digit buttons, each named by its digit (the code reads it from the name), enter themselves.
+            EngineHost.RegisterListSize("BaseIdInputController.buttons", 10);
+            for (int i = 0; i < 10; i++)
+                EngineHost.RegisterSceneValues("BaseIdInputController.buttons" + i, o =>
+                {
+                    var digit = (GameObject)o;
+                    digit.name = digit.name.Substring("buttons".Length);
+                    Clicks(digit.GetComponent<ButtonAction>()).Add(new EventDelegate(() => digit.transform.parent.GetComponent<BaseIdInputController>().OnNumberClick(digit)));
+                });
             WireButton("JobEvolveConfirmBottomView.PositiveBtn", "OnPositiveBtn");
             WireButton("AreaMapController.buttonAction", "OnAreaButton");
             WireButton("TutorialMaskController.widget", "OnClickEntireMask"); // the button on the mask's whole widget

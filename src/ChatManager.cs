@@ -69,10 +69,12 @@ public class ChatManager
 		return worldChannel;
 	}
 
-	/// <summary>Joins the world channel id (after the server accepted the change).</summary>
+	/// <summary>Joins the world channel id (after the server accepted the change); it is the world channel at once,
+	/// so the talks read next are the new room's, and the service's answer fills in its members.</summary>
 	public void ChangeWorldChatChannel(string channelId)
 	{
 		string previous = worldChannel == null ? null : worldChannel.Id;
+		worldChannel = new Channel(channelId, ChannelType.OPEN, new List<string>(), DateTime.MinValue);
 		client.JoinWorldChannel(channelId, channel => {
 			if (previous != null && previous != channel.Id) {
 				channels.Remove(previous);

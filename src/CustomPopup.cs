@@ -8,7 +8,7 @@ using UnityEngine;
 /// A popup showing any prefab (sort dialogs, name input, ...). One at a time: a request made while
 /// another popup shows is queued in PopupCacheManager and replayed when that one closes.
 /// initEvent runs on the created content at once, openEvent when it has opened (the next frame),
-/// closeEvent after it closed; escapeEvent replaces the back key's default (Close).
+/// closeEvent after it closed (at the end of the frame of Close); escapeEvent replaces the back key's default (Close).
 /// </summary>
 public class CustomPopup : MonoBehaviour
 {
@@ -67,7 +67,8 @@ public class CustomPopup : MonoBehaviour
 		return true;
 	}
 
-	/// <summary>Closes the popup on screen (if any), runs its close event and opens the next queued popup.</summary>
+	/// <summary>Closes the popup on screen (if any); once it has closed (at the frame's end), its close event runs and
+	/// the next queued popup opens.</summary>
 	public static void Close()
 	{
 		if (instance == null) {
@@ -78,10 +79,6 @@ public class CustomPopup : MonoBehaviour
 		BackKeyManager.Instance.UnregisterPopup();
 		SoundManager.Instance.PostEvent(SoundEvents.Se.Common.PlayPopClose);
 		Destroy(popup.gameObject);
-		if (popup.closeEvent != null) {
-			popup.closeEvent();
-		}
-		PopupCacheManager.Instance.Close();
 	}
 
 	private IEnumerator OpenRoutine(Action<GameObject> openEvent)
@@ -104,11 +101,13 @@ public class CustomPopup : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		// A scene load destroyed the popup without Close.
 		if (instance == this) {
+			// A scene load destroyed the popup without Close.
 			instance = null;
 			BackKeyManager.Instance.UnregisterPopup();
-			PopupCacheManager.Instance.Close();
+		} else if (closeEvent != null) {
+			closeEvent();
 		}
+		PopupCacheManager.Instance.Close();
 	}
 }

@@ -153,8 +153,8 @@ namespace GameServer
                     "next_card", BingoCard(a));
             });
 
-            On("/chat/initialize", c => W.D("world_channel_id", "world-1"));
-            On("/chat/enter", c => W.D("world_channel_id", c.Str("world_channel_id", "world-1")));
+            On("/chat/initialize", c => W.D("world_channel_id", c.A.WorldChannelId));
+            On("/chat/enter", c => W.D("world_channel_id", c.A.WorldChannelId = c.Str("world_channel_id", c.A.WorldChannelId)));
             On("/chat/fix_direct_chat", c => Ok());
 
             On("/data_link/link_status", c => W.D("data_links", W.DataLinks(c.A), "is_valid_rennoto_id", c.A.DataLinkIds.ContainsKey(3)));

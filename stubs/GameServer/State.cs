@@ -58,6 +58,7 @@ namespace GameServer
         public Dictionary<int, string> DataLinkIds = new Dictionary<int, string>();
         public HashSet<int> ReadMails = new HashSet<int>();
         public int SpecialPlayCount;
+        public string WorldChannelId = "1"; // the chat's world room
 
         public Chara Character(long stackId)
         {

@@ -714,7 +714,12 @@ namespace UnityEngine
                             int size;
                             // A list of references holds as many blank slots as the host says the scene file fills.
                             if (listSizes.TryGetValue(t.Name + "." + f.Name, out size))
-                                for (int i = 0; i < size; i++) list.Add(EntryPlaceholder(et, f.Name + i, c.transform));
+                                for (int i = 0; i < size; i++)
+                                {
+                                    list.Add(EntryPlaceholder(et, f.Name + i, c.transform));
+                                    Action<Object> setEntry;
+                                    if (list[i] is Object && sceneValues.TryGetValue(t.Name + "." + f.Name + i, out setEntry)) setEntry((Object)list[i]);
+                                }
                             // A row of engine or UI objects (points, toggles, textures, cursors, stars): a scene file holds one
                             // a slot, each under its own holder.
                             else if (c.m_GameObject.m_IsPlaceholder && et.Assembly == StubsAssembly && typeof(Object).IsAssignableFrom(et))

@@ -84,6 +84,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AReturningDevicesTitleShowsItsPlayersIdBeforeTheLogin()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                var person = BootToTheMenuSet(server);
+                typeof(User).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);   // the app started anew: no login yet
+                Application.LoadLevel("IntroScene");
+                GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
+                Assert.Contains(person.PersonId.ToString(), Label("playerIdLabel"));
+            }
+        }
+
+        [Fact]
         public void TheNameEnteredOnTheFirstQuestMapIsTheServersAndTheHeaders()
         {
             using (var server = GameRun.StartServer())

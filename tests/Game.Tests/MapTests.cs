@@ -38,6 +38,7 @@ namespace Game.Tests
 
                 GameRun.Tap("stageButtons1.OnStageClick");
                 GameRun.Until(() => BootTests.Label("missionLabel1") != null);
+                Assert.False(GameRun.Shows("quest_mission"));   // the missions show by name
                 Assert.Equal(2, CurrentQuest.Instance.StageId);
                 UnityEngine.Object.FindObjectOfType<QuestStageBottomPopupView>().OnSoloBtn();   // its start button
                 GameRun.Until(() => Application.loadedLevelName == "QuestDepartureSoloScene");

@@ -259,6 +259,42 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheRoomPopupsDigitsMoveTheWorldChatToThatRoomAndRefuseTheCurrentOne()
+        {
+            using (var server = LogIn())
+            {
+                ChatViewController.Open();
+                GameRun.Until(() => ChatManager.Instance.IsConnected && ChatManager.Instance.GetWorldChatChannel() != null);
+                var other = new Jackpot.Messaging.MessagingClient();
+                other.Connect(Jackpot.ApplicationCache.Instance.Get<string>(ChatConfig.WebSocketUriKey), "game-chat", Alda.ToString(), "Alda", "", null, null);
+                GameRun.Until(() => other.IsConnected);
+                other.JoinWorldChannel("1", channel => other.Talk(channel.Id, "before the move", null, null), null);
+                GameRun.Until(() => GameRun.Shows("before the move"));
+
+                GameRun.Tap("ChatView(Clone).OnChannelButtonClick");
+                GameRun.Tap("ChannelIdInput(Clone)/1");
+                GameRun.Tap("ChannelIdInput(Clone)/2");
+                Assert.DoesNotContain("Exception", GameRun.Printed(() => GameRun.Tap("ChannelIdInput(Clone).OnSubmitClick")));
+                GameRun.Until(() => Label("channelLabel").EndsWith(" 12") && GameObject.Find("ChannelIdInput(Clone)") == null);
+                other.JoinWorldChannel("12", channel => other.Talk(channel.Id, "after the move", null, null), null);
+                GameRun.Until(() => GameRun.Shows("after the move"));
+                Assert.False(GameRun.Shows("before the move"));
+
+                // The current room's number is refused; the popup's back closes it.
+                GameRun.Tap("ChatView(Clone).OnChannelButtonClick");
+                GameRun.Tap("ChannelIdInput(Clone)/1");
+                GameRun.Tap("ChannelIdInput(Clone)/2");
+                GameRun.Tap("ChannelIdInput(Clone).OnSubmitClick");
+                GameRun.Until(() => GameObject.Find("dialogMessage") != null);
+                Assert.Equal(Peldaria.Localizer.Translate(DictionaryKeys.Chat.ErrorSameRoom), Label("dialogMessage"));
+                GameRun.Tap("SystemPopup(Clone).OnClickMiddle");
+                Assert.DoesNotContain("Exception", GameRun.Printed(() => GameRun.Tap("ChannelIdInput(Clone).OnBackClick")));
+                GameRun.Until(() => GameObject.Find("ChannelIdInput(Clone)") == null);
+                other.Disconnect();
+            }
+        }
+
+        [Fact]
         public void AFriendsProfileOpensTheDirectTabWhoseTalksGoBothWaysUnderTheSpeakersNamesApartFromTheWorldTab()
         {
             using (var server = LogIn())

@@ -58,6 +58,8 @@ namespace Jalvezo.Common
 			QuestStatusService = new QuestStatusService(new List<PersonQuestAreaDifficulty>());
 			QuestStageBorders = new List<QuestStageBorder>();
 			personInfo = new PrivatePerson { language = LanguageCode.ja };
+			// A returning device knows its person (the title's id, the contact mail) from its stored key before the login.
+			PersonId = Jackpot.Accounts.CommonKey.Exists() ? Jackpot.Accounts.CommonKey.Resolve().UserId : 0;
 		}
 
 		public int PersonId { get; set; }

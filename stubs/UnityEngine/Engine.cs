@@ -699,9 +699,7 @@ namespace UnityEngine
                             {
                                 if (Object.IsAlive(items[i] as Object)) continue;
                                 fillBudget--;
-                                items[i] = EntryPlaceholder(ElementType(ft), f.Name + i, c.transform);
-                                Action<Object> setEntry;
-                                if (items[i] != null && sceneValues.TryGetValue(t.Name + "." + f.Name + i, out setEntry)) setEntry((Object)items[i]);
+                                items[i] = Entry(ElementType(ft), t.Name, f.Name, i, c.transform);
                             }
                         }
                         else if (v != null) continue;
@@ -714,12 +712,7 @@ namespace UnityEngine
                             int size;
                             // A list of references holds as many blank slots as the host says the scene file fills.
                             if (listSizes.TryGetValue(t.Name + "." + f.Name, out size))
-                                for (int i = 0; i < size; i++)
-                                {
-                                    list.Add(EntryPlaceholder(et, f.Name + i, c.transform));
-                                    Action<Object> setEntry;
-                                    if (list[i] is Object && sceneValues.TryGetValue(t.Name + "." + f.Name + i, out setEntry)) setEntry((Object)list[i]);
-                                }
+                                for (int i = 0; i < size; i++) list.Add(Entry(et, t.Name, f.Name, i, c.transform));
                             // A row of engine or UI objects (points, toggles, textures, cursors, stars): a scene file holds one
                             // a slot, each under its own holder.
                             else if (c.m_GameObject.m_IsPlaceholder && et.Assembly == StubsAssembly && typeof(Object).IsAssignableFrom(et))
@@ -734,6 +727,15 @@ namespace UnityEngine
                 }
             }
             finally { fillStack.Remove(type); }
+        }
+
+        // The placeholder of a list's entry N, set up as the host says its scene file holds it ("Class.fieldN").
+        static Object Entry(Type type, string owner, string field, int i, Transform parent)
+        {
+            var entry = EntryPlaceholder(type, field + i, parent);
+            Action<Object> set;
+            if ((object)entry != null && sceneValues.TryGetValue(owner + "." + field + i, out set)) set(entry);
+            return entry;
         }
 
         // An entry of an array or list is its own copy (a prefab's row): it holds its own parts, not its siblings'.

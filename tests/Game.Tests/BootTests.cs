@@ -89,7 +89,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var person = BootToTheMenuSet(server);
-                typeof(User).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);   // the app started anew: no login yet
+                GameRun.AppStartedAnew();
                 Application.LoadLevel("IntroScene");
                 GameRun.Until(() => Application.loadedLevelName == "TitleScene" && !FadeManager.Instance.IsFade);
                 Assert.Contains(person.PersonId.ToString(), Label("playerIdLabel"));

@@ -57,6 +57,12 @@ namespace Game.Tests
         // wired to that handler.
         public static void Tap(string name) { Until(() => player::Player.Program.Tap(name)); }
 
+        // The app started anew on the same device: no login yet.
+        public static void AppStartedAnew()
+        {
+            typeof(Jalvezo.Common.User).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        }
+
         // What the game prints (its log, the platform's OpenURL) while the action runs.
         public static string Printed(Action action)
         {

@@ -200,6 +200,7 @@ namespace Game.Tests
 
                 player::Player.Program.PageMessage("Scene=RefundScene");
                 GameRun.Until(() => BootTests.Label("freeResidueLabel") == "42");
+                Assert.Equal("Refund product name 116", BootTests.Label("purchasedResidueNameLabel03"));   // the pack's amount, read from its key
             }
         }
 

@@ -107,11 +107,11 @@ public class AccessoryCompositionSelectConfirmController : MonoBehaviour
 			baseCommpositionPriceMaster = connection.GetByRarity(baseAccessory.MasterData.rarity);
 		}
 
-		// The third argument receives the base accessory's filled slot count.
+		// The third argument receives the material accessory's filled slot count.
 		int price = GetPrice(
 			baseAccessory.MasterData.rarity,
 			materialAccessory.MasterData.rarity,
-			baseAccessory.slot_effects.Count
+			materialAccessory.slot_effects.Count
 		);
 
 		// ポップアップの初期化

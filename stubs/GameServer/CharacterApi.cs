@@ -196,10 +196,10 @@ namespace GameServer
                 var material = a.Accessories.FirstOrDefault(x => x.Id == c.Long("consume_accessory_id"));
                 if (baseAcc == null || material == null || baseAcc == material) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
                 if (a.Characters.Any(x => x.AccessoryId == material.Id)) { throw new ApiException(ErrorCode.CURRENTLY_EQUIP_ACCESSORY); }
-                // The base rarity's price, times the material rarity's rate and the rate of the base's free slots (percents).
+                // The base rarity's price, times the material rarity's rate and the rate of the material's free slots (percents).
                 Func<Accessory, string, int> price = (x, column) => Masters.I(c.S.M.Db.Query("SELECT " + column + " FROM accessory_composition_price_m WHERE rarity = "
                     + Masters.I(c.S.M.Accessories[x.AccessoryId]["rarity"]))[0][column]);
-                int spaceRate = Masters.I(c.S.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SLOT_SPACE_RATE_" + (3 - baseAcc.Effects.Count) + "'")[0]["constant_value"]);
+                int spaceRate = Masters.I(c.S.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SLOT_SPACE_RATE_" + (3 - material.Effects.Count) + "'")[0]["constant_value"]);
                 c.S.Pay(a, 5, 0, (int)Math.Round(price(baseAcc, "price") * (price(material, "consume_material_rate") / 100f) * (spaceRate / 100f)));
                 // The material's first effect goes to the base's next slot, or, on a full base, over the chosen slot (pos).
                 int slot = baseAcc.Effects.Count < 3 ? baseAcc.Effects.Count + 1 : c.Int("slot");

@@ -27,9 +27,16 @@ public static class ApiRequest
 			var apiResponse = new PwUnsignedResponse(response);
 			// The failure callback replaces caching and onResponse, so a failed response never
 			// reaches the cache.
-			if (apiResponse.IsFailure && onError != null)
+			if (apiResponse.IsFailure)
 			{
-				onError(apiResponse.AppErrorCode);
+				if (onError != null)
+				{
+					onError(apiResponse.AppErrorCode);
+				}
+				else if (!isBackend)
+				{
+					ApiErrorHandler.Instance.ViewModel.ApiError.Value = new ApiErrorMessage(sender, apiResponse);
+				}
 				return;
 			}
 			

@@ -8,7 +8,8 @@ public class AssetVersionMasterConnection:MasterConnection<AssetVersionMaster>
 {
     public int GetVersion(string appVersion)
     {
-        // appVersion is inserted unquoted, and a missing row makes .id throw.
-        return Load("app_version" + " = " + appVersion).FirstOrDefault(master => true).id;
+        // appVersion is inserted as a quoted literal, and a missing row yields 0.
+        var row = Load("app_version" + " = '" + appVersion.Replace("'", "''") + "'").FirstOrDefault(master => true);
+        return row != null ? row.id : 0;
     }
 }

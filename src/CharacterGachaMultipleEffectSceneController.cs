@@ -369,7 +369,7 @@ public class CharacterGachaMultipleEffectSceneController : ModalSceneController
 	/// </summary>
 	private void UpdateResultList()
 	{
-		if (Input.GetMouseButton(0))
+		if (Input.GetMouseButtonDown(0))
 		{
 			Touched = true;
 		}

@@ -17,13 +17,13 @@ public class CharacterModelInfo : System.IEquatable<CharacterModelInfo>
         PreRegistration = character.pre_registration;
     }
     /// <summary>
-    /// The model id here is taken from the character master id, not from CharacterModel.id as in
+    /// The model id here is taken from CharacterModel.id, as in
     /// the PersonCharacter constructor.
     /// </summary>
     public CharacterModelInfo(PartyCharacter character)
     {
         Gender = character.CharacterInfo.CharacterModel.gender;
-        CharacterModelId = character.CharacterInfo.master.id;
+        CharacterModelId = character.CharacterInfo.CharacterModel.id;
         JobId = character.job_m_id;
         PreRegistration = character.CharacterInfo.pre_registration;
     }

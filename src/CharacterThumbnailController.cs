@@ -78,8 +78,8 @@ public class CharacterThumbnailController : CharacterThumbnailBase
 
  // 更新用（差し替え。既存情報はクリア） //
  public static CharacterThumbnailController Create( PersonCharacter data , ThumbnailType type , GameObject parent = null , bool isCurrentJob = true , int depth = 1 ) {
-  // The returned component sits on the loaded prefab itself. No instantiation appears here, so the
-  // data, depth and parent below are applied to that object.
+  // The returned component sits on a new instance of the loaded prefab, so the data, depth and
+  // parent below are applied to that instance.
   CharacterThumbnailController thumb = CreateThumbnail( type );
 
   if( thumb == null ) {

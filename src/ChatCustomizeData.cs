@@ -275,6 +275,7 @@ public class ChatCustomizeData
             }
         }
 
+        this.selectedCustomWordList.Clear();
         this.selectedCustomWordCount = 0;
     }
 

@@ -96,6 +96,12 @@ public class ChatViewController : MonoBehaviour
         else if (!instance.gameObject.activeSelf)
         {
             instance.gameObject.SetActive(true);
+            if (isUserSelected && ChatManager.Instance.IsConnected)
+            {
+                var controller = instance.GetComponent<ChatViewController>();
+                controller.tabView.Activate(DirectChatTabIndex);
+                controller.directChatView.StartDirectChat(selectedUserId);
+            }
         }
 
         // 他の一部メニューから開かれた場合はGameObjectを子として付加する
@@ -169,7 +175,10 @@ public class ChatViewController : MonoBehaviour
                 ChatManager.Instance.ChangeWorldChatChannel(id);
                 OnChannelChangeAction();
                 command.OpenWorldChat(ChangeChannlButtonLabel);
-                singleLineChat.UpdateChatText();
+                if (singleLineChat != null)
+                {
+                    singleLineChat.UpdateChatText();
+                }
             }, GetOnErrorActionDict());
             // The input popup closes right after the request is sent, before its result arrives.
             ChannelIdInputController.Close();

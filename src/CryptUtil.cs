@@ -67,7 +67,11 @@ public static class CryptUtil
         using (MemoryStream decryptedStream = new MemoryStream(value)) {
             using (CryptoStream decryptStream = new CryptoStream(decryptedStream, decryptor, CryptoStreamMode.Read)) {
                 var decriptValue = new Byte[value.Length];
-                decryptStream.Read(decriptValue, 0, decriptValue.Length);
+                int total = 0, read;
+                while ((read = decryptStream.Read(decriptValue, total, decriptValue.Length - total)) > 0) {
+                    total += read;
+                }
+                Array.Resize(ref decriptValue, total);
                 return decriptValue;
             }
         }

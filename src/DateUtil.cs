@@ -107,9 +107,9 @@ public static class DateUtil
 		}
 		if (Now > lastUnixTime)
 		{
-			// Only the day-of-month numbers in the +9 hour offset are compared.
-			var nowDay = ToDateTimeOffset(Now).Day;
-			var oldDay = ToDateTimeOffset(lastUnixTime).Day;
+			// The calendar dates in the +9 hour offset are compared.
+			var nowDay = ToDateTimeOffset(Now).Date;
+			var oldDay = ToDateTimeOffset(lastUnixTime).Date;
 			if (nowDay != oldDay)
 			{
 				return true;

@@ -81,6 +81,9 @@ public class DownloadSceneController : BaseSceneController
     /// <summary>現在のシーンの用途</summary>
     private ScenePhase phase;
 
+    /// <summary>500番台使用時の AreaId</summary>
+    private int areaId;
+
     /// <summary>チュートリアルシーンか</summary>
     private bool IsTutorial
     {
@@ -274,7 +277,7 @@ public class DownloadSceneController : BaseSceneController
         if (cache != null)
         {
             // Failures return to the title scene, and Retry reloads this scene with the same
-            // phase; the AreaId is not passed on, so it becomes 0.
+            // phase and AreaId.
             DownloadCommand.DownloadFiles(cache.DownloadFiles, OnCompleteDownload, Retry, () => SceneManager.GotoScene(SceneName.Title), progressController.ProgressUpdate, isTutorial);
         }
         else
@@ -301,7 +304,7 @@ public class DownloadSceneController : BaseSceneController
     private void Retry()
     {
         SoundManager.Instance.PostEvent(SoundEvents.Bgm.Common.StopPrologue2);
-        SceneManager.GotoScene(SceneName.Download, CreateParams(this.phase));
+        SceneManager.GotoScene(SceneName.Download, CreateParams(this.phase, this.areaId));
     }
 
     /// <summary>次のシーンへ遷移する</summary>
@@ -341,6 +344,7 @@ public class DownloadSceneController : BaseSceneController
         ApplicationCache.Instance.Remove(CacheKey);
 
         this.phase = sceneParams.Phase;
+        this.areaId = sceneParams.AreaId;
 
         // Tipsの表示Masterを読み込み
         var seq = LoadSequence.Create(Daughters.LifeTimeEnum.OnLevelChange, Daughters.CategoryEnum.Download, false);

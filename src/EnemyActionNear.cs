@@ -27,7 +27,7 @@ public class EnemyActionNear : EnemyActionBase
 
         // Moves to the first target's position, shifted by MoveOffsetZ in z; the base animation
         // starts first.
-        Vector3 offset = unit.transform.position - target[0].GameObject.transform.position;
+        Vector3 offset = target[0].GameObject.transform.position - unit.transform.position;
         offset.z += MoveOffsetZ;
 
         //移動

@@ -127,6 +127,7 @@ public class FacebookManager
 		resultCallback = null;
 		isGetUserInfo = false;
 		linkStatus = null;
+		linkResponse = null;
 	}
 
 	/// <summary>

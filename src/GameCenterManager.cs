@@ -127,7 +127,8 @@ public class GameCenterManager
 	void DataLinkProcess()
 	{
 		logger.Debug( "GameCenter ID : " + GameServiceManager.Instance.PlayerIdentifier() );
-		// Only the encrypted identifier is sent to the server and stored in User.
+		// Only the encrypted identifier is sent to the server; User keeps the raw one, which the
+		// link check compares.
 		string snsId = Encrypt( GameServiceManager.Instance.PlayerIdentifier() );
 
 		var parameters = new System.Collections.Generic.Dictionary<string, object> {
@@ -140,10 +141,10 @@ public class GameCenterManager
 				// Userにマージしている
 				var link_st = User.Instance.DataLinkStatuses.FirstOrDefault( st => st.service_type==ServiceType.gc );
 				if( link_st != null ) {
-					link_st.service_id = snsId;
+					link_st.service_id = GameServiceManager.Instance.PlayerIdentifier();
 				} else {
 					User.Instance.DataLinkStatuses.Add(
-						new DataLink( snsId, ServiceType.gc )
+						new DataLink( GameServiceManager.Instance.PlayerIdentifier(), ServiceType.gc )
 					);
 				}
 

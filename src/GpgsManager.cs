@@ -295,7 +295,8 @@ public class GpgsManager : SocialManagerBase
 	/// </summary>
 	private void DataLinkProcess()
 	{
-		// The player id is encrypted before being sent and stored in the link statuses.
+		// The player id is encrypted before being sent; the link statuses keep the raw one, which
+		// the link check compares.
 		string snsId = Encrypt(PlatformGameService.Instance.PlayerIdentifier());
 		var dict = new Dictionary<string, object>
 		{
@@ -307,11 +308,11 @@ public class GpgsManager : SocialManagerBase
             var dl = User.Instance.DataLinkStatuses.FirstOrDefault(st => st.service_type == ServiceType.gpgs);
             if (dl != null)
             {
-                dl.service_id = snsId;
+                dl.service_id = PlatformGameService.Instance.PlayerIdentifier();
             }
             else
             {
-                User.Instance.DataLinkStatuses.Add(new DataLink(snsId, ServiceType.gpgs));
+                User.Instance.DataLinkStatuses.Add(new DataLink(PlatformGameService.Instance.PlayerIdentifier(), ServiceType.gpgs));
             }
 			// Stored before the callback so that the options and stone count can reach the result.
 			linkResponse = new LinkGooglePlayResponse(response);

@@ -54,6 +54,7 @@ public class HeaderCommand
 
     public void UpdateStamina()
     {
+        if (User.Instance.PersonInfo == null) return;
         viewModel.Stamina.Value = User.Instance.PersonInfo.stamina.CurrentStamina;
         viewModel.RemainTime.Value = User.Instance.PersonInfo.stamina.RemainTime;
     }

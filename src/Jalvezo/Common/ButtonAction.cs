@@ -349,7 +349,7 @@ namespace Jalvezo.Common {
 			if (this.lockInfo == null && pressed) {
 				this.lockInfo = InputValidater.Instance.GetLock(GetInstanceID(), this.WaitUnlockTime, this.InputGroup);
 			}
-			if (this.lockInfo == null) {
+			if (this.lockInfo == null && (pressed || this.isRelease)) {
 				return;
 			}
 			if (pressed) {

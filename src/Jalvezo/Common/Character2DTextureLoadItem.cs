@@ -48,9 +48,9 @@ namespace Jalvezo.Common
         {
             switch (this.format)
             {
-                case ResourceFormat.Local:
+                case ResourceFormat.Bundle:
                     {
-                        // Any format other than Local, including Request, returns an empty
+                        // Any format other than Bundle, including Request, returns an empty
                         // download list.
                         var path = TextureFileSystem.GetCharacter2DTexutrePath(ResourceFormat.Local, fileName);
                         return new List<string>() { BundlePathTool.GetTextureAssetBundleName(path) };

@@ -147,12 +147,18 @@ namespace Jalvezo.Common
       // The prefab itself is loaded synchronously even on the async path, so the later callbacks
       // can hand container.Prefab to onSuccess.
       LoadPrefab(container, lifetime, category, parent, activate); // 3Dデータ用のプレハブ
+      if(container.LoadFailed) {
+        onFailureWrapper();
+        return;
+      }
       LoadUniqueAsync<RuntimeAnimatorController>(container, CharacterPartEnum.Controller, lifetime, category, onSuccessWrapper, onFailureWrapper);
       LoadUniqueAsync<GameObject>(container, meshParts, lifetime, category, onSuccessWrapper, onFailureWrapper); // 3Dデータ用のプレハブ
       LoadUniqueAsync<Texture2D>(container, textureParts, lifetime, category, onSuccessWrapper, onFailureWrapper); // UV展開用のイメージファイル
       LoadAnimationClipsAsync(container, lifetime, category, onSuccessWrapper, onFailureWrapper);
       if(!container.IsPartialLoad)
         LoadEffectsAsync(container, lifetime, category, onSuccessWrapper, onFailureWrapper);
+      if(!string.IsNullOrEmpty(container.ConstantEffectPath))
+        LoadConstantEffectAsync(container, lifetime, category, onSuccessWrapper, onFailureWrapper);
     }
 
     /// <summary>

@@ -245,7 +245,9 @@ namespace Player
             // marks move over themselves, see the tree through that camera too.
             EngineHost.RegisterSceneValues("JobTreeCameraController.camera", o =>
             {
-                new GameObject("easyTouch").AddComponent<Jalvezo.Common.EasyTouchHandler>().Camera = (Camera)o;
+                var handler = new GameObject("easyTouch").AddComponent<Jalvezo.Common.EasyTouchHandler>();
+                handler.Camera = (Camera)o;
+                handler.LayerMask = ((Camera)o).cullingMask;   // the layers that camera sees
                 var helperCamera = typeof(TutorialHoleMarker).GetField("cameraForHelper", BindingFlags.Instance | BindingFlags.NonPublic);
                 foreach (var key in new[] { TutorialMarkerKey.Rarity3TreeNodeTarget, TutorialMarkerKey.Rarity4TreeNodeTarget })
                 {

@@ -83,6 +83,7 @@ namespace Game.Tests
             var handlerObject = new GameObject("Handler");
             var handler = handlerObject.AddComponent<EasyTouchHandler>();   // its unset camera: a blank scene camera facing the board
             handler.SmoothDrag = true;
+            handler.LayerMask = 1 << board.layer;
             Assert.Single(handlerObject.GetComponent<EasyTouch>().touchCameras);            // Awake
             Assert.Same(handlerObject.GetComponent<EasyTouch>(), EasyTouch.instance);      // OnEnable
 

@@ -308,7 +308,7 @@ namespace Jalvezo.Common
         private IEnumerator<GameObject> GetHandleObjectsEnumerator(Gesture gesture)
         {
             var ray = camera.ScreenPointToRay(gesture.position);
-            var hits = Physics.RaycastAll(ray);  // レイを飛ばして、ヒットしたコライダをすべて格納する
+            var hits = Physics.RaycastAll(ray, Mathf.Infinity, layerMask);  // レイを飛ばして、ヒットしたコライダをすべて格納する
             foreach (var hit in hits)
             {
                 yield return hit.collider.gameObject;

@@ -63,11 +63,11 @@ namespace Jalvezo.Common
 			// The category row is keyed by the first three digits of the effect id.
 			int categoryId = GetCategoryId(effectId);
 			var master = EffectPathTreeMasterCache.Instance.GetById(categoryId);
-			// A missing category is logged but not returned on, so the next statement throws a
-			// NullReferenceException on master.
+			// A missing category is logged and returns null.
 			if (master == null)
 			{
 				Debug.LogError(string.Format("EffetPathTreeMaster data not found. categoryId = {0}", categoryId));
+				return null;
 			}
 
 			List<string> results = new List<string>();

@@ -266,23 +266,23 @@ namespace Jalvezo.Common
             {
                 if (container.TexturePaths.Count > 0)
                 {
-                    LoadTexturesAsync(container, Daughters.LifeTimeEnum.Immediate, category, onSpawnSuccess: onSuccess, onFailure: onFailure, parent: parent, activate: activate);
+                    LoadTexturesAsync(container, lifetime, category, onSpawnSuccess: onSuccess, onFailure: onFailure, parent: parent, activate: activate);
                 }
                 else if (container.MaterialPaths.Count > 0)
                 {
-                    LoadMaterialsAsync(container, Daughters.LifeTimeEnum.Immediate, category, onSpawnSuccess: onSuccess, onFailure: onFailure, parent: parent, activate: activate);
+                    LoadMaterialsAsync(container, lifetime, category, onSpawnSuccess: onSuccess, onFailure: onFailure, parent: parent, activate: activate);
                 }
                 else if (container.AnimationClipPaths.Count > 0)
                 {
-                    LoadAnimationClipsAsync(container, Daughters.LifeTimeEnum.Immediate, category, onSpawnSuccess: onSuccess, onFailure: onFailure, parent: parent, activate: activate);
+                    LoadAnimationClipsAsync(container, lifetime, category, onSpawnSuccess: onSuccess, onFailure: onFailure, parent: parent, activate: activate);
                 }
                 else if (container.ControllerPaths.Count > 0)
                 {
-                    LoadControllersAsync(container, Daughters.LifeTimeEnum.Immediate, category, onSpawnSuccess: onSuccess, onFailure: onFailure, parent: parent, activate: activate);
+                    LoadControllersAsync(container, lifetime, category, onSpawnSuccess: onSuccess, onFailure: onFailure, parent: parent, activate: activate);
                 }
                 else if (container.MeshPaths.Count > 0)
                 {
-                    LoadMeshesAsync(container, Daughters.LifeTimeEnum.Immediate, category, onSpawnSuccess: onSuccess, onFailure: onFailure, parent: parent, activate: activate);
+                    LoadMeshesAsync(container, lifetime, category, onSpawnSuccess: onSuccess, onFailure: onFailure, parent: parent, activate: activate);
                 }
                 else
                 {
@@ -351,23 +351,23 @@ namespace Jalvezo.Common
             {
                 if (container.TexturePaths.Count > 0)
                 {
-                    LoadTexturesAsync(container, Daughters.LifeTimeEnum.Immediate, category, onAddLoadRequestSuccess: onSuccess, onFailure: onFailure);
+                    LoadTexturesAsync(container, lifetime, category, onAddLoadRequestSuccess: onSuccess, onFailure: onFailure);
                 }
                 else if (container.MaterialPaths.Count > 0)
                 {
-                    LoadMaterialsAsync(container, Daughters.LifeTimeEnum.Immediate, category, onAddLoadRequestSuccess: onSuccess, onFailure: onFailure);
+                    LoadMaterialsAsync(container, lifetime, category, onAddLoadRequestSuccess: onSuccess, onFailure: onFailure);
                 }
                 else if (container.AnimationClipPaths.Count > 0)
                 {
-                    LoadAnimationClipsAsync(container, Daughters.LifeTimeEnum.Immediate, category, onAddLoadRequestSuccess: onSuccess, onFailure: onFailure);
+                    LoadAnimationClipsAsync(container, lifetime, category, onAddLoadRequestSuccess: onSuccess, onFailure: onFailure);
                 }
                 else if (container.ControllerPaths.Count > 0)
                 {
-                    LoadControllersAsync(container, Daughters.LifeTimeEnum.Immediate, category, onAddLoadRequestSuccess: onSuccess, onFailure: onFailure);
+                    LoadControllersAsync(container, lifetime, category, onAddLoadRequestSuccess: onSuccess, onFailure: onFailure);
                 }
                 else if (container.MeshPaths.Count > 0)
                 {
-                    LoadMeshesAsync(container, Daughters.LifeTimeEnum.Immediate, category, onAddLoadRequestSuccess: onSuccess, onFailure: onFailure);
+                    LoadMeshesAsync(container, lifetime, category, onAddLoadRequestSuccess: onSuccess, onFailure: onFailure);
                 }
                 else
                 {
@@ -662,7 +662,7 @@ namespace Jalvezo.Common
             // Unlike the synchronous version, duplicates are not removed here.
             ResourceManagerBridge.LoadUniqueAsync<AnimationClip>(
                 container.AnimationClipPaths,
-                lifetime,
+                Daughters.LifeTimeEnum.Immediate,
                 category,
                 (obj, name) =>
                 {
@@ -702,7 +702,7 @@ namespace Jalvezo.Common
 
             ResourceManagerBridge.LoadUniqueAsync<RuntimeAnimatorController>(
                 container.ControllerPaths,
-                lifetime,
+                Daughters.LifeTimeEnum.Immediate,
                 category,
                 (obj, name) =>
                 {
@@ -739,7 +739,7 @@ namespace Jalvezo.Common
 
             ResourceManagerBridge.LoadUniqueAsync<Material>(
                 container.MaterialPaths,
-                lifetime,
+                Daughters.LifeTimeEnum.Immediate,
                 category,
                 (obj, name) =>
                 {
@@ -783,7 +783,7 @@ namespace Jalvezo.Common
 
             ResourceManagerBridge.LoadUniqueAsync<GameObject>(
                 container.MeshPaths,
-                lifetime,
+                Daughters.LifeTimeEnum.Immediate,
                 category,
                 (obj, name) =>
                 {
@@ -872,8 +872,8 @@ namespace Jalvezo.Common
         }
 
         /// <summary>
-        /// First stage of the asynchronous chain whenever textures exist. The lifetime passed in is
-        /// Immediate, and the later dependency stages inherit it from here.
+        /// First stage of the asynchronous chain whenever textures exist. Dependencies load with the
+        /// Immediate lifetime; the lifetime passed in is forwarded for the prefab.
         /// </summary>
         private static void LoadTexturesAsync(EffectContainer container, Daughters.LifeTimeEnum lifetime, Daughters.CategoryEnum category, Action<GameObject> onSpawnSuccess = null, Action<string> onAddLoadRequestSuccess = null, Action onFailure = null, Transform parent = null, bool activate = false)
         {
@@ -885,7 +885,7 @@ namespace Jalvezo.Common
 
             ResourceManagerBridge.LoadUniqueAsync<Texture2D>(
                 container.TexturePaths,
-                lifetime,
+                Daughters.LifeTimeEnum.Immediate,
                 category,
                 (obj, name) =>
                 {

@@ -429,9 +429,8 @@ namespace Jalvezo.Common
 
 		public List<string> GetDownloadFiles()
 		{
-			// The bundle name is always derived from the Local path, since this branch runs only
-			// when format is Local.
-			return format == ResourceFormat.Local ? new List<string> { BundlePathTool.GetTextureAssetBundleName(TextureFileSystem.GetQuestMapTexturePath(ResourceFormat.Local, this.fileName)) } : new List<string> { };
+			// Only a Bundle item lists its bundle, whose name is derived from the Local path.
+			return format == ResourceFormat.Bundle ? new List<string> { BundlePathTool.GetTextureAssetBundleName(TextureFileSystem.GetQuestMapTexturePath(ResourceFormat.Local, this.fileName)) } : new List<string> { };
 		}
 
 		public void Load(LifeTimeEnum lifetime, CategoryEnum category, PriorityEnum priority, System.Action setStatusOnSuccess, Action setStatusOnFailure)
@@ -457,8 +456,8 @@ namespace Jalvezo.Common
 	}
 
 	/// <summary>
-	/// Loads one texture by path. The download list holds the resolved texture path itself, not a
-	/// derived bundle name.
+	/// Loads one texture by path. The download list of a Bundle item holds the asset bundle name
+	/// derived from the Local texture path.
 	/// </summary>
 	public class TextureLoadItem : ILoadItem
 	{
@@ -505,7 +504,7 @@ namespace Jalvezo.Common
 
 		public List<string> GetDownloadFiles()
 		{
-			return format == ResourceFormat.Local ? new List<string> { TextureFileSystem.GetTexturePath(this.format, this.path) } : new List<string> { };
+			return format == ResourceFormat.Bundle ? new List<string> { BundlePathTool.GetTextureAssetBundleName(TextureFileSystem.GetTexturePath(ResourceFormat.Local, this.path)) } : new List<string> { };
 		}
 
 		public void Load(LifeTimeEnum lifetime, CategoryEnum category, PriorityEnum priority, System.Action setStatusOnSuccess, Action setStatusOnFailure)

@@ -251,12 +251,14 @@ namespace Jalvezo.Common
 		{
 			foreach(var file in files) {
 				downloadFiles.Remove(file);
+				loadAssetBundleFiles.Remove(file);
 			}
 		}
 
 		public void RemoveDownloadFiles(string file)
 		{
 			downloadFiles.Remove (file);
+			loadAssetBundleFiles.Remove (file);
 		}
 
 		public void RemoveLoadItem(ILoadItem item)
@@ -367,16 +369,18 @@ namespace Jalvezo.Common
 				},
 
 				(name) => {
+				bool allDone;
 				rwl.EnterWriteLock();	
 				try
 				{
 					downloadFiles[name] = true;
+					allDone = downloadFiles.Values.All(v => v);
 				} finally {
 					rwl.ExitWriteLock();
 				}
 				// Only after every file is marked done is the outcome chosen; any failure turns
 				// the result into a failure even though all callbacks arrived.
-				if(downloadFiles.Values.All(v => v)) {
+				if(allDone) {
 					if (failedCount > 0 && RetryHandler != null && PanicHandler != null) {
 						downloadFailed = true;
 					} else if(failedCount > 0) {

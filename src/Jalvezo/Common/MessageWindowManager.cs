@@ -50,13 +50,13 @@ namespace Jalvezo.Common {
 
 			switch (type) {
 			case WindowType.NormalLeft:
-				window.Sprite = narration;
+				window.Sprite = normalLeft;
 				break;
 			case WindowType.NormalCenter:
-				window.Sprite = narration;
+				window.Sprite = normalCenter;
 				break;
 			case WindowType.NormalRight:
-				window.Sprite = narration;
+				window.Sprite = normalRight;
 				break;
 			case WindowType.ThinkLeft:
 				window.Sprite = thinkLeft;

@@ -26,7 +26,7 @@ namespace Jalvezo.Common
 
             // 成功・失敗時に失敗ハンドラを解除する
 			this.onSuccessed += UnsubscribeToFailed;
-			this.onFailed += _ => UnsubscribeToFailed();
+			this.onFailed += _ => { UnsubscribeToFailed(); PhotonService.Instance.OnCreatedRoomEvent -= OnCreatedRoom; };
 
             // 成功・失敗時にローディング表示を閉じる
 			this.onSuccessed += LoadingView.Instance.Close;

@@ -233,6 +233,7 @@ namespace Jalvezo.Common
             if (InRoom || !InLobby)
             {
                 Disconnect(() => onFailed(1026 /*E_1026*/));
+                return;
             }
             var msg = new PhotonCreateRoomMessage(owner, titleChara, enemyGroupList, roomParam, onSuccessed, onFailed);
             msg.Execute();
@@ -281,6 +282,7 @@ namespace Jalvezo.Common
             if (!InRoom)
             {
                 callback();
+                return;
             }
             var msg = new PhotonLeaveRoomMessage(callback);
             msg.Execute();

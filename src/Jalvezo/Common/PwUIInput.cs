@@ -589,9 +589,8 @@ namespace Jalvezo.Common
             }
 
             int lengthOfInsertValue = UnicodeText.GetLength(text);
-            // Compared against the room left given the current length, not the length after
-            // replacing, so replacing a long value cuts the new one short.
-            if (lengthOfInsertValue <= RemainInputLength)
+            // The new text replaces the whole value, so it is compared against the full limit.
+            if (lengthOfInsertValue <= maxLength)
             {
                 // need check max and has remainlength.
                 Value = text;
@@ -599,7 +598,7 @@ namespace Jalvezo.Common
             }
             else
             {
-                Value = UnicodeText.GetString(text, RemainInputLength, 0);
+                Value = UnicodeText.GetString(text, maxLength, 0);
                 OnChange();
             }
         }

@@ -105,6 +105,8 @@ namespace Jalvezo.Common
 			stageId = stage.id;
 			this.difficulty = difficulty;
 			nextSceneTitle = stage.Name;
+			ticketMaster = null;
+			ticketUseAmount = 0;
 
 			InitView(stage.mission_comp_incentive.Content, missionStatusList, stage.IsMultiOnly, stage.IsSingleOnly);
 

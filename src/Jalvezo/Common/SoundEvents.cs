@@ -18,7 +18,7 @@ namespace Jalvezo.Common
                 /// <summary>タイトルBGM 開始</summary>
                 public static readonly string PlayTitle = "Play_BGM_TITLE_01";
                 /// <summary>タイトルBGM 停止</summary>
-                public static readonly string StopTitle = "Stop_TITLE_BGM_01";
+                public static readonly string StopTitle = "Stop_BGM_TITLE_01";
                 /// <summary>プロローグBGM1 開始</summary>
                 public static readonly string PlayPrologue1 = "Play_BGM_PRLG_01";
                 /// <summary>プロローグBGM1 停止</summary>

@@ -120,11 +120,11 @@ public class EffectContainer {
     public bool AnimationClipsLoadCompleted {
         // An empty path list counts as complete, so a category with nothing to load never blocks
         // LoadCompleted.
-        get { return AnimationClipPaths.Count == 0 || AnimationClipsLoaded.Values.All(v => v); }
+        get { return AnimationClipPaths.Count == 0 || (AnimationClipPaths.All(p => AnimationClipsLoaded.ContainsKey(p) && AnimationClipsLoaded[p]) && AnimationClipsLoaded.Values.All(v => v)); }
     }
 
     public bool ControllersLoadCompleted {
-        get { return ControllerPaths.Count == 0 || ControllersLoaded.Values.All(v => v); }
+        get { return ControllerPaths.Count == 0 || (ControllerPaths.All(p => ControllersLoaded.ContainsKey(p) && ControllersLoaded[p]) && ControllersLoaded.Values.All(v => v)); }
     }
 
     public bool PrefabLoadCompleted {
@@ -134,15 +134,15 @@ public class EffectContainer {
     }
 
     public bool MaterialsLoadCompleted {
-        get { return MaterialPaths.Count == 0 || MaterialsLoaded.Values.All(v => v); }
+        get { return MaterialPaths.Count == 0 || (MaterialPaths.All(p => MaterialsLoaded.ContainsKey(p) && MaterialsLoaded[p]) && MaterialsLoaded.Values.All(v => v)); }
     }
 
     public bool MeshesLoadCompleted {
-        get { return MeshPaths.Count == 0 || MeshesLoaded.Values.All(v => v); }
+        get { return MeshPaths.Count == 0 || (MeshPaths.All(p => MeshesLoaded.ContainsKey(p) && MeshesLoaded[p]) && MeshesLoaded.Values.All(v => v)); }
     }
 
     public bool TexturesLoadCompleted {
-        get { return TexturePaths.Count == 0 || TexturesLoaded.Values.All(v => v); }
+        get { return TexturePaths.Count == 0 || (TexturePaths.All(p => TexturesLoaded.ContainsKey(p) && TexturesLoaded[p]) && TexturesLoaded.Values.All(v => v)); }
     }
 
     /// <summary>

@@ -194,9 +194,9 @@ public class EnemyLoadContainer {
             AnimationClipsLoaded.Add(path, false);
         }
         EffectsLoaded = new Dictionary<string, bool>();
-        // Collects the file path of every Effect-type motion event across all states; the same
-        // path used by two events makes the Add below throw.
-        this.EffectPaths = info.stateInfos.SelectMany(s => s.eventInfos.Where(e => e.type == MotionEventType.Effect).Select(e => e.eventObject.filepath)).ToList();
+        // Collects the file path of every Effect-type motion event across all states; a path used
+        // by several events is listed once.
+        this.EffectPaths = info.stateInfos.SelectMany(s => s.eventInfos.Where(e => e.type == MotionEventType.Effect).Select(e => e.eventObject.filepath)).Distinct().ToList();
         foreach(string path in this.EffectPaths) {
             EffectsLoaded.Add(path, false);
         }
@@ -335,6 +335,7 @@ public class EnemyLoadContainer {
 
         // Reapplies the root layer to the whole tree, including the constant effect added above.
         Prefab.transform.SetLayer(Prefab.layer);
+        SetLayer(-1, outlineLayer);
 
         if(parent != null) {
             parent.gameObject.AddChild(Prefab);

@@ -24,9 +24,9 @@ namespace Jalvezo.ModelManage
         /// <returns></returns>
         public override Dictionary<string, object> ToJson()
         {
-            // The payload is written empty, yet FromJson still reads "filepath", so this object's
-            // filepath does not survive a round trip.
+            // The payload carries "filepath", which FromJson reads back.
             return new Dictionary<string, object> {
+                { "filepath", filepath },
             };
         }
         /// <summary>

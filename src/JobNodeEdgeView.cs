@@ -123,10 +123,10 @@ public class JobNodeEdgeView : MonoBehaviour {
 
 		edge.gameObject.SetActive ( true );
 		// Each frame adds distance times dt/sec. Example: distance 130, sec 1.3, dt 0.01 adds 1
-		// per frame, about 1.3 s total. Per-frame steps that round to 0 never advance the edge.
+		// per frame, about 1.3 s total. Each frame advances the edge by at least 1.
 		while ( edge.height <= distance ) {
 			yield return null;
-			var currentDistance = Mathf.RoundToInt ( distance * ( Time.deltaTime / sec ) );
+			var currentDistance = Mathf.Max ( 1, Mathf.RoundToInt ( distance * ( Time.deltaTime / sec ) ) );
 			edge.height += currentDistance;
 		}
 

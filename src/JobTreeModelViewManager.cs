@@ -77,8 +77,8 @@ public class JobTreeModelViewManager : MonoBehaviour
 
 	public void LoadAndDownloadModel(Job targetJob)
 	{
-		// Keeps the key while the model reloads; GatherModels would dereference this null until
-		// the load callback replaces it.
+		// Keeps the key while the model reloads; GatherModels skips this null until the load
+		// callback replaces it.
 		ModelsByJobId[targetJob.master.id] = null;
 		LoadAndDownloadModel(chara, new List<int>{ targetJob.master.id }, null);
 	}
@@ -176,6 +176,10 @@ public class JobTreeModelViewManager : MonoBehaviour
 		{
 			// Moves every model back to the backyard before the stage is cleared, so the destroy
 			// step removes only the clones.
+			if (job.Value == null)
+			{
+				continue;
+			}
 			job.Value.transform.SetParent(backyard, false);
 		}
 

@@ -15,6 +15,7 @@ public class MultiRoomCountDownService : MonoBehaviour
     int playerCount;
     MultiRoomCommand roomCmd;
     IEnumerator countDownRoutine;
+    bool isTimeup;
     Action<int> updateRemainSec;
     Action onFinish;
     Action onFailed;
@@ -74,6 +75,7 @@ public class MultiRoomCountDownService : MonoBehaviour
 
     void Timeup()
     {
+        isTimeup = true;
         updateRemainSec(0);
         StopCoroutine(countDownRoutine);
         Destroy(gameObject);
@@ -82,7 +84,7 @@ public class MultiRoomCountDownService : MonoBehaviour
     void OnChangedPlayers(object sender, Jackpot.ListChangedEventArgs<MultiRoomPlayer> e)
     {
         // Only Edit events are checked.
-        if (!e.KindIsAnyOf(ListChangedEventKind.Edit)) {
+        if (isTimeup || !e.KindIsAnyOf(ListChangedEventKind.Edit)) {
             return;
         }
 

@@ -96,12 +96,11 @@ public class OutlineRenderer : MonoBehaviour
         this.outlineDrawer.SetDrawDepth(this.drawDepth);
         this.outlineDrawer.AlphaBorder = this.alphaBorder;
         this.outlineDrawer.SetTexture(this.texture);
-        // When a container is set, the drawer is still parented to the target camera and not to
-        // the container.
+        // When a container is set, the drawer is parented to that container.
         if (this.outlineDrawerContainer != null)
         {
             // 個別指定があるならば設定する
-            this.targetCamera.gameObject.AddChild(ins_drawer);
+            this.outlineDrawerContainer.AddChild(ins_drawer);
         }
         else
         {

@@ -95,7 +95,7 @@ public class Party3dController : MonoBehaviour
 		// still null are skipped.
 		foreach (var model in modelDict.Values)
 		{
-			model.SetActive(false);
+			if (model != null) model.SetActive(false);
 		}
 
 		var modelInfoList = viewModel.CurrentPartyInfo.CharacterInfoList.Select(info => info.ModelInfo);
@@ -120,7 +120,7 @@ public class Party3dController : MonoBehaviour
 	{
 		foreach (var charaInfo in viewModel.CurrentPartyInfo.CharacterInfoList)
 		{
-			if (!modelDict.ContainsKey(charaInfo.ModelInfo))
+			if (!modelDict.ContainsKey(charaInfo.ModelInfo) || modelDict[charaInfo.ModelInfo] == null)
 			{
 				continue;
 			}
@@ -295,7 +295,7 @@ public class Party3dController : MonoBehaviour
 	{
 		var modelInfoList = new List<CharacterModelInfo>(modelDict.Keys);
 		var info = modelInfoList.Find(c => c.Equals(charaInfo.ModelInfo));
-		if (!modelDict.ContainsKey(charaInfo.ModelInfo))
+		if (!modelDict.ContainsKey(charaInfo.ModelInfo) || modelDict[charaInfo.ModelInfo] == null)
 		{
 			return;
 		}

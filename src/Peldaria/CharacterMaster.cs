@@ -49,10 +49,10 @@ namespace Peldaria
 				// every access.
 				if (this.characterModel == null)
 				{
-					// The lookup is keyed by this.id, the character id, rather than model_id.
+					// The lookup is keyed by model_id.
 					using (CharacterModelMasterConnection connection = new CharacterModelMasterConnection())
 					{
-						this.characterModel = connection.GetById(this.id);
+						this.characterModel = connection.GetById(this.model_id);
 					}
 				}
 				return this.characterModel;

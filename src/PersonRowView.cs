@@ -53,6 +53,11 @@ public class PersonRowView : MonoBehaviour
 	{
 		commentPanelWidth = commentPanel.GetViewSize().x;
 		commentBoxWidth = comment.width;
+		if (scroller != null)
+		{
+			StopCoroutine(scroller);
+			scrolling = false;
+		}
 		// Scrolling runs only when the printed text is wider than the visible panel. The scrolling
 		// flag stops a second coroutine from starting on re-enable.
 		if (comment.printedSize.x > commentPanelWidth &&

@@ -37,7 +37,7 @@ public class PistonController : MonoBehaviour
 
         float lerpT = currentTime / secPerOneWay;
 
-        transform.localPosition = Vector3.Slerp(StartLocalPos, endLocalPos, lerpT);
+        transform.localPosition = Vector3.Lerp(StartLocalPos, endLocalPos, lerpT);
 
         if(lerpT >= 1.0f)
         {

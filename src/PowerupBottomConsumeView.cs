@@ -203,7 +203,7 @@ public class PowerupBottomConsumeView : MonoBehaviour
         beforeSelectCount = cell.SelectedCount;
         // Adds the cell's own current count, because currentAddExp already includes it; otherwise
         // reopening would lower the cap.
-        consumeLimit = CalcConsumeLimit() + cell.SelectedCount;
+        consumeLimit = (int)Math.Min((long)CalcConsumeLimit() + cell.SelectedCount, int.MaxValue);
 
         // Gives one step per count from 0 to amount.
         slider.numberOfSteps = cell.Item.amount + 1;

@@ -17,6 +17,7 @@ public class PresentBoxIconView : MonoBehaviour {
 	public void Init(int presentCount) {
 		if (presentCount > 0) {
 			badgeLabel.text = Math.Min (presentCount, PresentCountLimit).ToString ();
+			badge.SetActive (true);
 			this.gameObject.SetActive (true);
 		} else {
 			badge.SetActive (false);

@@ -33,8 +33,8 @@ public class PwPluginObject : MonoBehaviour
 		}
 
 		if (Binding == null) {
-			// The Android binding is always used unless a binding was set beforehand.
-			Binding = new PwPluginBindingAndroid();
+			// The Android binding is used on an Android device unless a binding was set beforehand; elsewhere the base binding is used.
+			Binding = Application.platform == RuntimePlatform.Android ? (PwPluginBindingBase)new PwPluginBindingAndroid() : new PwPluginBindingBase();
 		}
 		
 		Binding.Initialize(this.gameObject);

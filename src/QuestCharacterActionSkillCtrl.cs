@@ -114,7 +114,7 @@ public class QuestCharacterActionSkillCtrl
         List<IQuestUnit> targets = GetTarget(unit, targetEnemy, option.Type, option.Target);
 
         // 対象がなかったら破棄
-        if (targets.Count == 0)
+        if (targets != null && targets.Count == 0)
         {
             // An enemy option whose enemies are all dead yields no option, so callers must expect
             // null.

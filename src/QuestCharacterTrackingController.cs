@@ -69,9 +69,9 @@ public class QuestCharacterTrackingController {
     private void SetTransition() {
         float deltaPercent = 0f;
         deltaPercent = deltaTime / localTransitionTime;
-        // This counts the current point too, so it is one more than the steps left. After the
+        // This counts only the steps left, not the current point. After the
         // first entry is dequeued below, the queue holds exactly one time per later step.
-        int num = points.Count - currentIndex;
+        int num = points.Count - currentIndex - 1;
         float prev = 0;
         transitionTimes.Clear();
         for (int i = 0; i < num; i++) {

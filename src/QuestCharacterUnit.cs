@@ -295,7 +295,7 @@ public class QuestCharacterUnit : MonoBehaviour, IUnit, IQuestUnit
 		if ( panel.PanelStateType == QuestPanelStateType.Jammer ) {
 			return false;
 		}
-		if ( panel.OnUnit != null && panel.OnUnit.isValidChain == false ) {
+		if ( panel.OnUnit != null && panel.OnUnit.IsValidChain == false ) {
 			return false;
 		}
 		return true;
@@ -343,8 +343,8 @@ public class QuestCharacterUnit : MonoBehaviour, IUnit, IQuestUnit
 		this.moveTo = srcPos;						// 目標座標
 		this.moveDir = Vector3.Normalize( moveTo - moveFrom ); // 単位座標
 		
-		// Handlers are combined with +=, and this path never clears moveHandler, so a handler
-		// added here can also fire on later moves.
+		// Handlers are combined with +=, and moveHandler is cleared once the move completes and
+		// the handlers have fired.
 		this.moveHandler += handler;				// 終了イベントをつける
 		
 		// 回転行列
@@ -366,6 +366,7 @@ public class QuestCharacterUnit : MonoBehaviour, IUnit, IQuestUnit
 				if ( moveHandler != null ) {
 					moveHandler( this );			// コールバック
 				}
+				moveHandler = null;
 			}
 		} );
 	}
@@ -782,11 +783,11 @@ public class QuestCharacterUnit : MonoBehaviour, IUnit, IQuestUnit
 	/// </summary>
 	void OnCompleteMoveByScala()
 	{
-		// Arrival is checked on localPosition truncated to 0.1 units; if iTween stopped short, the
+		// Arrival is checked on the world position truncated to 0.1 units; if iTween stopped short, the
 		// move is restarted from the current spot instead of firing the handler. moveHandler is
 		// cleared after firing, so each added handler runs once per completed move.
-		if ( Mathf.Floor( transform.localPosition.x * 10f ) == Mathf.Floor( moveTo.x * 10f ) &&
-		    Mathf.Floor( transform.localPosition.z * 10f ) == Mathf.Floor( moveTo.z * 10f )) {
+		if ( Mathf.Floor( transform.position.x * 10f ) == Mathf.Floor( moveTo.x * 10f ) &&
+		    Mathf.Floor( transform.position.z * 10f ) == Mathf.Floor( moveTo.z * 10f )) {
 			isMoving = false;
 			Run( false );
 			if ( moveHandler != null ) {

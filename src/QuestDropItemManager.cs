@@ -128,6 +128,10 @@ public class QuestDropItemManager
     {
         dropItems.Clear();
         coin = 0;
+        info.NormalDrop = 0;
+        info.SilverDrop = 0;
+        info.GoldDrop = 0;
+        info.Coin = 0;
     }
 
     /// <summary>

@@ -16,7 +16,12 @@ public class QuestEffectManager : MonoBehaviour
     /// The UI layer index is looked up once, and UI effects are played on this layer so the UI
     /// camera renders them.
     /// </summary>
-    private readonly int uiLayer = LayerMask.NameToLayer("UI");
+    private int uiLayer;
+
+    private void Awake()
+    {
+        uiLayer = LayerMask.NameToLayer("UI");
+    }
 
     /// <summary>
     /// This is a far-off position used to move objects out of every camera's view without
@@ -683,7 +688,7 @@ public class QuestEffectManager : MonoBehaviour
 
         // The effect is placed in world space without a parent, so it keeps playing even if the
         // panel it came from is destroyed.
-        GameObject ret = Play(path, null, target.transform.position, null, target.gameObject.layer);
+        GameObject ret = Play(path, null, target.transform.position, destroyHandler, target.gameObject.layer);
         ret.transform.rotation = target.transform.rotation;
         return ret;
     }

@@ -351,9 +351,9 @@ public class QuestEnemyActionCtrl
 	/// <param name="stateChangeFlags">パネルの状態変更フラグリスト.</param>
 	private void GetPanelEffectTarget(List<QuestPanel> panels, Peldaria.QuestEnemyAction action, out List<QuestPanel> targetPanels, out List<bool> stateChangeFlags)
 	{
-		// Jammer panels go into neither list. A flag is added only for a panel with no unit on it,
-		// while targetPanels also takes occupied panels for horizontal attacks. A panel that
-		// appears more than once is kept once in targetPanels.
+		// Jammer panels go into neither list. Each panel in targetPanels has its flag at the same
+		// index. Occupied panels are taken only for horizontal attacks, and their flag stays false.
+		// A panel that appears more than once is kept once.
 		targetPanels = new List<QuestPanel>();
 		stateChangeFlags = new List<bool>();
 
@@ -367,17 +367,23 @@ public class QuestEnemyActionCtrl
 				continue;
 			}
 
+			// 同じパネルは一度だけ扱う
+			if (targetPanels.Contains(panel))
+			{
+				continue;
+			}
+
 			var random = UnityEngine.Random.Range(0, 100);
 			// Range(0, 100) on ints yields 0 to 99, so a change_rate of 30 passes 30% of the time.
 			// A rate of 100 or more always passes, and 0 or less never does.
 			var flag = random < action.PanelEffect.change_rate;
 
 			// キャラクターがいないパネルから、状態を変更するパネルを抽出する
-			if (panel.OnUnit == null)
+			if (panel.OnUnit == null || action.target_type == Peldaria.AttackTargetType.horizontal)
 			{
 				// count_max caps the rolled changes. Once it is reached, later passing rolls still
 				// record false.
-				if (flag && systemWallCount < action.PanelEffect.count_max)
+				if (flag && panel.OnUnit == null && systemWallCount < action.PanelEffect.count_max)
 				{
 					systemWallCount += 1;
 					stateChangeFlags.Add(flag);
@@ -406,14 +412,15 @@ public class QuestEnemyActionCtrl
 		if (0 < action.PanelEffect.count_min && count < action.PanelEffect.count_min)
 		{
 			var effectCount = action.PanelEffect.count_min - count;
-			var trueCount = stateChangeFlags.Count(state => !state);
+			var panelList = targetPanels;
+			var trueCount = stateChangeFlags.Where((state, i) => !state && panelList[i].OnUnit == null).Count();
 
 			// 要素の内falseが効果の数以下なら全てtrueにする
 			if (trueCount <= effectCount)
 			{
 				for (int i = 0; i < stateChangeFlags.Count; i++)
 				{
-					stateChangeFlags[i] = true;
+					stateChangeFlags[i] = panelList[i].OnUnit == null;
 				}
 			}
 			else
@@ -423,9 +430,9 @@ public class QuestEnemyActionCtrl
 				{
 					var index = UnityEngine.Random.Range(0, stateChangeFlags.Count);
 					// Walks forward from a random index, wrapping to 0, until it reaches a false
-					// flag. This always ends because this branch only runs when more false flags
-					// remain than are needed.
-					while (stateChangeFlags[index])
+					// flag on a free panel. This always ends because this branch only runs when
+					// more such flags remain than are needed.
+					while (stateChangeFlags[index] || panelList[index].OnUnit != null)
 					{
 						index++;
 
@@ -482,9 +489,8 @@ public class QuestEnemyActionCtrl
 				break;
 
 			case Peldaria.AttackTargetType.area:
-				// Range(0, 3) on ints yields index 0, 1 or 2, so CharacterUnits must hold at least
-				// three units here.
-				var character = this.unitController.CharacterUnits [UnityEngine.Random.Range(0, 3)];
+				// Picks any of the remaining character units.
+				var character = this.unitController.CharacterUnits [UnityEngine.Random.Range(0, this.unitController.CharacterUnits.Count)];
 				targetCharacter.Add (character);
 
 				List<QuestPanel> areaPanels = QuestPanelUtil.GetAroundPanels (character.Panel, effectValue);

@@ -220,6 +220,9 @@ public class QuestEnemyUnitCtrl : MonoBehaviour {
 			var wave = this.enemiesAllWave [i];
 			foreach (var enemy in wave) {
 				var drop = dropData.FirstOrDefault(d=> d.enemy_m_id == enemy.Data.Master.id);
+				if (drop == null) {
+					continue;
+				}
 				dropData.Remove(drop);
 				IThumbnail item = null;
 				// Ids below AcceIdBorder are items and the rest are accessories; the same split is

@@ -73,6 +73,14 @@ public class QuestMapCameraController : MonoBehaviour {
 		return TransitionManager.Instance.MoveTo(gameObject, newPosition, transitionSec, callback);
 	}
 
+	void Update()
+	{
+		if (Input.touchCount == 0 && !Input.GetMouseButton(0) && !Input.GetMouseButton(1) && !Input.GetMouseButton(2))
+		{
+			dragStarted = false;
+		}
+	}
+
 	public void Drag(Vector2 delta)
 	{
 		Vector3 oldPosition = transform.localPosition;

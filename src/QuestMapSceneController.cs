@@ -71,6 +71,7 @@ public class QuestMapSceneController : BaseSceneController
             // offer screen.
             return;
         }
+        isRightToReceiveBonus = false;
         ApplicationCache.Instance.Set(QuestMapSceneController.OfferSceneParamKey, args as QuestMapSceneController.QuestMapOfferSceneParam);
         RequestQuestArea(asyncProcessObserver.FinishAsyncProcess);
     }

@@ -51,6 +51,8 @@ public class QuestMultiSceneCtrl : QuestSceneCtrl
     {
         // Runs before the scene changes: the room and player data are cached locally because the
         // new scene reads them back in OnAwake.
+        startApiCompleted = false;
+        downloadCompleted = false;
         var service = PhotonService.Instance;
         var players = service.PlayersInRoom.ToArray();
         var playerProps = players.CreatePlayerProperties();

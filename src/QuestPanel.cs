@@ -103,7 +103,7 @@ public class QuestPanel : MonoBehaviour
 	}
 	public int IndexValue
 	{
-		get { return this.index.x * QuestPanelCtrl.PanelMaxLengthX + this.index.y; }
+		get { return this.index.x * QuestPanelCtrl.PanelMaxLengthY + this.index.y; }
 	}
 	public bool IsTouched
 	{

@@ -352,8 +352,8 @@ public class QuestPanelCtrl : UnityEngine.MonoBehaviour {
                         }
                     }
                     targetIndex = maxIndex + 1;
-                } else if (PanelMaxLengthY < targetIndex) {
-                    var minIndex = 0;
+                } else if (PanelMaxLengthY <= targetIndex) {
+                    var minIndex = PanelMaxLengthY;
                     foreach(var index in indexes) {
                         if (index < minIndex) {
                             minIndex = index;

@@ -109,6 +109,7 @@ public class QuestScoreManager
 		useSkills = 0;
 		manaburstCount = 0;
 		abnormalStatusCount = 0;
+		maxPercent = 0;
 		totalDamaged = 0;
 		currentWave = 0;
 		WaveCount = 0;

@@ -77,9 +77,8 @@ public class QuestStartEffectManager
 
 		foreach (var data in effectDatas)
 		{
-			// Entries with one or no target are skipped and add no delay, so a boost affecting a
-			// single unit shows no effect.
-			if (data.Targets == null || data.Targets.Count <= 1)
+			// Entries with no target are skipped and add no delay.
+			if (data.Targets == null || data.Targets.Count <= 0)
 			{
 				continue;
 			}

@@ -676,6 +676,10 @@ public class QuestUnitCtrl : MonoBehaviour
 
 			if (0 <= hpDiff)
 			{
+				if (!isDead)
+				{
+					targetHpDiff = int.MaxValue;
+				}
 				isDead = true;
 				// ターゲットが倒せる選択肢を見つけた場合
 				if (minTurn >= e.Data.Turn && hpDiff < targetHpDiff)

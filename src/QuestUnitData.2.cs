@@ -252,14 +252,22 @@ public class QuestUnitData
 	}
 	
 	/// <summary>
-	/// Cuts only negative buffs by turn, clamped at 0; the value is kept even when turn reaches 0.
+	/// Cuts only negative buffs by turn, clamped at 0; the value is cleared when turn reaches 0.
 	/// </summary>
 	public void HealDebuff(int turn)
 	{
 		if(this.attackBuffStatus.value < 0)
+		{
 			this.attackBuffStatus.turn = Mathf.Max(0, this.attackBuffStatus.turn - turn);
+			if(this.attackBuffStatus.turn <= 0)
+				RefreshStatus(ref this.attackBuffStatus);
+		}
 		if(this.defenseBuffStatus.value < 0)
+		{
 			this.defenseBuffStatus.turn = Mathf.Max(0, this.defenseBuffStatus.turn - turn);
+			if(this.defenseBuffStatus.turn <= 0)
+				RefreshStatus(ref this.defenseBuffStatus);
+		}
 	}
 	
 	public void DecrementTurnToAbnormalStatus()

@@ -45,7 +45,7 @@ public partial class ScenarioSceneController : ModalSceneController
         // scene instance only.
         ApplicationCache.Instance.Remove(ScenarioCacheKey);
 
-        if (ScenarioLocalizer.IsInitialized)
+        if (!ScenarioLocalizer.IsInitialized)
         {
             ScenarioLocalizer.Init();
         }

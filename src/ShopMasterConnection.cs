@@ -11,8 +11,7 @@ public class ShopMasterConnection : MasterConnection<ShopMaster>
 	}
 	public IEnumerable<ShopMaster> GetByType(ShopType type)
 	{
-		// The enum is written by name, not number, so the shop_type column must compare with that
-		// text.
-		return Load("shop_type = " + type.ToString());
+		// The shop_type column holds the enum's number.
+		return Load("shop_type = " + (int)type);
 	}
 }

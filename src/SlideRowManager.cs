@@ -35,14 +35,15 @@ public class SlideRowManager
 	}
 
 	/// <summary>
-	/// The callback is cleared after it runs, so it fires once per slide.
+	/// The callback is cleared just before it runs, so it fires once per slide.
 	/// </summary>
 	private void OnFinishedSlide()
 	{
 		if(onFinishedSlide != null)
 		{
-			onFinishedSlide();
+			Action callback = onFinishedSlide;
 			onFinishedSlide = null;
+			callback();
 		}
 	}
 }

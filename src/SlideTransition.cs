@@ -240,8 +240,8 @@ public class SlideTransition : MonoBehaviour
         set
         {
             // Switching category clears the chosen sound event, since an event name belongs to one
-            // category; this call throws if category is still null.
-            if(!this.category.Equals(value.Name))
+            // category; a category that is still null counts as a different one.
+            if(!value.Name.Equals(this.category))
             {
                 this.soundEvent = string.Empty;
             }
@@ -354,9 +354,6 @@ public class SlideTransition : MonoBehaviour
 		}
 		
 		this.End();
-		// If End destroyed the component this flag is still set on the destroyed instance, which
-		// no longer updates.
-		isStart = false;
 	}
 	
 	void StartTransitionA(float distance)
@@ -477,6 +474,8 @@ public class SlideTransition : MonoBehaviour
 			nguiComponent.alpha = isTransitionToCurrent ? 1.0f : 0.0f;
 		}
 		
+		isStart = false;
+		
         // The code callback takes priority; the SendMessage target is used only when no callback
         // was given.
         if (endTransitionEvent != null)
@@ -492,10 +491,6 @@ public class SlideTransition : MonoBehaviour
 		{
 			// Only this component is destroyed, not the game object.
 			Destroy(this);
-		}
-		else
-		{
-			isStart = false;
 		}
 	}
 	

@@ -12,8 +12,8 @@ public class SoundBankEventMasterConnection : MasterConnection<SoundBankEventMas
     public SoundBankEventMaster GetByEventName(string eventName)
     {
         // Takes the first row matching the event name, or null when none matches; the name is
-        // concatenated into the condition as is, without quotes.
-        return this.Load("event_name = " + eventName).FirstOrDefault(master => true);
+        // concatenated into the condition as a quoted string.
+        return this.Load("event_name = '" + eventName + "'").FirstOrDefault(master => true);
     }
 
     public string GetBankNameByEventName(string eventName)

@@ -154,6 +154,7 @@ public class SpecialQuestStageView : MonoBehaviour
         }
         else
         {
+            remainTimeContainer.gameObject.SetActive(true);
             this.StartPeriodUpdateRoutine();
         }
 
@@ -244,7 +245,12 @@ public class SpecialQuestStageView : MonoBehaviour
     private void SlideRowsFrom(SlideTransition.TransitionDirection direction, System.Action callback)
     {
         // Only the last row gets the callback, since it starts last. With no rows the callback
-        // never fires and the mask stays open.
+        // fires at once.
+        if (this.rowViews.Count == 0)
+        {
+            if (callback != null) callback();
+            return;
+        }
         for (int i = 0; i < this.rowViews.Count; ++i)
         {
             bool isLastFire = (i == this.rowViews.Count - 1);
@@ -261,6 +267,11 @@ public class SpecialQuestStageView : MonoBehaviour
 
     private void SlideRowsTo(SlideTransition.TransitionDirection direction, System.Action callback)
     {
+        if (this.rowViews.Count == 0)
+        {
+            if (callback != null) callback();
+            return;
+        }
         for (int i = 0; i < this.rowViews.Count; ++i)
         {
             bool isLastFire = (i == this.rowViews.Count - 1);

@@ -24,6 +24,9 @@ public class TutorialHoleMarkerHelperFor3D : MonoBehaviour {
     }
 
     public void OnClickHole() {
+        if (linkTarget == null) {
+            return;
+        }
         linkTarget.OnClickHole();
     }
 

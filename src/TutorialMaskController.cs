@@ -303,9 +303,9 @@ public class TutorialMaskController : MonoBehaviour
         }
 
         descriptionParent.gameObject.SetActive(true);
-        // For example, Top with activeHeight 1280 gives y = 512. The offset is then added as is.
+        // For example, Top with activeHeight 1280 gives y = 512. The offset is a ratio of activeHeight.
         var targetPos = Vector3.up * UIPositionOffset[position] * (widget.root.activeHeight / 2f);
-        targetPos.y += offset;
+        targetPos.y += offset * widget.root.activeHeight;
         descriptionParent.transform.localPosition = targetPos;
     }
 

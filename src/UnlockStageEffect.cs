@@ -148,24 +148,27 @@ public class UnlockStageEffect : BaseUnlockedQuestEffect
     {
         List<StageButtonController> unlockedMultiButtons = this.view.StagesController.UnlockedMultiButtons;
 
-        // With no co-op unlocks the sequence ends here, so the area clear bonus and difficulty
-        // steps are skipped.
+        // With no co-op unlocks the area clear bonus is skipped and the sequence goes on to the
+        // difficulty or area step.
         if (unlockedMultiButtons == null || unlockedMultiButtons.Count <= 0)
         {
-            this.state.SetState(State.End);
+            this.state.SetState(this.unlockedQuest.IsDifficultyUnlocked || !this.unlockedQuest.IsAreaUnlocked ? State.UnlockDifficulty : State.UnlockArea);
             return;
         }
 
+        int remainingToasts = unlockedMultiButtons.Count;
         for (int i = 0; i < unlockedMultiButtons.Count; ++i)
         {
-            // Every button's toast moves to MissionAreaClear, so with two or more co-op unlocks
-            // that state is entered more than once.
+            // MissionAreaClear is entered once, after every button's toast has closed.
             StartStageUnlockEffect(unlockedMultiButtons[i], () =>
             {
                 // 協力募集教習所が開放されました！
                 var toast = Toast.Open(Peldaria.Localizer.Translate(Jalvezo.Common.DictionaryKeys.QuestPrior.MultiRelease), () =>
                 {
-                    this.state.SetState(State.MissionAreaClear);
+                    if (--remainingToasts == 0)
+                    {
+                        this.state.SetState(State.MissionAreaClear);
+                    }
                 });
             });
         }

@@ -148,7 +148,7 @@ namespace WSNet
 						addedRoomNames.RemoveAt(0);
 					}
 				} else {
-					merged[roomName] = prevRooms[roomName];
+					merged[roomName] = nowRooms[roomName];
 				}
 			}
 			// New rooms left after all vanished slots are filled go at the end.

@@ -49,10 +49,10 @@ public class WrappedMaterial : MonoBehaviour
         if (isShared)
         {
             // 共有マテリアルはUnityが管理するためDestroyしない
+            return;
         }
 
-        // Clears the texture reference even on shared materials, which also affects every other
-        // user of that material.
+        // Clears the texture reference on a material that this component alone uses.
         wrapped.mainTexture = null;
 
         // 管理外のマテリアルはマニュアルでDestroyしていく必要がある

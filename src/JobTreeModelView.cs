@@ -80,8 +80,12 @@ public class JobTreeModelView : MonoBehaviour
 
 	public void RepositionModel()
 	{
-		// Throws if the job's model has not been registered yet, and the value may be null while a
-		// reload is pending.
+		// Throws if the job's model has not been registered yet; a null value while a reload is
+		// pending is skipped.
+		if (modelsByJobId[jobId] == null)
+		{
+			return;
+		}
 		Jalvezo.Utils.Unity.AddChild(modelContainer.gameObject, modelsByJobId[jobId]);
 	}
 

@@ -56,7 +56,7 @@ public class QuestFirstTutorialStateActionss : QuestTutorialStateActions
 		 puzzleController.UICtrl.EnableForceAttack();
 		
 		var character = puzzleController.UnitCtrl.GetCurrentTurnCharacter();
-		var panel = puzzleController.PanelCtrl.GetPanelFromIndex(QuestPanelCtrl.PanelMaxLengthX * 2 + 3);
+		var panel = puzzleController.PanelCtrl.GetPanelFromIndex(QuestPanelCtrl.PanelMaxLengthY * 2 + 3);
 		// All four pages use rects computed inside this delayed callback.
 		TimeManager.Instance.Add(DelayOfAfterRotation,() =>
 		{

@@ -48,8 +48,8 @@ namespace Jalvezo.Common
         {
             switch (this.format)
             {
-                case ResourceFormat.Local:
-                    // Only Local format needs a bundle name to fetch ahead; Request and any other
+                case ResourceFormat.Bundle:
+                    // Only Bundle format needs a bundle name to fetch ahead; Request and any other
                     // format report no files.
                     return new List<string>() { BundlePathTool.GetTextureAssetBundleName(TextureFileSystem.GetAccessoryTexturePath(ResourceFormat.Local, accessoryId)) };
                 case ResourceFormat.Request:

@@ -48,8 +48,8 @@ namespace Jalvezo.Common
         {
             switch (this.format)
             {
-                case ResourceFormat.Local:
-                    // Local format is the only case that lists a bundle to download; every other
+                case ResourceFormat.Bundle:
+                    // Bundle format is the only case that lists a bundle to download; every other
                     // format returns an empty list.
                     return new List<string>() { BundlePathTool.GetTextureAssetBundleName(TextureFileSystem.GetBackgroundTexturePath(ResourceFormat.Local, fileName)) };
                 case ResourceFormat.Request:

@@ -89,7 +89,7 @@ namespace Jalvezo.Common
         public List<string> GetDownloadFiles()
         {
             // Download files come from the model info for every format, unlike the texture items
-            // that return none outside Local.
+            // that return none outside Bundle.
             return CharacterFileSystem.GetBundlePaths(info);
         }
 

@@ -46,7 +46,7 @@ namespace Jalvezo.ModelManage
 					foreach (var eventInfo in state.eventInfos)
 					{
 						if (eventInfo.type == MotionEventType.Effect && eventInfo.eventObject != null
-							&& !string.IsNullOrEmpty(eventInfo.eventObject.filepath))
+							&& !string.IsNullOrEmpty(eventInfo.eventObject.filepath) && !EffectPaths.Contains(eventInfo.eventObject.filepath))
 							EffectPaths.Add(eventInfo.eventObject.filepath);
 					}
 				}

@@ -97,8 +97,8 @@ public class CharacterDetailSceneController : ModalSceneController
 		CharacterModelMaster masterModel;
 		using (var masterConnection = new CharacterModelMasterConnection())
 		{
-			// The model master is looked up by the character id, not by model_id.
-			masterModel = masterConnection.GetById(param.Character.id);
+			// The model master is looked up by model_id.
+			masterModel = masterConnection.GetById(param.Character.model_id);
 		}
 
 		var charaModelInfo = new CharacterModelInfo(masterModel.gender, param.Character.model_id, param.Job.JobModel.job_m_id, param.PreRegistration);
@@ -146,7 +146,7 @@ public class CharacterDetailSceneController : ModalSceneController
 		Jackpot.ApplicationCache.Instance.Remove(ParamCacheKey);
 		
 		viewModel = new CharacterDetailViewModel();
-		command = new CharacterDetailCommand(viewModel, param.DetailType == DetailType.Gacha, param.LuckUpValue, param.GetMedalValue, param.Character.id);
+		command = new CharacterDetailCommand(viewModel, param.DetailType == DetailType.Gacha, param.LuckUpValue, param.GetMedalValue, param.Character.model_id);
 		
 		controller.Init(viewModel);
 		view.Init(command);

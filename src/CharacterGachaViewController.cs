@@ -307,8 +307,8 @@ public class CharacterGachaViewController : MonoBehaviour {
             // ※再登場する可能性のある業は、その時のアニメーション状態を保つ必要があるので、明示的に破棄
             var beforeCharacter = sceneController.ViewModel.ActiveFeatureCharacters[oldIndex];
             var beforeCharacterModelInfo = new CharacterModelInfo(
-                sceneController.ViewModel.GenderMap[beforeCharacter.master.id],
-                beforeCharacter.master.id,
+                sceneController.ViewModel.GenderMap[beforeCharacter.master.model_id],
+                beforeCharacter.master.model_id,
                 beforeCharacter.job_m.id,
                 false);
             // Given back to the pool rather than destroyed, so a character shown again keeps its
@@ -322,8 +322,8 @@ public class CharacterGachaViewController : MonoBehaviour {
         // 新キャラのモデルを登場させる
         var afterCharacter = sceneController.ViewModel.ActiveFeatureCharacters[newIndex];
         var afterCharacterModelInfo = new CharacterModelInfo(
-            sceneController.ViewModel.GenderMap[afterCharacter.master.id],
-            afterCharacter.master.id,
+            sceneController.ViewModel.GenderMap[afterCharacter.master.model_id],
+            afterCharacter.master.model_id,
             afterCharacter.job_m.id,
             false);
         var obj = CharacterModelPoolManager.Instance.MoveModel(afterCharacterModelInfo,

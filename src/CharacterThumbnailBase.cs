@@ -124,7 +124,7 @@ public class CharacterThumbnailBase: MonoBehaviour {
 		this.preRegistration = preRegistration;
 
 		using (var connection = new CharacterModelMasterConnection()) {
-			Init (connection.GetById(characterMaster.id), job.JobModel, preRegistration);
+			Init (connection.GetById(characterMaster.model_id), job.JobModel, preRegistration);
 		}
 	}
 
@@ -135,7 +135,7 @@ public class CharacterThumbnailBase: MonoBehaviour {
 
 		using (var characterConnection = new CharacterModelMasterConnection())
 		using (var jobConnection = new JobModelMasterConnection()) {
-			Init (characterConnection.GetById(characterMaster.id), jobConnection.GetById(jobMaster.id), preRegistration);
+			Init (characterConnection.GetById(characterMaster.model_id), jobConnection.GetById(jobMaster.id), preRegistration);
 		}
 	}
 

@@ -35,9 +35,9 @@ public class MultiLobbyThumbnailController : CharacterThumbnailController {
 
 		// Both master connections are disposed before the view is built. Only the loaded model
 		// objects are used afterwards.
-		using ( var connection = new CharacterModelMasterConnection() ) {
+		using ( var connection = new CharacterMasterConnection() ) {
 			using ( var jobConnection = new JobModelMasterConnection() ) {
-				character = connection.GetById( characterId );
+				character = connection.GetById( characterId ).CharacterModel;
 				job = jobConnection.GetById( jobId );
 			}
 		}

@@ -194,12 +194,12 @@ public class PowerupSceneController : ModalSceneController
         using (var connection = new CharacterModelMasterConnection())
         {
             // The connection is disposed once the master record is read.
-            charaMaster = connection.GetById(this.sceneParam.Chara.character_m_id);
+            charaMaster = connection.GetById(this.sceneParam.Chara.master.model_id);
         }
 
         var modelInfo = new CharacterModelInfo(
                 charaMaster.gender, 
-                this.sceneParam.Chara.character_m_id, 
+                this.sceneParam.Chara.master.model_id, 
                 this.sceneParam.Job.JobModel.job_m_id, 
                 this.sceneParam.Chara.pre_registration);
 

@@ -109,9 +109,9 @@ public class SimpleCharacterThumbnailController : CharacterThumbnailBase
     JobModelMaster jobMaster;
 
     // Both connections are disposed once the two lookups finish, before the results are used.
-    using ( CharacterModelMasterConnection characterConnection = new CharacterModelMasterConnection() ) {
+    using ( CharacterMasterConnection characterConnection = new CharacterMasterConnection() ) {
       using ( JobModelMasterConnection jobConnection = new JobModelMasterConnection() ) {
-        characterMaster = characterConnection.GetById( characterId );
+        characterMaster = characterConnection.GetById( characterId ).CharacterModel;
         jobMaster = jobConnection.GetById( jobId );
       }
     }

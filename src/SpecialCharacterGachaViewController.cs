@@ -379,8 +379,8 @@ public class SpecialCharacterGachaViewController : MonoBehaviour
             // pooled under that character's key.
             var character = sceneController.ViewModel.ActiveFeatureCharacters[oldIndex];
             var characterModelInfo = new CharacterModelInfo(
-                sceneController.ViewModel.GenderMap[character.master.id],
-                character.master.id,
+                sceneController.ViewModel.GenderMap[character.master.model_id],
+                character.master.model_id,
                 character.job_m.id
             );
             CharacterModelPoolManager.Instance.AddModel(characterModelInfo, CategoryEnum.Gacha, characterContainer.transform.GetChild(0).gameObject);
@@ -389,8 +389,8 @@ public class SpecialCharacterGachaViewController : MonoBehaviour
         //プール内の新モデルをバインド、演出の適用
         var featureCharacter = sceneController.ViewModel.ActiveFeatureCharacters[newIndex];
         var featureCharacterModelInfo = new CharacterModelInfo(
-            sceneController.ViewModel.GenderMap[featureCharacter.master.id],
-            featureCharacter.master.id,
+            sceneController.ViewModel.GenderMap[featureCharacter.master.model_id],
+            featureCharacter.master.model_id,
             featureCharacter.job_m.id
         );
         // Takes the new model from the pool, parents it under the container, and passes the "3D"

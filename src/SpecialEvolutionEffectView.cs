@@ -123,8 +123,8 @@ public class SpecialEvolutionEffectView : MonoBehaviour
 
 	private CharacterModelMaster LoadCharaModelMaster(int charaMasterId)
 	{
-		using (var connection = new CharacterModelMasterConnection()) {
-			return connection.GetById(charaMasterId);
+		using (var connection = new CharacterMasterConnection()) {
+			return connection.GetById(charaMasterId).CharacterModel;
 		}
 	}
 

@@ -101,6 +101,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFingerHeldFromTheSummoningIntoTheTenDrawsListDoesNotSkipTheList()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                Boot(server);
+                Gacha(GachaSelectSceneController.Target.Character, SceneName.CharacterGacha);
+                GameRun.Tap("viewController.OnClickCharacterMultipleGacha");
+                GameRun.Tap("StoneUseConfirmPopup(Clone).OnClickYes");
+                GameRun.Until(() => GameObject.Find(SceneName.CharacterGachaMultipleEffect) != null && !FadeManager.Instance.IsFade);
+                var effect = UnityEngine.Object.FindObjectOfType<CharacterGachaMultipleEffectSceneController>();
+
+                // The finger goes down on the summoning, which it ends, and stays down as the list comes in: the list plays on.
+                EngineHost.Press(new Vector3(320, 568, 0));
+                GameRun.Until(() => UnityEngine.Object.FindObjectsOfType<CharacterGachaMultipleResultListItemController>().Length == 10);
+                EngineHost.Run(10);
+                Assert.False(effect.Ended);
+                EngineHost.Release();
+                GameRun.Until(() => { GameRun.Tap(SceneName.CharacterGachaMultipleEffect); return effect.Ended; });
+            }
+        }
+
+        [Fact]
         public void WithTooFewStonesTheDrawOffersTheStoneShopAndDrawsNothing()
         {
             using (var server = GameRun.StartServer())

@@ -110,6 +110,22 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void ANewlyClearedStageThatAlsoOpensHardPlaysTheStageUnlockAndThenTheDifficultyUnlock()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                BootToMap(server, a =>
+                {
+                    a.Results.Add(new gameserver::GameServer.StageResult { AreaId = 1, StageId = 1, Difficulty = 1 });
+                    QuestMapEffectManager.Instance.Update(null, 2, true);   // as the result of a first clear that also opens hard saves it
+                });
+                GameRun.Until(() => !QuestMapEffectManager.Instance.IsNormalStageUnlocked);
+                GameRun.Until(() => UnityEngine.Object.FindObjectOfType<DifficultyRelease>() != null);   // its toast, after the stage's
+                GameRun.Until(() => !QuestMapEffectManager.Instance.IsDifficultyUnlocked);
+            }
+        }
+
         // The quest map reloaded (the footer's quest button) after the server's account got its progress.
         static gameserver::GameServer.Account BootToMap(gameserver::GameServer.Server server, Action<gameserver::GameServer.Account> progress)
         {

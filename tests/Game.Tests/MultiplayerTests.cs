@@ -129,6 +129,21 @@ namespace Game.Tests
             GameRun.Until(() => PhotonNetwork.GetRoomList().Any(r => r.name == room && r.playerCount == 1));
         }
 
+        [Fact]
+        public void TheLobbysListFollowsAListedRoomsPlayerCount()
+        {
+            LoggedIn();
+            string room = FriendsRoom(4321, 4).CurrentGame.name;
+            GotoLobby();
+            GameRun.Until(() => PhotonNetwork.GetRoomList().Any(r => r.name == room && r.playerCount == 1));
+
+            // A second device joins the listed room; the lobby's later polls list it with both players.
+            var second = FriendInTheLobby();
+            second.OpJoinRoom(room);
+            GameRun.Until(() => second.State == PeerState.Joined);
+            GameRun.Until(() => PhotonNetwork.GetRoomList().Any(r => r.name == room && r.playerCount == 2));
+        }
+
         /// <summary>
         /// The host recruits from stage 1, the friend's device finds the room by its code in its lobby and
         /// joins it ready, the host starts, and the friend's device reports its scene and start; returns the friend.

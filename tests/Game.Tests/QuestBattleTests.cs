@@ -215,6 +215,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADebuffHealedForAllItsTurnsStopsLoweringTheRate()
+        {
+            var data = new QuestUnitData();
+            data.DefenseBuffStatus = new QuestUnitStatus(-0.2f, 2);
+            data.HealDebuff(3);
+            Assert.False(data.IsDebuff);
+            Assert.Equal(0f, data.DefenseRate, 3);
+        }
+
+        [Fact]
         public void AnAbnormalStateEndsAfterItsTurnsAndSaysSoOnce()
         {
             var data = new QuestUnitData();

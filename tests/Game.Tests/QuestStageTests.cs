@@ -70,6 +70,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEnemysNearAttackLungesAtTheParty()
+        {
+            using (var server = GameRun.StartServer())
+            {
+                AcceptThePolicyOnTheTitle();
+                GameRun.Until(() => (puzzle = UnityEngine.Object.FindObjectOfType<QuestPuzzleCtrl>()) != null && QuestTutorialMaskController.IsVisibleMask, 60);
+                var enemies = puzzle.EnemyCtrl.Enemies.ToList();
+                var characters = puzzle.UnitCtrl.CharacterUnits;
+
+                // Wave 1: two red panels and force attack; on the enemy's turn the survivor's near attack runs up to a character.
+                Pages(1); Finger(true, 1, 4, 1, 3, 2, 3); Lift(); Pages(3);
+                GameRun.Tap("forceAttackButton.OnClickButton");
+                Pages(2);
+                GameRun.Until(() => enemies.Any(e => characters.Any(c => Vector3.Distance(e.transform.position, c.transform.position) < 3f)), 30);
+            }
+        }
+
+        [Fact]
         public void AFreshDevicePlaysTheFirstTutorialQuestByHandToHome()
         {
             using (var server = GameRun.StartServer())

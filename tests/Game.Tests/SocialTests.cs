@@ -334,6 +334,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheChatLeftAndClosedOpensTheDirectChatAgainFromTheFriendsProfile()
+        {
+            using (var server = LogIn())
+            {
+                Me(server).Friends.Add(Alda);
+                server.State.Person(Alda).Friends.Add(User.Instance.PersonId);
+                SceneManager.OpenModalScene(SceneName.Profile, ProfileSceneController.CreateParams(Alda, ProfileSceneController.WhereOpenedProfile.FriendList));
+                GameRun.Until(() => GameObject.Find("playerName") != null && Label("playerName") == "Alda");
+                GameRun.Tap("profileView.OnClickButtonLower");
+                GameRun.Until(() => Find<DirectChatViewController>() != null && Find<DirectChatViewController>().IsTalking);
+                // The back leaves the talk, the next one closes the chat; the profile's button opens it again.
+                GameRun.Tap("ChatView(Clone).OnClickEscape");
+                GameRun.Tap("ChatView(Clone).OnClickEscape");
+                GameRun.Until(() => GameObject.Find("ChatView(Clone)") == null);
+                GameRun.Tap("profileView.OnClickButtonLower");
+                GameRun.Until(() => Find<DirectChatViewController>() != null && Find<DirectChatViewController>().IsTalking);
+            }
+        }
+
+        [Fact]
         public void ChatCustomizeCountsAChosenWordAndKeepsIt()
         {
             using (var server = LogIn())

@@ -180,8 +180,8 @@ public class QuestFirstTutorialController : QuestTutorialController
 				break;
 
 			case QuestTutorialState.Wave1Chain3:
-				// Damage comes from the first enemy's base HP, not from the rolled attack. With HP
-				// 300, "/3" gives 100, and integer division drops any remainder.
+				// Damage comes from the first enemy's base HP, not from the rolled attack: three
+				// times it, so this chain ends the wave before the next player turn.
 				EnqueueDamageToEnemy (puzzleController.EnemyCtrl.Enemies[0].Data.Master.hp*3, attackNumber);
 				break;
 

@@ -1,283 +1,460 @@
-using System.Collections.Generic;
-using System.Linq;
-
-using Peldaria;
-
 using UnityEngine;
 
-/// <summary>
-/// Runtime battle state for one enemy. HP, turn countdown and stun sit on top of the master data,
-/// with actions grouped by trigger.
-/// </summary>
-public class QuestEnemyData : QuestUnitData
-{
-    private int turn = 1;
-
-    private int currentHP;
-    private bool isStun;
-
-    /// <summary>
-    /// Copies the master action list twice. RestActions and ActionList are separate lists, so
-    /// removing items from one leaves the other intact.
-    /// </summary>
-    public QuestEnemyData(QuestEnemyMaster master)
-    {
-        this.Master = master;
-
-        using (var cnn = new QuestEnemyModelMasterConnection())
-        {
-            this.ModelMaster = cnn.GetById(this.Master.model_id);
-        }
-
-        this.CurrentHP = master.hp;
-        this.turn = master.turn;
-
-        // The trigger lists below are built from RestActions as it is at construction. Later edits
-        // to RestActions do not rebuild them.
-        this.RestActions = new List<QuestEnemyAction>(master.actions);
-        this.ActionList = new List<QuestEnemyAction>(this.RestActions);
-
-        // Only the first preemptive and the first encounter action are kept. Any extra ones in the
-        // master are ignored.
-        this.PreemptiveAction = this.RestActions.FirstOrDefault(action => action.trigger == QuestEnemyAttackTrigger.preemptive);
-        this.EncountAction = this.RestActions.FirstOrDefault(action => action.trigger == QuestEnemyAttackTrigger.at_encounted);
-
-        var actionAtHpLow = this.RestActions.Where(action => action.trigger == QuestEnemyAttackTrigger.at_hp_low);
-        if (actionAtHpLow != null)
-        {
-            // Where never returns null, so this list is always set, and may be empty. It is sorted
-            // by highest threshold first.
-            this.AtHpLowAction = actionAtHpLow.OrderByDescending(a => a.trigger_value).ToList();
-        }
-
-        var actionInHpLow = this.RestActions.Where(action => action.trigger == QuestEnemyAttackTrigger.in_hp_low);
-        if (actionInHpLow != null)
-        {
-            // Always set, and possibly empty. It is sorted by lowest threshold first, the reverse
-            // of AtHpLowAction.
-            this.InHpLowAction = actionInHpLow.OrderBy(a => a.trigger_value).ToList();
-        }
-
-        this.DefaultAction = this.RestActions.Where(action => action.trigger == QuestEnemyAttackTrigger.always).ToList();
-        this.DeathAction = this.RestActions.FirstOrDefault(action => action.trigger == QuestEnemyAttackTrigger.at_death);
-    }
-
-    public int CurrentHP
-    {
-        get
-        {
-            return this.currentHP;
-        }
-        set
-        {
-            // Clamped from above to the master max HP only. Values of zero or below pass through
-            // unchanged.
-            this.currentHP = value >= this.Master.hp ? this.Master.hp : value;
-        }
-    }
-
-    public int Turn
-    {
-        get
-        {
-            return this.turn;
-        }
-
-        set
-        {
-            // Setting the turn to zero or below also ends an active stun. The handler is raised
-            // only when the stun was actually on.
-            this.turn = value;
-
-            // 解除条件としてターン経過を持っているので、経過したら処理
-            if (this.turn <= 0 && this.isStun)
-            {
-                this.isStun = false;
-                if (this.ChangeStunStatusHandler != null)
-                {
-                    this.ChangeStunStatusHandler(false);
-                }
-            }
-        }
-    }
-
-    public QuestEnemyMaster Master { get; private set; }
-
-    public List<QuestEnemyAction> RestActions { get; set; }
-
-    public QuestEnemyModelMaster ModelMaster { get; private set; }
-
-    public QuestEnemyAction PreemptiveAction { get; set; }
-
-    public QuestEnemyAction EncountAction { get; set; }
-
-    public List<QuestEnemyAction> AtHpLowAction { get; set; }
-
-    public List<QuestEnemyAction> InHpLowAction { get; set; }
-
-    public List<QuestEnemyAction> DefaultAction { get; set; }
-
-    public QuestEnemyAction DeathAction { get; set; }
-
-    // スタン
-    public override bool IsStun
-    {
-        get
-        {
-            return this.isStun;
-        }
-    }
-
-    public List<QuestEnemyAction> ActionList { get; private set; }
-
-    /// <summary>
-    /// Has no effect while already stunned, so repeated stuns neither extend the turn count nor
-    /// fire the handler again. The handler fires before the state flips to true.
-    /// </summary>
-    protected override void SetStun(int turn)
-    {
-        if (!this.isStun)
-        {
-            if (this.ChangeStunStatusHandler != null)
-            {
-                this.ChangeStunStatusHandler(true);
-            }
-
-            this.stunStatus.turn = turn;
-            this.isStun = true;
-        }
-    }
-
-    protected override void DecrementStunTurn()
-    {
-        this.DecrementTurnStatus(ref this.stunStatus);
-    }
-}
+using System;
 
 /// <summary>
-/// Picks the HP bar colour from which of the three attack types an enemy is weak to.
+/// Per-unit battle state: passive rates plus turn-counted buffs and the poison, seal and stun
+/// abnormal states, with handlers raised when they start or end.
 /// </summary>
-internal class QuestEnemyWeakStatus
+public class QuestUnitData
 {
-    private static readonly Color WeakAttackerColor = new Color(1f, 0f, 0f);
-    private static readonly Color WeakWizardColor = new Color(0.8f, 0.2f, 1f);
-    private static readonly Color WeakShooterColor = new Color(0f, 1f, 0.2f);
-    private static readonly Color WeakAttackerAndShooterColor = new Color(1f, 1f, 0f);
-    private static readonly Color WeakWizardAndAttackerColor = new Color(1f, 0.2f, 0.8f);
-    private static readonly Color WeakShooterAndWizardColor = new Color(0f, 0.6f, 1f);
-    private static readonly Color NoneWeakColor = new Color(1f, 1f, 1f);
+	protected float passiveAttackRate = 0.0f;
+	
+	private float passiveDefenseRate = 0.0f;
+	
+	private QuestUnitStatus poisonStatus = new QuestUnitStatus(0, 0);
+	
+	private QuestUnitStatus sealStatus = new QuestUnitStatus(0, 0);
+	
+	protected QuestUnitStatus stunStatus = new QuestUnitStatus(0, 0);
+	
+	private QuestUnitStatus attackBuffStatus = new QuestUnitStatus(0, 0);
+	
+	private QuestUnitStatus defenseBuffStatus = new QuestUnitStatus(0, 0);
+	
+	private QuestUnitStatus chainUpStatus = new QuestUnitStatus(0, 0);
+	
+	private QuestUnitStatus protectAbnormalStatus = new QuestUnitStatus(0, 0);
+	
+	private QuestUnitStatus hpRegenerationStatus = new QuestUnitStatus(0, 0);
+	
+	/// <summary>
+	/// Shared by every unit, so all probability rolls draw from one sequence; SetRandomSeed must
+	/// run before any Decision or protection roll.
+	/// </summary>
+	private static System.Random autoSkillRandom;
+	
+	public QuestUnitData() {}
+	
+	/// <summary>
+	/// Using the same seed on each side replays the same sequence of rolls.
+	/// </summary>
+	public static void SetRandomSeed(int seed)
+	{
+		QuestUnitData.autoSkillRandom = new System.Random(seed);
+	}
+	
+	public QuestUnitStatus PoisonStatus {
+		get {
+			return this.poisonStatus;
+		}
+	}
+	
+	public QuestUnitStatus SealStatus {
+		get {
+			return this.sealStatus;
+		}
+	}
+	
+	public QuestUnitStatus StunStatus {
+		get {
+			return this.stunStatus;
+		}
+	}
+	
+	public UnitPassiveEffectManager PassiveEffectManager { get; set; }
+	
+	public UnitCounterSkillManager CounterSkillManager { get; set; }
+	
+	public QuestUnitStatus AttackBuffStatus {
+		get {
+			return this.attackBuffStatus;
+		} set {
+			this.attackBuffStatus = value;
+		}
+	}
+	
+	public QuestUnitStatus DefenseBuffStatus {
+		get {
+			return this.defenseBuffStatus;
+		} set {
+			this.defenseBuffStatus = value;
+		}
+	}
+	
+	public QuestUnitStatus ChainUpStatus {
+		get {
+			return this.chainUpStatus;
+		} set {
+			this.chainUpStatus = value;
+		}
+	}
+	
+	public QuestUnitStatus ProtectAbnormalStatus {
+		get {
+			return this.protectAbnormalStatus;
+		} set {
+			this.protectAbnormalStatus = value;
+		}
+	}
+	
+	public QuestUnitStatus HpRegenerationStatus {
+		get {
+			return this.hpRegenerationStatus;
+		} set {
+			this.hpRegenerationStatus = value;
+		}
+	}
+	
+	public virtual float AttackRate {
+		get {
+			float baseRate = 100.0f;
+			// Multiplying by 100 and dividing back gives passive rate plus buff value; passive 0.2
+			// and buff 0.1 give 0.3.
+			return (this.passiveAttackRate * baseRate + this.attackBuffStatus.value * baseRate) / baseRate;
+		} set {
+			// The setter only changes the passive part; the buff part still comes from
+			// AttackBuffStatus.
+			this.passiveAttackRate = value;
+		}
+	}
+	
+	public int AttackFixedValue { get; set; }
+	
+	public float DefenseRate {
+		get {
+			float rate = 100.0f;
+			// Same sum as AttackRate: passive defense rate plus the defense buff value.
+			return (passiveDefenseRate * rate + defenseBuffStatus.value * rate) / rate;
+		} set {
+			this.passiveDefenseRate = value;
+		}
+	}
+	
+	public int DefenseFixedValue { get; set; }
+	
+	public float HpRate { get; set; }
+	
+	public int HpFixedValue { get; set; }
+	
+	public float FreezeRegistTime { get; set; }
+	
+	public int SkillCountBoost { get; set; }
+	
+	public int HealFixedValue { get; set; }
+	
+	public bool IsThrowProtectionStatus { get; set; }
+	
+	public Action<bool> ChangeAbnormalStatusHandler { get; set; }
+	
+	public Action<bool> ChangePoisonStatusHandler { get; set; }
+	
+	public Action<bool> ChangeStunStatusHandler { get; set; }
+	
+	public Action<bool> ChangeSealStatusHandler { get; set; }
+	
+	public Action ProtectAbnormalStatusHandler { get; set; }
+	
+	public bool IsPoison {
+		get {
+			return 0 < this.poisonStatus.turn;
+		}
+	}
+	
+	public virtual bool IsStun {
+		get {
+			return 0 < this.stunStatus.turn;
+		}
+	}
+	
+	public bool IsSeal {
+		get {
+			return 0 < this.sealStatus.turn;
+		}
+	}
+	
+	public bool IsAbnormal {
+		get {
+			return IsPoison || IsStun || IsSeal;
+		}
+	}
+	
+	/// <summary>
+	/// A negative buff value marks a debuff; a positive one is a buff.
+	/// </summary>
+	public bool IsDebuff {
+		get {
+			return this.attackBuffStatus.value < 0.0f || this.defenseBuffStatus.value < 0.0f;
+		}
+	}
+	
+	/// <summary>
+	/// Counts down every buff and abnormal state in one step; hpRegenerationStatus is not touched
+	/// here.
+	/// </summary>
+	public void DecrementTurnToAllStatus()
+	{
+		DecrementTurnStatus(ref this.attackBuffStatus);
+		DecrementTurnStatus(ref this.defenseBuffStatus);
+		DecrementTurnStatus(ref this.chainUpStatus);
+		DecrementTurnStatus(ref this.protectAbnormalStatus);
+		DecrementTurnToAbnormalStatus();
+	}
 
-    private QuestEnemyAttributeEfficient attacker;
-    private QuestEnemyAttributeEfficient wizard;
-    private QuestEnemyAttributeEfficient shooter;
-    private int weakCount;
+	/// <summary>
+	/// Runs after this unit acts: attack buff, chain up, stun and seal tick here, while the rest
+	/// tick at turn end.
+	/// </summary>
+	public void DecrementTurnOnActionEnd()
+	{
+		// Taken before decrementing so the handler fires only when the last abnormal state ends in
+		// this call.
+		bool isAbnormal = IsAbnormal;
+		
+		DecrementTurnStatus(ref attackBuffStatus);
+		DecrementTurnStatus(ref chainUpStatus);
+		DecrementStunTurn();
+		DecrementSealTurn();
+			
+		if(isAbnormal && !IsAbnormal && ChangeAbnormalStatusHandler != null)
+			ChangeAbnormalStatusHandler(false);
+	}
 
-    public QuestEnemyWeakStatus(QuestEnemyMaster enemy)
-    {
-        this.attacker = QuestEnemyAttributeEfficient.normal;
-        this.wizard = QuestEnemyAttributeEfficient.normal;
-        this.shooter = QuestEnemyAttributeEfficient.normal;
-        this.weakCount = 0;
-        this.BarColor = NoneWeakColor;
-
-        this.UpdateStatus(enemy);
-    }
-
-    public Color BarColor { get; private set; }
-
-    /// <summary>
-    /// Returns true only when at least one efficiency changed. The count and colour are recomputed
-    /// only in that case.
-    /// </summary>
-    public bool UpdateStatus(QuestEnemyMaster enemy)
-    {
-        var changed = false;
-
-        if (this.attacker != enemy.efficient_knight)
-        {
-            this.attacker = enemy.efficient_knight;
-            changed = true;
-        }
-
-        if (this.wizard != enemy.efficient_wizard)
-        {
-            this.wizard = enemy.efficient_wizard;
-            changed = true;
-        }
-
-        if (this.shooter != enemy.efficient_gunner)
-        {
-            this.shooter = enemy.efficient_gunner;
-            changed = true;
-        }
-
-        if (!changed)
-        {
-            return false;
-        }
-
-        this.weakCount = 0;
-        if (this.attacker == QuestEnemyAttributeEfficient.weak)
-        {
-            this.weakCount++;
-        }
-
-        if (this.wizard == QuestEnemyAttributeEfficient.weak)
-        {
-            this.weakCount++;
-        }
-
-        if (this.shooter == QuestEnemyAttributeEfficient.weak)
-        {
-            this.weakCount++;
-        }
-
-        this.UpdateColor();
-        return true;
-    }
-
-    private void UpdateColor()
-    {
-        var attackerWeak = this.attacker == QuestEnemyAttributeEfficient.weak;
-        var wizardWeak = this.wizard == QuestEnemyAttributeEfficient.weak;
-        var shooterWeak = this.shooter == QuestEnemyAttributeEfficient.weak;
-
-        // A count of 3 matches no case, so BarColor keeps whatever it was before.
-        switch (this.weakCount)
-        {
-            case 0:
-                this.BarColor = NoneWeakColor;
-                break;
-
-            case 1:
-                if (attackerWeak)
-                {
-                    this.BarColor = WeakAttackerColor;
-                }
-                else if (wizardWeak)
-                {
-                    this.BarColor = WeakWizardColor;
-                }
-                else if (shooterWeak)
-                {
-                    this.BarColor = WeakShooterColor;
-                }
-                break;
-
-            case 2:
-                if (attackerWeak && shooterWeak)
-                {
-                    this.BarColor = WeakAttackerAndShooterColor;
-                }
-                else if (wizardWeak && attackerWeak)
-                {
-                    this.BarColor = WeakWizardAndAttackerColor;
-                }
-                else if (shooterWeak && wizardWeak)
-                {
-                    this.BarColor = WeakShooterAndWizardColor;
-                }
-                break;
-        }
-    }
+	/// <summary>
+	/// Turn-end counterpart of DecrementTurnOnActionEnd, covering defense buff, abnormal
+	/// protection, regeneration and poison.
+	/// </summary>
+	public void DecrementTurnOnTurnEnd()
+	{
+		bool isAbnormal = IsAbnormal;
+		
+		DecrementTurnStatus(ref defenseBuffStatus);
+		DecrementTurnStatus(ref protectAbnormalStatus);
+		DecrementTurnStatus(ref hpRegenerationStatus);
+		DecrementPoisonTurn();
+		
+		if(isAbnormal && !IsAbnormal && ChangeAbnormalStatusHandler != null)
+			ChangeAbnormalStatusHandler(false);
+	}
+	
+	/// <summary>
+	/// Debuffs are cleared at once rather than counted down; abnormal states lose one turn.
+	/// </summary>
+	public void DecrementTurnToDebuffAndAbnormalStatus()
+	{
+		if(this.attackBuffStatus.value < 0)
+			RefreshStatus(ref this.attackBuffStatus);
+			
+		if(this.defenseBuffStatus.value < 0)
+			RefreshStatus(ref this.defenseBuffStatus);
+			
+		DecrementTurnToAbnormalStatus();
+	}
+	
+	/// <summary>
+	/// Cuts only negative buffs by turn, clamped at 0; the value is cleared when turn reaches 0.
+	/// </summary>
+	public void HealDebuff(int turn)
+	{
+		if(this.attackBuffStatus.value < 0)
+		{
+			this.attackBuffStatus.turn = Mathf.Max(0, this.attackBuffStatus.turn - turn);
+			if(this.attackBuffStatus.turn <= 0)
+				RefreshStatus(ref this.attackBuffStatus);
+		}
+		if(this.defenseBuffStatus.value < 0)
+		{
+			this.defenseBuffStatus.turn = Mathf.Max(0, this.defenseBuffStatus.turn - turn);
+			if(this.defenseBuffStatus.turn <= 0)
+				RefreshStatus(ref this.defenseBuffStatus);
+		}
+	}
+	
+	public void DecrementTurnToAbnormalStatus()
+	{
+		bool isAbnormal = IsAbnormal;
+		
+		DecrementSealTurn();
+		DecrementStunTurn();
+		DecrementPoisonTurn();
+			
+		if(isAbnormal && !IsAbnormal && ChangeAbnormalStatusHandler != null)
+			ChangeAbnormalStatusHandler(false);
+	}
+	
+	/// <summary>
+	/// Clears stun and always raises the stun handler with false, even if the unit was not stunned.
+	/// </summary>
+	public void RefreshStun()
+	{
+		RefreshStatus(ref stunStatus);
+		
+		if(ChangeStunStatusHandler != null)
+			ChangeStunStatusHandler(false);
+	}
+	
+	/// <summary>
+	/// Clears all three abnormal states and raises every handler with false, whether or not any
+	/// state was active.
+	/// </summary>
+	public void RefreshAbnormalStatus()
+	{
+		RefreshStatus(ref poisonStatus);
+		RefreshStatus(ref sealStatus);
+		RefreshStatus(ref stunStatus);
+		
+		if(ChangePoisonStatusHandler != null)
+			ChangePoisonStatusHandler(false);
+		if(ChangeStunStatusHandler != null)
+			ChangeStunStatusHandler(false);
+		if(ChangeSealStatusHandler != null)
+			ChangeSealStatusHandler(false);
+		if(ChangeAbnormalStatusHandler != null)
+			ChangeAbnormalStatusHandler(false);
+	}
+	
+	public bool IsProtectionAbnormal(QuestProbabiliityType type)
+	{
+		// Protection counts as success when Dicision returns 0 or more; the protect value is
+		// passed as a percent, so 0.25 becomes 25.
+		bool isProtection = 0 <= PassiveEffectManager.Dicision(type, autoSkillRandom.Next(100), (int) (this.protectAbnormalStatus.value * 100.0f));
+		
+		if(isProtection && ProtectAbnormalStatusHandler != null)
+			ProtectAbnormalStatusHandler();
+		
+		return isProtection;
+	}
+	
+	/// <summary>
+	/// The abnormal handler fires with true before the type is checked, even if the state is then
+	/// not set.
+	/// </summary>
+	public void SetAbnormalStatus(QuestProbabiliityType type, int turn = 0)
+	{
+		if(ChangeAbnormalStatusHandler != null)
+			ChangeAbnormalStatusHandler(true);
+		
+		switch(type)
+		{
+			case QuestProbabiliityType.Poison:
+			SetPosion(turn); break;
+			case QuestProbabiliityType.Stun:
+			SetStun(turn); break;
+			case QuestProbabiliityType.Seal:
+			SetSeal(turn); break;
+		}
+	}
+	
+	/// <summary>
+	/// Each call draws one number from 0 to 99 from the shared random.
+	/// </summary>
+	public int Decision(QuestProbabiliityType type)
+	{
+		return PassiveEffectManager.Dicision(type, autoSkillRandom.Next(100), 0);
+	}
+	
+	public bool DecisionInvoke(QuestProbabiliityType type)
+	{
+		return 0 <= PassiveEffectManager.Dicision(type, autoSkillRandom.Next(100), 0);
+	}
+	
+	public void CalculateChainToBuffs()
+	{
+		PassiveEffectManager.CalculateChainToBuffs();
+	}
+	
+	public int CalculateChainToHeal()
+	{
+		return PassiveEffectManager.CalculateChainToHeal();
+	}
+	
+	/// <summary>
+	/// The turn argument is ignored; poison always lasts the configured PoisonValidTurn.
+	/// </summary>
+	protected void SetPosion(int turn)
+	{
+		if(ChangePoisonStatusHandler != null)
+			ChangePoisonStatusHandler(true);
+		
+		this.poisonStatus.turn = QuestConstantManager.Instance.PoisonValidTurn;
+	}
+	
+	/// <summary>
+	/// Stun turns add to any remaining stun; a turn of 0 or less does nothing.
+	/// </summary>
+	protected virtual void SetStun(int turn)
+	{
+		if(0 < turn)
+		{
+			if(ChangeStunStatusHandler != null)
+				ChangeStunStatusHandler(true);
+		
+			this.stunStatus.turn += turn;
+		}
+	}
+	
+	/// <summary>
+	/// Seal replaces any remaining turns rather than adding; a turn of 0 or less does nothing.
+	/// </summary>
+	protected void SetSeal(int turn)
+	{
+		if(0 < turn)
+		{
+			if(ChangeSealStatusHandler != null)
+				ChangeSealStatusHandler(true);
+			
+			this.sealStatus.turn = turn;
+		}
+	}
+	
+	protected void DecrementPoisonTurn()
+	{
+		bool isAbnormal = IsPoison;
+		
+		DecrementTurnStatus(ref this.poisonStatus);
+		
+		if(isAbnormal && !IsPoison && ChangePoisonStatusHandler != null)
+			ChangePoisonStatusHandler(false);
+	}
+	
+	protected virtual void DecrementStunTurn()
+	{
+		bool isAbnormal = IsStun;
+		
+		DecrementTurnStatus(ref this.stunStatus);
+		
+		if(isAbnormal && !IsStun && ChangeStunStatusHandler != null)
+			ChangeStunStatusHandler(false);
+	}
+	
+	protected void DecrementSealTurn()
+	{
+		bool isAbnormal = IsSeal;
+		
+		DecrementTurnStatus(ref this.sealStatus);
+		
+		if(isAbnormal && !IsSeal && ChangeSealStatusHandler != null)
+			ChangeSealStatusHandler(false);
+	}
+	
+	/// <summary>
+	/// A status at 0 turns is left unchanged; reaching 0 also clears its value so rates stop
+	/// counting it.
+	/// </summary>
+	protected void DecrementTurnStatus(ref QuestUnitStatus status)
+	{
+		if(0 < status.turn)
+		{
+			status.turn--;
+			
+			if(status.turn <= 0)
+				status.value = 0.0f;
+		}
+	}
+	
+	private void RefreshStatus(ref QuestUnitStatus status)
+	{
+		status.turn = 0;
+		status.value = 0.0f;
+	}
 }

@@ -256,7 +256,7 @@ public class EnemyLoadContainer {
 
     /// <summary>
     /// アセット名から読み込み状況を更新
-    /// (Fontに使用) #527
+    /// (Fontに使用)
     /// </summary>
     /// <param name="assetName"></param>
     public void SetEffectLoadedByAssetName(string assetName) {
@@ -330,7 +330,7 @@ public class EnemyLoadContainer {
         }
         AttachMotions();
 
-        // エディタの時に置き換わってしまうシェーダ変数の補完を行う #248
+        // エディタの時に置き換わってしまうシェーダ変数の補完を行う
         Prefab.ResetShaderForEditor();
 
         // Reapplies the root layer to the whole tree, including the constant effect added above.

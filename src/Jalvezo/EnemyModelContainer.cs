@@ -13,7 +13,7 @@ public class EnemyModelContainer : MonoBehaviour {
         set { constantEffect = value; }
     }
 
-    // UNITYでは、プールされたObjectにDestroyがつくと例外になるので回避 #374
+    // UNITYでは、プールされたObjectにDestroyがつくと例外になるので回避
     void OnDestroy() {
         if (constantEffect != null && ResourceManager.IsPoolManaged(constantEffect)) {
             ResourceManager.Unspawn(constantEffect);

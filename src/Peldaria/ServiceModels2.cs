@@ -178,7 +178,7 @@ namespace Peldaria {
     /// Home-screen notice counts and flags, fetched together in one response.
     /// </summary>
     [Serializable]
-    public class PersonMyNotificationResponse : IDLiteBase, IPhotonSerializable { // #3190 : マイページ通知情報一括取得API
+    public class PersonMyNotificationResponse : IDLiteBase, IPhotonSerializable { // マイページ通知情報一括取得API
         public int challenge_point;
         public int new_request_count;
         public long? special_gacha_end_at;
@@ -266,7 +266,7 @@ namespace Peldaria {
     /// stack_id.
     /// </summary>
     [Serializable]
-    public class PersonPartyOthers : IDLiteBase, IPhotonSerializable { // #3217: 他のパーティリスト取得API
+    public class PersonPartyOthers : IDLiteBase, IPhotonSerializable { // 他のパーティリスト取得API
         public long stack_id;
         public int person_id;
         public List<PersonCharacter> characters;

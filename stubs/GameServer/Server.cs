@@ -37,7 +37,7 @@ namespace GameServer
             var db = ClientDb.Build();
             State = new GameState(db);
             EncryptedClientDb = ClientDb.Encrypt(db.FileBytes);
-            // The WSNet part lives in WsNet/WsNetEndpoints.cs when present.
+            // The WSNet part lives in WsNet/WsNetEndpoints.cs.
             Type ws = Array.Find(typeof(Server).Assembly.GetTypes(), t => t.Name == "WsNetEndpoints");
             wsNetHook = ws == null ? null : ws.GetMethod("TryHandle", new Type[] { typeof(HttpListenerContext) });
             // The HttpListener answers on an internal port; the public port's front passes it plain

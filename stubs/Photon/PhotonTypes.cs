@@ -376,7 +376,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
     internal static void Execute(PhotonView view, string methodName, object[] args, PhotonMessageInfo info)
     {
         if ((view == null || !InvokeOn(view.gameObject.GetComponents<UnityEngine.MonoBehaviour>(), methodName, args, info))
-            && !InvokeOn((UnityEngine.MonoBehaviour[])UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>(), methodName, args, info))
+            && !InvokeOn(UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>(), methodName, args, info))
         {
             Debug.LogError("no [PunRPC] method " + methodName);
         }

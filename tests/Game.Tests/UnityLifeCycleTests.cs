@@ -62,7 +62,7 @@ namespace Game.Tests
             EngineHost.Run(14);
             Assert.Equal(-1f, firedAt);
             EngineHost.Run(2);
-            Assert.InRange(firedAt, 0.5f - 0.001f, 0.5f + 1f / 30f + 0.001f); // TimeManager was kept (DontDestroyOnLoad)
+            Assert.InRange(firedAt, 0.5f - 0.001f, 0.5f + Time.FrameStep + 0.001f); // TimeManager was kept (DontDestroyOnLoad)
         }
 
         // A board object under the touch that counts the drags the handler delivers to it.

@@ -271,13 +271,13 @@ public class DeadCauseManager
         }
 
         //攻撃力を増加させるアクセサリがあるか
-        bool check = false;
+        bool hasAttackUpAccessory = false;
 
         //自動スキルで攻撃力増加があるか
-        bool check2 = false;
+        bool hasAttackUpAutoSkill = false;
 
         //アクションスキルで攻撃力増加があるか
-        bool check3 = false;
+        bool hasAttackUpActionSkill = false;
 
         //おすすめ人数
         int count = 0;
@@ -290,27 +290,27 @@ public class DeadCauseManager
                 //アクセサリ1で攻撃力増加
                 if (true == this.IsMatchTypeAttack(item.Data.Accessory.MasterData.EffectMaster.effect_type))
                 {
-                    check = true;
+                    hasAttackUpAccessory = true;
                 }
 
                 //アクセサリ2で攻撃力増加
                 else if ((null != item.Data.Accessory.MasterData.EffectMaster2)
                     && (true == this.IsMatchTypeAttack(item.Data.Accessory.MasterData.EffectMaster2.effect_type)))
                 {
-                    check = true;
+                    hasAttackUpAccessory = true;
                 }
             }
 
             //自動スキルで攻撃力増加がある
             if (true == this.IsMatchTypeAttack(item.Data.AutoSkill.EffectMaster.effect_type))
             {
-                check2 = true;
+                hasAttackUpAutoSkill = true;
             }
 
             //アクションスキルのオプション1で攻撃力増加がある
             if (item.Data.ActionSkill.Options[0].option == ActionOption.effect_attack_up)
             {
-                check3 = true;
+                hasAttackUpActionSkill = true;
             }
 
             //アクションスキルのオプション2で攻撃力増加がある
@@ -318,7 +318,7 @@ public class DeadCauseManager
             {
                 if (item.Data.ActionSkill.Options[1].option == ActionOption.effect_attack_up)
                 {
-                    check3 = true;
+                    hasAttackUpActionSkill = true;
                 }
             }
 
@@ -330,19 +330,19 @@ public class DeadCauseManager
         }
 
         //アクセサリ判定
-        if (false == check)
+        if (false == hasAttackUpAccessory)
         {
             this.reasons.Add(DictionaryKeys.QuestDeadReason.AttackUpAccessory);
         }
 
         //自動スキル判定
-        if (false == check2)
+        if (false == hasAttackUpAutoSkill)
         {
             this.reasons.Add(DictionaryKeys.QuestDeadReason.AttackUpAutoSkill);
         }
 
         //アクションスキル判定
-        if (false == check3)
+        if (false == hasAttackUpActionSkill)
         {
             this.reasons.Add(DictionaryKeys.QuestDeadReason.AttackUpActionSkill);
         }

@@ -409,22 +409,22 @@ public class DeadCauseManager
         }
 
         //HP増加系のアクセサリがあるかどうか
-        bool check = false;
+        bool hasHpUpAccessory = false;
 
         //防御増加系のアクセサリがあるかどうか
-        bool check2 = false;
+        bool hasDefenceUpAccessory = false;
 
         //自動スキルでHP増加系の効果があるかどうか
-        bool check3 = false;
+        bool hasHpUpAutoSkill = false;
 
         //自動スキルで防御増加系の効果があるかどうか
-        bool check4 = false;
+        bool hasDefenceUpAutoSkill = false;
 
         //アクションスキルで防御増加系の効果があるかどうか
-        bool check5 = false;
+        bool hasDefenceUpActionSkill = false;
 
         //アクションスキルで回復の効果があるかどうか
-        bool check6 = false;
+        bool hasHealActionSkill = false;
 
         foreach (QuestCharacterUnit item in units)
         {
@@ -433,11 +433,11 @@ public class DeadCauseManager
                 //アクセサリ1でHP・防御増加
                 if (true == this.IsMatchTypeHp(item.Data.Accessory.MasterData.EffectMaster.effect_type))
                 {
-                    check = true;
+                    hasHpUpAccessory = true;
                 }
                 else if (true == this.IsMatchTypeDefence(item.Data.Accessory.MasterData.EffectMaster.effect_type))
                 {
-                    check2 = true;
+                    hasDefenceUpAccessory = true;
                 }
 
                 //アクセサリ2でHP・防御増加
@@ -445,11 +445,11 @@ public class DeadCauseManager
                 {
                     if (true == this.IsMatchTypeHp(item.Data.Accessory.MasterData.EffectMaster2.effect_type))
                     {
-                        check = true;
+                        hasHpUpAccessory = true;
                     }
                     else if (true == this.IsMatchTypeDefence(item.Data.Accessory.MasterData.EffectMaster2.effect_type))
                     {
-                        check2 = true;
+                        hasDefenceUpAccessory = true;
                     }
                 }
             }
@@ -457,17 +457,17 @@ public class DeadCauseManager
             // As with accessories, an auto skill that raises HP is not also tested for defence.
             if (true == this.IsMatchTypeHp(item.Data.AutoSkill.EffectMaster.effect_type))
             {
-                check3 = true;
+                hasHpUpAutoSkill = true;
             }
             else if (true == this.IsMatchTypeDefence(item.Data.AutoSkill.EffectMaster.effect_type))
             {
-                check4 = true;
+                hasDefenceUpAutoSkill = true;
             }
 
             //アクションスキルのオプション1で防御増加
             if (item.Data.ActionSkill.Options[0].option == ActionOption.effect_defence_up)
             {
-                check5 = true;
+                hasDefenceUpActionSkill = true;
             }
 
             //アクションスキルのオプション2で防御増加
@@ -475,50 +475,50 @@ public class DeadCauseManager
             {
                 if (item.Data.ActionSkill.Options[1].option == ActionOption.effect_defence_up)
                 {
-                    check5 = true;
+                    hasDefenceUpActionSkill = true;
                 }
             }
             // Healing is tested separately from the defence option, so one option list can set
             // both flags.
             if (item.Data.ActionSkill.Options[0].option == ActionOption.heal_hp)
             {
-                check6 = true;
+                hasHealActionSkill = true;
             }
             else if (2 <= item.Data.ActionSkill.Options.Count)
             {
                 if (item.Data.ActionSkill.Options[1].option == ActionOption.heal_hp)
                 {
-                    check6 = true;
+                    hasHealActionSkill = true;
                 }
             }
         }
 
         //アクセサリ判定
-        if (false == check)
+        if (false == hasHpUpAccessory)
         {
             this.reasons.Add(DictionaryKeys.QuestDeadReason.HpUpAccessory);
         }
-        if (false == check2)
+        if (false == hasDefenceUpAccessory)
         {
             this.reasons.Add(DictionaryKeys.QuestDeadReason.DefUpAccessory);
         }
 
         //自動スキル判定
-        if (false == check3)
+        if (false == hasHpUpAutoSkill)
         {
             this.reasons.Add(DictionaryKeys.QuestDeadReason.HpUpAutoSkill);
         }
-        if (false == check4)
+        if (false == hasDefenceUpAutoSkill)
         {
             this.reasons.Add(DictionaryKeys.QuestDeadReason.DefUpAutoSkill);
         }
 
         //アクションスキル判定
-        if (false == check5)
+        if (false == hasDefenceUpActionSkill)
         {
             this.reasons.Add(DictionaryKeys.QuestDeadReason.DefUpActionSkill);
         }
-        if (false == check6)
+        if (false == hasHealActionSkill)
         {
             this.reasons.Add(DictionaryKeys.QuestDeadReason.HealActionSkill);
         }

@@ -88,14 +88,14 @@ public class QuestMultiRoom
 			enumerators.Add(player.GetCharacterEnumerator());
 		}
 
-		var chics = new List<Peldaria.MultiCharacter>();
+		var slotCharacters = new List<Peldaria.MultiCharacter>();
 		for (var i = 0; i < 4; i++) {
 			var mpEnumerator = enumerators[(i % enumerators.Count)];
 
-			Peldaria.MultiCharacter chic = (mpEnumerator.MoveNext()) ? mpEnumerator.Current : null;
-			chics.Add(chic);
+			Peldaria.MultiCharacter character = (mpEnumerator.MoveNext()) ? mpEnumerator.Current : null;
+			slotCharacters.Add(character);
 		}
-		return chics;
+		return slotCharacters;
     }
 
     private List<Peldaria.MultiCharacter> GetOwnerMainCharaOnly() {

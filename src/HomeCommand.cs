@@ -48,12 +48,12 @@ public class HomeCommand {
 	/// </summary>
 	public void GotoFriend() {
         //未読フレンド申請数を引数とする
-        FriendSceneController.FriendSceneParams fsarams = FriendSceneController.CreateParams (
+        FriendSceneController.FriendSceneParams friendSceneParams = FriendSceneController.CreateParams (
             unreadFriendRequestCount
         );
 
         // The friend scene receives the unread request count as its parameters.
-        SceneManager.GotoSceneWithMenuSetAsync(SceneName.Friend, fsarams);
+        SceneManager.GotoSceneWithMenuSetAsync(SceneName.Friend, friendSceneParams);
     }
 
 	/// <summary>

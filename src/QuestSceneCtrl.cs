@@ -560,15 +560,15 @@ public class QuestSceneCtrl : BaseSceneController
             );
 		}
 		this.enemies = new List<List<QuestEnemyUnit>>();
-		int count2 = 0; 
+		int groupCount = 0; 
 		foreach (var group in enemyGroups)
 		{
-			int gidx = count2++;
-			int count3 = 0;
+			int gidx = groupCount++;
+			int enemyCount = 0;
             this.enemies.Add(new List<QuestEnemyUnit>());
             foreach (var enemy in group.enemy_list)
             {
-				int eidx = count3++;
+				int eidx = enemyCount++;
 				// A null placeholder is added first so the slot exists when the load callback
 				// fills enemies[gidx][eidx] later.
 				this.enemies[gidx].Add(null);

@@ -173,12 +173,12 @@ namespace Jalvezo.Common
 			// Union compares key/value entries, so a key repeated with different values would make
 			// Add throw.
 			var src = hashtable1.Union (hashtable2);
-			var hashtable3 = new ExitGames.Client.Photon.Hashtable ();
+			var merged = new ExitGames.Client.Photon.Hashtable ();
 			foreach (var r in src)
 			{
-				hashtable3.Add (r.Key, r.Value);
+				merged.Add (r.Key, r.Value);
 			}
-			return hashtable3;
+			return merged;
 		}
 
 		private T GetValueOrDefault<T>(ExitGames.Client.Photon.Hashtable hashTable, string key)

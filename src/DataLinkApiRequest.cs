@@ -36,8 +36,8 @@ public static class DataLinkApiRequest
         request.SetHeader(XPlatform, AuthUtil.PlatformCode.ToString());
         request.ResponseHandler += (HTTPRequest sender, HTTPResponse response) =>
         {
-            var request2 = (PwSignatureRequest)sender;
-            var pwSignatureResponse = new PwSignatureResponse(response, request2.RequestId);
+            var signatureRequest = (PwSignatureRequest)sender;
+            var pwSignatureResponse = new PwSignatureResponse(response, signatureRequest.RequestId);
             if (pwSignatureResponse.IsFailure)
             {
                 // An error code with its own handler in onError is passed to that handler instead

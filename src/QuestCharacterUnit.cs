@@ -1040,13 +1040,13 @@ public class QuestCharacterUnit : MonoBehaviour, IUnit, IQuestUnit
 		
 	    float originy = cameraPosition.y;
 	    // Scale factor that stretches the camera-to-point ray down to the plane y=0. Example:
-	    // camera y=20 and origin y=14 give vdist=6 and siza=20/6, about 3.33.
-	    float siza = originy / vdist;
+	    // camera y=20 and origin y=14 give vdist=6 and scale=20/6, about 3.33.
+	    float scale = originy / vdist;
 
 	    Vector3 pos = new Vector3(
-	        cameraPosition.x + ( origin.x - cameraPosition.x ) * siza,
+	        cameraPosition.x + ( origin.x - cameraPosition.x ) * scale,
 	        0,
-	        cameraPosition.z + ( origin.z - cameraPosition.z ) * siza
+	        cameraPosition.z + ( origin.z - cameraPosition.z ) * scale
 	    );
 		
 		// Points outside the ±10 square on the ground are rejected so the drag cannot pull the

@@ -665,14 +665,14 @@ public class QuestPanelCtrl : UnityEngine.MonoBehaviour {
         // Fixed depth from the camera to the board plane. The world-space bounds below reject
         // touches that fall outside the board.
         position.z = 28.5f;
-        UnityEngine.Vector3 converPos2 = unitCamera.ScreenToWorldPoint(position);
-        if (6 < converPos2.x || -6 > converPos2.x) {
+        UnityEngine.Vector3 worldPosition = unitCamera.ScreenToWorldPoint(position);
+        if (6 < worldPosition.x || -6 > worldPosition.x) {
             return null;
         }
-        if (5.5f < converPos2.z || -5.5f > converPos2.z) {
+        if (5.5f < worldPosition.z || -5.5f > worldPosition.z) {
             return null;
         }
-        UnityEngine.Vector3 cameraToPosition = converPos2 - unitCamera.transform.position;
+        UnityEngine.Vector3 cameraToPosition = worldPosition - unitCamera.transform.position;
         float cameraToPositionLength = cameraToPosition.sqrMagnitude;
         foreach (var panel in panels) {
             if (panel == null) {

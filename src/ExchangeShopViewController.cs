@@ -197,7 +197,7 @@ public class ExchangeShopViewController : MonoBehaviour, ISwipeReceiver
         }
         // canTransition stays false while the list popup is open, so arrows, swipes and the detail
         // button are ignored until it closes.
-        GameObject obj1 = CustomStackPopupManager.Instance.Open(ShopContentListPopup, (GameObject go) =>
+        GameObject popup = CustomStackPopupManager.Instance.Open(ShopContentListPopup, (GameObject go) =>
             {
                 canTransition = false;
                 go.GetComponent<ExchangeListPopupView>().OnOpenPopup();
@@ -206,7 +206,7 @@ public class ExchangeShopViewController : MonoBehaviour, ISwipeReceiver
                 canTransition = true;  
             });
         // 特別引換所一覧ポップアップを開く
-        obj1.GetComponent<ExchangeListPopupView>().Initialize(viewModel, command, exchangeShopList[CurrentIndex]);
+        popup.GetComponent<ExchangeListPopupView>().Initialize(viewModel, command, exchangeShopList[CurrentIndex]);
     }
 
     // 詳細ボタンクリック

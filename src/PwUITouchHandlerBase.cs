@@ -182,10 +182,10 @@ public class PwUITouchHandlerBase : MonoBehaviour
             return;
         }
 
-        var tmpVec3 = new Vector3(DragDistance.x, DragDistance.y);
+        var direction = new Vector3(DragDistance.x, DragDistance.y);
         // A zero drag normalizes to a zero vector.
-        tmpVec3 = Vector3.Normalize(tmpVec3);
-        DragDirection = new Vector2(tmpVec3.x, tmpVec3.y);
+        direction = Vector3.Normalize(direction);
+        DragDirection = new Vector2(direction.x, direction.y);
 
         if (targets[(int)Events.OnDragEnd] != null)
         {

@@ -12,7 +12,7 @@ public class CharacterDetailCommand
 	private int getMedalValue;
 	private string webViewId;
 
-	public CharacterDetailCommand(CharacterDetailViewModel viewModel, bool isGachaSingle, int luckUpValue, int getMedalValue, int characterMasterId)
+	public CharacterDetailCommand(CharacterDetailViewModel viewModel, bool isGachaSingle, int luckUpValue, int getMedalValue, int characterModelId)
 	{
 		this.viewModel = viewModel;
 		this.isGachaSingle = isGachaSingle;
@@ -20,7 +20,7 @@ public class CharacterDetailCommand
 		this.getMedalValue = getMedalValue;
 		using (var masterConnection = new CharacterModelMasterConnection())
 		{
-			webViewId = masterConnection.GetById(characterMasterId).webview_id;
+			webViewId = masterConnection.GetById(characterModelId).webview_id;
 		}
 	}
 

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace GameServer
 {
-    public static class W
+    public static class Wire
     {
         public static Dictionary<string, object> D(params object[] kv)
         {

@@ -45,7 +45,7 @@ namespace GameServer
 
         private static void RegisterAccount()
         {
-            On("/tools/get_master_version", c => Wire.D("version", Masters.I(c.S.M.Db.Query("SELECT MAX(version) AS v FROM masterdata_version")[0]["v"])));
+            On("/tools/get_master_version", c => Wire.Dict("version", Masters.I(c.S.M.Db.Query("SELECT MAX(version) AS v FROM masterdata_version")[0]["v"])));
             On("/tools/timestamp", c => Ok());
             On("/tools/ng_word_checker", c => Ok());
             On("/tools/store_debug_console", c => Ok());
@@ -57,7 +57,7 @@ namespace GameServer
                 var a = c.S.NewAccount(name);
                 a.CommonKey = Call.NewKey();
                 a.AuthCount = 0;
-                return Wire.D("user_id", a.PersonId, "common_key", c.Mask(a.CommonKey));
+                return Wire.Dict("user_id", a.PersonId, "common_key", c.Mask(a.CommonKey));
             });
             On("/account/login", c => {
                 var a = c.A;
@@ -78,9 +78,9 @@ namespace GameServer
             On("/account/validate_name", c => {
                 string name = c.Str("name").Trim();
                 if (name.Length == 0 || name.Length > 10) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
-                return Wire.D("name", name);
+                return Wire.Dict("name", name);
             });
-            On("/account/refund", c => Wire.D("details", new List<object>(), "free_stone", c.A.Stone, "purchased_stone", c.A.PurchasedStone,
+            On("/account/refund", c => Wire.Dict("details", new List<object>(), "free_stone", c.A.Stone, "purchased_stone", c.A.PurchasedStone,
                 "refund_url", "", "refund_token", ""));
 
             On("/person/me", c => Wire.Me(c.S, c.A));
@@ -92,7 +92,7 @@ namespace GameServer
                 return Ok();
             });
             On("/person/update_comment", c => { c.A.Comment = c.Str("comment"); return Ok(); });
-            On("/person/get_setting", c => Wire.D("language", c.A.Language, "push_enable_information", c.A.PushEnable));
+            On("/person/get_setting", c => Wire.Dict("language", c.A.Language, "push_enable_information", c.A.PushEnable));
             On("/person/update_setting", c => {
                 if (c.Has("language")) { c.A.Language = c.Int("language"); }
                 if (c.Has("push_enable_information")) { c.A.PushEnable = c.Bool("push_enable_information"); }
@@ -103,24 +103,24 @@ namespace GameServer
                 if (c.S.StaminaNow(a) >= c.S.M.StaminaMax) { throw new ApiException(ErrorCode.STAMINA_IS_MAX); }
                 c.S.Pay(a, 3, 0, c.S.M.StaminaCost);
                 c.S.SetStamina(a, c.S.StaminaNow(a) + c.S.M.StaminaMax);
-                return Wire.D("person", Wire.Person(c.S, a));
+                return Wire.Dict("person", Wire.Person(c.S, a));
             });
-            On("/person/review_footprint", c => { c.A.ReviewDone = true; return Wire.D("me", Wire.Person(c.S, c.A)); });
+            On("/person/review_footprint", c => { c.A.ReviewDone = true; return Wire.Dict("me", Wire.Person(c.S, c.A)); });
             // The event icon is the kind of the open special area (101, as the person's opening_special_area_ids).
             On("/person/my_notification", c => {
                 var a = c.A;
-                return Wire.D("challenge_point", a.MissionPoint, "new_request_count", c.S.FriendRequests.Count(r => r.To == a.PersonId && r.Id > c.Long("checked_request_id")),
+                return Wire.Dict("challenge_point", a.MissionPoint, "new_request_count", c.S.FriendRequests.Count(r => r.To == a.PersonId && r.Id > c.Long("checked_request_id")),
                     "special_gacha_end_at", c.S.M.Gachas.Any(g => g.Type == 3) ? (object)(c.S.Now / 86400 * 86400 + 7 * 86400) : null, "mission_any_completed", Missions(c.S, a).Any(m => m.Status == 3),
                     "special_event_icon", Masters.I(c.S.M.Db.Query("SELECT kind FROM quest_area_m WHERE id = 101")[0]["kind"]), "opened_exchange_shops", new List<object> { c.S.M.ExchangeShopMaster(c.S.Now) });
             });
             On("/person/profile", c => {
                 var other = c.S.Person(c.Int("person_id"));
                 if (other == null) { throw new ApiException(ErrorCode.PERSON_ID_NOT_FOUND); }
-                return Wire.D("person", Wire.OtherPerson(c.S, other), "friend_status", FriendStatus(c.S, c.A, other));
+                return Wire.Dict("person", Wire.OtherPerson(c.S, other), "friend_status", FriendStatus(c.S, c.A, other));
             });
-            On("/person/simple_profile", c => Wire.D("persons", c.Longs("person_ids").Select(id => c.S.Person((int)id)).Where(p => p != null)
+            On("/person/simple_profile", c => Wire.Dict("persons", c.Longs("person_ids").Select(id => c.S.Person((int)id)).Where(p => p != null)
                 .Select(p => (object)Wire.SimplePerson(c.S, p)).ToList()));
-            On("/person/facebook_persons", c => Wire.D("persons", new List<object>()));
+            On("/person/facebook_persons", c => Wire.Dict("persons", new List<object>()));
             On("/person/announce", c => Ok());
 
             On("/login_bonus/get", c => {
@@ -134,23 +134,23 @@ namespace GameServer
                     a.Presents.Add(new Present { Id = (int)c.S.NextId(), ContentType = 2, ContentId = 1, Amount = a.LoginBonusDay, Title = "LOGIN_BONUS_TITLE", Route = 1, CreatedAt = c.S.Now });
                     normal = Masters.Incentive(a.LoginBonusDay, "LOGIN_BONUS_TITLE", 2, 1, a.LoginBonusDay);
                 }
-                var round = Enumerable.Range(1, 7).Select(day => (object)Wire.D("day", day, "content", Masters.Incentive(day, "LOGIN_BONUS_TITLE", 2, 1, day))).ToList();
-                return Wire.D("normal_bonus", normal, "total_bonus", null,
-                    "login_status", Wire.D("day", a.LoginBonusDay, "round_id", 1, "total_day", a.LoginBonusDay, "achieved_at", (int)c.S.Now, "round_incentives", round),
+                var round = Enumerable.Range(1, 7).Select(day => (object)Wire.Dict("day", day, "content", Masters.Incentive(day, "LOGIN_BONUS_TITLE", 2, 1, day))).ToList();
+                return Wire.Dict("normal_bonus", normal, "total_bonus", null,
+                    "login_status", Wire.Dict("day", a.LoginBonusDay, "round_id", 1, "total_day", a.LoginBonusDay, "achieved_at", (int)c.S.Now, "round_incentives", round),
                     "external_bonus", new List<object>(), "cp_receive_count", 0, "cp_receive_amount", 0);
             });
-            On("/mailbox/list", c => Wire.D("mailbox_list", new List<object> {
-                Wire.D("id", 1, "title", "MAIL_TITLE_WELCOME", "body", "MAIL_BODY_WELCOME", "has_read", c.A.ReadMails.Contains(1), "created_at", c.A.CreatedAt) }));
+            On("/mailbox/list", c => Wire.Dict("mailbox_list", new List<object> {
+                Wire.Dict("id", 1, "title", "MAIL_TITLE_WELCOME", "body", "MAIL_BODY_WELCOME", "has_read", c.A.ReadMails.Contains(1), "created_at", c.A.CreatedAt) }));
             On("/mailbox/read", c => { c.A.ReadMails.Add(c.Int("id", 1)); return Ok(); });
             On("/inquiry/send", c => Ok());
-            On("/invitation/create_url", c => Wire.D("invitation_url", "http://127.0.0.1/invite/" + c.A.PersonId, "code", c.A.PersonId.ToString()));
+            On("/invitation/create_url", c => Wire.Dict("invitation_url", "http://127.0.0.1/invite/" + c.A.PersonId, "code", c.A.PersonId.ToString()));
             On("/invitation/upload_code", c => {
                 int code;
                 if (!int.TryParse(c.Str("code"), out code) || c.S.Person(code) == null || code == c.A.PersonId) {
                     throw new ApiException(ErrorCode.INVITATION_INVALID_CODE);
                 }
                 c.S.Give(c.A, 3, 0, 5);
-                return Wire.D("updated", true);
+                return Wire.Dict("updated", true);
             });
         }
 

@@ -12,8 +12,8 @@ namespace GameServer
 
         private static void RegisterCharacters()
         {
-            On("/character/list", c => Wire.D("characters", Chars(c, c.A.Characters)));
-            On("/character/detail", c => Wire.D("characters", Chars(c, c.Has("stack_id") ? new[] { c.A.Character(c.Long("stack_id")) } : c.A.Characters.ToArray())));
+            On("/character/list", c => Wire.Dict("characters", Chars(c, c.A.Characters)));
+            On("/character/detail", c => Wire.Dict("characters", Chars(c, c.Has("stack_id") ? new[] { c.A.Character(c.Long("stack_id")) } : c.A.Characters.ToArray())));
             On("/character/powerup", c => {
                 var a = c.A;
                 var chara = a.Character(c.Long("stack_id"));
@@ -38,7 +38,7 @@ namespace GameServer
                 c.S.Pay(a, 5, 0, plain * c.S.M.CoinRate / 100);
                 foreach (var u in used) { c.S.UseItem(a, u[0], u[1]); }
                 var bonus = c.S.AddJobExp(a, chara, exp);
-                return Wire.D("character", Wire.Character(c.S, a, chara), "master_bonus", bonus == null ? null : Wire.Accessory(bonus), "current_coin", a.Coin);
+                return Wire.Dict("character", Wire.Character(c.S, a, chara), "master_bonus", bonus == null ? null : Wire.Accessory(bonus), "current_coin", a.Coin);
             });
             On("/character/add_exp_by_stone", c => {
                 var a = c.A;
@@ -54,7 +54,7 @@ namespace GameServer
                 }
                 c.S.Pay(a, 3, 0, stones);
                 var bonus = c.S.AddJobExp(a, chara, exp);
-                return Wire.D("character", Wire.Character(c.S, a, chara), "master_bonus", bonus == null ? null : Wire.Accessory(bonus), "remain_stone", a.Stone + a.PurchasedStone);
+                return Wire.Dict("character", Wire.Character(c.S, a, chara), "master_bonus", bonus == null ? null : Wire.Accessory(bonus), "remain_stone", a.Stone + a.PurchasedStone);
             });
             On("/character/evolve", c => {
                 var a = c.A;
@@ -88,14 +88,14 @@ namespace GameServer
                     }
                     tree[(layer.Key - 1).ToString()] = nodes;
                 }
-                return Wire.D("job_tree_dict", tree, "character", Wire.Character(c.S, c.A, chara, true));
+                return Wire.Dict("job_tree_dict", tree, "character", Wire.Character(c.S, c.A, chara, true));
             });
             On("/character/set_arousal_skill", c => {
                 var chara = c.A.Character(c.Long("stack_id"));
                 var job = chara.Jobs.FirstOrDefault(j => j.JobId == c.Int("job_m_id", chara.CurrentJob));
                 if (job == null || c.S.M.Jobs[job.JobId].Rarity < 4) { throw new ApiException(ErrorCode.ILLEGAL_SKILL_TARGET); }
                 job.ArousalUnlocked = true;
-                return Wire.D("character", Wire.Character(c.S, c.A, chara));
+                return Wire.Dict("character", Wire.Character(c.S, c.A, chara));
             });
 
             On("/party/set", c => {
@@ -124,7 +124,7 @@ namespace GameServer
                 }
                 if (members.Count == 0 || members.Select(m => m.StackId).Distinct().Count() != members.Count) { throw new ApiException(ErrorCode.PARTY_ARGS_ILLEGAL); }
                 party.Members = members;
-                return Wire.D("parties", Wire.Parties(a));
+                return Wire.Dict("parties", Wire.Parties(a));
             });
             On("/party/set_current", c => {
                 var party = c.A.Parties.FirstOrDefault(p => p.Id == c.Long("party_id", c.Long("id")));
@@ -150,10 +150,10 @@ namespace GameServer
                         if (m.StackId == chara.StackId) { m.AccessoryId = acc; m.JobId = chara.CurrentJob; }
                     }
                 }
-                return Wire.D("parties", Wire.Parties(a));
+                return Wire.Dict("parties", Wire.Parties(a));
             });
 
-            On("/item/list", c => Wire.D("items", Wire.Items(c.A)));
+            On("/item/list", c => Wire.Dict("items", Wire.Items(c.A)));
             On("/item/sell", c => {
                 var a = c.A;
                 var targets = c.List("target_items").OfType<Dictionary<string, object>>().ToList();
@@ -168,10 +168,10 @@ namespace GameServer
                     c.S.UseItem(a, item, amount);
                     a.Coin += price * amount;
                 }
-                return Wire.D("current_coin", a.Coin);
+                return Wire.Dict("current_coin", a.Coin);
             });
 
-            On("/accessory/list", c => Wire.D("accessories", c.A.Accessories.Select(x => (object)Wire.Accessory(x)).ToList()));
+            On("/accessory/list", c => Wire.Dict("accessories", c.A.Accessories.Select(x => (object)Wire.Accessory(x)).ToList()));
             On("/accessory/sell", c => {
                 var a = c.A;
                 var ids = c.Longs("accessory_ids");
@@ -188,7 +188,7 @@ namespace GameServer
                     a.Coin += Masters.I(c.S.M.Accessories[acc.AccessoryId]["sell_coin"]) * rate / 100;
                     a.Accessories.Remove(acc);
                 }
-                return Wire.D("current_coin", a.Coin);
+                return Wire.Dict("current_coin", a.Coin);
             });
             On("/accessory/composition", c => {
                 var a = c.A;
@@ -209,10 +209,10 @@ namespace GameServer
                 baseAcc.Effects.Add(effect);
                 baseAcc.Effects.Sort((x, y) => x[0].CompareTo(y[0]));
                 a.Accessories.Remove(material);
-                return Wire.D("new_person_accessory", Wire.Accessory(baseAcc), "current_coin", a.Coin);
+                return Wire.Dict("new_person_accessory", Wire.Accessory(baseAcc), "current_coin", a.Coin);
             });
 
-            On("/gacha/index", c => Wire.D("gacha", c.S.M.Gachas.Select(g => (object)Wire.D("master", c.S.M.GachaMaster(g),
+            On("/gacha/index", c => Wire.Dict("gacha", c.S.M.Gachas.Select(g => (object)Wire.Dict("master", c.S.M.GachaMaster(g),
                 "play_count", c.A.GachaHistory.Count(h => Masters.I(h["gacha_m_id"]) == g.Id), "reach_limit", false)).ToList()));
             On("/gacha/play_character", c => {
                 var g = Gacha(c, c.Int("gacha_id"));
@@ -237,7 +237,7 @@ namespace GameServer
                 var chara = c.S.AddCharacter(a, Masters.I(pick["character_m_id"]), Masters.I(pick["rarity3_job_m_id"]));
                 a.TutorialCharacterId = chara.CharacterId;
                 var w = Wire.Character(c.S, a, chara);
-                return Wire.D("my_character", w, "get_character", w);
+                return Wire.Dict("my_character", w, "get_character", w);
             });
             On("/gacha/play_accessory", c => {
                 var a = c.A;
@@ -251,9 +251,9 @@ namespace GameServer
                 }
                 History(c, g, got.Select(x => c.S.M.GachaContent(g, 8, x.AccessoryId)));
                 // The drawn accessories, and those of a kind not held before (the first of each).
-                return Wire.D("accessories", got.Select(x => (object)Wire.Accessory(x)).ToList(), "new_accessory_ids", got.Where(x => had.Add(x.AccessoryId)).Select(x => (object)x.Id).ToList());
+                return Wire.Dict("accessories", got.Select(x => (object)Wire.Accessory(x)).ToList(), "new_accessory_ids", got.Where(x => had.Add(x.AccessoryId)).Select(x => (object)x.Id).ToList());
             });
-            On("/gacha/history", c => Wire.D("gacha_histories", c.A.GachaHistory.Cast<object>().ToList()));
+            On("/gacha/history", c => Wire.Dict("gacha_histories", c.A.GachaHistory.Cast<object>().ToList()));
             On("/gacha/contents", c => Ok());
         }
 
@@ -290,12 +290,12 @@ namespace GameServer
                 contents.Add(c.S.M.GachaContent(g, 1, id));
             }
             History(c, g, contents);
-            return Wire.D("my_characters", Chars(c, mine), "get_characters", got);
+            return Wire.Dict("my_characters", Chars(c, mine), "get_characters", got);
         }
 
         private static void History(Call c, GachaDef g, IEnumerable<Dictionary<string, object>> contents)
         {
-            c.A.GachaHistory.Insert(0, Wire.D("gacha_m_id", g.Id, "gacha_title", g.Title, "contents", contents.Cast<object>().ToList(), "created_at", c.S.Now));
+            c.A.GachaHistory.Insert(0, Wire.Dict("gacha_m_id", g.Id, "gacha_title", g.Title, "contents", contents.Cast<object>().ToList(), "created_at", c.S.Now));
         }
     }
 }

@@ -128,37 +128,37 @@ namespace GameServer
             if (!Jobs.TryGetValue(jobId, out j)) { j = new JobDef { Id = jobId, Kind = 1, Rarity = 3 }; }
             var arousal = new List<object>();
             if (j.Rarity >= 4) {
-                arousal.Add(Wire.D("pos", 1, "description", "AROUSAL_SKILL_DESCRIPTION_1", "unlock_target_job_m_ids", new List<object> { j.Id }, "arousal_skill_m_id", 1));
+                arousal.Add(Wire.Dict("pos", 1, "description", "AROUSAL_SKILL_DESCRIPTION_1", "unlock_target_job_m_ids", new List<object> { j.Id }, "arousal_skill_m_id", 1));
             }
-            return Wire.D("id", j.Id, "kind", j.Kind, "rarity", j.Rarity,
-                "rarity_master", Wire.D("max_level", MaxLevel(j.Rarity), "convert_medal", 10 * j.Rarity, "max_luck", 10 * j.Rarity,
+            return Wire.Dict("id", j.Id, "kind", j.Kind, "rarity", j.Rarity,
+                "rarity_master", Wire.Dict("max_level", MaxLevel(j.Rarity), "convert_medal", 10 * j.Rarity, "max_luck", 10 * j.Rarity,
                     "exp_coefficient", 100, "evolve_coin", 1000 * j.Rarity, "luck_bonus_medal", j.Rarity),
                 "max_exp", TotalExp(MaxLevel(j.Rarity)),
-                "evolve_material_dict", j.NextJobId == 0 ? new List<object>() : new List<object> { Wire.D("item_m_id", 10, "amount", j.Rarity - 2) },
-                "master_bonus", Wire.D("master_accessory_m_id", 1, "accessory_amount", 1, "passive_effect_m_id", MasterBonusEffect, "passive_effect_value", MasterBonusValue),
+                "evolve_material_dict", j.NextJobId == 0 ? new List<object>() : new List<object> { Wire.Dict("item_m_id", 10, "amount", j.Rarity - 2) },
+                "master_bonus", Wire.Dict("master_accessory_m_id", 1, "accessory_amount", 1, "passive_effect_m_id", MasterBonusEffect, "passive_effect_value", MasterBonusValue),
                 "arousal_skill_assign", arousal);
         }
 
         public static Dictionary<string, object> Incentive(int id, string title, int contentType, int contentId, int amount)
         {
-            return Wire.D("id", id, "title", title, "description", title, "content_list", new List<object> { Wire.Content(contentType, contentId, amount) });
+            return Wire.Dict("id", id, "title", title, "description", title, "content_list", new List<object> { Wire.Content(contentType, contentId, amount) });
         }
 
         public Dictionary<string, object> GachaMaster(GachaDef g)
         {
             var chars = new List<object>();
             // Each featured character is shown in its top job, the rare draw.
-            foreach (var c in g.CharacterIds) { chars.Add(Wire.D("character_m_id", c, "job_m", JobMaster(CharacterJobs[c][CharacterJobs[c].Count - 1]))); }
-            return Wire.D("id", g.Id, "gacha_type", g.Type, "title", g.Title, "description", g.Title, "cost_type", g.CostType,
+            foreach (var c in g.CharacterIds) { chars.Add(Wire.Dict("character_m_id", c, "job_m", JobMaster(CharacterJobs[c][CharacterJobs[c].Count - 1]))); }
+            return Wire.Dict("id", g.Id, "gacha_type", g.Type, "title", g.Title, "description", g.Title, "cost_type", g.CostType,
                 "price", g.Price, "bulk_count", g.BulkCount, "bulk_price", g.BulkPrice,
-                "feature", Wire.D("characters", chars, "accessory_ids", g.AccessoryIds.Cast<object>().ToList()),
+                "feature", Wire.Dict("characters", chars, "accessory_ids", g.AccessoryIds.Cast<object>().ToList()),
                 "webview_id", null, "banner_img", "gacha_banner_" + g.Id, "background_img", "gacha_bg_" + g.Id);
         }
 
         public Dictionary<string, object> GachaContent(GachaDef g, int contentType, int id)
         {
             bool chara = contentType == 1;
-            return Wire.D("gacha_m_id", g.Id, "gacha_item_type", contentType, "character_m_id", chara ? (object)id : null,
+            return Wire.Dict("gacha_m_id", g.Id, "gacha_item_type", contentType, "character_m_id", chara ? (object)id : null,
                 "job_m", chara ? JobMaster(CharacterJobs[id][0]) : null, "accessory_m_id", chara ? 0 : id);
         }
 
@@ -169,30 +169,30 @@ namespace GameServer
             // The stage to lose, area 1's stage 2 (normal): its enemies live some turns (25 times the life) and hit three times
             // as hard, enough to defeat a party.
             int hit = s != null && s.AreaId == 1 && s.Id == 2 && s.Difficulty == 1 ? 3 : 1, life = hit == 1 ? 1 : 25;
-            groups.Add(Wire.D("enemy_list", new List<object> { Enemy(1, 1, 20 * scale * life, 50 * scale * hit, 2), Enemy(2, 2, 20 * scale * life, 60 * scale * hit, 3) }));
-            groups.Add(Wire.D("enemy_list", new List<object> { Enemy(3, 3, 40 * scale * life, 90 * scale * hit, 3) }));
+            groups.Add(Wire.Dict("enemy_list", new List<object> { Enemy(1, 1, 20 * scale * life, 50 * scale * hit, 2), Enemy(2, 2, 20 * scale * life, 60 * scale * hit, 3) }));
+            groups.Add(Wire.Dict("enemy_list", new List<object> { Enemy(3, 3, 40 * scale * life, 90 * scale * hit, 3) }));
             return groups;
         }
 
         private static Dictionary<string, object> Enemy(long id, int model, int hp, int attack, int turn)
         {
-            var action = Wire.D("id", id, "name", "ENEMY_ACTION_" + id, "description", "ENEMY_ACTION_" + id, "trigger", 99, "trigger_value", 0,
-                "target_type", 1, "target_value", 1, "effect_type_values", new List<object> { Wire.D("type", 1, "value1", attack, "value2", 0) },
+            var action = Wire.Dict("id", id, "name", "ENEMY_ACTION_" + id, "description", "ENEMY_ACTION_" + id, "trigger", 99, "trigger_value", 0,
+                "target_type", 1, "target_value", 1, "effect_type_values", new List<object> { Wire.Dict("type", 1, "value1", attack, "value2", 0) },
                 "effect_name", "1", "panel_effect_m_id", 0);
-            return Wire.D("id", id, "model_id", model, "hp", hp, "attack", attack, "defence", 10, "turn", turn,
+            return Wire.Dict("id", id, "model_id", model, "hp", hp, "attack", attack, "defence", 10, "turn", turn,
                 "efficient_knight", 3, "efficient_wizard", model == 2 ? 4 : 3, "efficient_gunner", model == 3 ? 2 : 3, "actions", new List<object> { action });
         }
 
         public Dictionary<string, object> SpecialArea()
         {
-            return Wire.D("id", 101, "image", "special_area_101", "description", "QUEST_AREA_NAME_101", "message", "QUEST_AREA_NAME_101",
+            return Wire.Dict("id", 101, "image", "special_area_101", "description", "QUEST_AREA_NAME_101", "message", "QUEST_AREA_NAME_101",
                 "weekday", 0, "open_span_minute", 1440, "play_limit", 3, "area_id_cap", 1, "webview_id", "", "display_order", 1,
                 "ticket_item_m_id", 21);
         }
 
         public Dictionary<string, object> ExchangeShopMaster(long now)
         {
-            return Wire.D("id", 1, "title", "EXCHANGE_SHOP_TITLE_1", "image", "exchange_shop_1", "webview_id", "", "item_m_id", 30, "release_end", now + 30L * 86400);
+            return Wire.Dict("id", 1, "title", "EXCHANGE_SHOP_TITLE_1", "image", "exchange_shop_1", "webview_id", "", "item_m_id", 30, "release_end", now + 30L * 86400);
         }
     }
 }

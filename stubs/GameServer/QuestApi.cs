@@ -34,14 +34,14 @@ namespace GameServer
 
         private static Dictionary<string, object> StageMaster(StageDef s)
         {
-            return Wire.D("id", s.Id, "area_id", s.AreaId, "difficulty", s.Difficulty, "mission_id_list", new List<object> { 1, 2, 3 },
+            return Wire.Dict("id", s.Id, "area_id", s.AreaId, "difficulty", s.Difficulty, "mission_id_list", new List<object> { 1, 2, 3 },
                 "person_exp", s.PersonExp, "mission_comp_incentive", Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1), "boss_name_animation", true);
         }
 
         private static List<object> MissionStatus(Account a, StageDef s)
         {
             var r = Result(a, s);
-            return Enumerable.Range(1, 3).Select(m => (object)Wire.D("quest_mission_m_id", m, "cleared", r != null && r.Missions[m - 1])).ToList();
+            return Enumerable.Range(1, 3).Select(m => (object)Wire.Dict("quest_mission_m_id", m, "cleared", r != null && r.Missions[m - 1])).ToList();
         }
 
         private static int Highscore(Account a, StageDef s) { var r = Result(a, s); return r == null ? 0 : r.Highscore; }
@@ -55,7 +55,7 @@ namespace GameServer
         private static List<object> AreaProgress(GameState st, Account a)
         {
             return OpenAreas(st, a)
-                .Select(g => (object)Wire.D("stage_id", g.Where(s => Unlocked(st, a, s)).Max(s => s.Id), "area_id", g[0].AreaId, "difficulty", g[0].Difficulty,
+                .Select(g => (object)Wire.Dict("stage_id", g.Where(s => Unlocked(st, a, s)).Max(s => s.Id), "area_id", g[0].AreaId, "difficulty", g[0].Difficulty,
                     "total_mission_count", 3 * g.Count, "cleared_mission_count", g.Select(s => Result(a, s)).Where(r => r != null).Sum(r => r.Missions.Count(m => m))))
                 .ToList();
         }
@@ -66,10 +66,10 @@ namespace GameServer
             var drops = new List<object>();
             foreach (Dictionary<string, object> g in groups) {
                 foreach (Dictionary<string, object> e in (List<object>)g["enemy_list"]) {
-                    drops.Add(Wire.D("enemy_m_id", e["id"], "coin", s.Coin / 3, "item_m_id", Convert.ToInt64(e["id"]) == 3 ? s.DropItemId : 0));
+                    drops.Add(Wire.Dict("enemy_m_id", e["id"], "coin", s.Coin / 3, "item_m_id", Convert.ToInt64(e["id"]) == 3 ? s.DropItemId : 0));
                 }
             }
-            return Wire.D("area_id", s.AreaId, "stage_id", s.Id, "difficulty", s.Difficulty, "enemy_group_list", groups, "enemy_drop", drops,
+            return Wire.Dict("area_id", s.AreaId, "stage_id", s.Id, "difficulty", s.Difficulty, "enemy_group_list", groups, "enemy_drop", drops,
                 "stage_drop", s.DropItemId.ToString(), "mission_id_list", new List<object> { 1, 2, 3 }, "last_mission_statuses", MissionStatus(a, s),
                 "person_exp", s.PersonExp, "mission_comp_incentive", Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1),
                 "boss_name_animation", true, "boost", boost);
@@ -82,31 +82,31 @@ namespace GameServer
 
         private static void RegisterQuests()
         {
-            On("/quest/status", c => Wire.D("difficulty_progresses", AreaProgress(c.S, c.A)));
+            On("/quest/status", c => Wire.Dict("difficulty_progresses", AreaProgress(c.S, c.A)));
             On("/quest/area", c => {
                 var a = c.A;
                 int area = c.Int("area_id", 1), difficulty = c.Difficulty();
                 var stages = c.S.M.Stages.Where(s => s.AreaId == area && s.Difficulty == difficulty).ToList();
                 if (stages.Count == 0 || !Unlocked(c.S, a, stages[0])) { throw new ApiException(ErrorCode.QUEST_AREA_IS_LOCKED); }
-                return Wire.D("cleared_results", stages.Where(s => Cleared(a, s)).Select(s => (object)Wire.D("stage_id", s.Id, "mission_status_list", MissionStatus(a, s))).ToList(),
+                return Wire.Dict("cleared_results", stages.Where(s => Cleared(a, s)).Select(s => (object)Wire.Dict("stage_id", s.Id, "mission_status_list", MissionStatus(a, s))).ToList(),
                     "unlocked_stages", stages.Where(s => Unlocked(c.S, a, s)).Select(s => (object)StageMaster(s)).ToList(),
                     "difficulty_progresses", AreaProgress(c.S, a), "present_count", a.Presents.Count,
-                    "informations", new List<object> { Wire.D("target", "gacha", "image", "home_info_gacha") });
+                    "informations", new List<object> { Wire.Dict("target", "gacha", "image", "home_info_gacha") });
             });
             On("/quest/special_area", c => {
                 var a = c.A;
-                var stages = c.S.M.Stages.Where(s => s.Difficulty == 0).Select(s => (object)Wire.D(
-                    "master", Wire.D("id", s.Id, "mission_id_list", new List<object> { 1, 2, 3 }, "special_area_id", 101, "person_exp", s.PersonExp,
+                var stages = c.S.M.Stages.Where(s => s.Difficulty == 0).Select(s => (object)Wire.Dict(
+                    "master", Wire.Dict("id", s.Id, "mission_id_list", new List<object> { 1, 2, 3 }, "special_area_id", 101, "person_exp", s.PersonExp,
                         "mission_comp_incentive", Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1), "ticket_use_amount", 1),
                     "challenge_state", Cleared(a, s) ? 3 : (a.Progress != null && Masters.I(a.Progress["stage_id"]) == s.Id ? 2 : 1),
                     "mission_status_list", MissionStatus(a, s))).ToList();
-                return Wire.D("event_all", new List<object> { Wire.D("master", c.S.M.SpecialArea(), "play_count", a.SpecialPlayCount,
+                return Wire.Dict("event_all", new List<object> { Wire.Dict("master", c.S.M.SpecialArea(), "play_count", a.SpecialPlayCount,
                     "span_end_at", (int)(c.S.Now / 86400 * 86400 + 86400), "stages", stages, "playable", a.SpecialPlayCount < 3, "active_campaign", null) });
             });
             On("/quest/partner_search", c => {
                 var a = c.A;
                 var others = c.S.Accounts.Where(x => x != a).ToList();
-                return Wire.D("dummy_persons", new List<object>(),
+                return Wire.Dict("dummy_persons", new List<object>(),
                     "friends", others.Where(x => a.Friends.Contains(x.PersonId)).Select(x => (object)Wire.SimplePerson(c.S, x)).ToList(),
                     "partners", others.Where(x => !a.Friends.Contains(x.PersonId)).Take(5).Select(x => (object)Wire.SimplePerson(c.S, x)).ToList());
             });
@@ -137,17 +137,17 @@ namespace GameServer
                     int lv = level.ContainsKey(key) ? Masters.I(level[key]) : 0;
                     if (lv > 0) {
                         c.S.Pay(a, 3, 0, lv);
-                        boost.Add(Wire.D("boost_type", type, "boost_value", 10 * lv));
+                        boost.Add(Wire.Dict("boost_type", type, "boost_value", 10 * lv));
                     }
                     type++;
                 }
                 var partner = Partner(c, c.Int("partner_person_id"));
                 a.SessionId = c.S.NextId();
-                a.Progress = Wire.D("id", (int)a.SessionId, "stage_id", s.Id, "area_id", s.AreaId, "difficulty", s.Difficulty,
+                a.Progress = Wire.Dict("id", (int)a.SessionId, "stage_id", s.Id, "area_id", s.AreaId, "difficulty", s.Difficulty,
                     "party_id", (int)c.Long("party_id", a.CurrentPartyId), "battle_id", 0, "partner_person_id", partner.PersonId, "continue_count", 0,
                     "partner_character", Wire.Character(c.S, partner, Wire.Leader(partner)), "result", "");
                 a.Progress["_boost"] = boost;
-                return Wire.D("start_info", StartInfo(c.S, s, a, boost), "session_id", a.SessionId);
+                return Wire.Dict("start_info", StartInfo(c.S, s, a, boost), "session_id", a.SessionId);
             });
             On("/quest/stage_progress", c => {
                 var a = c.A;
@@ -158,21 +158,21 @@ namespace GameServer
                 }
                 a.Progress["battle_id"] = c.Int("battle_id", Masters.I(a.Progress["battle_id"]));
                 a.Progress["result"] = c.Str("result");
-                return Wire.D("progress", Progress(a));
+                return Wire.Dict("progress", Progress(a));
             });
             On("/quest/resume", c => {
                 var a = c.A;
                 if (a.Progress == null) { throw new ApiException(ErrorCode.ILLEGAL_RESUME_DATA); }
                 var s = c.S.M.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
                 var partner = Partner(c, Masters.I(a.Progress["partner_person_id"]));
-                return Wire.D("start_info", StartInfo(c.S, s, a, (List<object>)a.Progress["_boost"]), "partner_character", a.Progress["partner_character"],
+                return Wire.Dict("start_info", StartInfo(c.S, s, a, (List<object>)a.Progress["_boost"]), "partner_character", a.Progress["partner_character"],
                     "continue_count", a.Progress["continue_count"], "battle_id", a.Progress["battle_id"], "party_id", a.Progress["party_id"],
                     "session_id", a.SessionId, "result", a.Progress["result"], "is_friend", a.Friends.Contains(partner.PersonId));
             });
             On("/quest/stage_failed", c => {
                 var a = c.A;
                 a.Progress = null;
-                return Wire.D("person", Wire.Person(c.S, a));
+                return Wire.Dict("person", Wire.Person(c.S, a));
             });
             On("/quest/stage_end", c => StageEnd(c));
             On("/quest/scenario_stage", c => {
@@ -183,7 +183,7 @@ namespace GameServer
                 foreach (var id in c.Longs("scenario_ids")) { if (!a.SeenScenarios.Contains((int)id)) { a.SeenScenarios.Add((int)id); } }
                 bool first = !Cleared(a, s);
                 if (first) { a.Results.Add(new StageResult { AreaId = s.AreaId, StageId = s.Id, Difficulty = s.Difficulty }); c.S.Give(a, 3, 0, 1); }
-                return Wire.D("stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null, "area_first_clear_incentive", null);
+                return Wire.Dict("stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null, "area_first_clear_incentive", null);
             });
             On("/quest/scenario_seen", c => {
                 foreach (var id in c.Longs("scenario_ids")) { if (!c.A.SeenScenarios.Contains((int)id)) { c.A.SeenScenarios.Add((int)id); } }
@@ -193,13 +193,13 @@ namespace GameServer
                 var s = Stage(c);
                 var me = c.A;
                 Func<Account, int> score = x => s == null ? 0 : Highscore(x, s);
-                return Wire.D("my_highscore", score(me), "friend_result", c.S.Accounts.Where(x => me.Friends.Contains(x.PersonId))
-                    .Select(x => (object)Wire.D("friend_person", Wire.SimplePerson(c.S, x), "highscore", score(x))).ToList());
+                return Wire.Dict("my_highscore", score(me), "friend_result", c.S.Accounts.Where(x => me.Friends.Contains(x.PersonId))
+                    .Select(x => (object)Wire.Dict("friend_person", Wire.SimplePerson(c.S, x), "highscore", score(x))).ToList());
             });
             On("/quest/world_ranking", c => {
                 var ranked = c.S.Accounts.OrderByDescending(x => x.Results.Sum(r => r.Highscore)).ThenBy(x => x.PersonId).ToList();
-                var rows = ranked.Select((x, i) => (object)Wire.D("person", Wire.SimplePerson(c.S, x), "highscore", x.Results.Sum(r => r.Highscore), "rank", i + 1)).ToList();
-                return Wire.D("top_result", rows.Take(10).ToList(), "nearly_result", rows.Skip(Math.Max(0, ranked.IndexOf(c.A) - 2)).Take(5).ToList());
+                var rows = ranked.Select((x, i) => (object)Wire.Dict("person", Wire.SimplePerson(c.S, x), "highscore", x.Results.Sum(r => r.Highscore), "rank", i + 1)).ToList();
+                return Wire.Dict("top_result", rows.Take(10).ToList(), "nearly_result", rows.Skip(Math.Max(0, ranked.IndexOf(c.A) - 2)).Take(5).ToList());
             });
             On("/quest/stage_validator", c => {
                 var other = c.S.Person(c.Int("person_id")) ?? c.A;
@@ -220,8 +220,8 @@ namespace GameServer
                 }).ToList();
                 // Its three waves (the first tutorial's script): the first stage's two, its first wave's second enemy alone between.
                 var groups = st.M.EnemyGroups(st.M.Stages.First());
-                groups.Insert(1, Wire.D("enemy_list", ((List<object>)((Dictionary<string, object>)groups[0])["enemy_list"]).Skip(1).ToList()));
-                return Wire.D("characters", chars, "enemy_groups", groups);
+                groups.Insert(1, Wire.Dict("enemy_list", ((List<object>)((Dictionary<string, object>)groups[0])["enemy_list"]).Skip(1).ToList()));
+                return Wire.Dict("characters", chars, "enemy_groups", groups);
             });
         }
 
@@ -242,7 +242,7 @@ namespace GameServer
             var partner = Partner(c, Masters.I(a.Progress["partner_person_id"]));
             var progress = Progress(a);
             a.Progress = null;
-            if (!cleared) { return Wire.D("history", History(st, a, s, progress, partner, false, 0, 0, 0), "person", Wire.Person(st, a)); }
+            if (!cleared) { return Wire.Dict("history", History(st, a, s, progress, partner, false, 0, 0, 0), "person", Wire.Person(st, a)); }
 
             var result = Result(a, s);
             bool first = result == null;
@@ -290,7 +290,7 @@ namespace GameServer
                 if (chara == null) { continue; }
                 int before = chara.Jobs.First(j => j.JobId == chara.CurrentJob).Level;
                 if (st.AddJobExp(a, chara, charaExp) != null) {
-                    mastered.Add(Wire.D("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", st.M.JobMaster(chara.CurrentJob)["master_bonus"]));
+                    mastered.Add(Wire.Dict("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", st.M.JobMaster(chara.CurrentJob)["master_bonus"]));
                 }
                 levelUps += chara.Jobs.First(j => j.JobId == chara.CurrentJob).Level - before;
             }
@@ -298,7 +298,7 @@ namespace GameServer
             if (areaFirst) { st.Give(a, 3, 0, 5); }
             if (missionComplete) { st.Give(a, 3, 0, 1); }
             var next = st.M.Stages.Where(x => x.Difficulty == s.Difficulty).SkipWhile(x => x != s).Skip(1).FirstOrDefault();
-            return Wire.D("history", History(st, a, s, progress, partner, true, coin, charaExp, levelUps), "master_bonuses", mastered,
+            return Wire.Dict("history", History(st, a, s, progress, partner, true, coin, charaExp, levelUps), "master_bonuses", mastered,
                 "mission_comp_incentive", missionComplete ? Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1) : null,
                 "area_first_clear_incentive", areaFirst ? Masters.Incentive(s.AreaId, "QUEST_AREA_FIRST_CLEAR", 3, 0, 5) : null,
                 "stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null,
@@ -309,14 +309,14 @@ namespace GameServer
                 // The difficulty the area's first full clear opens in that area (hard after normal).
                 "next_difficulty", areaFirst && st.M.Stages.Any(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty + 1) ? (object)(s.Difficulty + 1) : null,
                 "last_highscore", lastHigh, "my_highscore", result.Highscore,
-                "friend_result", st.Accounts.Where(x => a.Friends.Contains(x.PersonId)).Select(x => (object)Wire.D("friend_person", Wire.SimplePerson(st, x),
+                "friend_result", st.Accounts.Where(x => a.Friends.Contains(x.PersonId)).Select(x => (object)Wire.Dict("friend_person", Wire.SimplePerson(st, x),
                     "highscore", Highscore(x, s))).ToList(),
                 "friend_person_ids", a.Friends.Cast<object>().ToList());
         }
 
         private static Dictionary<string, object> History(GameState st, Account a, StageDef s, Dictionary<string, object> progress, Account partner, bool cleared, int coin, int exp, int levelUps)
         {
-            return Wire.D("id", progress["id"], "person_id", a.PersonId, "area_id", s.AreaId, "stage_id", s.Id, "difficulty", s.Difficulty,
+            return Wire.Dict("id", progress["id"], "person_id", a.PersonId, "area_id", s.AreaId, "stage_id", s.Id, "difficulty", s.Difficulty,
                 "party_id", progress["party_id"], "mission_status", "", "result", progress["result"], "enemy_drop", new List<object>(),
                 "character_exp", exp, "level_up_count", levelUps, "stage_drop", cleared ? s.DropItemId.ToString() : null, "cleared", cleared,
                 "score", null, "total_coin", coin, "friend_person", Wire.SimplePerson(st, partner), "random_drop", null,

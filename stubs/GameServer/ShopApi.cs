@@ -12,16 +12,16 @@ namespace GameServer
     {
         private static Dictionary<string, object> ShopContent(ShopDef d, long now)
         {
-            return Wire.D("id", d.Id, "content", Wire.Content(d.ContentType, d.ContentId, d.Amount), "cost_type", d.CostType, "cost", d.Cost,
+            return Wire.Dict("id", d.Id, "content", Wire.Content(d.ContentType, d.ContentId, d.Amount), "cost_type", d.CostType, "cost", d.Cost,
                 "display_order", d.Id, "release_end", now + 30L * 86400);
         }
 
         private static Dictionary<string, object> ExchangeShop(Call c)
         {
-            return Wire.D("master", c.S.M.ExchangeShopMaster(c.S.Now), "item_list", c.S.M.Exchange.Select(x => {
+            return Wire.Dict("master", c.S.M.ExchangeShopMaster(c.S.Now), "item_list", c.S.M.Exchange.Select(x => {
                 int done;
                 c.A.ExchangeCount.TryGetValue(x.Id, out done);
-                return (object)Wire.D("master", Wire.D("require_count", x.Require, "content", Wire.Content(x.ContentType, x.ContentId, x.Amount), "id", x.Id,
+                return (object)Wire.Dict("master", Wire.Dict("require_count", x.Require, "content", Wire.Content(x.ContentType, x.ContentId, x.Amount), "id", x.Id,
                     "count_limit", x.Limit, "title", "EXCHANGE_CONTENT_" + x.Id, "description", "EXCHANGE_CONTENT_" + x.Id), "exchange_count", done);
             }).ToList());
         }
@@ -41,18 +41,18 @@ namespace GameServer
             c.S.UseItem(a, x.ItemId, x.Require * amount);
             c.S.Give(a, x.ContentType, x.ContentId, x.Amount * amount);
             a.ExchangeCount[x.Id] = done + amount;
-            return Wire.D("items", Wire.Items(a), "shop", ExchangeShop(c));
+            return Wire.Dict("items", Wire.Items(a), "shop", ExchangeShop(c));
         }
 
         private static List<object> Products(Call c)
         {
-            return c.S.M.Products.Select(p => (object)Wire.D("product_id", p.Key, "price", 100 * p.Value, "amount", p.Value, "name", "PRODUCT_" + p.Key,
+            return c.S.M.Products.Select(p => (object)Wire.Dict("product_id", p.Key, "price", 100 * p.Value, "amount", p.Value, "name", "PRODUCT_" + p.Key,
                 "release_end", c.S.Now + 30L * 86400)).ToList();
         }
 
         private static void RegisterShop()
         {
-            On("/present/list", c => Wire.D("presents", c.A.Presents.OrderByDescending(p => p.CreatedAt).Select(p => (object)Wire.Present(p)).ToList()));
+            On("/present/list", c => Wire.Dict("presents", c.A.Presents.OrderByDescending(p => p.CreatedAt).Select(p => (object)Wire.Present(p)).ToList()));
             On("/present/open", c => {
                 var a = c.A;
                 var ids = c.Longs("present_ids");
@@ -64,7 +64,7 @@ namespace GameServer
                     if (p.ContentType == 1) { got.Add(a.Characters.First(x => x.CharacterId == p.ContentId)); }
                     a.Presents.Remove(p);
                 }
-                return Wire.D("items", Wire.Items(a), "characters", Chars(c, got.Distinct()), "person", Wire.Person(c.S, a));
+                return Wire.Dict("items", Wire.Items(a), "characters", Chars(c, got.Distinct()), "person", Wire.Person(c.S, a));
             });
 
             On("/shop/content_list", c => {
@@ -72,7 +72,7 @@ namespace GameServer
                 var shops = c.Longs("shop_ids");
                 var types = c.S.M.Db.Query("SELECT id, shop_type FROM shop_m").Where(r => shops.Count == 0 || shops.Contains(Convert.ToInt64(r["id"])))
                     .Select(r => Masters.I(r["shop_type"])).ToList();
-                return Wire.D("shop_contents", c.S.M.Shop.Where(d => types.Contains(d.CostType))
+                return Wire.Dict("shop_contents", c.S.M.Shop.Where(d => types.Contains(d.CostType))
                     .Select(d => (object)ShopContent(d, c.S.Now)).ToList());
             });
             On("/shop/buy", c => {
@@ -83,16 +83,16 @@ namespace GameServer
                 if (d.ContentType == 8 && a.Accessories.Count + amount > 100) { throw new ApiException(ErrorCode.ACCESSORY_IS_FULL); }
                 c.S.Pay(a, d.CostType == 1 ? 6 : 5, 0, d.Cost * amount);
                 c.S.Give(a, d.ContentType, d.ContentId, d.Amount * amount);
-                a.ShopHistory.Insert(0, Wire.D("id", c.S.NextId(), "person_id", a.PersonId, "shop_id", d.CostType, "content_type", d.ContentType,
+                a.ShopHistory.Insert(0, Wire.Dict("id", c.S.NextId(), "person_id", a.PersonId, "shop_id", d.CostType, "content_type", d.ContentType,
                     "content_id", d.ContentId, "buy_amount", amount, "total_buy_amount", d.Amount * amount, "total_cost", d.Cost * amount,
                     "cost_type", d.CostType, "cost", d.Cost));
                 return Ok();
             });
-            On("/shop/history", c => Wire.D("history", c.A.ShopHistory.Cast<object>().ToList()));
-            On("/shop/stone_detail", c => Wire.D("details", new List<object>(), "free_stone", c.A.Stone));
-            On("/shop/stone_history", c => Wire.D("history", c.A.StoneHistory.Cast<object>().ToList(), "purchased_stone", c.A.PurchasedStone, "free_stone", c.A.Stone));
+            On("/shop/history", c => Wire.Dict("history", c.A.ShopHistory.Cast<object>().ToList()));
+            On("/shop/stone_detail", c => Wire.Dict("details", new List<object>(), "free_stone", c.A.Stone));
+            On("/shop/stone_history", c => Wire.Dict("history", c.A.StoneHistory.Cast<object>().ToList(), "purchased_stone", c.A.PurchasedStone, "free_stone", c.A.Stone));
 
-            On("/item/exchange_list", c => Wire.D("shop_list", new List<object> { ExchangeShop(c) }));
+            On("/item/exchange_list", c => Wire.Dict("shop_list", new List<object> { ExchangeShop(c) }));
             On("/item/exchange", c => Exchange(c));
             On("/item/exchange_job_tree", c => {
                 // The exchange of a character's job tree (external_job_tree): the character it gives.
@@ -100,20 +100,20 @@ namespace GameServer
                 if (x == null || x.ContentType != 11) { throw new ApiException(ErrorCode.INVALID_EXCHANGE_TARGET); }
                 var d = Exchange(c);
                 var chara = c.A.Characters.First(ch => ch.CharacterId == x.ContentId);
-                return Wire.D("character", Wire.Character(c.S, c.A, chara), "shop", d["shop"]);
+                return Wire.Dict("character", Wire.Character(c.S, c.A, chara), "shop", d["shop"]);
             });
 
-            On("/purchase/product_list", c => Wire.D("product_list", Products(c)));
+            On("/purchase/product_list", c => Wire.Dict("product_list", Products(c)));
             On("/purchase/set_adult", c => { c.A.IsAdult = c.Bool("is_adult") || !c.Has("is_adult"); return Ok(); });
-            On("/purchase/google_pre", c => Wire.D("payload", Call.NewKey()));
+            On("/purchase/google_pre", c => Wire.Dict("payload", Call.NewKey()));
             On("/purchase/apple", c => { throw new ApiException(ErrorCode.PURCHASE_VERIFY_ERROR); });
             On("/purchase/google", c => { throw new ApiException(ErrorCode.PURCHASE_VERIFY_ERROR); });
 
-            On("/test/add_coin", c => { c.A.Coin += c.Int("amount", 10000); return Wire.D("person", new List<object> { Wire.Person(c.S, c.A) }); });
-            On("/test/add_stone", c => { c.A.Stone += c.Int("amount", 100); return Wire.D("person", new List<object> { Wire.Person(c.S, c.A) }); });
-            On("/test/add_item", c => { c.S.AddItem(c.A, c.Int("item_m_id", 1), c.Int("amount", 1)); return Wire.D("items", Wire.Items(c.A)); });
-            On("/test/add_accessory", c => { c.S.AddAccessory(c.A, c.Int("accessory_m_id", 1)); return Wire.D("accessories", c.A.Accessories.Select(x => (object)Wire.Accessory(x)).ToList()); });
-            On("/test/get_private_login_info", c => Wire.D("person_id", c.A.PersonId, "uuid", c.A.Uuid, "common_key", c.A.CommonKey, "auth_count", c.A.AuthCount));
+            On("/test/add_coin", c => { c.A.Coin += c.Int("amount", 10000); return Wire.Dict("person", new List<object> { Wire.Person(c.S, c.A) }); });
+            On("/test/add_stone", c => { c.A.Stone += c.Int("amount", 100); return Wire.Dict("person", new List<object> { Wire.Person(c.S, c.A) }); });
+            On("/test/add_item", c => { c.S.AddItem(c.A, c.Int("item_m_id", 1), c.Int("amount", 1)); return Wire.Dict("items", Wire.Items(c.A)); });
+            On("/test/add_accessory", c => { c.S.AddAccessory(c.A, c.Int("accessory_m_id", 1)); return Wire.Dict("accessories", c.A.Accessories.Select(x => (object)Wire.Accessory(x)).ToList()); });
+            On("/test/get_private_login_info", c => Wire.Dict("person_id", c.A.PersonId, "uuid", c.A.Uuid, "common_key", c.A.CommonKey, "auth_count", c.A.AuthCount));
             On("/test/set_virtual_timer", c => { c.S.TimeOffset = c.Long("offset"); return Ok(); });
             On("/test/unlink_game_center", c => { c.A.DataLinkIds.Remove(1); return Ok(); });
         }

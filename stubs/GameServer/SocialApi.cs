@@ -34,33 +34,33 @@ namespace GameServer
 
         private static List<object> MissionList(Call c)
         {
-            return Missions(c.S, c.A).Select(m => (object)Wire.D("person_id", c.A.PersonId, "mission_m_id", m.Id, "time_limit", 0, "status", m.Status,
-                "value", Wire.D("current", m.Current, "total", m.Total))).ToList();
+            return Missions(c.S, c.A).Select(m => (object)Wire.Dict("person_id", c.A.PersonId, "mission_m_id", m.Id, "time_limit", 0, "status", m.Status,
+                "value", Wire.Dict("current", m.Current, "total", m.Total))).ToList();
         }
 
         private static readonly int[][] BingoLines = { new[] { 0, 1, 2 }, new[] { 3, 4, 5 }, new[] { 6, 7, 8 }, new[] { 0, 3, 6 }, new[] { 1, 4, 7 }, new[] { 2, 5, 8 }, new[] { 0, 4, 8 }, new[] { 2, 4, 6 } };
 
         private static Dictionary<string, object> BingoPanel(Account a, int coord)
         {
-            return Wire.D("coord", coord, "is_opened", a.OpenedPanels.Contains(coord), "number", coord + 1, "incentive", Masters.Incentive(coord + 1, "BINGO_PANEL", 5, 0, 500));
+            return Wire.Dict("coord", coord, "is_opened", a.OpenedPanels.Contains(coord), "number", coord + 1, "incentive", Masters.Incentive(coord + 1, "BINGO_PANEL", 5, 0, 500));
         }
 
         private static Dictionary<string, object> BingoCard(Account a)
         {
-            return Wire.D("bingo_card_m", Wire.D("id", 1, "lines", Enumerable.Range(0, 8).Select(i => (object)Wire.D("line", i, "incentive", Masters.Incentive(100 + i, "BINGO_LINE", 3, 0, 1))).ToList()),
+            return Wire.Dict("bingo_card_m", Wire.Dict("id", 1, "lines", Enumerable.Range(0, 8).Select(i => (object)Wire.Dict("line", i, "incentive", Masters.Incentive(100 + i, "BINGO_LINE", 3, 0, 1))).ToList()),
                 "incentive", Masters.Incentive(200, "BINGO_COMPLETE", 3, 0, 10),
-                "lines", Enumerable.Range(0, 8).Select(i => (object)Wire.D("is_opened", BingoLines[i].All(a.OpenedPanels.Contains), "index", i)).ToList(),
+                "lines", Enumerable.Range(0, 8).Select(i => (object)Wire.Dict("is_opened", BingoLines[i].All(a.OpenedPanels.Contains), "index", i)).ToList(),
                 "panels", Enumerable.Range(0, 9).Select(i => (object)BingoPanel(a, i)).ToList());
         }
 
         private static Dictionary<string, object> FriendInfo(GameState s, Account me, Account other)
         {
-            return Wire.D("person", Wire.SimplePerson(s, other), "created_at", me.CreatedAt, "is_cp_sent_daily", me.CpSentToday.Contains(other.PersonId));
+            return Wire.Dict("person", Wire.SimplePerson(s, other), "created_at", me.CreatedAt, "is_cp_sent_daily", me.CpSentToday.Contains(other.PersonId));
         }
 
         private static List<object> Requests(GameState s, Func<FriendRequest, bool> which, Func<FriendRequest, int> person)
         {
-            return s.FriendRequests.Where(which).Select(r => (object)Wire.D("friend_request_id", r.Id, "person", Wire.SimplePerson(s, s.Person(person(r))), "requested_at", r.At)).ToList();
+            return s.FriendRequests.Where(which).Select(r => (object)Wire.Dict("friend_request_id", r.Id, "person", Wire.SimplePerson(s, s.Person(person(r))), "requested_at", r.At)).ToList();
         }
 
         private static Account Other(Call c, string key)
@@ -74,9 +74,9 @@ namespace GameServer
 
         private static void RegisterSocial()
         {
-            On("/friend/get_friend_list", c => Wire.D("friend_list", c.A.Friends.Select(id => (object)FriendInfo(c.S, c.A, c.S.Person(id))).ToList()));
-            On("/friend/get_friend_request_list_from_me", c => Wire.D("friend_request_list", Requests(c.S, r => r.From == c.A.PersonId, r => r.To)));
-            On("/friend/get_friend_request_list_to_me", c => Wire.D("friend_request_list", Requests(c.S, r => r.To == c.A.PersonId, r => r.From)));
+            On("/friend/get_friend_list", c => Wire.Dict("friend_list", c.A.Friends.Select(id => (object)FriendInfo(c.S, c.A, c.S.Person(id))).ToList()));
+            On("/friend/get_friend_request_list_from_me", c => Wire.Dict("friend_request_list", Requests(c.S, r => r.From == c.A.PersonId, r => r.To)));
+            On("/friend/get_friend_request_list_to_me", c => Wire.Dict("friend_request_list", Requests(c.S, r => r.To == c.A.PersonId, r => r.From)));
             On("/friend/send_friend_request", c => {
                 var a = c.A;
                 var other = Other(c, "to_person_id");
@@ -116,10 +116,10 @@ namespace GameServer
                     c.A.CpSentToday.Add(id);
                     c.S.Person(id).MissionPoint += 10;
                 }
-                return Wire.D("friend_list", c.A.Friends.Select(id => (object)FriendInfo(c.S, c.A, c.S.Person(id))).ToList());
+                return Wire.Dict("friend_list", c.A.Friends.Select(id => (object)FriendInfo(c.S, c.A, c.S.Person(id))).ToList());
             });
 
-            On("/mission/list", c => Wire.D("mission_progress_list", MissionList(c)));
+            On("/mission/list", c => Wire.Dict("mission_progress_list", MissionList(c)));
             On("/mission/get_card", c => {
                 // Completed missions give their points when the card is shown; the answer lists those (the clear popup's).
                 var a = c.A;
@@ -128,7 +128,7 @@ namespace GameServer
                     a.MissionDone[id] = 1;
                     a.MissionPoint += Masters.I(c.S.M.Db.Query("SELECT mission_point FROM mission_m WHERE id = " + id)[0]["mission_point"]);
                 }
-                return Wire.D("card", BingoCard(a), "mission_progress_list", MissionList(c).Where(m => cleared.Contains(Masters.I(((Dictionary<string, object>)m)["mission_m_id"]))).ToList(),
+                return Wire.Dict("card", BingoCard(a), "mission_progress_list", MissionList(c).Where(m => cleared.Contains(Masters.I(((Dictionary<string, object>)m)["mission_m_id"]))).ToList(),
                     "challenge_point", a.MissionPoint);
             });
             On("/mission/open_panel", c => {
@@ -147,17 +147,17 @@ namespace GameServer
                 bool complete = a.OpenedPanels.Count == 9;
                 var card = BingoCard(a);
                 if (complete) { c.S.Give(a, 3, 0, 10); a.OpenedPanels.Clear(); }
-                return Wire.D("card", card, "result", Wire.D("opened_panel", BingoPanel(a, coord), "incentive", Masters.Incentive(coord + 1, "BINGO_PANEL", 5, 0, 500),
-                    "opened_lines", lines.Select(i => (object)Wire.D("is_opened", true, "index", i)).ToList(),
+                return Wire.Dict("card", card, "result", Wire.Dict("opened_panel", BingoPanel(a, coord), "incentive", Masters.Incentive(coord + 1, "BINGO_PANEL", 5, 0, 500),
+                    "opened_lines", lines.Select(i => (object)Wire.Dict("is_opened", true, "index", i)).ToList(),
                     "bingo_incentives", lines.Select(i => (object)Masters.Incentive(100 + i, "BINGO_LINE", 3, 0, 1)).ToList(), "is_complete", complete),
                     "next_card", BingoCard(a));
             });
 
-            On("/chat/initialize", c => Wire.D("world_channel_id", c.A.WorldChannelId));
-            On("/chat/enter", c => Wire.D("world_channel_id", c.A.WorldChannelId = c.Str("world_channel_id", c.A.WorldChannelId)));
+            On("/chat/initialize", c => Wire.Dict("world_channel_id", c.A.WorldChannelId));
+            On("/chat/enter", c => Wire.Dict("world_channel_id", c.A.WorldChannelId = c.Str("world_channel_id", c.A.WorldChannelId)));
             On("/chat/fix_direct_chat", c => Ok());
 
-            On("/data_link/link_status", c => Wire.D("data_links", Wire.DataLinks(c.A), "is_valid_rennoto_id", c.A.DataLinkIds.ContainsKey(3)));
+            On("/data_link/link_status", c => Wire.Dict("data_links", Wire.DataLinks(c.A), "is_valid_rennoto_id", c.A.DataLinkIds.ContainsKey(3)));
             On("/data_link/link_game_center", c => Link(c, 1));
             On("/data_link/link_google_play", c => Link(c, 2));
             On("/data_link/link_rennoto_id", c => Link(c, 3));
@@ -178,7 +178,7 @@ namespace GameServer
                 target.CommonKey = Call.NewKey();
                 target.AuthCount = 0;
                 target.SessionKey = "";
-                return Wire.D("user_id", target.PersonId, "common_key", c.Mask(target.CommonKey));
+                return Wire.Dict("user_id", target.PersonId, "common_key", c.Mask(target.CommonKey));
             });
 
             On("/multiquest/user_init", c => Ok());
@@ -190,7 +190,7 @@ namespace GameServer
                 var m = new MultiStage { Code = (int)c.S.NextId(), Master = a.PersonId, Stage = s };
                 m.Members.Add(a.PersonId);
                 c.S.Multi[m.Code] = m;
-                return Wire.D("stage", MultiStageWire(c, m), "enemy_group_list", c.S.M.EnemyGroups(s), "invitation_path", "/multi/" + m.Code);
+                return Wire.Dict("stage", MultiStageWire(c, m), "enemy_group_list", c.S.M.EnemyGroups(s), "invitation_path", "/multi/" + m.Code);
             });
             On("/multiquest/stage_start", c => {
                 var m = MultiOf(c);
@@ -204,11 +204,11 @@ namespace GameServer
                 if (stamina < StaminaPerStage) { throw new ApiException(ErrorCode.STAMINA_NOT_ENOUGH); }
                 c.S.SetStamina(c.A, stamina - StaminaPerStage);
                 m.Started = true;
-                return Wire.D("start_info", StartInfo(c.S, m.Stage, c.A, new List<object>()),
-                    "mission_results", m.Members.Select(id => (object)Wire.D("person_id", id, "mission_status_list", MissionStatus(c.S.Person(id), m.Stage))).ToList());
+                return Wire.Dict("start_info", StartInfo(c.S, m.Stage, c.A, new List<object>()),
+                    "mission_results", m.Members.Select(id => (object)Wire.Dict("person_id", id, "mission_status_list", MissionStatus(c.S.Person(id), m.Stage))).ToList());
             });
             On("/multiquest/quest_continue", c => { MultiOf(c); c.S.Pay(c.A, 3, 0, 1); return Ok(); });
-            On("/multiquest/stage_failed", c => { var m = MultiOf(c); m.Ended = true; return Wire.D("person", Wire.Person(c.S, c.A)); });
+            On("/multiquest/stage_failed", c => { var m = MultiOf(c); m.Ended = true; return Wire.Dict("person", Wire.Person(c.S, c.A)); });
             On("/multiquest/stage_clear", c => {
                 var a = c.A;
                 var m = MultiOf(c);
@@ -223,16 +223,16 @@ namespace GameServer
                 foreach (var pm in party.Members) {
                     var chara = a.Character(pm.StackId);
                     if (c.S.AddJobExp(a, chara, 10 * s.PersonExp) != null) {
-                        mastered.Add(Wire.D("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", c.S.M.JobMaster(chara.CurrentJob)["master_bonus"]));
+                        mastered.Add(Wire.Dict("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", c.S.M.JobMaster(chara.CurrentJob)["master_bonus"]));
                     }
                 }
                 // Each remaining member's device clears it; the last one's ends it.
                 var remain = c.Longs("remain_person_ids").Select(x => (int)x).ToList();
                 m.Cleared.Add(a.PersonId);
                 m.Ended = remain.All(m.Cleared.Contains);
-                return Wire.D("history", Wire.D("id", m.Code, "person_id", a.PersonId, "result", c.Str("result"), "cleared", true, "score", null,
+                return Wire.Dict("history", Wire.Dict("id", m.Code, "person_id", a.PersonId, "result", c.Str("result"), "cleared", true, "score", null,
                         "total_coin", s.Coin, "character_exp", 10 * s.PersonExp, "bonus_exp_rate", 100, "bonus_coin_rate", 100, "enemy_group_ids", null,
-                        "enemy_drop", new List<object>(), "stage_drop", Wire.D((m.Members.IndexOf(a.PersonId) + 1).ToString(), s.DropItemId),
+                        "enemy_drop", new List<object>(), "stage_drop", Wire.Dict((m.Members.IndexOf(a.PersonId) + 1).ToString(), s.DropItemId),
                         "partners", m.Members.Where(id => id != a.PersonId).Select(id => (object)Wire.SimplePerson(c.S, c.S.Person(id))).ToList(),
                         "random_drop", null, "initial_person_list", m.Members.Cast<object>().ToList()),
                     "master_bonuses", mastered, "achieved_mission_ids", new List<object>(), "first_encounters", new List<object>(),
@@ -265,7 +265,7 @@ namespace GameServer
             var options = new List<object>();
             if (other != null) {
                 foreach (var x in new[] { a, other }) {
-                    options.Add(Wire.D("player_id", x.PersonId.ToString(), "terminal_id", "", "service_id", sns, "service_type", serviceType,
+                    options.Add(Wire.Dict("player_id", x.PersonId.ToString(), "terminal_id", "", "service_id", sns, "service_type", serviceType,
                         "data_link_type", 1, "option_type", x == a ? 1 : 2, "game_data", "", "data_link_id", x.PersonId, "to_be_isolated", false,
                         "selected", x == other, "updated", (int)c.S.Now, "person", Wire.Person(c.S, x)));
                 }
@@ -273,7 +273,7 @@ namespace GameServer
             else {
                 a.DataLinkIds[serviceType] = sns;
             }
-            var d = Wire.D("options", options, "purchased_stone", a.PurchasedStone);
+            var d = Wire.Dict("options", options, "purchased_stone", a.PurchasedStone);
             if (serviceType == 3 || serviceType == 4) { d["incentive"] = null; }
             return d;
         }
@@ -288,11 +288,11 @@ namespace GameServer
 
         private static Dictionary<string, object> MultiStageWire(Call c, MultiStage m)
         {
-            return Wire.D("code", m.Code, "master_person_id", m.Master, "stage_id", m.Stage.Id, "area_id", m.Stage.AreaId, "difficulty", m.Stage.Difficulty,
+            return Wire.Dict("code", m.Code, "master_person_id", m.Master, "stage_id", m.Stage.Id, "area_id", m.Stage.AreaId, "difficulty", m.Stage.Difficulty,
                 "party", m.Members.Select(id => {
                     var p = c.S.Person(id);
                     var leader = Wire.Leader(p);
-                    return (object)Wire.D("person_id", id, "character_m_id", leader.CharacterId, "job_m_id", leader.CurrentJob, "luck", 1,
+                    return (object)Wire.Dict("person_id", id, "character_m_id", leader.CharacterId, "job_m_id", leader.CurrentJob, "luck", 1,
                         "accessory_m_id", p.Accessories.Where(x => x.Id == leader.AccessoryId).Select(x => x.AccessoryId).FirstOrDefault());
                 }).ToList(), "enemy_group_ids", null, "enemy_drop", new List<object>());
         }

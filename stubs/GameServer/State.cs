@@ -216,7 +216,7 @@ namespace GameServer
         /// <summary>The stone history (StoneHistory): stones gained (type 1) and spent (type 2), newest first.</summary>
         void StoneLog(Account a, int type, int amount)
         {
-            a.StoneHistory.Insert(0, Wire.D("id", NextId(), "type", type, "platform", 0, "free_stone", amount, "apple_stone", 0, "google_stone", 0,
+            a.StoneHistory.Insert(0, Wire.Dict("id", NextId(), "type", type, "platform", 0, "free_stone", amount, "apple_stone", 0, "google_stone", 0,
                 "name_id", "", "memo", "", "created_at", Now));
         }
 

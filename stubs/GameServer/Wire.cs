@@ -9,7 +9,7 @@ namespace GameServer
 {
     public static class Wire
     {
-        public static Dictionary<string, object> D(params object[] kv)
+        public static Dictionary<string, object> Dict(params object[] kv)
         {
             var d = new Dictionary<string, object>();
             for (int i = 0; i + 1 < kv.Length; i += 2) { d[(string)kv[i]] = kv[i + 1]; }
@@ -20,15 +20,15 @@ namespace GameServer
 
         public static Dictionary<string, object> Content(int type, int id, int amount)
         {
-            return D("content_id", id, "content_type", type, "content_amount", amount);
+            return Dict("content_id", id, "content_type", type, "content_amount", amount);
         }
 
         public static Dictionary<string, object> Person(GameState s, Account a)
         {
-            return D("id", a.PersonId, "name", a.Name, "level", s.M.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt,
+            return Dict("id", a.PersonId, "name", a.Name, "level", s.M.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt,
                 "facebook_sns_id", "", "is_adult", a.IsAdult, "exp", a.Exp, "friend_limit", 30,
                 "stone", a.Stone + a.PurchasedStone, "coin", a.Coin, "medal", a.Medal, "mission_point", a.MissionPoint,
-                "language", a.Language, "stamina", D("current_stamina", s.StaminaNow(a), "full_regenarated_at", Math.Max(a.StaminaFullAt, s.Now)),
+                "language", a.Language, "stamina", Dict("current_stamina", s.StaminaNow(a), "full_regenarated_at", Math.Max(a.StaminaFullAt, s.Now)),
                 "created_at", a.CreatedAt, "comment", a.Comment, "max_percent", a.MaxPercent, "max_chains", a.MaxChains,
                 "max_panels", a.MaxPanels, "review_first_encount_done", a.ReviewDone, "tutorial_character_m_id", a.TutorialCharacterId);
         }
@@ -37,10 +37,10 @@ namespace GameServer
         {
             var def = s.M.Jobs[j.JobId];
             int max = s.M.MaxLevel(def.Rarity);
-            return D("character_m_id", c.CharacterId, "master", s.M.JobMaster(j.JobId), "exp", j.Exp, "level", j.Level, "luck", j.Luck,
+            return Dict("character_m_id", c.CharacterId, "master", s.M.JobMaster(j.JobId), "exp", j.Exp, "level", j.Level, "luck", j.Luck,
                 "is_levelmax", j.Level >= max, "next_level_exp", j.Level >= max ? 0 : s.M.TotalExp(j.Level + 1) - j.Exp,
                 "status", 1, "created_at", j.CreatedAt,
-                "arousal_skills", def.Rarity >= 4 ? new List<object> { D("pos", 1, "unlocked", j.ArousalUnlocked, "arousal_skill_m_id", 1) } : new List<object>());
+                "arousal_skills", def.Rarity >= 4 ? new List<object> { Dict("pos", 1, "unlocked", j.ArousalUnlocked, "arousal_skill_m_id", 1) } : new List<object>());
         }
 
         public static Dictionary<string, object> Character(GameState s, Account a, Chara c, bool tree = false)
@@ -56,26 +56,26 @@ namespace GameServer
                 jobs.Add(job);
             }
             // An empty name keeps the master's own name; the main character carries the player's.
-            return D("stack_id", c.StackId, "character_m_id", c.CharacterId, "current_job_m_id", c.CurrentJob, "initial_job_m_id", c.InitialJob,
+            return Dict("stack_id", c.StackId, "character_m_id", c.CharacterId, "current_job_m_id", c.CurrentJob, "initial_job_m_id", c.InitialJob,
                 "name", c.CharacterId == s.M.MainCharacterId ? a.Name : "", "mastered_passive_effect", c.Mastered.ToDictionary(kv => kv.Key.ToString(), kv => (object)kv.Value),
                 "accessory", acc == null ? null : Accessory(acc), "jobs", jobs, "pre_registration", false);
         }
 
         public static Dictionary<string, object> Accessory(Accessory x)
         {
-            return D("id", x.Id, "accessory_m_id", x.AccessoryId, "last_added_at", x.AddedAt,
-                "slot_effects", L(x.Effects, e => D("pos", e[0], "passive_effect_m_id", e[1], "value1", e[2], "value2", e[3])));
+            return Dict("id", x.Id, "accessory_m_id", x.AccessoryId, "last_added_at", x.AddedAt,
+                "slot_effects", L(x.Effects, e => Dict("pos", e[0], "passive_effect_m_id", e[1], "value1", e[2], "value2", e[3])));
         }
 
         public static List<object> Items(Account a)
         {
-            return L(a.Items.OrderBy(kv => kv.Key), kv => D("item_m_id", kv.Key, "amount", kv.Value, "last_added_at", a.ItemAddedAt[kv.Key]));
+            return L(a.Items.OrderBy(kv => kv.Key), kv => Dict("item_m_id", kv.Key, "amount", kv.Value, "last_added_at", a.ItemAddedAt[kv.Key]));
         }
 
         public static Dictionary<string, object> Party(Party p)
         {
-            Func<PartyMember, object> member = m => D("stack_id", m.StackId, "job_m_id", m.JobId, "accessory_id", m.AccessoryId);
-            return D("id", p.Id, "page_id", p.PageId, "leader", p.Members.Count == 0 ? null : member(p.Members[0]), "characters", L(p.Members, member));
+            Func<PartyMember, object> member = m => Dict("stack_id", m.StackId, "job_m_id", m.JobId, "accessory_id", m.AccessoryId);
+            return Dict("id", p.Id, "page_id", p.PageId, "leader", p.Members.Count == 0 ? null : member(p.Members[0]), "characters", L(p.Members, member));
         }
 
         public static List<object> Parties(Account a)
@@ -87,15 +87,15 @@ namespace GameServer
         public static Dictionary<string, object> SimplePerson(GameState s, Account a)
         {
             var leader = Leader(a);
-            return D("id", a.PersonId, "name", a.Name, "level", s.M.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt,
+            return Dict("id", a.PersonId, "name", a.Name, "level", s.M.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt,
                 "leader", leader == null ? null : Character(s, a, leader), "comment", a.Comment);
         }
 
         public static Dictionary<string, object> OtherPerson(GameState s, Account a)
         {
             var party = a.Parties.First(p => p.Id == a.CurrentPartyId);
-            return D("id", a.PersonId, "name", a.Name, "level", s.M.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt, "facebook_sns_id", "",
-                "party", D("stack_id", party.Id, "person_id", a.PersonId, "characters", L(party.Members, m => (object)Character(s, a, a.Character(m.StackId)))),
+            return Dict("id", a.PersonId, "name", a.Name, "level", s.M.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt, "facebook_sns_id", "",
+                "party", Dict("stack_id", party.Id, "person_id", a.PersonId, "characters", L(party.Members, m => (object)Character(s, a, a.Character(m.StackId)))),
                 "comment", a.Comment, "max_percent", a.MaxPercent, "max_chains", a.MaxChains, "max_panels", a.MaxPanels);
         }
 
@@ -109,19 +109,19 @@ namespace GameServer
         public static List<object> QuestStatus(GameState s, Account a)
         {
             // Each area and difficulty open to the account, with the furthest stage cleared there (0: none yet).
-            return L(Api.OpenAreas(s, a), g => D("difficulty", g[0].Difficulty, "area_id", g[0].AreaId,
+            return L(Api.OpenAreas(s, a), g => Dict("difficulty", g[0].Difficulty, "area_id", g[0].AreaId,
                 "stage_id", g.Where(st => Api.Cleared(a, st)).Select(st => st.Id).DefaultIfEmpty(0).Max()));
         }
 
         public static List<object> DataLinks(Account a)
         {
-            return L(a.DataLinkIds, kv => D("service_id", kv.Value, "service_type", kv.Key));
+            return L(a.DataLinkIds, kv => Dict("service_id", kv.Value, "service_type", kv.Key));
         }
 
         /// <summary>The fields of AccountLoginResponse and PersonMeResponse.</summary>
         public static Dictionary<string, object> Me(GameState s, Account a)
         {
-            return D("parties", Parties(a), "items", Items(a), "accessories", L(a.Accessories, x => (object)Accessory(x)),
+            return Dict("parties", Parties(a), "items", Items(a), "accessories", L(a.Accessories, x => (object)Accessory(x)),
                 "person", Person(s, a), "characters", L(a.Characters, c => (object)Character(s, a, c)),
                 "opening_special_area_ids", new List<object> { 101 }, "seen_scenario_ids", a.SeenScenarios.Cast<object>().ToList(),
                 "quest_status", QuestStatus(s, a), "data_links", DataLinks(a));
@@ -129,7 +129,7 @@ namespace GameServer
 
         public static Dictionary<string, object> Present(Present p)
         {
-            return D("id", p.Id, "content_list", new List<object> { Content(p.ContentType, p.ContentId, p.Amount) }, "title", p.Title,
+            return Dict("id", p.Id, "content_list", new List<object> { Content(p.ContentType, p.ContentId, p.Amount) }, "title", p.Title,
                 "description", p.Title, "route", p.Route, "image_url", "", "created_at", p.CreatedAt);
         }
     }

@@ -16,7 +16,7 @@ namespace GameServer
             return d;
         }
 
-        public static List<object> L<T>(IEnumerable<T> xs, Func<T, object> f) { return xs.Select(f).ToList(); }
+        public static List<object> List<T>(IEnumerable<T> xs, Func<T, object> f) { return xs.Select(f).ToList(); }
 
         public static Dictionary<string, object> Content(int type, int id, int amount)
         {
@@ -64,24 +64,24 @@ namespace GameServer
         public static Dictionary<string, object> Accessory(Accessory x)
         {
             return Dict("id", x.Id, "accessory_m_id", x.AccessoryId, "last_added_at", x.AddedAt,
-                "slot_effects", L(x.Effects, e => Dict("pos", e[0], "passive_effect_m_id", e[1], "value1", e[2], "value2", e[3])));
+                "slot_effects", List(x.Effects, e => Dict("pos", e[0], "passive_effect_m_id", e[1], "value1", e[2], "value2", e[3])));
         }
 
         public static List<object> Items(Account a)
         {
-            return L(a.Items.OrderBy(kv => kv.Key), kv => Dict("item_m_id", kv.Key, "amount", kv.Value, "last_added_at", a.ItemAddedAt[kv.Key]));
+            return List(a.Items.OrderBy(kv => kv.Key), kv => Dict("item_m_id", kv.Key, "amount", kv.Value, "last_added_at", a.ItemAddedAt[kv.Key]));
         }
 
         public static Dictionary<string, object> Party(Party p)
         {
             Func<PartyMember, object> member = m => Dict("stack_id", m.StackId, "job_m_id", m.JobId, "accessory_id", m.AccessoryId);
-            return Dict("id", p.Id, "page_id", p.PageId, "leader", p.Members.Count == 0 ? null : member(p.Members[0]), "characters", L(p.Members, member));
+            return Dict("id", p.Id, "page_id", p.PageId, "leader", p.Members.Count == 0 ? null : member(p.Members[0]), "characters", List(p.Members, member));
         }
 
         public static List<object> Parties(Account a)
         {
             // The current party comes first.
-            return L(a.Parties.OrderBy(p => p.Id == a.CurrentPartyId ? 0 : 1).ThenBy(p => p.PageId), p => (object)Party(p));
+            return List(a.Parties.OrderBy(p => p.Id == a.CurrentPartyId ? 0 : 1).ThenBy(p => p.PageId), p => (object)Party(p));
         }
 
         public static Dictionary<string, object> SimplePerson(GameState s, Account a)
@@ -95,7 +95,7 @@ namespace GameServer
         {
             var party = a.Parties.First(p => p.Id == a.CurrentPartyId);
             return Dict("id", a.PersonId, "name", a.Name, "level", s.M.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt, "facebook_sns_id", "",
-                "party", Dict("stack_id", party.Id, "person_id", a.PersonId, "characters", L(party.Members, m => (object)Character(s, a, a.Character(m.StackId)))),
+                "party", Dict("stack_id", party.Id, "person_id", a.PersonId, "characters", List(party.Members, m => (object)Character(s, a, a.Character(m.StackId)))),
                 "comment", a.Comment, "max_percent", a.MaxPercent, "max_chains", a.MaxChains, "max_panels", a.MaxPanels);
         }
 
@@ -109,20 +109,20 @@ namespace GameServer
         public static List<object> QuestStatus(GameState s, Account a)
         {
             // Each area and difficulty open to the account, with the furthest stage cleared there (0: none yet).
-            return L(Api.OpenAreas(s, a), g => Dict("difficulty", g[0].Difficulty, "area_id", g[0].AreaId,
+            return List(Api.OpenAreas(s, a), g => Dict("difficulty", g[0].Difficulty, "area_id", g[0].AreaId,
                 "stage_id", g.Where(st => Api.Cleared(a, st)).Select(st => st.Id).DefaultIfEmpty(0).Max()));
         }
 
         public static List<object> DataLinks(Account a)
         {
-            return L(a.DataLinkIds, kv => Dict("service_id", kv.Value, "service_type", kv.Key));
+            return List(a.DataLinkIds, kv => Dict("service_id", kv.Value, "service_type", kv.Key));
         }
 
         /// <summary>The fields of AccountLoginResponse and PersonMeResponse.</summary>
         public static Dictionary<string, object> Me(GameState s, Account a)
         {
-            return Dict("parties", Parties(a), "items", Items(a), "accessories", L(a.Accessories, x => (object)Accessory(x)),
-                "person", Person(s, a), "characters", L(a.Characters, c => (object)Character(s, a, c)),
+            return Dict("parties", Parties(a), "items", Items(a), "accessories", List(a.Accessories, x => (object)Accessory(x)),
+                "person", Person(s, a), "characters", List(a.Characters, c => (object)Character(s, a, c)),
                 "opening_special_area_ids", new List<object> { 101 }, "seen_scenario_ids", a.SeenScenarios.Cast<object>().ToList(),
                 "quest_status", QuestStatus(s, a), "data_links", DataLinks(a));
         }

@@ -45,7 +45,7 @@ namespace GameServer
 
         private static void RegisterAccount()
         {
-            On("/tools/get_master_version", c => Wire.Dict("version", Masters.I(c.S.M.Db.Query("SELECT MAX(version) AS v FROM masterdata_version")[0]["v"])));
+            On("/tools/get_master_version", c => Wire.Dict("version", Masters.I(c.State.M.Db.Query("SELECT MAX(version) AS v FROM masterdata_version")[0]["v"])));
             On("/tools/timestamp", c => Ok());
             On("/tools/ng_word_checker", c => Ok());
             On("/tools/store_debug_console", c => Ok());
@@ -54,7 +54,7 @@ namespace GameServer
                 if (c.RandomString == null) { throw new ApiException(ErrorCode.INVALID_SIGNATURE); }
                 string name = c.Str("name").Trim();
                 if (name.Length == 0 || name.Length > 10) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
-                var a = c.S.NewAccount(name);
+                var a = c.State.NewAccount(name);
                 a.CommonKey = Call.NewKey();
                 a.AuthCount = 0;
                 return Wire.Dict("user_id", a.PersonId, "common_key", c.Mask(a.CommonKey));
@@ -63,9 +63,9 @@ namespace GameServer
                 var a = c.A;
                 a.AuthCount++;
                 a.SessionKey = Call.NewKey();
-                a.LastLoginAt = c.S.Now;
-                c.S.LastLogin = a;
-                var d = Wire.Me(c.S, a);
+                a.LastLoginAt = c.State.Now;
+                c.State.LastLogin = a;
+                var d = Wire.Me(c.State, a);
                 d["session_key"] = c.Mask(a.SessionKey);
                 d["quest_progress"] = a.Progress == null ? null : Progress(a);
                 // Chat and the WSNet lobby are served on this same host and port (Chat/ChatServer.cs, WsNet/WsNetEndpoints.cs).
@@ -83,7 +83,7 @@ namespace GameServer
             On("/account/refund", c => Wire.Dict("details", new List<object>(), "free_stone", c.A.Stone, "purchased_stone", c.A.PurchasedStone,
                 "refund_url", "", "refund_token", ""));
 
-            On("/person/me", c => Wire.Me(c.S, c.A));
+            On("/person/me", c => Wire.Me(c.State, c.A));
             On("/person/update_profile", c => {
                 string name = c.Str("name", c.A.Name).Trim();
                 if (name.Length == 0 || name.Length > 10) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
@@ -100,43 +100,43 @@ namespace GameServer
             });
             On("/person/recovery_stamina", c => {
                 var a = c.A;
-                if (c.S.StaminaNow(a) >= c.S.M.StaminaMax) { throw new ApiException(ErrorCode.STAMINA_IS_MAX); }
-                c.S.Pay(a, 3, 0, c.S.M.StaminaCost);
-                c.S.SetStamina(a, c.S.StaminaNow(a) + c.S.M.StaminaMax);
-                return Wire.Dict("person", Wire.Person(c.S, a));
+                if (c.State.StaminaNow(a) >= c.State.M.StaminaMax) { throw new ApiException(ErrorCode.STAMINA_IS_MAX); }
+                c.State.Pay(a, 3, 0, c.State.M.StaminaCost);
+                c.State.SetStamina(a, c.State.StaminaNow(a) + c.State.M.StaminaMax);
+                return Wire.Dict("person", Wire.Person(c.State, a));
             });
-            On("/person/review_footprint", c => { c.A.ReviewDone = true; return Wire.Dict("me", Wire.Person(c.S, c.A)); });
+            On("/person/review_footprint", c => { c.A.ReviewDone = true; return Wire.Dict("me", Wire.Person(c.State, c.A)); });
             // The event icon is the kind of the open special area (101, as the person's opening_special_area_ids).
             On("/person/my_notification", c => {
                 var a = c.A;
-                return Wire.Dict("challenge_point", a.MissionPoint, "new_request_count", c.S.FriendRequests.Count(r => r.To == a.PersonId && r.Id > c.Long("checked_request_id")),
-                    "special_gacha_end_at", c.S.M.Gachas.Any(g => g.Type == 3) ? (object)(c.S.Now / 86400 * 86400 + 7 * 86400) : null, "mission_any_completed", Missions(c.S, a).Any(m => m.Status == 3),
-                    "special_event_icon", Masters.I(c.S.M.Db.Query("SELECT kind FROM quest_area_m WHERE id = 101")[0]["kind"]), "opened_exchange_shops", new List<object> { c.S.M.ExchangeShopMaster(c.S.Now) });
+                return Wire.Dict("challenge_point", a.MissionPoint, "new_request_count", c.State.FriendRequests.Count(r => r.To == a.PersonId && r.Id > c.Long("checked_request_id")),
+                    "special_gacha_end_at", c.State.M.Gachas.Any(g => g.Type == 3) ? (object)(c.State.Now / 86400 * 86400 + 7 * 86400) : null, "mission_any_completed", Missions(c.State, a).Any(m => m.Status == 3),
+                    "special_event_icon", Masters.I(c.State.M.Db.Query("SELECT kind FROM quest_area_m WHERE id = 101")[0]["kind"]), "opened_exchange_shops", new List<object> { c.State.M.ExchangeShopMaster(c.State.Now) });
             });
             On("/person/profile", c => {
-                var other = c.S.Person(c.Int("person_id"));
+                var other = c.State.Person(c.Int("person_id"));
                 if (other == null) { throw new ApiException(ErrorCode.PERSON_ID_NOT_FOUND); }
-                return Wire.Dict("person", Wire.OtherPerson(c.S, other), "friend_status", FriendStatus(c.S, c.A, other));
+                return Wire.Dict("person", Wire.OtherPerson(c.State, other), "friend_status", FriendStatus(c.State, c.A, other));
             });
-            On("/person/simple_profile", c => Wire.Dict("persons", c.Longs("person_ids").Select(id => c.S.Person((int)id)).Where(p => p != null)
-                .Select(p => (object)Wire.SimplePerson(c.S, p)).ToList()));
+            On("/person/simple_profile", c => Wire.Dict("persons", c.Longs("person_ids").Select(id => c.State.Person((int)id)).Where(p => p != null)
+                .Select(p => (object)Wire.SimplePerson(c.State, p)).ToList()));
             On("/person/facebook_persons", c => Wire.Dict("persons", new List<object>()));
             On("/person/announce", c => Ok());
 
             On("/login_bonus/get", c => {
                 var a = c.A;
                 // One bonus a day, into the present box (route login_bonus): item 1, as many as the day of the seven-day round.
-                long today = c.S.Now / 86400;
+                long today = c.State.Now / 86400;
                 Dictionary<string, object> normal = null;
                 if (a.LoginBonusAt != today) {
                     a.LoginBonusAt = today;
                     a.LoginBonusDay = a.LoginBonusDay % 7 + 1;
-                    a.Presents.Add(new Present { Id = (int)c.S.NextId(), ContentType = 2, ContentId = 1, Amount = a.LoginBonusDay, Title = "LOGIN_BONUS_TITLE", Route = 1, CreatedAt = c.S.Now });
+                    a.Presents.Add(new Present { Id = (int)c.State.NextId(), ContentType = 2, ContentId = 1, Amount = a.LoginBonusDay, Title = "LOGIN_BONUS_TITLE", Route = 1, CreatedAt = c.State.Now });
                     normal = Masters.Incentive(a.LoginBonusDay, "LOGIN_BONUS_TITLE", 2, 1, a.LoginBonusDay);
                 }
                 var round = Enumerable.Range(1, 7).Select(day => (object)Wire.Dict("day", day, "content", Masters.Incentive(day, "LOGIN_BONUS_TITLE", 2, 1, day))).ToList();
                 return Wire.Dict("normal_bonus", normal, "total_bonus", null,
-                    "login_status", Wire.Dict("day", a.LoginBonusDay, "round_id", 1, "total_day", a.LoginBonusDay, "achieved_at", (int)c.S.Now, "round_incentives", round),
+                    "login_status", Wire.Dict("day", a.LoginBonusDay, "round_id", 1, "total_day", a.LoginBonusDay, "achieved_at", (int)c.State.Now, "round_incentives", round),
                     "external_bonus", new List<object>(), "cp_receive_count", 0, "cp_receive_amount", 0);
             });
             On("/mailbox/list", c => Wire.Dict("mailbox_list", new List<object> {
@@ -146,10 +146,10 @@ namespace GameServer
             On("/invitation/create_url", c => Wire.Dict("invitation_url", "http://127.0.0.1/invite/" + c.A.PersonId, "code", c.A.PersonId.ToString()));
             On("/invitation/upload_code", c => {
                 int code;
-                if (!int.TryParse(c.Str("code"), out code) || c.S.Person(code) == null || code == c.A.PersonId) {
+                if (!int.TryParse(c.Str("code"), out code) || c.State.Person(code) == null || code == c.A.PersonId) {
                     throw new ApiException(ErrorCode.INVITATION_INVALID_CODE);
                 }
-                c.S.Give(c.A, 3, 0, 5);
+                c.State.Give(c.A, 3, 0, 5);
                 return Wire.Dict("updated", true);
             });
         }

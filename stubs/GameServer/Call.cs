@@ -15,7 +15,7 @@ namespace GameServer
 {
     public class Call
     {
-        public readonly GameState S;
+        public readonly GameState State;
         public readonly Dictionary<string, object> P;
         private readonly NameValueCollection headers;
         private readonly string body;
@@ -32,7 +32,7 @@ namespace GameServer
 
         public Call(GameState state, string body, NameValueCollection headers, string pathAndQuery)
         {
-            S = state;
+            State = state;
             this.body = body ?? "";
             P = Json.ParseObject(this.body);
             this.headers = headers;
@@ -122,7 +122,7 @@ namespace GameServer
             }
             int userId;
             int.TryParse(Header("X-USER-ID"), out userId);
-            var account = S.Person(userId);
+            var account = State.Person(userId);
             if (path == "/account/login") {
                 if (account == null) { throw new ApiException(ErrorCode.PERSON_ID_NOT_FOUND); }
                 RandomString = UnmaskRandom();

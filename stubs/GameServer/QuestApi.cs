@@ -30,7 +30,7 @@ namespace GameServer
             return before == null || Cleared(a, before);
         }
 
-        private static StageDef Stage(Call c) { return c.S.M.Stage(c.Int("area_id", 1), c.Int("stage_id"), c.Difficulty()); }
+        private static StageDef Stage(Call c) { return c.State.M.Stage(c.Int("area_id", 1), c.Int("stage_id"), c.Difficulty()); }
 
         private static Dictionary<string, object> StageMaster(StageDef s)
         {
@@ -77,57 +77,57 @@ namespace GameServer
 
         private static Account Partner(Call c, int personId)
         {
-            return c.S.Person(personId) ?? c.S.Accounts.First(x => x != c.A);
+            return c.State.Person(personId) ?? c.State.Accounts.First(x => x != c.A);
         }
 
         private static void RegisterQuests()
         {
-            On("/quest/status", c => Wire.Dict("difficulty_progresses", AreaProgress(c.S, c.A)));
+            On("/quest/status", c => Wire.Dict("difficulty_progresses", AreaProgress(c.State, c.A)));
             On("/quest/area", c => {
                 var a = c.A;
                 int area = c.Int("area_id", 1), difficulty = c.Difficulty();
-                var stages = c.S.M.Stages.Where(s => s.AreaId == area && s.Difficulty == difficulty).ToList();
-                if (stages.Count == 0 || !Unlocked(c.S, a, stages[0])) { throw new ApiException(ErrorCode.QUEST_AREA_IS_LOCKED); }
+                var stages = c.State.M.Stages.Where(s => s.AreaId == area && s.Difficulty == difficulty).ToList();
+                if (stages.Count == 0 || !Unlocked(c.State, a, stages[0])) { throw new ApiException(ErrorCode.QUEST_AREA_IS_LOCKED); }
                 return Wire.Dict("cleared_results", stages.Where(s => Cleared(a, s)).Select(s => (object)Wire.Dict("stage_id", s.Id, "mission_status_list", MissionStatus(a, s))).ToList(),
-                    "unlocked_stages", stages.Where(s => Unlocked(c.S, a, s)).Select(s => (object)StageMaster(s)).ToList(),
-                    "difficulty_progresses", AreaProgress(c.S, a), "present_count", a.Presents.Count,
+                    "unlocked_stages", stages.Where(s => Unlocked(c.State, a, s)).Select(s => (object)StageMaster(s)).ToList(),
+                    "difficulty_progresses", AreaProgress(c.State, a), "present_count", a.Presents.Count,
                     "informations", new List<object> { Wire.Dict("target", "gacha", "image", "home_info_gacha") });
             });
             On("/quest/special_area", c => {
                 var a = c.A;
-                var stages = c.S.M.Stages.Where(s => s.Difficulty == 0).Select(s => (object)Wire.Dict(
+                var stages = c.State.M.Stages.Where(s => s.Difficulty == 0).Select(s => (object)Wire.Dict(
                     "master", Wire.Dict("id", s.Id, "mission_id_list", new List<object> { 1, 2, 3 }, "special_area_id", 101, "person_exp", s.PersonExp,
                         "mission_comp_incentive", Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1), "ticket_use_amount", 1),
                     "challenge_state", Cleared(a, s) ? 3 : (a.Progress != null && Masters.I(a.Progress["stage_id"]) == s.Id ? 2 : 1),
                     "mission_status_list", MissionStatus(a, s))).ToList();
-                return Wire.Dict("event_all", new List<object> { Wire.Dict("master", c.S.M.SpecialArea(), "play_count", a.SpecialPlayCount,
-                    "span_end_at", (int)(c.S.Now / 86400 * 86400 + 86400), "stages", stages, "playable", a.SpecialPlayCount < 3, "active_campaign", null) });
+                return Wire.Dict("event_all", new List<object> { Wire.Dict("master", c.State.M.SpecialArea(), "play_count", a.SpecialPlayCount,
+                    "span_end_at", (int)(c.State.Now / 86400 * 86400 + 86400), "stages", stages, "playable", a.SpecialPlayCount < 3, "active_campaign", null) });
             });
             On("/quest/partner_search", c => {
                 var a = c.A;
-                var others = c.S.Accounts.Where(x => x != a).ToList();
+                var others = c.State.Accounts.Where(x => x != a).ToList();
                 return Wire.Dict("dummy_persons", new List<object>(),
-                    "friends", others.Where(x => a.Friends.Contains(x.PersonId)).Select(x => (object)Wire.SimplePerson(c.S, x)).ToList(),
-                    "partners", others.Where(x => !a.Friends.Contains(x.PersonId)).Take(5).Select(x => (object)Wire.SimplePerson(c.S, x)).ToList());
+                    "friends", others.Where(x => a.Friends.Contains(x.PersonId)).Select(x => (object)Wire.SimplePerson(c.State, x)).ToList(),
+                    "partners", others.Where(x => !a.Friends.Contains(x.PersonId)).Take(5).Select(x => (object)Wire.SimplePerson(c.State, x)).ToList());
             });
             On("/quest/stage_start", c => {
                 var a = c.A;
                 var s = Stage(c);
                 if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
-                if (!Unlocked(c.S, a, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
+                if (!Unlocked(c.State, a, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
                 if (a.Accessories.Count >= 100) { throw new ApiException(ErrorCode.ACCESSORY_IS_FULL); }
                 if (s.Difficulty == 0) {
                     if (a.SpecialPlayCount >= 3) { throw new ApiException(ErrorCode.SPECIAL_EVENT_NOT_OPENED); }
                     int have;
                     a.Items.TryGetValue(21, out have);
                     if (have < 1) { throw new ApiException(ErrorCode.REQUIRE_TICKET); }
-                    c.S.UseItem(a, 21, 1);
+                    c.State.UseItem(a, 21, 1);
                     a.SpecialPlayCount++;
                 }
                 else {
-                    int stamina = c.S.StaminaNow(a);
+                    int stamina = c.State.StaminaNow(a);
                     if (stamina < StaminaPerStage) { throw new ApiException(ErrorCode.STAMINA_NOT_ENOUGH); }
-                    c.S.SetStamina(a, stamina - StaminaPerStage);
+                    c.State.SetStamina(a, stamina - StaminaPerStage);
                 }
                 // Boosts cost one stone per level.
                 var boost = new List<object>();
@@ -136,24 +136,24 @@ namespace GameServer
                 foreach (var key in new[] { "optime_boost", "skill_boost", "hp_boost", "chain_boost" }) {
                     int lv = level.ContainsKey(key) ? Masters.I(level[key]) : 0;
                     if (lv > 0) {
-                        c.S.Pay(a, 3, 0, lv);
+                        c.State.Pay(a, 3, 0, lv);
                         boost.Add(Wire.Dict("boost_type", type, "boost_value", 10 * lv));
                     }
                     type++;
                 }
                 var partner = Partner(c, c.Int("partner_person_id"));
-                a.SessionId = c.S.NextId();
+                a.SessionId = c.State.NextId();
                 a.Progress = Wire.Dict("id", (int)a.SessionId, "stage_id", s.Id, "area_id", s.AreaId, "difficulty", s.Difficulty,
                     "party_id", (int)c.Long("party_id", a.CurrentPartyId), "battle_id", 0, "partner_person_id", partner.PersonId, "continue_count", 0,
-                    "partner_character", Wire.Character(c.S, partner, Wire.Leader(partner)), "result", "");
+                    "partner_character", Wire.Character(c.State, partner, Wire.Leader(partner)), "result", "");
                 a.Progress["_boost"] = boost;
-                return Wire.Dict("start_info", StartInfo(c.S, s, a, boost), "session_id", a.SessionId);
+                return Wire.Dict("start_info", StartInfo(c.State, s, a, boost), "session_id", a.SessionId);
             });
             On("/quest/stage_progress", c => {
                 var a = c.A;
                 if (a.Progress == null) { throw new ApiException(ErrorCode.QUEST_NOT_STARTED); }
                 if (c.Bool("is_continued")) {
-                    c.S.Pay(a, 3, 0, Masters.I(c.S.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'ContinueStoneCount'")[0]["constant_value"]));
+                    c.State.Pay(a, 3, 0, Masters.I(c.State.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'ContinueStoneCount'")[0]["constant_value"]));
                     a.Progress["continue_count"] = Masters.I(a.Progress["continue_count"]) + 1;
                 }
                 a.Progress["battle_id"] = c.Int("battle_id", Masters.I(a.Progress["battle_id"]));
@@ -163,16 +163,16 @@ namespace GameServer
             On("/quest/resume", c => {
                 var a = c.A;
                 if (a.Progress == null) { throw new ApiException(ErrorCode.ILLEGAL_RESUME_DATA); }
-                var s = c.S.M.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
+                var s = c.State.M.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
                 var partner = Partner(c, Masters.I(a.Progress["partner_person_id"]));
-                return Wire.Dict("start_info", StartInfo(c.S, s, a, (List<object>)a.Progress["_boost"]), "partner_character", a.Progress["partner_character"],
+                return Wire.Dict("start_info", StartInfo(c.State, s, a, (List<object>)a.Progress["_boost"]), "partner_character", a.Progress["partner_character"],
                     "continue_count", a.Progress["continue_count"], "battle_id", a.Progress["battle_id"], "party_id", a.Progress["party_id"],
                     "session_id", a.SessionId, "result", a.Progress["result"], "is_friend", a.Friends.Contains(partner.PersonId));
             });
             On("/quest/stage_failed", c => {
                 var a = c.A;
                 a.Progress = null;
-                return Wire.Dict("person", Wire.Person(c.S, a));
+                return Wire.Dict("person", Wire.Person(c.State, a));
             });
             On("/quest/stage_end", c => StageEnd(c));
             On("/quest/scenario_stage", c => {
@@ -182,7 +182,7 @@ namespace GameServer
                 if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
                 foreach (var id in c.Longs("scenario_ids")) { if (!a.SeenScenarios.Contains((int)id)) { a.SeenScenarios.Add((int)id); } }
                 bool first = !Cleared(a, s);
-                if (first) { a.Results.Add(new StageResult { AreaId = s.AreaId, StageId = s.Id, Difficulty = s.Difficulty }); c.S.Give(a, 3, 0, 1); }
+                if (first) { a.Results.Add(new StageResult { AreaId = s.AreaId, StageId = s.Id, Difficulty = s.Difficulty }); c.State.Give(a, 3, 0, 1); }
                 return Wire.Dict("stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null, "area_first_clear_incentive", null);
             });
             On("/quest/scenario_seen", c => {
@@ -193,25 +193,25 @@ namespace GameServer
                 var s = Stage(c);
                 var me = c.A;
                 Func<Account, int> score = x => s == null ? 0 : Highscore(x, s);
-                return Wire.Dict("my_highscore", score(me), "friend_result", c.S.Accounts.Where(x => me.Friends.Contains(x.PersonId))
-                    .Select(x => (object)Wire.Dict("friend_person", Wire.SimplePerson(c.S, x), "highscore", score(x))).ToList());
+                return Wire.Dict("my_highscore", score(me), "friend_result", c.State.Accounts.Where(x => me.Friends.Contains(x.PersonId))
+                    .Select(x => (object)Wire.Dict("friend_person", Wire.SimplePerson(c.State, x), "highscore", score(x))).ToList());
             });
             On("/quest/world_ranking", c => {
-                var ranked = c.S.Accounts.OrderByDescending(x => x.Results.Sum(r => r.Highscore)).ThenBy(x => x.PersonId).ToList();
-                var rows = ranked.Select((x, i) => (object)Wire.Dict("person", Wire.SimplePerson(c.S, x), "highscore", x.Results.Sum(r => r.Highscore), "rank", i + 1)).ToList();
+                var ranked = c.State.Accounts.OrderByDescending(x => x.Results.Sum(r => r.Highscore)).ThenBy(x => x.PersonId).ToList();
+                var rows = ranked.Select((x, i) => (object)Wire.Dict("person", Wire.SimplePerson(c.State, x), "highscore", x.Results.Sum(r => r.Highscore), "rank", i + 1)).ToList();
                 return Wire.Dict("top_result", rows.Take(10).ToList(), "nearly_result", rows.Skip(Math.Max(0, ranked.IndexOf(c.A) - 2)).Take(5).ToList());
             });
             On("/quest/stage_validator", c => {
-                var other = c.S.Person(c.Int("person_id")) ?? c.A;
+                var other = c.State.Person(c.Int("person_id")) ?? c.A;
                 var s = Stage(c);
                 if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
-                if (!Unlocked(c.S, other, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
+                if (!Unlocked(c.State, other, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
                 return Ok();
             });
             On("/tutorial/quest", c => {
                 // The tutorial's party of four (the quest's places): character 1 and the tutorial characters in their
                 // first job.
-                var st = c.S;
+                var st = c.State;
                 var guest = new Account { Name = "" };
                 var chars = st.M.Db.Query("SELECT 1 AS character_m_id, " + st.M.CharacterJobs[1][0] + " AS rarity3_job_m_id UNION ALL SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m").Select(r => {
                     var ch = new Chara { StackId = 0, CharacterId = Masters.I(r["character_m_id"]), CurrentJob = Masters.I(r["rarity3_job_m_id"]), InitialJob = Masters.I(r["rarity3_job_m_id"]) };
@@ -232,7 +232,7 @@ namespace GameServer
 
         private static Dictionary<string, object> StageEnd(Call c)
         {
-            var st = c.S;
+            var st = c.State;
             var a = c.A;
             if (a.Progress == null || c.Long("session_id", a.SessionId) != a.SessionId) { throw new ApiException(ErrorCode.QUEST_NOT_STARTED); }
             var s = st.M.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));

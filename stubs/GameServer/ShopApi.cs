@@ -18,7 +18,7 @@ namespace GameServer
 
         private static Dictionary<string, object> ExchangeShop(Call c)
         {
-            return Wire.Dict("master", c.S.M.ExchangeShopMaster(c.S.Now), "item_list", c.S.M.Exchange.Select(x => {
+            return Wire.Dict("master", c.State.M.ExchangeShopMaster(c.State.Now), "item_list", c.State.M.Exchange.Select(x => {
                 int done;
                 c.A.ExchangeCount.TryGetValue(x.Id, out done);
                 return (object)Wire.Dict("master", Wire.Dict("require_count", x.Require, "content", Wire.Content(x.ContentType, x.ContentId, x.Amount), "id", x.Id,
@@ -29,7 +29,7 @@ namespace GameServer
         private static Dictionary<string, object> Exchange(Call c)
         {
             var a = c.A;
-            var x = c.S.M.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
+            var x = c.State.M.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
             if (x == null) { throw new ApiException(ErrorCode.INVALID_EXCHANGE_TARGET); }
             int amount = Math.Max(1, c.Int("amount", 1));
             int done;
@@ -38,16 +38,16 @@ namespace GameServer
             int have;
             a.Items.TryGetValue(x.ItemId, out have);
             if (have < x.Require * amount) { throw new ApiException(ErrorCode.ITEM_NOT_ENOUGH); }
-            c.S.UseItem(a, x.ItemId, x.Require * amount);
-            c.S.Give(a, x.ContentType, x.ContentId, x.Amount * amount);
+            c.State.UseItem(a, x.ItemId, x.Require * amount);
+            c.State.Give(a, x.ContentType, x.ContentId, x.Amount * amount);
             a.ExchangeCount[x.Id] = done + amount;
             return Wire.Dict("items", Wire.Items(a), "shop", ExchangeShop(c));
         }
 
         private static List<object> Products(Call c)
         {
-            return c.S.M.Products.Select(p => (object)Wire.Dict("product_id", p.Key, "price", 100 * p.Value, "amount", p.Value, "name", "PRODUCT_" + p.Key,
-                "release_end", c.S.Now + 30L * 86400)).ToList();
+            return c.State.M.Products.Select(p => (object)Wire.Dict("product_id", p.Key, "price", 100 * p.Value, "amount", p.Value, "name", "PRODUCT_" + p.Key,
+                "release_end", c.State.Now + 30L * 86400)).ToList();
         }
 
         private static void RegisterShop()
@@ -60,30 +60,30 @@ namespace GameServer
                 if (opened.Count == 0) { throw new ApiException(ErrorCode.ALREADY_GET_PRESENT); }
                 var got = new List<Chara>();
                 foreach (var p in opened) {
-                    c.S.Give(a, p.ContentType, p.ContentId, p.Amount);
+                    c.State.Give(a, p.ContentType, p.ContentId, p.Amount);
                     if (p.ContentType == 1) { got.Add(a.Characters.First(x => x.CharacterId == p.ContentId)); }
                     a.Presents.Remove(p);
                 }
-                return Wire.Dict("items", Wire.Items(a), "characters", Chars(c, got.Distinct()), "person", Wire.Person(c.S, a));
+                return Wire.Dict("items", Wire.Items(a), "characters", Chars(c, got.Distinct()), "person", Wire.Person(c.State, a));
             });
 
             On("/shop/content_list", c => {
                 // A shop (shop_m) sells the contents paid in its shop_type (ShopType: medal or coin).
                 var shops = c.Longs("shop_ids");
-                var types = c.S.M.Db.Query("SELECT id, shop_type FROM shop_m").Where(r => shops.Count == 0 || shops.Contains(Convert.ToInt64(r["id"])))
+                var types = c.State.M.Db.Query("SELECT id, shop_type FROM shop_m").Where(r => shops.Count == 0 || shops.Contains(Convert.ToInt64(r["id"])))
                     .Select(r => Masters.I(r["shop_type"])).ToList();
-                return Wire.Dict("shop_contents", c.S.M.Shop.Where(d => types.Contains(d.CostType))
-                    .Select(d => (object)ShopContent(d, c.S.Now)).ToList());
+                return Wire.Dict("shop_contents", c.State.M.Shop.Where(d => types.Contains(d.CostType))
+                    .Select(d => (object)ShopContent(d, c.State.Now)).ToList());
             });
             On("/shop/buy", c => {
                 var a = c.A;
-                var d = c.S.M.Shop.FirstOrDefault(x => x.Id == c.Int("shop_content_id"));
+                var d = c.State.M.Shop.FirstOrDefault(x => x.Id == c.Int("shop_content_id"));
                 if (d == null) { throw new ApiException(ErrorCode.BAD_REQUEST); }
                 int amount = Math.Max(1, c.Int("amount", 1));
                 if (d.ContentType == 8 && a.Accessories.Count + amount > 100) { throw new ApiException(ErrorCode.ACCESSORY_IS_FULL); }
-                c.S.Pay(a, d.CostType == 1 ? 6 : 5, 0, d.Cost * amount);
-                c.S.Give(a, d.ContentType, d.ContentId, d.Amount * amount);
-                a.ShopHistory.Insert(0, Wire.Dict("id", c.S.NextId(), "person_id", a.PersonId, "shop_id", d.CostType, "content_type", d.ContentType,
+                c.State.Pay(a, d.CostType == 1 ? 6 : 5, 0, d.Cost * amount);
+                c.State.Give(a, d.ContentType, d.ContentId, d.Amount * amount);
+                a.ShopHistory.Insert(0, Wire.Dict("id", c.State.NextId(), "person_id", a.PersonId, "shop_id", d.CostType, "content_type", d.ContentType,
                     "content_id", d.ContentId, "buy_amount", amount, "total_buy_amount", d.Amount * amount, "total_cost", d.Cost * amount,
                     "cost_type", d.CostType, "cost", d.Cost));
                 return Ok();
@@ -96,11 +96,11 @@ namespace GameServer
             On("/item/exchange", c => Exchange(c));
             On("/item/exchange_job_tree", c => {
                 // The exchange of a character's job tree (external_job_tree): the character it gives.
-                var x = c.S.M.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
+                var x = c.State.M.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
                 if (x == null || x.ContentType != 11) { throw new ApiException(ErrorCode.INVALID_EXCHANGE_TARGET); }
                 var d = Exchange(c);
                 var chara = c.A.Characters.First(ch => ch.CharacterId == x.ContentId);
-                return Wire.Dict("character", Wire.Character(c.S, c.A, chara), "shop", d["shop"]);
+                return Wire.Dict("character", Wire.Character(c.State, c.A, chara), "shop", d["shop"]);
             });
 
             On("/purchase/product_list", c => Wire.Dict("product_list", Products(c)));
@@ -109,12 +109,12 @@ namespace GameServer
             On("/purchase/apple", c => { throw new ApiException(ErrorCode.PURCHASE_VERIFY_ERROR); });
             On("/purchase/google", c => { throw new ApiException(ErrorCode.PURCHASE_VERIFY_ERROR); });
 
-            On("/test/add_coin", c => { c.A.Coin += c.Int("amount", 10000); return Wire.Dict("person", new List<object> { Wire.Person(c.S, c.A) }); });
-            On("/test/add_stone", c => { c.A.Stone += c.Int("amount", 100); return Wire.Dict("person", new List<object> { Wire.Person(c.S, c.A) }); });
-            On("/test/add_item", c => { c.S.AddItem(c.A, c.Int("item_m_id", 1), c.Int("amount", 1)); return Wire.Dict("items", Wire.Items(c.A)); });
-            On("/test/add_accessory", c => { c.S.AddAccessory(c.A, c.Int("accessory_m_id", 1)); return Wire.Dict("accessories", c.A.Accessories.Select(x => (object)Wire.Accessory(x)).ToList()); });
+            On("/test/add_coin", c => { c.A.Coin += c.Int("amount", 10000); return Wire.Dict("person", new List<object> { Wire.Person(c.State, c.A) }); });
+            On("/test/add_stone", c => { c.A.Stone += c.Int("amount", 100); return Wire.Dict("person", new List<object> { Wire.Person(c.State, c.A) }); });
+            On("/test/add_item", c => { c.State.AddItem(c.A, c.Int("item_m_id", 1), c.Int("amount", 1)); return Wire.Dict("items", Wire.Items(c.A)); });
+            On("/test/add_accessory", c => { c.State.AddAccessory(c.A, c.Int("accessory_m_id", 1)); return Wire.Dict("accessories", c.A.Accessories.Select(x => (object)Wire.Accessory(x)).ToList()); });
             On("/test/get_private_login_info", c => Wire.Dict("person_id", c.A.PersonId, "uuid", c.A.Uuid, "common_key", c.A.CommonKey, "auth_count", c.A.AuthCount));
-            On("/test/set_virtual_timer", c => { c.S.TimeOffset = c.Long("offset"); return Ok(); });
+            On("/test/set_virtual_timer", c => { c.State.TimeOffset = c.Long("offset"); return Ok(); });
             On("/test/unlink_game_center", c => { c.A.DataLinkIds.Remove(1); return Ok(); });
         }
     }

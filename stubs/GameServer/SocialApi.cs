@@ -34,7 +34,7 @@ namespace GameServer
 
         private static List<object> MissionList(Call c)
         {
-            return Missions(c.S, c.A).Select(m => (object)Wire.Dict("person_id", c.A.PersonId, "mission_m_id", m.Id, "time_limit", 0, "status", m.Status,
+            return Missions(c.State, c.A).Select(m => (object)Wire.Dict("person_id", c.A.PersonId, "mission_m_id", m.Id, "time_limit", 0, "status", m.Status,
                 "value", Wire.Dict("current", m.Current, "total", m.Total))).ToList();
         }
 
@@ -65,7 +65,7 @@ namespace GameServer
 
         private static Account Other(Call c, string key)
         {
-            var other = c.S.Person(c.Int(key));
+            var other = c.State.Person(c.Int(key));
             if (other == null || other == c.A) { throw new ApiException(ErrorCode.INVALID_FRIEND_ID); }
             return other;
         }
@@ -74,26 +74,26 @@ namespace GameServer
 
         private static void RegisterSocial()
         {
-            On("/friend/get_friend_list", c => Wire.Dict("friend_list", c.A.Friends.Select(id => (object)FriendInfo(c.S, c.A, c.S.Person(id))).ToList()));
-            On("/friend/get_friend_request_list_from_me", c => Wire.Dict("friend_request_list", Requests(c.S, r => r.From == c.A.PersonId, r => r.To)));
-            On("/friend/get_friend_request_list_to_me", c => Wire.Dict("friend_request_list", Requests(c.S, r => r.To == c.A.PersonId, r => r.From)));
+            On("/friend/get_friend_list", c => Wire.Dict("friend_list", c.A.Friends.Select(id => (object)FriendInfo(c.State, c.A, c.State.Person(id))).ToList()));
+            On("/friend/get_friend_request_list_from_me", c => Wire.Dict("friend_request_list", Requests(c.State, r => r.From == c.A.PersonId, r => r.To)));
+            On("/friend/get_friend_request_list_to_me", c => Wire.Dict("friend_request_list", Requests(c.State, r => r.To == c.A.PersonId, r => r.From)));
             On("/friend/send_friend_request", c => {
                 var a = c.A;
                 var other = Other(c, "to_person_id");
                 if (a.Friends.Contains(other.PersonId)) { throw new ApiException(ErrorCode.ALREADY_FRIENDS); }
-                if (c.S.FriendRequests.Any(r => r.From == a.PersonId && r.To == other.PersonId)) { throw new ApiException(ErrorCode.FRIEND_REQUEST_ALREADY_SENT); }
+                if (c.State.FriendRequests.Any(r => r.From == a.PersonId && r.To == other.PersonId)) { throw new ApiException(ErrorCode.FRIEND_REQUEST_ALREADY_SENT); }
                 if (a.Friends.Count >= 30) { throw new ApiException(ErrorCode.MY_FRIEND_LIST_FULL); }
-                var back = c.S.FriendRequests.FirstOrDefault(r => r.From == other.PersonId && r.To == a.PersonId);
-                if (back != null) { c.S.FriendRequests.Remove(back); MakeFriends(a, other); return Ok(); }
-                c.S.FriendRequests.Add(new FriendRequest { Id = c.S.NextId(), From = a.PersonId, To = other.PersonId, At = c.S.Now });
+                var back = c.State.FriendRequests.FirstOrDefault(r => r.From == other.PersonId && r.To == a.PersonId);
+                if (back != null) { c.State.FriendRequests.Remove(back); MakeFriends(a, other); return Ok(); }
+                c.State.FriendRequests.Add(new FriendRequest { Id = c.State.NextId(), From = a.PersonId, To = other.PersonId, At = c.State.Now });
                 // The resident players answer every request at once.
                 if (other.SessionKey == "" && other.CommonKey == "") {
-                    c.S.FriendRequests.RemoveAll(r => r.From == a.PersonId && r.To == other.PersonId);
+                    c.State.FriendRequests.RemoveAll(r => r.From == a.PersonId && r.To == other.PersonId);
                     MakeFriends(a, other);
                 }
                 return Ok();
             });
-            On("/friend/accept_friend_request", c => { var r = TakeRequest(c, true); MakeFriends(c.A, c.S.Person(r.From)); return Ok(); });
+            On("/friend/accept_friend_request", c => { var r = TakeRequest(c, true); MakeFriends(c.A, c.State.Person(r.From)); return Ok(); });
             On("/friend/reject_friend_request", c => { TakeRequest(c, true); return Ok(); });
             On("/friend/withdraw_friend_request", c => { TakeRequest(c, false); return Ok(); });
             On("/friend/remove_friend", c => {
@@ -114,39 +114,39 @@ namespace GameServer
             On("/friend/send_cp_all_friends", c => {
                 foreach (var id in c.A.Friends.Where(id => !c.A.CpSentToday.Contains(id)).ToList()) {
                     c.A.CpSentToday.Add(id);
-                    c.S.Person(id).MissionPoint += 10;
+                    c.State.Person(id).MissionPoint += 10;
                 }
-                return Wire.Dict("friend_list", c.A.Friends.Select(id => (object)FriendInfo(c.S, c.A, c.S.Person(id))).ToList());
+                return Wire.Dict("friend_list", c.A.Friends.Select(id => (object)FriendInfo(c.State, c.A, c.State.Person(id))).ToList());
             });
 
             On("/mission/list", c => Wire.Dict("mission_progress_list", MissionList(c)));
             On("/mission/get_card", c => {
                 // Completed missions give their points when the card is shown; the answer lists those (the clear popup's).
                 var a = c.A;
-                var cleared = Missions(c.S, a).Where(m => m.Status == 3).Select(m => m.Id).ToList();
+                var cleared = Missions(c.State, a).Where(m => m.Status == 3).Select(m => m.Id).ToList();
                 foreach (var id in cleared) {
                     a.MissionDone[id] = 1;
-                    a.MissionPoint += Masters.I(c.S.M.Db.Query("SELECT mission_point FROM mission_m WHERE id = " + id)[0]["mission_point"]);
+                    a.MissionPoint += Masters.I(c.State.M.Db.Query("SELECT mission_point FROM mission_m WHERE id = " + id)[0]["mission_point"]);
                 }
                 return Wire.Dict("card", BingoCard(a), "mission_progress_list", MissionList(c).Where(m => cleared.Contains(Masters.I(((Dictionary<string, object>)m)["mission_m_id"]))).ToList(),
                     "challenge_point", a.MissionPoint);
             });
             On("/mission/open_panel", c => {
                 var a = c.A;
-                int cost = Masters.I(c.S.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'COST_OPEN_BINGO_PANEL'")[0]["constant_value"]);
+                int cost = Masters.I(c.State.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'COST_OPEN_BINGO_PANEL'")[0]["constant_value"]);
                 if (a.MissionPoint < cost) { throw new ApiException(ErrorCode.MISSION_POINT_IS_NOT_ENOUGH); }
                 var closed = Enumerable.Range(0, 9).Where(i => !a.OpenedPanels.Contains(i)).ToList();
                 if (closed.Count == 0) { throw new ApiException(ErrorCode.BAD_REQUEST); }
                 a.MissionPoint -= cost;
                 var before = Enumerable.Range(0, 8).Where(i => BingoLines[i].All(a.OpenedPanels.Contains)).ToList();
-                int coord = closed[c.S.Rng.Next(closed.Count)];
+                int coord = closed[c.State.Rng.Next(closed.Count)];
                 a.OpenedPanels.Add(coord);
-                c.S.Give(a, 5, 0, 500);
+                c.State.Give(a, 5, 0, 500);
                 var lines = Enumerable.Range(0, 8).Where(i => !before.Contains(i) && BingoLines[i].All(a.OpenedPanels.Contains)).ToList();
-                foreach (var l in lines) { c.S.Give(a, 3, 0, 1); }
+                foreach (var l in lines) { c.State.Give(a, 3, 0, 1); }
                 bool complete = a.OpenedPanels.Count == 9;
                 var card = BingoCard(a);
-                if (complete) { c.S.Give(a, 3, 0, 10); a.OpenedPanels.Clear(); }
+                if (complete) { c.State.Give(a, 3, 0, 10); a.OpenedPanels.Clear(); }
                 return Wire.Dict("card", card, "result", Wire.Dict("opened_panel", BingoPanel(a, coord), "incentive", Masters.Incentive(coord + 1, "BINGO_PANEL", 5, 0, 500),
                     "opened_lines", lines.Select(i => (object)Wire.Dict("is_opened", true, "index", i)).ToList(),
                     "bingo_incentives", lines.Select(i => (object)Masters.Incentive(100 + i, "BINGO_LINE", 3, 0, 1)).ToList(), "is_complete", complete),
@@ -172,7 +172,7 @@ namespace GameServer
                 var chosen = options.FirstOrDefault(o => o.ContainsKey("selected") && true.Equals(o["selected"])) ?? options.FirstOrDefault();
                 Account target = c.A;
                 if (chosen != null && chosen.ContainsKey("person") && chosen["person"] is Dictionary<string, object>) {
-                    target = c.S.Person(Masters.I(((Dictionary<string, object>)chosen["person"])["id"])) ?? c.A;
+                    target = c.State.Person(Masters.I(((Dictionary<string, object>)chosen["person"])["id"])) ?? c.A;
                 }
                 if (c.RandomString == null) { throw new ApiException(ErrorCode.INVALID_SIGNATURE); }
                 target.CommonKey = Call.NewKey();
@@ -186,44 +186,44 @@ namespace GameServer
                 var a = c.A;
                 var s = Stage(c);
                 if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
-                if (!Unlocked(c.S, a, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
-                var m = new MultiStage { Code = (int)c.S.NextId(), Master = a.PersonId, Stage = s };
+                if (!Unlocked(c.State, a, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
+                var m = new MultiStage { Code = (int)c.State.NextId(), Master = a.PersonId, Stage = s };
                 m.Members.Add(a.PersonId);
-                c.S.Multi[m.Code] = m;
-                return Wire.Dict("stage", MultiStageWire(c, m), "enemy_group_list", c.S.M.EnemyGroups(s), "invitation_path", "/multi/" + m.Code);
+                c.State.Multi[m.Code] = m;
+                return Wire.Dict("stage", MultiStageWire(c, m), "enemy_group_list", c.State.M.EnemyGroups(s), "invitation_path", "/multi/" + m.Code);
             });
             On("/multiquest/stage_start", c => {
                 var m = MultiOf(c);
                 if (m.Started) { throw new ApiException(ErrorCode.MULTIQUEST_STARTED); }
                 foreach (var id in c.Longs("party_ids")) {
-                    var owner = c.S.Accounts.FirstOrDefault(x => x.Parties.Any(p => p.Id == id));
+                    var owner = c.State.Accounts.FirstOrDefault(x => x.Parties.Any(p => p.Id == id));
                     if (owner != null && !m.Members.Contains(owner.PersonId)) { m.Members.Add(owner.PersonId); }
                 }
                 if (!m.Members.Contains(c.A.PersonId)) { m.Members.Add(c.A.PersonId); }
-                int stamina = c.S.StaminaNow(c.A);
+                int stamina = c.State.StaminaNow(c.A);
                 if (stamina < StaminaPerStage) { throw new ApiException(ErrorCode.STAMINA_NOT_ENOUGH); }
-                c.S.SetStamina(c.A, stamina - StaminaPerStage);
+                c.State.SetStamina(c.A, stamina - StaminaPerStage);
                 m.Started = true;
-                return Wire.Dict("start_info", StartInfo(c.S, m.Stage, c.A, new List<object>()),
-                    "mission_results", m.Members.Select(id => (object)Wire.Dict("person_id", id, "mission_status_list", MissionStatus(c.S.Person(id), m.Stage))).ToList());
+                return Wire.Dict("start_info", StartInfo(c.State, m.Stage, c.A, new List<object>()),
+                    "mission_results", m.Members.Select(id => (object)Wire.Dict("person_id", id, "mission_status_list", MissionStatus(c.State.Person(id), m.Stage))).ToList());
             });
-            On("/multiquest/quest_continue", c => { MultiOf(c); c.S.Pay(c.A, 3, 0, 1); return Ok(); });
-            On("/multiquest/stage_failed", c => { var m = MultiOf(c); m.Ended = true; return Wire.Dict("person", Wire.Person(c.S, c.A)); });
+            On("/multiquest/quest_continue", c => { MultiOf(c); c.State.Pay(c.A, 3, 0, 1); return Ok(); });
+            On("/multiquest/stage_failed", c => { var m = MultiOf(c); m.Ended = true; return Wire.Dict("person", Wire.Person(c.State, c.A)); });
             On("/multiquest/stage_clear", c => {
                 var a = c.A;
                 var m = MultiOf(c);
                 var s = m.Stage;
                 bool first = !Cleared(a, s);
-                if (first) { a.Results.Add(new StageResult { AreaId = s.AreaId, StageId = s.Id, Difficulty = s.Difficulty }); c.S.Give(a, 3, 0, 1); }
+                if (first) { a.Results.Add(new StageResult { AreaId = s.AreaId, StageId = s.Id, Difficulty = s.Difficulty }); c.State.Give(a, 3, 0, 1); }
                 a.Coin += s.Coin;
-                c.S.AddItem(a, s.DropItemId, 1);
-                c.S.AddPersonExp(a, s.PersonExp);
+                c.State.AddItem(a, s.DropItemId, 1);
+                c.State.AddPersonExp(a, s.PersonExp);
                 var party = a.Parties.First(p => p.Id == a.CurrentPartyId);
                 var mastered = new List<object>();
                 foreach (var pm in party.Members) {
                     var chara = a.Character(pm.StackId);
-                    if (c.S.AddJobExp(a, chara, 10 * s.PersonExp) != null) {
-                        mastered.Add(Wire.Dict("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", c.S.M.JobMaster(chara.CurrentJob)["master_bonus"]));
+                    if (c.State.AddJobExp(a, chara, 10 * s.PersonExp) != null) {
+                        mastered.Add(Wire.Dict("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", c.State.M.JobMaster(chara.CurrentJob)["master_bonus"]));
                     }
                 }
                 // Each remaining member's device clears it; the last one's ends it.
@@ -233,10 +233,10 @@ namespace GameServer
                 return Wire.Dict("history", Wire.Dict("id", m.Code, "person_id", a.PersonId, "result", c.Str("result"), "cleared", true, "score", null,
                         "total_coin", s.Coin, "character_exp", 10 * s.PersonExp, "bonus_exp_rate", 100, "bonus_coin_rate", 100, "enemy_group_ids", null,
                         "enemy_drop", new List<object>(), "stage_drop", Wire.Dict((m.Members.IndexOf(a.PersonId) + 1).ToString(), s.DropItemId),
-                        "partners", m.Members.Where(id => id != a.PersonId).Select(id => (object)Wire.SimplePerson(c.S, c.S.Person(id))).ToList(),
+                        "partners", m.Members.Where(id => id != a.PersonId).Select(id => (object)Wire.SimplePerson(c.State, c.State.Person(id))).ToList(),
                         "random_drop", null, "initial_person_list", m.Members.Cast<object>().ToList()),
                     "master_bonuses", mastered, "achieved_mission_ids", new List<object>(), "first_encounters", new List<object>(),
-                    "encounter_achieved_count", 0, "person", Wire.Person(c.S, a), "stage_unlocked", first, "next_area", null, "next_difficulty", null,
+                    "encounter_achieved_count", 0, "person", Wire.Person(c.State, a), "stage_unlocked", first, "next_area", null, "next_difficulty", null,
                     "mission_comp_incentive", null, "area_first_clear_incentive", null,
                     "stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null,
                     "friend_person_ids", remain.Where(id => a.Friends.Contains(id)).Cast<object>().ToList(), "first_encount_summery_count", 0);
@@ -248,10 +248,10 @@ namespace GameServer
             var a = c.A;
             long id = c.Long("friend_request_id", c.Long("request_id"));
             int person = c.Int("person_id", c.Int("to_person_id", c.Int("from_person_id")));
-            var r = c.S.FriendRequests.FirstOrDefault(x => (toMe ? x.To == a.PersonId : x.From == a.PersonId)
+            var r = c.State.FriendRequests.FirstOrDefault(x => (toMe ? x.To == a.PersonId : x.From == a.PersonId)
                 && (x.Id == id || (toMe ? x.From : x.To) == person));
             if (r == null) { throw new ApiException(ErrorCode.INVALID_FRIEND_ID); }
-            c.S.FriendRequests.Remove(r);
+            c.State.FriendRequests.Remove(r);
             return r;
         }
 
@@ -261,13 +261,13 @@ namespace GameServer
             if (sns.Length == 0) { throw new ApiException(ErrorCode.DATA_LINK_ERROR); }
             var a = c.A;
             // An id linked to another account offers the choice of the two (options).
-            var other = c.S.Accounts.FirstOrDefault(x => x != a && x.DataLinkIds.ContainsKey(serviceType) && x.DataLinkIds[serviceType] == sns);
+            var other = c.State.Accounts.FirstOrDefault(x => x != a && x.DataLinkIds.ContainsKey(serviceType) && x.DataLinkIds[serviceType] == sns);
             var options = new List<object>();
             if (other != null) {
                 foreach (var x in new[] { a, other }) {
                     options.Add(Wire.Dict("player_id", x.PersonId.ToString(), "terminal_id", "", "service_id", sns, "service_type", serviceType,
                         "data_link_type", 1, "option_type", x == a ? 1 : 2, "game_data", "", "data_link_id", x.PersonId, "to_be_isolated", false,
-                        "selected", x == other, "updated", (int)c.S.Now, "person", Wire.Person(c.S, x)));
+                        "selected", x == other, "updated", (int)c.State.Now, "person", Wire.Person(c.State, x)));
                 }
             }
             else {
@@ -281,7 +281,7 @@ namespace GameServer
         private static MultiStage MultiOf(Call c)
         {
             MultiStage m;
-            if (!c.S.Multi.TryGetValue(c.Int("multi_stage_code"), out m)) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
+            if (!c.State.Multi.TryGetValue(c.Int("multi_stage_code"), out m)) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
             if (m.Ended) { throw new ApiException(ErrorCode.MULTIQUEST_ALREADY_ENDED); }
             return m;
         }
@@ -290,7 +290,7 @@ namespace GameServer
         {
             return Wire.Dict("code", m.Code, "master_person_id", m.Master, "stage_id", m.Stage.Id, "area_id", m.Stage.AreaId, "difficulty", m.Stage.Difficulty,
                 "party", m.Members.Select(id => {
-                    var p = c.S.Person(id);
+                    var p = c.State.Person(id);
                     var leader = Wire.Leader(p);
                     return (object)Wire.Dict("person_id", id, "character_m_id", leader.CharacterId, "job_m_id", leader.CurrentJob, "luck", 1,
                         "accessory_m_id", p.Accessories.Where(x => x.Id == leader.AccessoryId).Select(x => x.AccessoryId).FirstOrDefault());

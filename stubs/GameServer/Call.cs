@@ -16,7 +16,7 @@ namespace GameServer
     public class Call
     {
         public readonly GameState State;
-        public readonly Dictionary<string, object> P;
+        public readonly Dictionary<string, object> Params;
         private readonly NameValueCollection headers;
         private readonly string body;
         private readonly string pathAndQuery;
@@ -34,7 +34,7 @@ namespace GameServer
         {
             State = state;
             this.body = body ?? "";
-            P = Json.ParseObject(this.body);
+            Params = Json.ParseObject(this.body);
             this.headers = headers;
             this.pathAndQuery = pathAndQuery;
         }
@@ -154,12 +154,12 @@ namespace GameServer
 
         // ---- parameters ----
 
-        public bool Has(string key) { return P.ContainsKey(key) && P[key] != null; }
+        public bool Has(string key) { return Params.ContainsKey(key) && Params[key] != null; }
 
         public long Long(string key, long fallback = 0)
         {
             object v;
-            if (!P.TryGetValue(key, out v) || v == null) { return fallback; }
+            if (!Params.TryGetValue(key, out v) || v == null) { return fallback; }
             if (v is string) { long l; return long.TryParse((string)v, out l) ? l : fallback; }
             if (v is bool) { return (bool)v ? 1 : 0; }
             return Convert.ToInt64(v);
@@ -177,14 +177,14 @@ namespace GameServer
         public string Str(string key, string fallback = "")
         {
             object v;
-            if (!P.TryGetValue(key, out v) || v == null) { return fallback; }
+            if (!Params.TryGetValue(key, out v) || v == null) { return fallback; }
             return Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public bool Bool(string key)
         {
             object v;
-            if (!P.TryGetValue(key, out v) || v == null) { return false; }
+            if (!Params.TryGetValue(key, out v) || v == null) { return false; }
             if (v is bool) { return (bool)v; }
             return Long(key) != 0 || "true".Equals(v as string, StringComparison.OrdinalIgnoreCase);
         }
@@ -192,7 +192,7 @@ namespace GameServer
         public List<object> List(string key)
         {
             object v;
-            if (!P.TryGetValue(key, out v) || v == null) { return new List<object>(); }
+            if (!Params.TryGetValue(key, out v) || v == null) { return new List<object>(); }
             var l = v as List<object>;
             if (l != null) { return l; }
             var s = v as string;

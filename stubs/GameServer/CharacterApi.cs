@@ -100,7 +100,7 @@ namespace GameServer
 
             On("/party/set", c => {
                 var a = c.A;
-                var req = c.Has("party_json") ? Json.ParseObject(c.Str("party_json")) : c.P;
+                var req = c.Has("party_json") ? Json.ParseObject(c.Str("party_json")) : c.Params;
                 var call = new Call(c.State, Json.Write(req), new System.Collections.Specialized.NameValueCollection(), "");
                 long id = call.Long("id");
                 var party = a.Parties.FirstOrDefault(p => p.Id == id) ?? a.Parties.FirstOrDefault(p => p.PageId == call.Int("page_id"));

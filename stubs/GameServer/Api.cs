@@ -60,7 +60,7 @@ namespace GameServer
                 return Wire.Dict("user_id", a.PersonId, "common_key", c.Mask(a.CommonKey));
             });
             On("/account/login", c => {
-                var a = c.A;
+                var a = c.Account;
                 a.AuthCount++;
                 a.SessionKey = Call.NewKey();
                 a.LastLoginAt = c.State.Now;
@@ -80,35 +80,35 @@ namespace GameServer
                 if (name.Length == 0 || name.Length > 10) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
                 return Wire.Dict("name", name);
             });
-            On("/account/refund", c => Wire.Dict("details", new List<object>(), "free_stone", c.A.Stone, "purchased_stone", c.A.PurchasedStone,
+            On("/account/refund", c => Wire.Dict("details", new List<object>(), "free_stone", c.Account.Stone, "purchased_stone", c.Account.PurchasedStone,
                 "refund_url", "", "refund_token", ""));
 
-            On("/person/me", c => Wire.Me(c.State, c.A));
+            On("/person/me", c => Wire.Me(c.State, c.Account));
             On("/person/update_profile", c => {
-                string name = c.Str("name", c.A.Name).Trim();
+                string name = c.Str("name", c.Account.Name).Trim();
                 if (name.Length == 0 || name.Length > 10) { throw new ApiException(ErrorCode.INVALID_PLAYERNAME_LENGTH); }
-                c.A.Name = name;
-                ChatService.ChatServer.Instance.Rename(c.A.PersonId.ToString(), name);
+                c.Account.Name = name;
+                ChatService.ChatServer.Instance.Rename(c.Account.PersonId.ToString(), name);
                 return Ok();
             });
-            On("/person/update_comment", c => { c.A.Comment = c.Str("comment"); return Ok(); });
-            On("/person/get_setting", c => Wire.Dict("language", c.A.Language, "push_enable_information", c.A.PushEnable));
+            On("/person/update_comment", c => { c.Account.Comment = c.Str("comment"); return Ok(); });
+            On("/person/get_setting", c => Wire.Dict("language", c.Account.Language, "push_enable_information", c.Account.PushEnable));
             On("/person/update_setting", c => {
-                if (c.Has("language")) { c.A.Language = c.Int("language"); }
-                if (c.Has("push_enable_information")) { c.A.PushEnable = c.Bool("push_enable_information"); }
+                if (c.Has("language")) { c.Account.Language = c.Int("language"); }
+                if (c.Has("push_enable_information")) { c.Account.PushEnable = c.Bool("push_enable_information"); }
                 return Ok();
             });
             On("/person/recovery_stamina", c => {
-                var a = c.A;
+                var a = c.Account;
                 if (c.State.StaminaNow(a) >= c.State.M.StaminaMax) { throw new ApiException(ErrorCode.STAMINA_IS_MAX); }
                 c.State.Pay(a, 3, 0, c.State.M.StaminaCost);
                 c.State.SetStamina(a, c.State.StaminaNow(a) + c.State.M.StaminaMax);
                 return Wire.Dict("person", Wire.Person(c.State, a));
             });
-            On("/person/review_footprint", c => { c.A.ReviewDone = true; return Wire.Dict("me", Wire.Person(c.State, c.A)); });
+            On("/person/review_footprint", c => { c.Account.ReviewDone = true; return Wire.Dict("me", Wire.Person(c.State, c.Account)); });
             // The event icon is the kind of the open special area (101, as the person's opening_special_area_ids).
             On("/person/my_notification", c => {
-                var a = c.A;
+                var a = c.Account;
                 return Wire.Dict("challenge_point", a.MissionPoint, "new_request_count", c.State.FriendRequests.Count(r => r.To == a.PersonId && r.Id > c.Long("checked_request_id")),
                     "special_gacha_end_at", c.State.M.Gachas.Any(g => g.Type == 3) ? (object)(c.State.Now / 86400 * 86400 + 7 * 86400) : null, "mission_any_completed", Missions(c.State, a).Any(m => m.Status == 3),
                     "special_event_icon", Masters.I(c.State.M.Db.Query("SELECT kind FROM quest_area_m WHERE id = 101")[0]["kind"]), "opened_exchange_shops", new List<object> { c.State.M.ExchangeShopMaster(c.State.Now) });
@@ -116,7 +116,7 @@ namespace GameServer
             On("/person/profile", c => {
                 var other = c.State.Person(c.Int("person_id"));
                 if (other == null) { throw new ApiException(ErrorCode.PERSON_ID_NOT_FOUND); }
-                return Wire.Dict("person", Wire.OtherPerson(c.State, other), "friend_status", FriendStatus(c.State, c.A, other));
+                return Wire.Dict("person", Wire.OtherPerson(c.State, other), "friend_status", FriendStatus(c.State, c.Account, other));
             });
             On("/person/simple_profile", c => Wire.Dict("persons", c.Longs("person_ids").Select(id => c.State.Person((int)id)).Where(p => p != null)
                 .Select(p => (object)Wire.SimplePerson(c.State, p)).ToList()));
@@ -124,7 +124,7 @@ namespace GameServer
             On("/person/announce", c => Ok());
 
             On("/login_bonus/get", c => {
-                var a = c.A;
+                var a = c.Account;
                 // One bonus a day, into the present box (route login_bonus): item 1, as many as the day of the seven-day round.
                 long today = c.State.Now / 86400;
                 Dictionary<string, object> normal = null;
@@ -140,16 +140,16 @@ namespace GameServer
                     "external_bonus", new List<object>(), "cp_receive_count", 0, "cp_receive_amount", 0);
             });
             On("/mailbox/list", c => Wire.Dict("mailbox_list", new List<object> {
-                Wire.Dict("id", 1, "title", "MAIL_TITLE_WELCOME", "body", "MAIL_BODY_WELCOME", "has_read", c.A.ReadMails.Contains(1), "created_at", c.A.CreatedAt) }));
-            On("/mailbox/read", c => { c.A.ReadMails.Add(c.Int("id", 1)); return Ok(); });
+                Wire.Dict("id", 1, "title", "MAIL_TITLE_WELCOME", "body", "MAIL_BODY_WELCOME", "has_read", c.Account.ReadMails.Contains(1), "created_at", c.Account.CreatedAt) }));
+            On("/mailbox/read", c => { c.Account.ReadMails.Add(c.Int("id", 1)); return Ok(); });
             On("/inquiry/send", c => Ok());
-            On("/invitation/create_url", c => Wire.Dict("invitation_url", "http://127.0.0.1/invite/" + c.A.PersonId, "code", c.A.PersonId.ToString()));
+            On("/invitation/create_url", c => Wire.Dict("invitation_url", "http://127.0.0.1/invite/" + c.Account.PersonId, "code", c.Account.PersonId.ToString()));
             On("/invitation/upload_code", c => {
                 int code;
-                if (!int.TryParse(c.Str("code"), out code) || c.State.Person(code) == null || code == c.A.PersonId) {
+                if (!int.TryParse(c.Str("code"), out code) || c.State.Person(code) == null || code == c.Account.PersonId) {
                     throw new ApiException(ErrorCode.INVITATION_INVALID_CODE);
                 }
-                c.State.Give(c.A, 3, 0, 5);
+                c.State.Give(c.Account, 3, 0, 5);
                 return Wire.Dict("updated", true);
             });
         }

@@ -39,7 +39,7 @@ namespace GameServer
             this.pathAndQuery = pathAndQuery;
         }
 
-        public Account A
+        public Account Account
         {
             get {
                 if (Caller == null) { throw new ApiException(ErrorCode.UN_AUTHORIZED); }

@@ -8,14 +8,14 @@ namespace GameServer
 {
     public static partial class Api
     {
-        private static List<object> Chars(Call c, IEnumerable<Chara> cs) { return cs.Select(x => (object)Wire.Character(c.State, c.A, x)).ToList(); }
+        private static List<object> Chars(Call c, IEnumerable<Chara> cs) { return cs.Select(x => (object)Wire.Character(c.State, c.Account, x)).ToList(); }
 
         private static void RegisterCharacters()
         {
-            On("/character/list", c => Wire.Dict("characters", Chars(c, c.A.Characters)));
-            On("/character/detail", c => Wire.Dict("characters", Chars(c, c.Has("stack_id") ? new[] { c.A.Character(c.Long("stack_id")) } : c.A.Characters.ToArray())));
+            On("/character/list", c => Wire.Dict("characters", Chars(c, c.Account.Characters)));
+            On("/character/detail", c => Wire.Dict("characters", Chars(c, c.Has("stack_id") ? new[] { c.Account.Character(c.Long("stack_id")) } : c.Account.Characters.ToArray())));
             On("/character/powerup", c => {
-                var a = c.A;
+                var a = c.Account;
                 var chara = a.Character(c.Long("stack_id"));
                 if (c.Has("job_m_id")) { SwitchJob(chara, c.Int("job_m_id")); }
                 // Powerup items give their exp, raised (rounded up) for the characters they favour; the coin is the
@@ -41,7 +41,7 @@ namespace GameServer
                 return Wire.Dict("character", Wire.Character(c.State, a, chara), "master_bonus", bonus == null ? null : Wire.Accessory(bonus), "current_coin", a.Coin);
             });
             On("/character/add_exp_by_stone", c => {
-                var a = c.A;
+                var a = c.Account;
                 var chara = c.Has("stack_id") ? a.Character(c.Long("stack_id")) : a.Characters.First(x => x.Jobs.Any(j => j.JobId == c.Int("job_m_id")));
                 if (c.Has("job_m_id")) { SwitchJob(chara, c.Int("job_m_id")); }
                 // Each level costs its exp in stones (JOB_STONE_TO_EXP exp a stone, rounded up), as the client reckons.
@@ -57,7 +57,7 @@ namespace GameServer
                 return Wire.Dict("character", Wire.Character(c.State, a, chara), "master_bonus", bonus == null ? null : Wire.Accessory(bonus), "remain_stone", a.Stone + a.PurchasedStone);
             });
             On("/character/evolve", c => {
-                var a = c.A;
+                var a = c.Account;
                 var chara = a.Character(c.Long("stack_id"));
                 int target = c.Int("target_job_m_id");
                 if (!c.State.M.CharacterJobs[chara.CharacterId].Contains(target) || chara.Jobs.Any(j => j.JobId == target)) {
@@ -75,7 +75,7 @@ namespace GameServer
                 return Ok();
             });
             On("/character/job_tree", c => {
-                var chara = c.A.Character(c.Long("stack_id"));
+                var chara = c.Account.Character(c.Long("stack_id"));
                 // Key n holds the jobs of rarity n + 1 (the client's layer n + 1 is a rarity), each as [parent job, job].
                 var tree = new Dictionary<string, object>();
                 var jobs = c.State.M.CharacterJobs[chara.CharacterId].Select(id => c.State.M.Jobs[id]).ToList();
@@ -88,18 +88,18 @@ namespace GameServer
                     }
                     tree[(layer.Key - 1).ToString()] = nodes;
                 }
-                return Wire.Dict("job_tree_dict", tree, "character", Wire.Character(c.State, c.A, chara, true));
+                return Wire.Dict("job_tree_dict", tree, "character", Wire.Character(c.State, c.Account, chara, true));
             });
             On("/character/set_arousal_skill", c => {
-                var chara = c.A.Character(c.Long("stack_id"));
+                var chara = c.Account.Character(c.Long("stack_id"));
                 var job = chara.Jobs.FirstOrDefault(j => j.JobId == c.Int("job_m_id", chara.CurrentJob));
                 if (job == null || c.State.M.Jobs[job.JobId].Rarity < 4) { throw new ApiException(ErrorCode.ILLEGAL_SKILL_TARGET); }
                 job.ArousalUnlocked = true;
-                return Wire.Dict("character", Wire.Character(c.State, c.A, chara));
+                return Wire.Dict("character", Wire.Character(c.State, c.Account, chara));
             });
 
             On("/party/set", c => {
-                var a = c.A;
+                var a = c.Account;
                 var req = c.Has("party_json") ? Json.ParseObject(c.Str("party_json")) : c.Params;
                 var call = new Call(c.State, Json.Write(req), new System.Collections.Specialized.NameValueCollection(), "");
                 long id = call.Long("id");
@@ -127,13 +127,13 @@ namespace GameServer
                 return Wire.Dict("parties", Wire.Parties(a));
             });
             On("/party/set_current", c => {
-                var party = c.A.Parties.FirstOrDefault(p => p.Id == c.Long("party_id", c.Long("id")));
+                var party = c.Account.Parties.FirstOrDefault(p => p.Id == c.Long("party_id", c.Long("id")));
                 if (party == null) { throw new ApiException(ErrorCode.PARTY_NOT_FOUND); }
-                c.A.CurrentPartyId = party.Id;
+                c.Account.CurrentPartyId = party.Id;
                 return Ok();
             });
             On("/party/update_character", c => {
-                var a = c.A;
+                var a = c.Account;
                 var chara = a.Character(c.Long("character_id"));
                 long acc = c.Long("accessory_id");
                 if (acc != 0 && a.Accessories.All(x => x.Id != acc)) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
@@ -153,9 +153,9 @@ namespace GameServer
                 return Wire.Dict("parties", Wire.Parties(a));
             });
 
-            On("/item/list", c => Wire.Dict("items", Wire.Items(c.A)));
+            On("/item/list", c => Wire.Dict("items", Wire.Items(c.Account)));
             On("/item/sell", c => {
-                var a = c.A;
+                var a = c.Account;
                 var targets = c.List("target_items").OfType<Dictionary<string, object>>().ToList();
                 if (targets.Count == 0) { throw new ApiException(ErrorCode.TOO_FEW_SELL_ITEM_AMOUNT); }
                 foreach (var t in targets) {
@@ -171,9 +171,9 @@ namespace GameServer
                 return Wire.Dict("current_coin", a.Coin);
             });
 
-            On("/accessory/list", c => Wire.Dict("accessories", c.A.Accessories.Select(x => (object)Wire.Accessory(x)).ToList()));
+            On("/accessory/list", c => Wire.Dict("accessories", c.Account.Accessories.Select(x => (object)Wire.Accessory(x)).ToList()));
             On("/accessory/sell", c => {
-                var a = c.A;
+                var a = c.Account;
                 var ids = c.Longs("accessory_ids");
                 if (ids.Count == 0) { throw new ApiException(ErrorCode.EMPTY_ACCESSORY_IDS); }
                 foreach (var id in ids) {
@@ -191,7 +191,7 @@ namespace GameServer
                 return Wire.Dict("current_coin", a.Coin);
             });
             On("/accessory/composition", c => {
-                var a = c.A;
+                var a = c.Account;
                 var baseAcc = a.Accessories.FirstOrDefault(x => x.Id == c.Long("base_accessory_id"));
                 var material = a.Accessories.FirstOrDefault(x => x.Id == c.Long("consume_accessory_id"));
                 if (baseAcc == null || material == null || baseAcc == material) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
@@ -213,24 +213,24 @@ namespace GameServer
             });
 
             On("/gacha/index", c => Wire.Dict("gacha", c.State.M.Gachas.Select(g => (object)Wire.Dict("master", c.State.M.GachaMaster(g),
-                "play_count", c.A.GachaHistory.Count(h => Masters.I(h["gacha_m_id"]) == g.Id), "reach_limit", false)).ToList()));
+                "play_count", c.Account.GachaHistory.Count(h => Masters.I(h["gacha_m_id"]) == g.Id), "reach_limit", false)).ToList()));
             On("/gacha/play_character", c => {
                 var g = Gacha(c, c.Int("gacha_id"));
                 bool bulk = c.Bool("is_bulk");
-                c.State.Pay(c.A, g.CostType, g.CostId, bulk ? g.BulkPrice : g.Price);
+                c.State.Pay(c.Account, g.CostType, g.CostId, bulk ? g.BulkPrice : g.Price);
                 return PlayCharacters(c, g, bulk ? g.BulkCount : 1);
             });
             On("/gacha/play_ticket_character", c => {
                 int ticket = c.Int("item_m_id");
                 var g = c.State.M.Gachas.FirstOrDefault(x => x.Type == 4 && x.CostId == ticket);
                 if (g == null) { throw new ApiException(ErrorCode.INVALID_GACHA_TICKET); }
-                c.State.Pay(c.A, g.CostType, g.CostId, g.Price);
+                c.State.Pay(c.Account, g.CostType, g.CostId, g.Price);
                 var d = PlayCharacters(c, g, 1);
-                d["items"] = Wire.Items(c.A);
+                d["items"] = Wire.Items(c.Account);
                 return d;
             });
             On("/gacha/tutorial_gacha", c => {
-                var a = c.A;
+                var a = c.Account;
                 if (a.TutorialCharacterId != 0) { throw new ApiException(ErrorCode.ALREADY_PLAY_TUTORIAL_GACHA); }
                 var ids = c.State.M.Db.Query("SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m");
                 var pick = ids[c.State.Rng.Next(ids.Count)];
@@ -240,7 +240,7 @@ namespace GameServer
                 return Wire.Dict("my_character", w, "get_character", w);
             });
             On("/gacha/play_accessory", c => {
-                var a = c.A;
+                var a = c.Account;
                 var g = Gacha(c, c.Int("gacha_id", 2));
                 bool bulk = c.Bool("is_bulk");
                 c.State.Pay(a, g.CostType, g.CostId, bulk ? g.BulkPrice : g.Price);
@@ -253,7 +253,7 @@ namespace GameServer
                 // The drawn accessories, and those of a kind not held before (the first of each).
                 return Wire.Dict("accessories", got.Select(x => (object)Wire.Accessory(x)).ToList(), "new_accessory_ids", got.Where(x => had.Add(x.AccessoryId)).Select(x => (object)x.Id).ToList());
             });
-            On("/gacha/history", c => Wire.Dict("gacha_histories", c.A.GachaHistory.Cast<object>().ToList()));
+            On("/gacha/history", c => Wire.Dict("gacha_histories", c.Account.GachaHistory.Cast<object>().ToList()));
             On("/gacha/contents", c => Ok());
         }
 
@@ -272,7 +272,7 @@ namespace GameServer
 
         private static Dictionary<string, object> PlayCharacters(Call c, GachaDef g, int count)
         {
-            var a = c.A;
+            var a = c.Account;
             var got = new List<object>();
             var mine = new List<Chara>();
             var contents = new List<Dictionary<string, object>>();
@@ -295,7 +295,7 @@ namespace GameServer
 
         private static void History(Call c, GachaDef g, IEnumerable<Dictionary<string, object>> contents)
         {
-            c.A.GachaHistory.Insert(0, Wire.Dict("gacha_m_id", g.Id, "gacha_title", g.Title, "contents", contents.Cast<object>().ToList(), "created_at", c.State.Now));
+            c.Account.GachaHistory.Insert(0, Wire.Dict("gacha_m_id", g.Id, "gacha_title", g.Title, "contents", contents.Cast<object>().ToList(), "created_at", c.State.Now));
         }
     }
 }

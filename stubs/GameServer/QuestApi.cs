@@ -77,14 +77,14 @@ namespace GameServer
 
         private static Account Partner(Call c, int personId)
         {
-            return c.State.Person(personId) ?? c.State.Accounts.First(x => x != c.A);
+            return c.State.Person(personId) ?? c.State.Accounts.First(x => x != c.Account);
         }
 
         private static void RegisterQuests()
         {
-            On("/quest/status", c => Wire.Dict("difficulty_progresses", AreaProgress(c.State, c.A)));
+            On("/quest/status", c => Wire.Dict("difficulty_progresses", AreaProgress(c.State, c.Account)));
             On("/quest/area", c => {
-                var a = c.A;
+                var a = c.Account;
                 int area = c.Int("area_id", 1), difficulty = c.Difficulty();
                 var stages = c.State.M.Stages.Where(s => s.AreaId == area && s.Difficulty == difficulty).ToList();
                 if (stages.Count == 0 || !Unlocked(c.State, a, stages[0])) { throw new ApiException(ErrorCode.QUEST_AREA_IS_LOCKED); }
@@ -94,7 +94,7 @@ namespace GameServer
                     "informations", new List<object> { Wire.Dict("target", "gacha", "image", "home_info_gacha") });
             });
             On("/quest/special_area", c => {
-                var a = c.A;
+                var a = c.Account;
                 var stages = c.State.M.Stages.Where(s => s.Difficulty == 0).Select(s => (object)Wire.Dict(
                     "master", Wire.Dict("id", s.Id, "mission_id_list", new List<object> { 1, 2, 3 }, "special_area_id", 101, "person_exp", s.PersonExp,
                         "mission_comp_incentive", Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1), "ticket_use_amount", 1),
@@ -104,14 +104,14 @@ namespace GameServer
                     "span_end_at", (int)(c.State.Now / 86400 * 86400 + 86400), "stages", stages, "playable", a.SpecialPlayCount < 3, "active_campaign", null) });
             });
             On("/quest/partner_search", c => {
-                var a = c.A;
+                var a = c.Account;
                 var others = c.State.Accounts.Where(x => x != a).ToList();
                 return Wire.Dict("dummy_persons", new List<object>(),
                     "friends", others.Where(x => a.Friends.Contains(x.PersonId)).Select(x => (object)Wire.SimplePerson(c.State, x)).ToList(),
                     "partners", others.Where(x => !a.Friends.Contains(x.PersonId)).Take(5).Select(x => (object)Wire.SimplePerson(c.State, x)).ToList());
             });
             On("/quest/stage_start", c => {
-                var a = c.A;
+                var a = c.Account;
                 var s = Stage(c);
                 if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
                 if (!Unlocked(c.State, a, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
@@ -150,7 +150,7 @@ namespace GameServer
                 return Wire.Dict("start_info", StartInfo(c.State, s, a, boost), "session_id", a.SessionId);
             });
             On("/quest/stage_progress", c => {
-                var a = c.A;
+                var a = c.Account;
                 if (a.Progress == null) { throw new ApiException(ErrorCode.QUEST_NOT_STARTED); }
                 if (c.Bool("is_continued")) {
                     c.State.Pay(a, 3, 0, Masters.I(c.State.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'ContinueStoneCount'")[0]["constant_value"]));
@@ -161,7 +161,7 @@ namespace GameServer
                 return Wire.Dict("progress", Progress(a));
             });
             On("/quest/resume", c => {
-                var a = c.A;
+                var a = c.Account;
                 if (a.Progress == null) { throw new ApiException(ErrorCode.ILLEGAL_RESUME_DATA); }
                 var s = c.State.M.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
                 var partner = Partner(c, Masters.I(a.Progress["partner_person_id"]));
@@ -170,14 +170,14 @@ namespace GameServer
                     "session_id", a.SessionId, "result", a.Progress["result"], "is_friend", a.Friends.Contains(partner.PersonId));
             });
             On("/quest/stage_failed", c => {
-                var a = c.A;
+                var a = c.Account;
                 a.Progress = null;
                 return Wire.Dict("person", Wire.Person(c.State, a));
             });
             On("/quest/stage_end", c => StageEnd(c));
             On("/quest/scenario_stage", c => {
                 // A stage that is only a scenario: seeing it clears it.
-                var a = c.A;
+                var a = c.Account;
                 var s = Stage(c);
                 if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
                 foreach (var id in c.Longs("scenario_ids")) { if (!a.SeenScenarios.Contains((int)id)) { a.SeenScenarios.Add((int)id); } }
@@ -186,12 +186,12 @@ namespace GameServer
                 return Wire.Dict("stage_first_clear_incentive", first ? Masters.Incentive(s.Id, "QUEST_STAGE_FIRST_CLEAR", 3, 0, 1) : null, "area_first_clear_incentive", null);
             });
             On("/quest/scenario_seen", c => {
-                foreach (var id in c.Longs("scenario_ids")) { if (!c.A.SeenScenarios.Contains((int)id)) { c.A.SeenScenarios.Add((int)id); } }
+                foreach (var id in c.Longs("scenario_ids")) { if (!c.Account.SeenScenarios.Contains((int)id)) { c.Account.SeenScenarios.Add((int)id); } }
                 return Ok();
             });
             On("/quest/stage_ranking", c => {
                 var s = Stage(c);
-                var me = c.A;
+                var me = c.Account;
                 Func<Account, int> score = x => s == null ? 0 : Highscore(x, s);
                 return Wire.Dict("my_highscore", score(me), "friend_result", c.State.Accounts.Where(x => me.Friends.Contains(x.PersonId))
                     .Select(x => (object)Wire.Dict("friend_person", Wire.SimplePerson(c.State, x), "highscore", score(x))).ToList());
@@ -199,10 +199,10 @@ namespace GameServer
             On("/quest/world_ranking", c => {
                 var ranked = c.State.Accounts.OrderByDescending(x => x.Results.Sum(r => r.Highscore)).ThenBy(x => x.PersonId).ToList();
                 var rows = ranked.Select((x, i) => (object)Wire.Dict("person", Wire.SimplePerson(c.State, x), "highscore", x.Results.Sum(r => r.Highscore), "rank", i + 1)).ToList();
-                return Wire.Dict("top_result", rows.Take(10).ToList(), "nearly_result", rows.Skip(Math.Max(0, ranked.IndexOf(c.A) - 2)).Take(5).ToList());
+                return Wire.Dict("top_result", rows.Take(10).ToList(), "nearly_result", rows.Skip(Math.Max(0, ranked.IndexOf(c.Account) - 2)).Take(5).ToList());
             });
             On("/quest/stage_validator", c => {
-                var other = c.State.Person(c.Int("person_id")) ?? c.A;
+                var other = c.State.Person(c.Int("person_id")) ?? c.Account;
                 var s = Stage(c);
                 if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
                 if (!Unlocked(c.State, other, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
@@ -233,7 +233,7 @@ namespace GameServer
         private static Dictionary<string, object> StageEnd(Call c)
         {
             var st = c.State;
-            var a = c.A;
+            var a = c.Account;
             if (a.Progress == null || c.Long("session_id", a.SessionId) != a.SessionId) { throw new ApiException(ErrorCode.QUEST_NOT_STARTED); }
             var s = st.M.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
             var detail = Json.ParseObject(c.Str("result"));

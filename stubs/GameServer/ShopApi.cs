@@ -20,7 +20,7 @@ namespace GameServer
         {
             return Wire.Dict("master", c.State.M.ExchangeShopMaster(c.State.Now), "item_list", c.State.M.Exchange.Select(x => {
                 int done;
-                c.A.ExchangeCount.TryGetValue(x.Id, out done);
+                c.Account.ExchangeCount.TryGetValue(x.Id, out done);
                 return (object)Wire.Dict("master", Wire.Dict("require_count", x.Require, "content", Wire.Content(x.ContentType, x.ContentId, x.Amount), "id", x.Id,
                     "count_limit", x.Limit, "title", "EXCHANGE_CONTENT_" + x.Id, "description", "EXCHANGE_CONTENT_" + x.Id), "exchange_count", done);
             }).ToList());
@@ -28,7 +28,7 @@ namespace GameServer
 
         private static Dictionary<string, object> Exchange(Call c)
         {
-            var a = c.A;
+            var a = c.Account;
             var x = c.State.M.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
             if (x == null) { throw new ApiException(ErrorCode.INVALID_EXCHANGE_TARGET); }
             int amount = Math.Max(1, c.Int("amount", 1));
@@ -52,9 +52,9 @@ namespace GameServer
 
         private static void RegisterShop()
         {
-            On("/present/list", c => Wire.Dict("presents", c.A.Presents.OrderByDescending(p => p.CreatedAt).Select(p => (object)Wire.Present(p)).ToList()));
+            On("/present/list", c => Wire.Dict("presents", c.Account.Presents.OrderByDescending(p => p.CreatedAt).Select(p => (object)Wire.Present(p)).ToList()));
             On("/present/open", c => {
-                var a = c.A;
+                var a = c.Account;
                 var ids = c.Longs("present_ids");
                 var opened = a.Presents.Where(p => ids.Count == 0 || ids.Contains(p.Id)).ToList();
                 if (opened.Count == 0) { throw new ApiException(ErrorCode.ALREADY_GET_PRESENT); }
@@ -76,7 +76,7 @@ namespace GameServer
                     .Select(d => (object)ShopContent(d, c.State.Now)).ToList());
             });
             On("/shop/buy", c => {
-                var a = c.A;
+                var a = c.Account;
                 var d = c.State.M.Shop.FirstOrDefault(x => x.Id == c.Int("shop_content_id"));
                 if (d == null) { throw new ApiException(ErrorCode.BAD_REQUEST); }
                 int amount = Math.Max(1, c.Int("amount", 1));
@@ -88,9 +88,9 @@ namespace GameServer
                     "cost_type", d.CostType, "cost", d.Cost));
                 return Ok();
             });
-            On("/shop/history", c => Wire.Dict("history", c.A.ShopHistory.Cast<object>().ToList()));
-            On("/shop/stone_detail", c => Wire.Dict("details", new List<object>(), "free_stone", c.A.Stone));
-            On("/shop/stone_history", c => Wire.Dict("history", c.A.StoneHistory.Cast<object>().ToList(), "purchased_stone", c.A.PurchasedStone, "free_stone", c.A.Stone));
+            On("/shop/history", c => Wire.Dict("history", c.Account.ShopHistory.Cast<object>().ToList()));
+            On("/shop/stone_detail", c => Wire.Dict("details", new List<object>(), "free_stone", c.Account.Stone));
+            On("/shop/stone_history", c => Wire.Dict("history", c.Account.StoneHistory.Cast<object>().ToList(), "purchased_stone", c.Account.PurchasedStone, "free_stone", c.Account.Stone));
 
             On("/item/exchange_list", c => Wire.Dict("shop_list", new List<object> { ExchangeShop(c) }));
             On("/item/exchange", c => Exchange(c));
@@ -99,23 +99,23 @@ namespace GameServer
                 var x = c.State.M.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
                 if (x == null || x.ContentType != 11) { throw new ApiException(ErrorCode.INVALID_EXCHANGE_TARGET); }
                 var d = Exchange(c);
-                var chara = c.A.Characters.First(ch => ch.CharacterId == x.ContentId);
-                return Wire.Dict("character", Wire.Character(c.State, c.A, chara), "shop", d["shop"]);
+                var chara = c.Account.Characters.First(ch => ch.CharacterId == x.ContentId);
+                return Wire.Dict("character", Wire.Character(c.State, c.Account, chara), "shop", d["shop"]);
             });
 
             On("/purchase/product_list", c => Wire.Dict("product_list", Products(c)));
-            On("/purchase/set_adult", c => { c.A.IsAdult = c.Bool("is_adult") || !c.Has("is_adult"); return Ok(); });
+            On("/purchase/set_adult", c => { c.Account.IsAdult = c.Bool("is_adult") || !c.Has("is_adult"); return Ok(); });
             On("/purchase/google_pre", c => Wire.Dict("payload", Call.NewKey()));
             On("/purchase/apple", c => { throw new ApiException(ErrorCode.PURCHASE_VERIFY_ERROR); });
             On("/purchase/google", c => { throw new ApiException(ErrorCode.PURCHASE_VERIFY_ERROR); });
 
-            On("/test/add_coin", c => { c.A.Coin += c.Int("amount", 10000); return Wire.Dict("person", new List<object> { Wire.Person(c.State, c.A) }); });
-            On("/test/add_stone", c => { c.A.Stone += c.Int("amount", 100); return Wire.Dict("person", new List<object> { Wire.Person(c.State, c.A) }); });
-            On("/test/add_item", c => { c.State.AddItem(c.A, c.Int("item_m_id", 1), c.Int("amount", 1)); return Wire.Dict("items", Wire.Items(c.A)); });
-            On("/test/add_accessory", c => { c.State.AddAccessory(c.A, c.Int("accessory_m_id", 1)); return Wire.Dict("accessories", c.A.Accessories.Select(x => (object)Wire.Accessory(x)).ToList()); });
-            On("/test/get_private_login_info", c => Wire.Dict("person_id", c.A.PersonId, "uuid", c.A.Uuid, "common_key", c.A.CommonKey, "auth_count", c.A.AuthCount));
+            On("/test/add_coin", c => { c.Account.Coin += c.Int("amount", 10000); return Wire.Dict("person", new List<object> { Wire.Person(c.State, c.Account) }); });
+            On("/test/add_stone", c => { c.Account.Stone += c.Int("amount", 100); return Wire.Dict("person", new List<object> { Wire.Person(c.State, c.Account) }); });
+            On("/test/add_item", c => { c.State.AddItem(c.Account, c.Int("item_m_id", 1), c.Int("amount", 1)); return Wire.Dict("items", Wire.Items(c.Account)); });
+            On("/test/add_accessory", c => { c.State.AddAccessory(c.Account, c.Int("accessory_m_id", 1)); return Wire.Dict("accessories", c.Account.Accessories.Select(x => (object)Wire.Accessory(x)).ToList()); });
+            On("/test/get_private_login_info", c => Wire.Dict("person_id", c.Account.PersonId, "uuid", c.Account.Uuid, "common_key", c.Account.CommonKey, "auth_count", c.Account.AuthCount));
             On("/test/set_virtual_timer", c => { c.State.TimeOffset = c.Long("offset"); return Ok(); });
-            On("/test/unlink_game_center", c => { c.A.DataLinkIds.Remove(1); return Ok(); });
+            On("/test/unlink_game_center", c => { c.Account.DataLinkIds.Remove(1); return Ok(); });
         }
     }
 }

@@ -34,7 +34,7 @@ namespace GameServer
 
         private static List<object> MissionList(Call c)
         {
-            return Missions(c.State, c.A).Select(m => (object)Wire.Dict("person_id", c.A.PersonId, "mission_m_id", m.Id, "time_limit", 0, "status", m.Status,
+            return Missions(c.State, c.Account).Select(m => (object)Wire.Dict("person_id", c.Account.PersonId, "mission_m_id", m.Id, "time_limit", 0, "status", m.Status,
                 "value", Wire.Dict("current", m.Current, "total", m.Total))).ToList();
         }
 
@@ -66,7 +66,7 @@ namespace GameServer
         private static Account Other(Call c, string key)
         {
             var other = c.State.Person(c.Int(key));
-            if (other == null || other == c.A) { throw new ApiException(ErrorCode.INVALID_FRIEND_ID); }
+            if (other == null || other == c.Account) { throw new ApiException(ErrorCode.INVALID_FRIEND_ID); }
             return other;
         }
 
@@ -74,11 +74,11 @@ namespace GameServer
 
         private static void RegisterSocial()
         {
-            On("/friend/get_friend_list", c => Wire.Dict("friend_list", c.A.Friends.Select(id => (object)FriendInfo(c.State, c.A, c.State.Person(id))).ToList()));
-            On("/friend/get_friend_request_list_from_me", c => Wire.Dict("friend_request_list", Requests(c.State, r => r.From == c.A.PersonId, r => r.To)));
-            On("/friend/get_friend_request_list_to_me", c => Wire.Dict("friend_request_list", Requests(c.State, r => r.To == c.A.PersonId, r => r.From)));
+            On("/friend/get_friend_list", c => Wire.Dict("friend_list", c.Account.Friends.Select(id => (object)FriendInfo(c.State, c.Account, c.State.Person(id))).ToList()));
+            On("/friend/get_friend_request_list_from_me", c => Wire.Dict("friend_request_list", Requests(c.State, r => r.From == c.Account.PersonId, r => r.To)));
+            On("/friend/get_friend_request_list_to_me", c => Wire.Dict("friend_request_list", Requests(c.State, r => r.To == c.Account.PersonId, r => r.From)));
             On("/friend/send_friend_request", c => {
-                var a = c.A;
+                var a = c.Account;
                 var other = Other(c, "to_person_id");
                 if (a.Friends.Contains(other.PersonId)) { throw new ApiException(ErrorCode.ALREADY_FRIENDS); }
                 if (c.State.FriendRequests.Any(r => r.From == a.PersonId && r.To == other.PersonId)) { throw new ApiException(ErrorCode.FRIEND_REQUEST_ALREADY_SENT); }
@@ -93,36 +93,36 @@ namespace GameServer
                 }
                 return Ok();
             });
-            On("/friend/accept_friend_request", c => { var r = TakeRequest(c, true); MakeFriends(c.A, c.State.Person(r.From)); return Ok(); });
+            On("/friend/accept_friend_request", c => { var r = TakeRequest(c, true); MakeFriends(c.Account, c.State.Person(r.From)); return Ok(); });
             On("/friend/reject_friend_request", c => { TakeRequest(c, true); return Ok(); });
             On("/friend/withdraw_friend_request", c => { TakeRequest(c, false); return Ok(); });
             On("/friend/remove_friend", c => {
                 var other = Other(c, "target_friend_id");
-                if (!c.A.Friends.Contains(other.PersonId)) { throw new ApiException(ErrorCode.NOT_FRIENDS); }
-                c.A.Friends.Remove(other.PersonId);
-                other.Friends.Remove(c.A.PersonId);
+                if (!c.Account.Friends.Contains(other.PersonId)) { throw new ApiException(ErrorCode.NOT_FRIENDS); }
+                c.Account.Friends.Remove(other.PersonId);
+                other.Friends.Remove(c.Account.PersonId);
                 return Ok();
             });
             On("/friend/send_cp_to_friend", c => {
                 var other = Other(c, "target_friend_id");
-                if (!c.A.Friends.Contains(other.PersonId)) { throw new ApiException(ErrorCode.NOT_FRIENDS); }
-                if (c.A.CpSentToday.Contains(other.PersonId)) { throw new ApiException(ErrorCode.ALREADY_SENT_CP_TODAY); }
-                c.A.CpSentToday.Add(other.PersonId);
+                if (!c.Account.Friends.Contains(other.PersonId)) { throw new ApiException(ErrorCode.NOT_FRIENDS); }
+                if (c.Account.CpSentToday.Contains(other.PersonId)) { throw new ApiException(ErrorCode.ALREADY_SENT_CP_TODAY); }
+                c.Account.CpSentToday.Add(other.PersonId);
                 other.MissionPoint += 10;
                 return Ok();
             });
             On("/friend/send_cp_all_friends", c => {
-                foreach (var id in c.A.Friends.Where(id => !c.A.CpSentToday.Contains(id)).ToList()) {
-                    c.A.CpSentToday.Add(id);
+                foreach (var id in c.Account.Friends.Where(id => !c.Account.CpSentToday.Contains(id)).ToList()) {
+                    c.Account.CpSentToday.Add(id);
                     c.State.Person(id).MissionPoint += 10;
                 }
-                return Wire.Dict("friend_list", c.A.Friends.Select(id => (object)FriendInfo(c.State, c.A, c.State.Person(id))).ToList());
+                return Wire.Dict("friend_list", c.Account.Friends.Select(id => (object)FriendInfo(c.State, c.Account, c.State.Person(id))).ToList());
             });
 
             On("/mission/list", c => Wire.Dict("mission_progress_list", MissionList(c)));
             On("/mission/get_card", c => {
                 // Completed missions give their points when the card is shown; the answer lists those (the clear popup's).
-                var a = c.A;
+                var a = c.Account;
                 var cleared = Missions(c.State, a).Where(m => m.Status == 3).Select(m => m.Id).ToList();
                 foreach (var id in cleared) {
                     a.MissionDone[id] = 1;
@@ -132,7 +132,7 @@ namespace GameServer
                     "challenge_point", a.MissionPoint);
             });
             On("/mission/open_panel", c => {
-                var a = c.A;
+                var a = c.Account;
                 int cost = Masters.I(c.State.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'COST_OPEN_BINGO_PANEL'")[0]["constant_value"]);
                 if (a.MissionPoint < cost) { throw new ApiException(ErrorCode.MISSION_POINT_IS_NOT_ENOUGH); }
                 var closed = Enumerable.Range(0, 9).Where(i => !a.OpenedPanels.Contains(i)).ToList();
@@ -153,26 +153,26 @@ namespace GameServer
                     "next_card", BingoCard(a));
             });
 
-            On("/chat/initialize", c => Wire.Dict("world_channel_id", c.A.WorldChannelId));
-            On("/chat/enter", c => Wire.Dict("world_channel_id", c.A.WorldChannelId = c.Str("world_channel_id", c.A.WorldChannelId)));
+            On("/chat/initialize", c => Wire.Dict("world_channel_id", c.Account.WorldChannelId));
+            On("/chat/enter", c => Wire.Dict("world_channel_id", c.Account.WorldChannelId = c.Str("world_channel_id", c.Account.WorldChannelId)));
             On("/chat/fix_direct_chat", c => Ok());
 
-            On("/data_link/link_status", c => Wire.Dict("data_links", Wire.DataLinks(c.A), "is_valid_rennoto_id", c.A.DataLinkIds.ContainsKey(3)));
+            On("/data_link/link_status", c => Wire.Dict("data_links", Wire.DataLinks(c.Account), "is_valid_rennoto_id", c.Account.DataLinkIds.ContainsKey(3)));
             On("/data_link/link_game_center", c => Link(c, 1));
             On("/data_link/link_google_play", c => Link(c, 2));
             On("/data_link/link_rennoto_id", c => Link(c, 3));
             On("/data_link/link_facebook", c => Link(c, 4));
-            On("/data_link/unlink_google_play", c => { c.A.DataLinkIds.Remove(2); return Ok(); });
-            On("/data_link/unlink_rennoto_id", c => { c.A.DataLinkIds.Remove(3); return Ok(); });
-            On("/data_link/unlink_facebook", c => { c.A.DataLinkIds.Remove(4); return Ok(); });
+            On("/data_link/unlink_google_play", c => { c.Account.DataLinkIds.Remove(2); return Ok(); });
+            On("/data_link/unlink_rennoto_id", c => { c.Account.DataLinkIds.Remove(3); return Ok(); });
+            On("/data_link/unlink_facebook", c => { c.Account.DataLinkIds.Remove(4); return Ok(); });
             On("/data_link/cancel_transfer", c => Ok());
             On("/data_link/transfer", c => {
                 // Takes over the account that another option named (its person), or the caller's own.
                 var options = c.List("options").OfType<Dictionary<string, object>>().ToList();
                 var chosen = options.FirstOrDefault(o => o.ContainsKey("selected") && true.Equals(o["selected"])) ?? options.FirstOrDefault();
-                Account target = c.A;
+                Account target = c.Account;
                 if (chosen != null && chosen.ContainsKey("person") && chosen["person"] is Dictionary<string, object>) {
-                    target = c.State.Person(Masters.I(((Dictionary<string, object>)chosen["person"])["id"])) ?? c.A;
+                    target = c.State.Person(Masters.I(((Dictionary<string, object>)chosen["person"])["id"])) ?? c.Account;
                 }
                 if (c.RandomString == null) { throw new ApiException(ErrorCode.INVALID_SIGNATURE); }
                 target.CommonKey = Call.NewKey();
@@ -183,7 +183,7 @@ namespace GameServer
 
             On("/multiquest/user_init", c => Ok());
             On("/multiquest/offer", c => {
-                var a = c.A;
+                var a = c.Account;
                 var s = Stage(c);
                 if (s == null) { throw new ApiException(ErrorCode.QUEST_NOT_FOUND); }
                 if (!Unlocked(c.State, a, s)) { throw new ApiException(ErrorCode.QUEST_STAGE_IS_LOCKED); }
@@ -199,18 +199,18 @@ namespace GameServer
                     var owner = c.State.Accounts.FirstOrDefault(x => x.Parties.Any(p => p.Id == id));
                     if (owner != null && !m.Members.Contains(owner.PersonId)) { m.Members.Add(owner.PersonId); }
                 }
-                if (!m.Members.Contains(c.A.PersonId)) { m.Members.Add(c.A.PersonId); }
-                int stamina = c.State.StaminaNow(c.A);
+                if (!m.Members.Contains(c.Account.PersonId)) { m.Members.Add(c.Account.PersonId); }
+                int stamina = c.State.StaminaNow(c.Account);
                 if (stamina < StaminaPerStage) { throw new ApiException(ErrorCode.STAMINA_NOT_ENOUGH); }
-                c.State.SetStamina(c.A, stamina - StaminaPerStage);
+                c.State.SetStamina(c.Account, stamina - StaminaPerStage);
                 m.Started = true;
-                return Wire.Dict("start_info", StartInfo(c.State, m.Stage, c.A, new List<object>()),
+                return Wire.Dict("start_info", StartInfo(c.State, m.Stage, c.Account, new List<object>()),
                     "mission_results", m.Members.Select(id => (object)Wire.Dict("person_id", id, "mission_status_list", MissionStatus(c.State.Person(id), m.Stage))).ToList());
             });
-            On("/multiquest/quest_continue", c => { MultiOf(c); c.State.Pay(c.A, 3, 0, 1); return Ok(); });
-            On("/multiquest/stage_failed", c => { var m = MultiOf(c); m.Ended = true; return Wire.Dict("person", Wire.Person(c.State, c.A)); });
+            On("/multiquest/quest_continue", c => { MultiOf(c); c.State.Pay(c.Account, 3, 0, 1); return Ok(); });
+            On("/multiquest/stage_failed", c => { var m = MultiOf(c); m.Ended = true; return Wire.Dict("person", Wire.Person(c.State, c.Account)); });
             On("/multiquest/stage_clear", c => {
-                var a = c.A;
+                var a = c.Account;
                 var m = MultiOf(c);
                 var s = m.Stage;
                 bool first = !Cleared(a, s);
@@ -245,7 +245,7 @@ namespace GameServer
 
         private static FriendRequest TakeRequest(Call c, bool toMe)
         {
-            var a = c.A;
+            var a = c.Account;
             long id = c.Long("friend_request_id", c.Long("request_id"));
             int person = c.Int("person_id", c.Int("to_person_id", c.Int("from_person_id")));
             var r = c.State.FriendRequests.FirstOrDefault(x => (toMe ? x.To == a.PersonId : x.From == a.PersonId)
@@ -259,7 +259,7 @@ namespace GameServer
         {
             string sns = c.Str("sns_id");
             if (sns.Length == 0) { throw new ApiException(ErrorCode.DATA_LINK_ERROR); }
-            var a = c.A;
+            var a = c.Account;
             // An id linked to another account offers the choice of the two (options).
             var other = c.State.Accounts.FirstOrDefault(x => x != a && x.DataLinkIds.ContainsKey(serviceType) && x.DataLinkIds[serviceType] == sns);
             var options = new List<object>();

@@ -28,14 +28,14 @@ namespace GameServer
                     int amount = Masters.I(m.ContainsKey("amount") ? m["amount"] : m["count"]);
                     Dictionary<string, object> im;
                     int have, rate;
-                    if (!c.State.M.Items.TryGetValue(item, out im) || Masters.I(im["effect_type"]) != 11) { throw new ApiException(ErrorCode.MATERIAL_ITEM_MISMATCH); }
+                    if (!c.State.Masters.Items.TryGetValue(item, out im) || Masters.I(im["effect_type"]) != 11) { throw new ApiException(ErrorCode.MATERIAL_ITEM_MISMATCH); }
                     if (!a.Items.TryGetValue(item, out have) || have < amount) { throw new ApiException(ErrorCode.BAD_REQUEST); }
-                    if (!c.State.M.ItemBonus.TryGetValue(item * 1000 + chara.CharacterId, out rate)) { rate = 100; }
+                    if (!c.State.Masters.ItemBonus.TryGetValue(item * 1000 + chara.CharacterId, out rate)) { rate = 100; }
                     exp += (Masters.I(im["effect_value"]) * rate + 99) / 100 * amount;
                     plain += Masters.I(im["effect_value"]) * amount;
                     used.Add(new[] { item, amount });
                 }
-                c.State.Pay(a, 5, 0, plain * c.State.M.CoinRate / 100);
+                c.State.Pay(a, 5, 0, plain * c.State.Masters.CoinRate / 100);
                 foreach (var u in used) { c.State.UseItem(a, u[0], u[1]); }
                 var bonus = c.State.AddJobExp(a, chara, exp);
                 return Wire.Dict("character", Wire.Character(c.State, a, chara), "master_bonus", bonus == null ? null : Wire.Accessory(bonus), "current_coin", a.Coin);
@@ -47,10 +47,10 @@ namespace GameServer
                 // Each level costs its exp in stones (JOB_STONE_TO_EXP exp a stone, rounded up), as the client reckons.
                 var job = chara.Jobs.First(j => j.JobId == chara.CurrentJob);
                 int exp = 0, stones = 0;
-                for (int level = job.Level + 1; level <= Math.Min(job.Level + Math.Max(1, c.Int("level_step", 1)), c.State.M.MaxLevel(c.State.M.Jobs[job.JobId].Rarity)); level++) {
-                    int step = c.State.M.TotalExp(level) - Math.Max(job.Exp, c.State.M.TotalExp(level - 1));
+                for (int level = job.Level + 1; level <= Math.Min(job.Level + Math.Max(1, c.Int("level_step", 1)), c.State.Masters.MaxLevel(c.State.Masters.Jobs[job.JobId].Rarity)); level++) {
+                    int step = c.State.Masters.TotalExp(level) - Math.Max(job.Exp, c.State.Masters.TotalExp(level - 1));
                     exp += step;
-                    stones += (step + c.State.M.ExpPerStone - 1) / c.State.M.ExpPerStone;
+                    stones += (step + c.State.Masters.ExpPerStone - 1) / c.State.Masters.ExpPerStone;
                 }
                 c.State.Pay(a, 3, 0, stones);
                 var bonus = c.State.AddJobExp(a, chara, exp);
@@ -60,13 +60,13 @@ namespace GameServer
                 var a = c.Account;
                 var chara = a.Character(c.Long("stack_id"));
                 int target = c.Int("target_job_m_id");
-                if (!c.State.M.CharacterJobs[chara.CharacterId].Contains(target) || chara.Jobs.Any(j => j.JobId == target)) {
+                if (!c.State.Masters.CharacterJobs[chara.CharacterId].Contains(target) || chara.Jobs.Any(j => j.JobId == target)) {
                     throw new ApiException(ErrorCode.INVALID_JOB_TARGET);
                 }
-                var targetDef = c.State.M.Jobs[target];
-                var parent = chara.Jobs.Select(j => c.State.M.Jobs[j.JobId]).FirstOrDefault(d => d.Rarity == targetDef.Rarity - 1);
+                var targetDef = c.State.Masters.Jobs[target];
+                var parent = chara.Jobs.Select(j => c.State.Masters.Jobs[j.JobId]).FirstOrDefault(d => d.Rarity == targetDef.Rarity - 1);
                 if (parent == null) { throw new ApiException(ErrorCode.NOT_FOUND_BASE_JOB); }
-                if (chara.Jobs.First(j => j.JobId == parent.Id).Level < c.State.M.MaxLevel(parent.Rarity)) { throw new ApiException(ErrorCode.NOT_ENOUGH_MAX_JOB); }
+                if (chara.Jobs.First(j => j.JobId == parent.Id).Level < c.State.Masters.MaxLevel(parent.Rarity)) { throw new ApiException(ErrorCode.NOT_ENOUGH_MAX_JOB); }
                 // What the target job's master asks (evolve_material_dict, rarity_master.evolve_coin).
                 if (targetDef.NextJobId != 0) { c.State.UseItem(a, 10, targetDef.Rarity - 2); }
                 c.State.Pay(a, 5, 0, 1000 * targetDef.Rarity);
@@ -78,7 +78,7 @@ namespace GameServer
                 var chara = c.Account.Character(c.Long("stack_id"));
                 // Key n holds the jobs of rarity n + 1 (the client's layer n + 1 is a rarity), each as [parent job, job].
                 var tree = new Dictionary<string, object>();
-                var jobs = c.State.M.CharacterJobs[chara.CharacterId].Select(id => c.State.M.Jobs[id]).ToList();
+                var jobs = c.State.Masters.CharacterJobs[chara.CharacterId].Select(id => c.State.Masters.Jobs[id]).ToList();
                 foreach (var layer in jobs.GroupBy(j => j.Rarity).OrderBy(g => g.Key)) {
                     var nodes = new List<object>();
                     foreach (var j in layer) {
@@ -93,7 +93,7 @@ namespace GameServer
             On("/character/set_arousal_skill", c => {
                 var chara = c.Account.Character(c.Long("stack_id"));
                 var job = chara.Jobs.FirstOrDefault(j => j.JobId == c.Int("job_m_id", chara.CurrentJob));
-                if (job == null || c.State.M.Jobs[job.JobId].Rarity < 4) { throw new ApiException(ErrorCode.ILLEGAL_SKILL_TARGET); }
+                if (job == null || c.State.Masters.Jobs[job.JobId].Rarity < 4) { throw new ApiException(ErrorCode.ILLEGAL_SKILL_TARGET); }
                 job.ArousalUnlocked = true;
                 return Wire.Dict("character", Wire.Character(c.State, c.Account, chara));
             });
@@ -138,8 +138,8 @@ namespace GameServer
                 long acc = c.Long("accessory_id");
                 if (acc != 0 && a.Accessories.All(x => x.Id != acc)) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
                 // An accessory fits every job kind (4) or its own.
-                int kind = acc == 0 ? 4 : Masters.I(c.State.M.Accessories[a.Accessories.First(x => x.Id == acc).AccessoryId]["job_kind"]);
-                if (kind != 4 && kind != c.State.M.Jobs[c.Int("job_m_id", chara.CurrentJob)].Kind) { throw new ApiException(ErrorCode.ACCESSORY_TYPE_MISMATCH); }
+                int kind = acc == 0 ? 4 : Masters.I(c.State.Masters.Accessories[a.Accessories.First(x => x.Id == acc).AccessoryId]["job_kind"]);
+                if (kind != 4 && kind != c.State.Masters.Jobs[c.Int("job_m_id", chara.CurrentJob)].Kind) { throw new ApiException(ErrorCode.ACCESSORY_TYPE_MISMATCH); }
                 // An accessory is worn by one character at a time.
                 foreach (var other in a.Characters.Where(x => x.AccessoryId == acc && acc != 0)) { other.AccessoryId = 0; }
                 chara.AccessoryId = acc;
@@ -160,7 +160,7 @@ namespace GameServer
                 if (targets.Count == 0) { throw new ApiException(ErrorCode.TOO_FEW_SELL_ITEM_AMOUNT); }
                 foreach (var t in targets) {
                     int item = Masters.I(t["item_m_id"]), amount = Masters.I(t["amount"]);
-                    int price = Masters.I(c.State.M.Items[item]["sell_price"]);
+                    int price = Masters.I(c.State.Masters.Items[item]["sell_price"]);
                     if (price <= 0) { throw new ApiException(ErrorCode.CAN_NOT_SELL_ITEM); }
                     int have;
                     a.Items.TryGetValue(item, out have);
@@ -184,8 +184,8 @@ namespace GameServer
                 foreach (var id in ids) {
                     var acc = a.Accessories.First(x => x.Id == id);
                     // The sale price grows with the filled slots (EQUIP_SELL_RATE_<slots>, percent).
-                    int rate = Masters.I(c.State.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SELL_RATE_" + acc.Effects.Count + "'")[0]["constant_value"]);
-                    a.Coin += Masters.I(c.State.M.Accessories[acc.AccessoryId]["sell_coin"]) * rate / 100;
+                    int rate = Masters.I(c.State.Masters.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SELL_RATE_" + acc.Effects.Count + "'")[0]["constant_value"]);
+                    a.Coin += Masters.I(c.State.Masters.Accessories[acc.AccessoryId]["sell_coin"]) * rate / 100;
                     a.Accessories.Remove(acc);
                 }
                 return Wire.Dict("current_coin", a.Coin);
@@ -197,9 +197,9 @@ namespace GameServer
                 if (baseAcc == null || material == null || baseAcc == material) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
                 if (a.Characters.Any(x => x.AccessoryId == material.Id)) { throw new ApiException(ErrorCode.CURRENTLY_EQUIP_ACCESSORY); }
                 // The base rarity's price, times the material rarity's rate and the rate of the material's free slots (percents).
-                Func<Accessory, string, int> price = (x, column) => Masters.I(c.State.M.Db.Query("SELECT " + column + " FROM accessory_composition_price_m WHERE rarity = "
-                    + Masters.I(c.State.M.Accessories[x.AccessoryId]["rarity"]))[0][column]);
-                int spaceRate = Masters.I(c.State.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SLOT_SPACE_RATE_" + (3 - material.Effects.Count) + "'")[0]["constant_value"]);
+                Func<Accessory, string, int> price = (x, column) => Masters.I(c.State.Masters.Db.Query("SELECT " + column + " FROM accessory_composition_price_m WHERE rarity = "
+                    + Masters.I(c.State.Masters.Accessories[x.AccessoryId]["rarity"]))[0][column]);
+                int spaceRate = Masters.I(c.State.Masters.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SLOT_SPACE_RATE_" + (3 - material.Effects.Count) + "'")[0]["constant_value"]);
                 c.State.Pay(a, 5, 0, (int)Math.Round(price(baseAcc, "price") * (price(material, "consume_material_rate") / 100f) * (spaceRate / 100f)));
                 // The material's first effect goes to the base's next slot, or, on a full base, over the chosen slot (pos).
                 int slot = baseAcc.Effects.Count < 3 ? baseAcc.Effects.Count + 1 : c.Int("slot");
@@ -212,7 +212,7 @@ namespace GameServer
                 return Wire.Dict("new_person_accessory", Wire.Accessory(baseAcc), "current_coin", a.Coin);
             });
 
-            On("/gacha/index", c => Wire.Dict("gacha", c.State.M.Gachas.Select(g => (object)Wire.Dict("master", c.State.M.GachaMaster(g),
+            On("/gacha/index", c => Wire.Dict("gacha", c.State.Masters.Gachas.Select(g => (object)Wire.Dict("master", c.State.Masters.GachaMaster(g),
                 "play_count", c.Account.GachaHistory.Count(h => Masters.I(h["gacha_m_id"]) == g.Id), "reach_limit", false)).ToList()));
             On("/gacha/play_character", c => {
                 var g = Gacha(c, c.Int("gacha_id"));
@@ -222,7 +222,7 @@ namespace GameServer
             });
             On("/gacha/play_ticket_character", c => {
                 int ticket = c.Int("item_m_id");
-                var g = c.State.M.Gachas.FirstOrDefault(x => x.Type == 4 && x.CostId == ticket);
+                var g = c.State.Masters.Gachas.FirstOrDefault(x => x.Type == 4 && x.CostId == ticket);
                 if (g == null) { throw new ApiException(ErrorCode.INVALID_GACHA_TICKET); }
                 c.State.Pay(c.Account, g.CostType, g.CostId, g.Price);
                 var d = PlayCharacters(c, g, 1);
@@ -232,7 +232,7 @@ namespace GameServer
             On("/gacha/tutorial_gacha", c => {
                 var a = c.Account;
                 if (a.TutorialCharacterId != 0) { throw new ApiException(ErrorCode.ALREADY_PLAY_TUTORIAL_GACHA); }
-                var ids = c.State.M.Db.Query("SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m");
+                var ids = c.State.Masters.Db.Query("SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m");
                 var pick = ids[c.State.Rng.Next(ids.Count)];
                 var chara = c.State.AddCharacter(a, Masters.I(pick["character_m_id"]), Masters.I(pick["rarity3_job_m_id"]));
                 a.TutorialCharacterId = chara.CharacterId;
@@ -249,7 +249,7 @@ namespace GameServer
                 for (int i = 0; i < (bulk ? g.BulkCount : 1); i++) {
                     got.Add(c.State.AddAccessory(a, g.AccessoryIds[c.State.Rng.Next(g.AccessoryIds.Length)]));
                 }
-                History(c, g, got.Select(x => c.State.M.GachaContent(g, 8, x.AccessoryId)));
+                History(c, g, got.Select(x => c.State.Masters.GachaContent(g, 8, x.AccessoryId)));
                 // The drawn accessories, and those of a kind not held before (the first of each).
                 return Wire.Dict("accessories", got.Select(x => (object)Wire.Accessory(x)).ToList(), "new_accessory_ids", got.Where(x => had.Add(x.AccessoryId)).Select(x => (object)x.Id).ToList());
             });
@@ -265,7 +265,7 @@ namespace GameServer
 
         private static GachaDef Gacha(Call c, int id)
         {
-            var g = c.State.M.Gachas.FirstOrDefault(x => x.Id == id);
+            var g = c.State.Masters.Gachas.FirstOrDefault(x => x.Id == id);
             if (g == null) { throw new ApiException(ErrorCode.BAD_REQUEST); }
             return g;
         }
@@ -278,7 +278,7 @@ namespace GameServer
             var contents = new List<Dictionary<string, object>>();
             for (int i = 0; i < count; i++) {
                 int id = g.CharacterIds[c.State.Rng.Next(g.CharacterIds.Length)];
-                var jobs = c.State.M.CharacterJobs[id];
+                var jobs = c.State.Masters.CharacterJobs[id];
                 // A draw gives the character's first job (the gacha shows its featured characters in their top job).
                 int job = jobs[0];
                 var chara = c.State.AddCharacter(a, id, job);
@@ -287,7 +287,7 @@ namespace GameServer
                 var drawn = new Chara { StackId = chara.StackId, CharacterId = id, CurrentJob = job, InitialJob = job };
                 drawn.Jobs.Add(chara.Jobs.First(j => j.JobId == job));
                 got.Add(Wire.Character(c.State, a, drawn));
-                contents.Add(c.State.M.GachaContent(g, 1, id));
+                contents.Add(c.State.Masters.GachaContent(g, 1, id));
             }
             History(c, g, contents);
             return Wire.Dict("my_characters", Chars(c, mine), "get_characters", got);

@@ -22,7 +22,7 @@ namespace GameServer
             else if (path == "/gacha/contents") {
                 int id;
                 int.TryParse(query["gacha_id"], out id);
-                var g = s.M.Gachas.FirstOrDefault(x => x.Id == id);
+                var g = s.Masters.Gachas.FirstOrDefault(x => x.Id == id);
                 if (g == null) { return null; }
                 body.Append("<h1>" + WebUtility.HtmlEncode(g.Title) + "</h1><ul>");
                 foreach (var c in g.CharacterIds) { body.Append("<li>character " + c + "</li>"); }

@@ -22,15 +22,15 @@ namespace GameServer
         private static bool Unlocked(GameState st, Account a, StageDef s)
         {
             if (s.Difficulty == 0) { return true; }
-            var area = st.M.Stages.Where(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty).ToList();
+            var area = st.Masters.Stages.Where(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty).ToList();
             int i = area.IndexOf(s);
             if (i > 0) { return Cleared(a, area[i - 1]); }
-            var before = s.Difficulty == 1 ? st.M.Stages.TakeWhile(x => x != s).LastOrDefault(x => x.Difficulty == 1)
-                : st.M.Stages.LastOrDefault(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty - 1);
+            var before = s.Difficulty == 1 ? st.Masters.Stages.TakeWhile(x => x != s).LastOrDefault(x => x.Difficulty == 1)
+                : st.Masters.Stages.LastOrDefault(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty - 1);
             return before == null || Cleared(a, before);
         }
 
-        private static StageDef Stage(Call c) { return c.State.M.Stage(c.Int("area_id", 1), c.Int("stage_id"), c.Difficulty()); }
+        private static StageDef Stage(Call c) { return c.State.Masters.Stage(c.Int("area_id", 1), c.Int("stage_id"), c.Difficulty()); }
 
         private static Dictionary<string, object> StageMaster(StageDef s)
         {
@@ -49,7 +49,7 @@ namespace GameServer
         /// <summary>Each area and difficulty open to the account: its stages, in order.</summary>
         internal static IEnumerable<List<StageDef>> OpenAreas(GameState st, Account a)
         {
-            return st.M.Stages.Where(s => s.Difficulty > 0).GroupBy(s => new { s.AreaId, s.Difficulty }).Select(g => g.ToList()).Where(g => Unlocked(st, a, g[0]));
+            return st.Masters.Stages.Where(s => s.Difficulty > 0).GroupBy(s => new { s.AreaId, s.Difficulty }).Select(g => g.ToList()).Where(g => Unlocked(st, a, g[0]));
         }
 
         private static List<object> AreaProgress(GameState st, Account a)
@@ -62,7 +62,7 @@ namespace GameServer
 
         private static Dictionary<string, object> StartInfo(GameState st, StageDef s, Account a, List<object> boost)
         {
-            var groups = st.M.EnemyGroups(s);
+            var groups = st.Masters.EnemyGroups(s);
             var drops = new List<object>();
             foreach (Dictionary<string, object> g in groups) {
                 foreach (Dictionary<string, object> e in (List<object>)g["enemy_list"]) {
@@ -86,7 +86,7 @@ namespace GameServer
             On("/quest/area", c => {
                 var a = c.Account;
                 int area = c.Int("area_id", 1), difficulty = c.Difficulty();
-                var stages = c.State.M.Stages.Where(s => s.AreaId == area && s.Difficulty == difficulty).ToList();
+                var stages = c.State.Masters.Stages.Where(s => s.AreaId == area && s.Difficulty == difficulty).ToList();
                 if (stages.Count == 0 || !Unlocked(c.State, a, stages[0])) { throw new ApiException(ErrorCode.QUEST_AREA_IS_LOCKED); }
                 return Wire.Dict("cleared_results", stages.Where(s => Cleared(a, s)).Select(s => (object)Wire.Dict("stage_id", s.Id, "mission_status_list", MissionStatus(a, s))).ToList(),
                     "unlocked_stages", stages.Where(s => Unlocked(c.State, a, s)).Select(s => (object)StageMaster(s)).ToList(),
@@ -95,12 +95,12 @@ namespace GameServer
             });
             On("/quest/special_area", c => {
                 var a = c.Account;
-                var stages = c.State.M.Stages.Where(s => s.Difficulty == 0).Select(s => (object)Wire.Dict(
+                var stages = c.State.Masters.Stages.Where(s => s.Difficulty == 0).Select(s => (object)Wire.Dict(
                     "master", Wire.Dict("id", s.Id, "mission_id_list", new List<object> { 1, 2, 3 }, "special_area_id", 101, "person_exp", s.PersonExp,
                         "mission_comp_incentive", Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1), "ticket_use_amount", 1),
                     "challenge_state", Cleared(a, s) ? 3 : (a.Progress != null && Masters.I(a.Progress["stage_id"]) == s.Id ? 2 : 1),
                     "mission_status_list", MissionStatus(a, s))).ToList();
-                return Wire.Dict("event_all", new List<object> { Wire.Dict("master", c.State.M.SpecialArea(), "play_count", a.SpecialPlayCount,
+                return Wire.Dict("event_all", new List<object> { Wire.Dict("master", c.State.Masters.SpecialArea(), "play_count", a.SpecialPlayCount,
                     "span_end_at", (int)(c.State.Now / 86400 * 86400 + 86400), "stages", stages, "playable", a.SpecialPlayCount < 3, "active_campaign", null) });
             });
             On("/quest/partner_search", c => {
@@ -153,7 +153,7 @@ namespace GameServer
                 var a = c.Account;
                 if (a.Progress == null) { throw new ApiException(ErrorCode.QUEST_NOT_STARTED); }
                 if (c.Bool("is_continued")) {
-                    c.State.Pay(a, 3, 0, Masters.I(c.State.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'ContinueStoneCount'")[0]["constant_value"]));
+                    c.State.Pay(a, 3, 0, Masters.I(c.State.Masters.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'ContinueStoneCount'")[0]["constant_value"]));
                     a.Progress["continue_count"] = Masters.I(a.Progress["continue_count"]) + 1;
                 }
                 a.Progress["battle_id"] = c.Int("battle_id", Masters.I(a.Progress["battle_id"]));
@@ -163,7 +163,7 @@ namespace GameServer
             On("/quest/resume", c => {
                 var a = c.Account;
                 if (a.Progress == null) { throw new ApiException(ErrorCode.ILLEGAL_RESUME_DATA); }
-                var s = c.State.M.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
+                var s = c.State.Masters.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
                 var partner = Partner(c, Masters.I(a.Progress["partner_person_id"]));
                 return Wire.Dict("start_info", StartInfo(c.State, s, a, (List<object>)a.Progress["_boost"]), "partner_character", a.Progress["partner_character"],
                     "continue_count", a.Progress["continue_count"], "battle_id", a.Progress["battle_id"], "party_id", a.Progress["party_id"],
@@ -213,13 +213,13 @@ namespace GameServer
                 // first job.
                 var st = c.State;
                 var guest = new Account { Name = "" };
-                var chars = st.M.Db.Query("SELECT 1 AS character_m_id, " + st.M.CharacterJobs[1][0] + " AS rarity3_job_m_id UNION ALL SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m").Select(r => {
+                var chars = st.Masters.Db.Query("SELECT 1 AS character_m_id, " + st.Masters.CharacterJobs[1][0] + " AS rarity3_job_m_id UNION ALL SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m").Select(r => {
                     var ch = new Chara { StackId = 0, CharacterId = Masters.I(r["character_m_id"]), CurrentJob = Masters.I(r["rarity3_job_m_id"]), InitialJob = Masters.I(r["rarity3_job_m_id"]) };
                     ch.Jobs.Add(new JobState { JobId = ch.CurrentJob });
                     return (object)Wire.Character(st, guest, ch);
                 }).ToList();
                 // Its three waves (the first tutorial's script): the first stage's two, its first wave's second enemy alone between.
-                var groups = st.M.EnemyGroups(st.M.Stages.First());
+                var groups = st.Masters.EnemyGroups(st.Masters.Stages.First());
                 groups.Insert(1, Wire.Dict("enemy_list", ((List<object>)((Dictionary<string, object>)groups[0])["enemy_list"]).Skip(1).ToList()));
                 return Wire.Dict("characters", chars, "enemy_groups", groups);
             });
@@ -235,7 +235,7 @@ namespace GameServer
             var st = c.State;
             var a = c.Account;
             if (a.Progress == null || c.Long("session_id", a.SessionId) != a.SessionId) { throw new ApiException(ErrorCode.QUEST_NOT_STARTED); }
-            var s = st.M.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
+            var s = st.Masters.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
             var detail = Json.ParseObject(c.Str("result"));
             Func<string, int> d = k => detail.ContainsKey(k) ? Masters.I(detail[k]) : 0;
             bool cleared = !c.Has("cleared") || c.Bool("cleared");
@@ -247,12 +247,12 @@ namespace GameServer
             var result = Result(a, s);
             bool first = result == null;
             if (first) { result = new StageResult { AreaId = s.AreaId, StageId = s.Id, Difficulty = s.Difficulty }; a.Results.Add(result); }
-            bool areaFirst = first && st.M.Stages.Where(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty).All(x => Cleared(a, x));
+            bool areaFirst = first && st.Masters.Stages.Where(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty).All(x => Cleared(a, x));
             // The stage's missions (quest_mission_m) by their type (QuestMissionCode) against the result; a newly
             // achieved one pays its content.
             var achieved = new List<object>();
             int continues = Masters.I(progress["continue_count"]);
-            foreach (var m in st.M.Db.Query("SELECT * FROM quest_mission_m WHERE id IN (1, 2, 3) ORDER BY id")) {
+            foreach (var m in st.Masters.Db.Query("SELECT * FROM quest_mission_m WHERE id IN (1, 2, 3) ORDER BY id")) {
                 int id = Masters.I(m["id"]), count = Masters.I(m["count"]);
                 bool met;
                 switch (Masters.I(m["type"])) {
@@ -290,14 +290,14 @@ namespace GameServer
                 if (chara == null) { continue; }
                 int before = chara.Jobs.First(j => j.JobId == chara.CurrentJob).Level;
                 if (st.AddJobExp(a, chara, charaExp) != null) {
-                    mastered.Add(Wire.Dict("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", st.M.JobMaster(chara.CurrentJob)["master_bonus"]));
+                    mastered.Add(Wire.Dict("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", st.Masters.JobMaster(chara.CurrentJob)["master_bonus"]));
                 }
                 levelUps += chara.Jobs.First(j => j.JobId == chara.CurrentJob).Level - before;
             }
             if (first) { st.Give(a, 3, 0, 1); }
             if (areaFirst) { st.Give(a, 3, 0, 5); }
             if (missionComplete) { st.Give(a, 3, 0, 1); }
-            var next = st.M.Stages.Where(x => x.Difficulty == s.Difficulty).SkipWhile(x => x != s).Skip(1).FirstOrDefault();
+            var next = st.Masters.Stages.Where(x => x.Difficulty == s.Difficulty).SkipWhile(x => x != s).Skip(1).FirstOrDefault();
             return Wire.Dict("history", History(st, a, s, progress, partner, true, coin, charaExp, levelUps), "master_bonuses", mastered,
                 "mission_comp_incentive", missionComplete ? Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1) : null,
                 "area_first_clear_incentive", areaFirst ? Masters.Incentive(s.AreaId, "QUEST_AREA_FIRST_CLEAR", 3, 0, 5) : null,
@@ -307,7 +307,7 @@ namespace GameServer
                 "person", Wire.Person(st, a), "stage_unlocked", first && next != null && next.AreaId == s.AreaId,
                 "next_area", areaFirst && next != null && Unlocked(st, a, next) ? (object)next.AreaId : null,
                 // The difficulty the area's first full clear opens in that area (hard after normal).
-                "next_difficulty", areaFirst && st.M.Stages.Any(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty + 1) ? (object)(s.Difficulty + 1) : null,
+                "next_difficulty", areaFirst && st.Masters.Stages.Any(x => x.AreaId == s.AreaId && x.Difficulty == s.Difficulty + 1) ? (object)(s.Difficulty + 1) : null,
                 "last_highscore", lastHigh, "my_highscore", result.Highscore,
                 "friend_result", st.Accounts.Where(x => a.Friends.Contains(x.PersonId)).Select(x => (object)Wire.Dict("friend_person", Wire.SimplePerson(st, x),
                     "highscore", Highscore(x, s))).ToList(),

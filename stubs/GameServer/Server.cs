@@ -51,7 +51,7 @@ namespace GameServer
             }
             catch (Exception) {
                 listener.Close();
-                State.M.Db.Dispose();
+                State.Masters.Db.Dispose();
                 throw;
             }
             thread = new Thread(Loop) { IsBackground = true, Name = "GameServer" };
@@ -162,7 +162,7 @@ namespace GameServer
             stopping = true;
             front.Dispose();
             try { listener.Stop(); listener.Close(); } catch (Exception) { }
-            State.M.Db.Dispose();
+            State.Masters.Db.Dispose();
         }
     }
 

@@ -18,7 +18,7 @@ namespace GameServer
 
         private static Dictionary<string, object> ExchangeShop(Call c)
         {
-            return Wire.Dict("master", c.State.M.ExchangeShopMaster(c.State.Now), "item_list", c.State.M.Exchange.Select(x => {
+            return Wire.Dict("master", c.State.Masters.ExchangeShopMaster(c.State.Now), "item_list", c.State.Masters.Exchange.Select(x => {
                 int done;
                 c.Account.ExchangeCount.TryGetValue(x.Id, out done);
                 return (object)Wire.Dict("master", Wire.Dict("require_count", x.Require, "content", Wire.Content(x.ContentType, x.ContentId, x.Amount), "id", x.Id,
@@ -29,7 +29,7 @@ namespace GameServer
         private static Dictionary<string, object> Exchange(Call c)
         {
             var a = c.Account;
-            var x = c.State.M.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
+            var x = c.State.Masters.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
             if (x == null) { throw new ApiException(ErrorCode.INVALID_EXCHANGE_TARGET); }
             int amount = Math.Max(1, c.Int("amount", 1));
             int done;
@@ -46,7 +46,7 @@ namespace GameServer
 
         private static List<object> Products(Call c)
         {
-            return c.State.M.Products.Select(p => (object)Wire.Dict("product_id", p.Key, "price", 100 * p.Value, "amount", p.Value, "name", "PRODUCT_" + p.Key,
+            return c.State.Masters.Products.Select(p => (object)Wire.Dict("product_id", p.Key, "price", 100 * p.Value, "amount", p.Value, "name", "PRODUCT_" + p.Key,
                 "release_end", c.State.Now + 30L * 86400)).ToList();
         }
 
@@ -70,14 +70,14 @@ namespace GameServer
             On("/shop/content_list", c => {
                 // A shop (shop_m) sells the contents paid in its shop_type (ShopType: medal or coin).
                 var shops = c.Longs("shop_ids");
-                var types = c.State.M.Db.Query("SELECT id, shop_type FROM shop_m").Where(r => shops.Count == 0 || shops.Contains(Convert.ToInt64(r["id"])))
+                var types = c.State.Masters.Db.Query("SELECT id, shop_type FROM shop_m").Where(r => shops.Count == 0 || shops.Contains(Convert.ToInt64(r["id"])))
                     .Select(r => Masters.I(r["shop_type"])).ToList();
-                return Wire.Dict("shop_contents", c.State.M.Shop.Where(d => types.Contains(d.CostType))
+                return Wire.Dict("shop_contents", c.State.Masters.Shop.Where(d => types.Contains(d.CostType))
                     .Select(d => (object)ShopContent(d, c.State.Now)).ToList());
             });
             On("/shop/buy", c => {
                 var a = c.Account;
-                var d = c.State.M.Shop.FirstOrDefault(x => x.Id == c.Int("shop_content_id"));
+                var d = c.State.Masters.Shop.FirstOrDefault(x => x.Id == c.Int("shop_content_id"));
                 if (d == null) { throw new ApiException(ErrorCode.BAD_REQUEST); }
                 int amount = Math.Max(1, c.Int("amount", 1));
                 if (d.ContentType == 8 && a.Accessories.Count + amount > 100) { throw new ApiException(ErrorCode.ACCESSORY_IS_FULL); }
@@ -96,7 +96,7 @@ namespace GameServer
             On("/item/exchange", c => Exchange(c));
             On("/item/exchange_job_tree", c => {
                 // The exchange of a character's job tree (external_job_tree): the character it gives.
-                var x = c.State.M.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
+                var x = c.State.Masters.Exchange.FirstOrDefault(e => e.Id == c.Int("target_id"));
                 if (x == null || x.ContentType != 11) { throw new ApiException(ErrorCode.INVALID_EXCHANGE_TARGET); }
                 var d = Exchange(c);
                 var chara = c.Account.Characters.First(ch => ch.CharacterId == x.ContentId);

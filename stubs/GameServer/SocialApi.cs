@@ -16,7 +16,7 @@ namespace GameServer
         /// of that many (2), power a job up (3); complete_condition is the count to reach.</summary>
         public static List<MissionState> Missions(GameState s, Account a)
         {
-            return s.M.Db.Query("SELECT id, type, complete_condition FROM mission_m ORDER BY id").Select(r => {
+            return s.Masters.Db.Query("SELECT id, type, complete_condition FROM mission_m ORDER BY id").Select(r => {
                 int id = Masters.I(r["id"]), total;
                 int.TryParse(Convert.ToString(r["complete_condition"]), out total);
                 int value = 0;
@@ -126,14 +126,14 @@ namespace GameServer
                 var cleared = Missions(c.State, a).Where(m => m.Status == 3).Select(m => m.Id).ToList();
                 foreach (var id in cleared) {
                     a.MissionDone[id] = 1;
-                    a.MissionPoint += Masters.I(c.State.M.Db.Query("SELECT mission_point FROM mission_m WHERE id = " + id)[0]["mission_point"]);
+                    a.MissionPoint += Masters.I(c.State.Masters.Db.Query("SELECT mission_point FROM mission_m WHERE id = " + id)[0]["mission_point"]);
                 }
                 return Wire.Dict("card", BingoCard(a), "mission_progress_list", MissionList(c).Where(m => cleared.Contains(Masters.I(((Dictionary<string, object>)m)["mission_m_id"]))).ToList(),
                     "challenge_point", a.MissionPoint);
             });
             On("/mission/open_panel", c => {
                 var a = c.Account;
-                int cost = Masters.I(c.State.M.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'COST_OPEN_BINGO_PANEL'")[0]["constant_value"]);
+                int cost = Masters.I(c.State.Masters.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'COST_OPEN_BINGO_PANEL'")[0]["constant_value"]);
                 if (a.MissionPoint < cost) { throw new ApiException(ErrorCode.MISSION_POINT_IS_NOT_ENOUGH); }
                 var closed = Enumerable.Range(0, 9).Where(i => !a.OpenedPanels.Contains(i)).ToList();
                 if (closed.Count == 0) { throw new ApiException(ErrorCode.BAD_REQUEST); }
@@ -190,7 +190,7 @@ namespace GameServer
                 var m = new MultiStage { Code = (int)c.State.NextId(), Master = a.PersonId, Stage = s };
                 m.Members.Add(a.PersonId);
                 c.State.Multi[m.Code] = m;
-                return Wire.Dict("stage", MultiStageWire(c, m), "enemy_group_list", c.State.M.EnemyGroups(s), "invitation_path", "/multi/" + m.Code);
+                return Wire.Dict("stage", MultiStageWire(c, m), "enemy_group_list", c.State.Masters.EnemyGroups(s), "invitation_path", "/multi/" + m.Code);
             });
             On("/multiquest/stage_start", c => {
                 var m = MultiOf(c);
@@ -223,7 +223,7 @@ namespace GameServer
                 foreach (var pm in party.Members) {
                     var chara = a.Character(pm.StackId);
                     if (c.State.AddJobExp(a, chara, 10 * s.PersonExp) != null) {
-                        mastered.Add(Wire.Dict("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", c.State.M.JobMaster(chara.CurrentJob)["master_bonus"]));
+                        mastered.Add(Wire.Dict("character_stack_id", (int)chara.StackId, "job_m_id", chara.CurrentJob, "master_bonus", c.State.Masters.JobMaster(chara.CurrentJob)["master_bonus"]));
                     }
                 }
                 // Each remaining member's device clears it; the last one's ends it.

@@ -70,7 +70,7 @@ namespace GameServer
 
     public class GameState
     {
-        public readonly Masters M;
+        public readonly Masters Masters;
         public readonly List<Account> Accounts = new List<Account>();
         public readonly List<FriendRequest> FriendRequests = new List<FriendRequest>();
         public readonly Dictionary<int, MultiStage> Multi = new Dictionary<int, MultiStage>();
@@ -85,7 +85,7 @@ namespace GameServer
 
         public GameState(ClientDb db)
         {
-            M = new Masters(db);
+            Masters = new Masters(db);
             // Two resident players, so friends, helpers and rankings have someone to show.
             foreach (var name in new[] { "Alda", "Brem" }) {
                 var a = NewAccount(name);
@@ -105,12 +105,12 @@ namespace GameServer
         public Account NewAccount(string name)
         {
             var a = new Account { PersonId = 100001 + Accounts.Count, Name = name, Coin = 10000, Stone = 50, Medal = 0,
-                CreatedAt = Now, LastLoginAt = Now, Stamina = M.StaminaMax, MaxPercent = 100, MaxChains = 10, MaxPanels = 10 };
+                CreatedAt = Now, LastLoginAt = Now, Stamina = Masters.StaminaMax, MaxPercent = 100, MaxChains = 10, MaxPanels = 10 };
             Accounts.Add(a);
             // A party is three (the quest's places and the party screens have no empty place): the main character and the
             // first two of the tutorial quest's characters.
-            var members = new[] { M.MainCharacterId }.Concat(M.Db.Query("SELECT character_m_id FROM tutorial_character_m ORDER BY character_m_id LIMIT 2")
-                .Select(r => Masters.I(r["character_m_id"]))).Select(id => AddCharacter(a, id, M.CharacterJobs[id][0])).ToList();
+            var members = new[] { Masters.MainCharacterId }.Concat(Masters.Db.Query("SELECT character_m_id FROM tutorial_character_m ORDER BY character_m_id LIMIT 2")
+                .Select(r => Masters.I(r["character_m_id"]))).Select(id => AddCharacter(a, id, Masters.CharacterJobs[id][0])).ToList();
             for (int page = 1; page <= 3; page++) {
                 var party = new Party { Id = NextId(), PageId = page };
                 foreach (var m in members) party.Members.Add(new PartyMember { StackId = m.StackId, JobId = m.CurrentJob });
@@ -163,7 +163,7 @@ namespace GameServer
         public Accessory AddAccessory(Account a, int accessoryId)
         {
             var acc = new Accessory { Id = NextId(), AccessoryId = accessoryId, AddedAt = Now };
-            var m = M.Accessories[accessoryId];
+            var m = Masters.Accessories[accessoryId];
             acc.Effects.Add(new[] { 1, Masters.I(m["passive_effect_m_id1"]), Masters.I(m["effect1_value1"]), Masters.I(m["effect1_value2"]) });
             if (Masters.I(m["passive_effect_m_id2"]) != 0) {
                 acc.Effects.Add(new[] { 2, Masters.I(m["passive_effect_m_id2"]), Masters.I(m["effect2_value1"]), Masters.I(m["effect2_value2"]) });
@@ -180,7 +180,7 @@ namespace GameServer
             case 11:
             case 12:
                 // A character, its job tree taken by exchange (external_job_tree), or a lent character.
-                AddCharacter(a, contentId, M.CharacterJobs[contentId][0]);
+                AddCharacter(a, contentId, Masters.CharacterJobs[contentId][0]);
                 break;
             case 2: AddItem(a, contentId, amount); break;
             case 3: a.Stone += amount; StoneLog(a, 1, amount); break;
@@ -223,26 +223,26 @@ namespace GameServer
         /// <summary>Stamina regenerates one point each StaminaSeconds up to the maximum.</summary>
         public int StaminaNow(Account a)
         {
-            if (a.Stamina >= M.StaminaMax) { return a.Stamina; }
-            if (a.StaminaFullAt <= Now) { return M.StaminaMax; }
-            long left = (a.StaminaFullAt - Now + M.StaminaSeconds - 1) / M.StaminaSeconds;
-            return (int)Math.Max(0, M.StaminaMax - left);
+            if (a.Stamina >= Masters.StaminaMax) { return a.Stamina; }
+            if (a.StaminaFullAt <= Now) { return Masters.StaminaMax; }
+            long left = (a.StaminaFullAt - Now + Masters.StaminaSeconds - 1) / Masters.StaminaSeconds;
+            return (int)Math.Max(0, Masters.StaminaMax - left);
         }
 
         public void SetStamina(Account a, int value)
         {
             a.Stamina = value;
-            a.StaminaFullAt = value >= M.StaminaMax ? Now : Now + (long)(M.StaminaMax - value) * M.StaminaSeconds;
+            a.StaminaFullAt = value >= Masters.StaminaMax ? Now : Now + (long)(Masters.StaminaMax - value) * Masters.StaminaSeconds;
         }
 
         public void AddPersonExp(Account a, int exp)
         {
-            int before = M.PersonLevel(a.Exp);
+            int before = Masters.PersonLevel(a.Exp);
             a.Exp += exp;
-            int after = M.PersonLevel(a.Exp);
+            int after = Masters.PersonLevel(a.Exp);
             if (after > before) {
                 a.Stone += after - before;
-                SetStamina(a, Math.Max(StaminaNow(a), M.StaminaMax));
+                SetStamina(a, Math.Max(StaminaNow(a), Masters.StaminaMax));
             }
         }
 
@@ -251,17 +251,17 @@ namespace GameServer
         public Accessory AddJobExp(Account a, Chara c, int exp)
         {
             var job = c.Jobs.First(j => j.JobId == c.CurrentJob);
-            var def = M.Jobs[job.JobId];
-            int maxLevel = M.MaxLevel(def.Rarity);
+            var def = Masters.Jobs[job.JobId];
+            int maxLevel = Masters.MaxLevel(def.Rarity);
             bool wasMax = job.Level >= maxLevel;
-            job.Exp = Math.Min(M.TotalExp(maxLevel), job.Exp + exp);
-            while (job.Level < maxLevel && M.TotalExp(job.Level + 1) <= job.Exp) { job.Level++; }
+            job.Exp = Math.Min(Masters.TotalExp(maxLevel), job.Exp + exp);
+            while (job.Level < maxLevel && Masters.TotalExp(job.Level + 1) <= job.Exp) { job.Level++; }
             if (wasMax || job.Level < maxLevel) {
                 return null;
             }
             int rate;
-            c.Mastered.TryGetValue(M.MasterBonusType, out rate);
-            c.Mastered[M.MasterBonusType] = rate + Masters.MasterBonusValue;
+            c.Mastered.TryGetValue(Masters.MasterBonusType, out rate);
+            c.Mastered[Masters.MasterBonusType] = rate + Masters.MasterBonusValue;
             return AddAccessory(a, 1);
         }
     }

@@ -25,7 +25,7 @@ namespace GameServer
 
         public static Dictionary<string, object> Person(GameState s, Account a)
         {
-            return Dict("id", a.PersonId, "name", a.Name, "level", s.M.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt,
+            return Dict("id", a.PersonId, "name", a.Name, "level", s.Masters.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt,
                 "facebook_sns_id", "", "is_adult", a.IsAdult, "exp", a.Exp, "friend_limit", 30,
                 "stone", a.Stone + a.PurchasedStone, "coin", a.Coin, "medal", a.Medal, "mission_point", a.MissionPoint,
                 "language", a.Language, "stamina", Dict("current_stamina", s.StaminaNow(a), "full_regenarated_at", Math.Max(a.StaminaFullAt, s.Now)),
@@ -35,10 +35,10 @@ namespace GameServer
 
         public static Dictionary<string, object> Job(GameState s, Chara c, JobState j)
         {
-            var def = s.M.Jobs[j.JobId];
-            int max = s.M.MaxLevel(def.Rarity);
-            return Dict("character_m_id", c.CharacterId, "master", s.M.JobMaster(j.JobId), "exp", j.Exp, "level", j.Level, "luck", j.Luck,
-                "is_levelmax", j.Level >= max, "next_level_exp", j.Level >= max ? 0 : s.M.TotalExp(j.Level + 1) - j.Exp,
+            var def = s.Masters.Jobs[j.JobId];
+            int max = s.Masters.MaxLevel(def.Rarity);
+            return Dict("character_m_id", c.CharacterId, "master", s.Masters.JobMaster(j.JobId), "exp", j.Exp, "level", j.Level, "luck", j.Luck,
+                "is_levelmax", j.Level >= max, "next_level_exp", j.Level >= max ? 0 : s.Masters.TotalExp(j.Level + 1) - j.Exp,
                 "status", 1, "created_at", j.CreatedAt,
                 "arousal_skills", def.Rarity >= 4 ? new List<object> { Dict("pos", 1, "unlocked", j.ArousalUnlocked, "arousal_skill_m_id", 1) } : new List<object>());
         }
@@ -49,7 +49,7 @@ namespace GameServer
             var jobs = new List<object>();
             foreach (var j in c.Jobs) { jobs.Add(Job(s, c, j)); }
             // In its job tree, the jobs the character can still reach are listed as not held (status 2).
-            foreach (var id in s.M.CharacterJobs[c.CharacterId].Where(id => tree && c.Jobs.All(j => j.JobId != id))) {
+            foreach (var id in s.Masters.CharacterJobs[c.CharacterId].Where(id => tree && c.Jobs.All(j => j.JobId != id))) {
                 var job = Job(s, c, new JobState { JobId = id });
                 job["status"] = 2;
                 job["created_at"] = null;
@@ -57,7 +57,7 @@ namespace GameServer
             }
             // An empty name keeps the master's own name; the main character carries the player's.
             return Dict("stack_id", c.StackId, "character_m_id", c.CharacterId, "current_job_m_id", c.CurrentJob, "initial_job_m_id", c.InitialJob,
-                "name", c.CharacterId == s.M.MainCharacterId ? a.Name : "", "mastered_passive_effect", c.Mastered.ToDictionary(kv => kv.Key.ToString(), kv => (object)kv.Value),
+                "name", c.CharacterId == s.Masters.MainCharacterId ? a.Name : "", "mastered_passive_effect", c.Mastered.ToDictionary(kv => kv.Key.ToString(), kv => (object)kv.Value),
                 "accessory", acc == null ? null : Accessory(acc), "jobs", jobs, "pre_registration", false);
         }
 
@@ -87,14 +87,14 @@ namespace GameServer
         public static Dictionary<string, object> SimplePerson(GameState s, Account a)
         {
             var leader = Leader(a);
-            return Dict("id", a.PersonId, "name", a.Name, "level", s.M.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt,
+            return Dict("id", a.PersonId, "name", a.Name, "level", s.Masters.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt,
                 "leader", leader == null ? null : Character(s, a, leader), "comment", a.Comment);
         }
 
         public static Dictionary<string, object> OtherPerson(GameState s, Account a)
         {
             var party = a.Parties.First(p => p.Id == a.CurrentPartyId);
-            return Dict("id", a.PersonId, "name", a.Name, "level", s.M.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt, "facebook_sns_id", "",
+            return Dict("id", a.PersonId, "name", a.Name, "level", s.Masters.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt, "facebook_sns_id", "",
                 "party", Dict("stack_id", party.Id, "person_id", a.PersonId, "characters", List(party.Members, m => (object)Character(s, a, a.Character(m.StackId)))),
                 "comment", a.Comment, "max_percent", a.MaxPercent, "max_chains", a.MaxChains, "max_panels", a.MaxPanels);
         }

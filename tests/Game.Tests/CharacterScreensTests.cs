@@ -153,7 +153,7 @@ namespace Game.Tests
         {
             using (var server = GameRun.StartServer())
             {
-                var account = LogIn(server, a => { var j = a.Characters[0].Jobs[0]; j.Level = 19; j.Exp = server.State.M.TotalExp(20) - 100; });
+                var account = LogIn(server, a => { var j = a.Characters[0].Jobs[0]; j.Level = 19; j.Exp = server.State.Masters.TotalExp(20) - 100; });
                 Goto("OnClickPartyButton", "PartyScene");
                 Tap("partyCharacterStatusView.OnClickPowerup");
                 Powerup(1);
@@ -209,7 +209,7 @@ namespace Game.Tests
                 {
                     var j = a.Characters[0].Jobs[0];
                     j.Level = 20;
-                    j.Exp = server.State.M.TotalExp(20);
+                    j.Exp = server.State.Masters.TotalExp(20);
                     server.State.AddItem(a, 10, 2);
                 });
                 Goto("OnClickCharacterButton", "CharacterListScene");
@@ -240,9 +240,9 @@ namespace Game.Tests
                 var drawn = server.State.AddCharacter(account, 4, 101);   // the tutorial gacha's, its rarity 3 job mastered
                 account.TutorialCharacterId = 4;
                 drawn.Jobs[0].Level = 20;
-                drawn.Jobs[0].Exp = server.State.M.TotalExp(20);
+                drawn.Jobs[0].Exp = server.State.Masters.TotalExp(20);
                 server.State.AddItem(account, 10, 2);
-                foreach (var s in server.State.M.Stages.Where(s => s.AreaId == 1 && s.Difficulty == 1))   // area 1's stages 1 to 10
+                foreach (var s in server.State.Masters.Stages.Where(s => s.AreaId == 1 && s.Difficulty == 1))   // area 1's stages 1 to 10
                     account.Results.Add(new gameserver::GameServer.StageResult { AreaId = 1, StageId = s.Id, Difficulty = 1 });
                 BootTests.LogInAgain();   // the device reads them, and the map's border step follows
                 GameRun.Until(() => Screen().Contains("label: Tutorial screen 4"));
@@ -271,7 +271,7 @@ namespace Game.Tests
                     server.State.AddCharacter(a, 1, 301);
                     var j = a.Characters[0].Jobs.First(x => x.JobId == 301);
                     j.Level = 40;
-                    j.Exp = server.State.M.TotalExp(40);
+                    j.Exp = server.State.Masters.TotalExp(40);
                 });
                 Goto("OnClickCharacterButton", "CharacterListScene");
                 ChooseMainCharacter();

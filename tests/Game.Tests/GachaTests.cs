@@ -82,7 +82,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = Boot(server);
-                foreach (var id in new[] { 4, 5 }) server.State.AddCharacter(account, id, server.State.M.CharacterJobs[id][0]);
+                foreach (var id in new[] { 4, 5 }) server.State.AddCharacter(account, id, server.State.Masters.CharacterJobs[id][0]);
                 foreach (var job in account.Characters.SelectMany(c => c.Jobs)) job.Luck = 3;
                 LogIn();
                 Gacha(GachaSelectSceneController.Target.Character, SceneName.CharacterGacha);

@@ -175,7 +175,7 @@ namespace Game.Tests
             Rpc(friend, "OnNotifySceneReady", friend.mLocalActor.ID);
             Rpc(friend, "OnNotifyReadyToStart", friend.mLocalActor.ID);
             GameRun.Until(() => !FadeManager.Instance.IsFade && !string.IsNullOrEmpty(BootTests.Label("maxWaveLabel")));
-            Assert.Equal(server.State.M.EnemyGroups(offer.Stage).Count.ToString(), BootTests.Label("maxWaveLabel"));
+            Assert.Equal(server.State.Masters.EnemyGroups(offer.Stage).Count.ToString(), BootTests.Label("maxWaveLabel"));
             return friend;
         }
 

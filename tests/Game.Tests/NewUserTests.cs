@@ -24,7 +24,7 @@ namespace Game.Tests
         // The account's stages cleared on the server, then the quest map reloaded (the footer's quest button).
         internal static void Cleared(gameserver::GameServer.Server server, gameserver::GameServer.Account account, int count)
         {
-            foreach (var s in server.State.M.Stages.Where(s => s.Difficulty == 1).Take(count))
+            foreach (var s in server.State.Masters.Stages.Where(s => s.Difficulty == 1).Take(count))
                 account.Results.Add(new gameserver::GameServer.StageResult { AreaId = s.AreaId, StageId = s.Id, Difficulty = 1 });
             account.TutorialCharacterId = 2;   // past the tutorial gacha (a tutorial character the account holds) and the job tree
             foreach (var phase in new[] { Peldaria.TutorialScreenPhase.rarity3_job_master, Peldaria.TutorialScreenPhase.rarity3_evolution, Peldaria.TutorialScreenPhase.rarity4_job_master })

@@ -109,7 +109,7 @@ namespace Game.Tests
             using (var server = GameRun.StartServer())
             {
                 var account = Depart(server);
-                var stage = server.State.M.Stage(1, 1, 1);
+                var stage = server.State.Masters.Stage(1, 1, 1);
                 int coin = account.Coin, exp = account.Exp, items;
                 account.Items.TryGetValue(stage.DropItemId, out items);
                 // Area 1's first stage opens its two colours tutorial: two pages, then the auto button is free.

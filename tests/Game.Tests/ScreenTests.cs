@@ -51,7 +51,7 @@ namespace Game.Tests
                 var account = BootTests.BootToTheMenuSet(server, pastFirstStage: true);
                 GameRun.Tap("footerController/view.OnClickHomeButton");
                 Loaded(SceneName.Home);
-                foreach (var stage in server.State.M.Stages.Where(s => s.Difficulty == 1).Take(19))   // all but area 2's last
+                foreach (var stage in server.State.Masters.Stages.Where(s => s.Difficulty == 1).Take(19))   // all but area 2's last
                     account.Results.Add(new gameserver::GameServer.StageResult { AreaId = stage.AreaId, StageId = stage.Id, Difficulty = 1 });
                 CurrentQuest.Instance.Update(2, 10, DifficultyCode.normal);
                 QuestStageEndResponse end = null;   // the last normal stage's first clear, which the result saves

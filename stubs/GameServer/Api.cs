@@ -45,7 +45,7 @@ namespace GameServer
 
         private static void RegisterAccount()
         {
-            On("/tools/get_master_version", c => Wire.Dict("version", Masters.I(c.State.Masters.Db.Query("SELECT MAX(version) AS v FROM masterdata_version")[0]["v"])));
+            On("/tools/get_master_version", c => Wire.Dict("version", Masters.Int(c.State.Masters.Db.Query("SELECT MAX(version) AS v FROM masterdata_version")[0]["v"])));
             On("/tools/timestamp", c => Ok());
             On("/tools/ng_word_checker", c => Ok());
             On("/tools/store_debug_console", c => Ok());
@@ -111,7 +111,7 @@ namespace GameServer
                 var a = c.Account;
                 return Wire.Dict("challenge_point", a.MissionPoint, "new_request_count", c.State.FriendRequests.Count(r => r.To == a.PersonId && r.Id > c.Long("checked_request_id")),
                     "special_gacha_end_at", c.State.Masters.Gachas.Any(g => g.Type == 3) ? (object)(c.State.Now / 86400 * 86400 + 7 * 86400) : null, "mission_any_completed", Missions(c.State, a).Any(m => m.Status == 3),
-                    "special_event_icon", Masters.I(c.State.Masters.Db.Query("SELECT kind FROM quest_area_m WHERE id = 101")[0]["kind"]), "opened_exchange_shops", new List<object> { c.State.Masters.ExchangeShopMaster(c.State.Now) });
+                    "special_event_icon", Masters.Int(c.State.Masters.Db.Query("SELECT kind FROM quest_area_m WHERE id = 101")[0]["kind"]), "opened_exchange_shops", new List<object> { c.State.Masters.ExchangeShopMaster(c.State.Now) });
             });
             On("/person/profile", c => {
                 var other = c.State.Person(c.Int("person_id"));

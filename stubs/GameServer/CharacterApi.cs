@@ -24,15 +24,15 @@ namespace GameServer
                 int exp = 0, plain = 0;
                 var used = new List<int[]>();
                 foreach (var m in c.List("material").OfType<Dictionary<string, object>>()) {
-                    int item = Masters.I(m.ContainsKey("item_m_id") ? m["item_m_id"] : m["id"]);
-                    int amount = Masters.I(m.ContainsKey("amount") ? m["amount"] : m["count"]);
+                    int item = Masters.Int(m.ContainsKey("item_m_id") ? m["item_m_id"] : m["id"]);
+                    int amount = Masters.Int(m.ContainsKey("amount") ? m["amount"] : m["count"]);
                     Dictionary<string, object> im;
                     int have, rate;
-                    if (!c.State.Masters.Items.TryGetValue(item, out im) || Masters.I(im["effect_type"]) != 11) { throw new ApiException(ErrorCode.MATERIAL_ITEM_MISMATCH); }
+                    if (!c.State.Masters.Items.TryGetValue(item, out im) || Masters.Int(im["effect_type"]) != 11) { throw new ApiException(ErrorCode.MATERIAL_ITEM_MISMATCH); }
                     if (!a.Items.TryGetValue(item, out have) || have < amount) { throw new ApiException(ErrorCode.BAD_REQUEST); }
                     if (!c.State.Masters.ItemBonus.TryGetValue(item * 1000 + chara.CharacterId, out rate)) { rate = 100; }
-                    exp += (Masters.I(im["effect_value"]) * rate + 99) / 100 * amount;
-                    plain += Masters.I(im["effect_value"]) * amount;
+                    exp += (Masters.Int(im["effect_value"]) * rate + 99) / 100 * amount;
+                    plain += Masters.Int(im["effect_value"]) * amount;
                     used.Add(new[] { item, amount });
                 }
                 c.State.Pay(a, 5, 0, plain * c.State.Masters.CoinRate / 100);
@@ -110,7 +110,7 @@ namespace GameServer
                     long stack = Convert.ToInt64(m["stack_id"]);
                     if (stack == 0) { continue; }
                     var chara = a.Character(stack);
-                    int job = m.ContainsKey("job_m_id") ? Masters.I(m["job_m_id"]) : chara.CurrentJob;
+                    int job = m.ContainsKey("job_m_id") ? Masters.Int(m["job_m_id"]) : chara.CurrentJob;
                     if (chara.Jobs.All(j => j.JobId != job)) { throw new ApiException(ErrorCode.PARTY_ARGS_ILLEGAL); }
                     chara.CurrentJob = job;
                     long acc = m.ContainsKey("accessory_id") && m["accessory_id"] != null ? Convert.ToInt64(m["accessory_id"]) : 0;
@@ -138,7 +138,7 @@ namespace GameServer
                 long acc = c.Long("accessory_id");
                 if (acc != 0 && a.Accessories.All(x => x.Id != acc)) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
                 // An accessory fits every job kind (4) or its own.
-                int kind = acc == 0 ? 4 : Masters.I(c.State.Masters.Accessories[a.Accessories.First(x => x.Id == acc).AccessoryId]["job_kind"]);
+                int kind = acc == 0 ? 4 : Masters.Int(c.State.Masters.Accessories[a.Accessories.First(x => x.Id == acc).AccessoryId]["job_kind"]);
                 if (kind != 4 && kind != c.State.Masters.Jobs[c.Int("job_m_id", chara.CurrentJob)].Kind) { throw new ApiException(ErrorCode.ACCESSORY_TYPE_MISMATCH); }
                 // An accessory is worn by one character at a time.
                 foreach (var other in a.Characters.Where(x => x.AccessoryId == acc && acc != 0)) { other.AccessoryId = 0; }
@@ -159,8 +159,8 @@ namespace GameServer
                 var targets = c.List("target_items").OfType<Dictionary<string, object>>().ToList();
                 if (targets.Count == 0) { throw new ApiException(ErrorCode.TOO_FEW_SELL_ITEM_AMOUNT); }
                 foreach (var t in targets) {
-                    int item = Masters.I(t["item_m_id"]), amount = Masters.I(t["amount"]);
-                    int price = Masters.I(c.State.Masters.Items[item]["sell_price"]);
+                    int item = Masters.Int(t["item_m_id"]), amount = Masters.Int(t["amount"]);
+                    int price = Masters.Int(c.State.Masters.Items[item]["sell_price"]);
                     if (price <= 0) { throw new ApiException(ErrorCode.CAN_NOT_SELL_ITEM); }
                     int have;
                     a.Items.TryGetValue(item, out have);
@@ -184,8 +184,8 @@ namespace GameServer
                 foreach (var id in ids) {
                     var acc = a.Accessories.First(x => x.Id == id);
                     // The sale price grows with the filled slots (EQUIP_SELL_RATE_<slots>, percent).
-                    int rate = Masters.I(c.State.Masters.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SELL_RATE_" + acc.Effects.Count + "'")[0]["constant_value"]);
-                    a.Coin += Masters.I(c.State.Masters.Accessories[acc.AccessoryId]["sell_coin"]) * rate / 100;
+                    int rate = Masters.Int(c.State.Masters.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SELL_RATE_" + acc.Effects.Count + "'")[0]["constant_value"]);
+                    a.Coin += Masters.Int(c.State.Masters.Accessories[acc.AccessoryId]["sell_coin"]) * rate / 100;
                     a.Accessories.Remove(acc);
                 }
                 return Wire.Dict("current_coin", a.Coin);
@@ -197,9 +197,9 @@ namespace GameServer
                 if (baseAcc == null || material == null || baseAcc == material) { throw new ApiException(ErrorCode.ACCESSORY_NOT_FOUND); }
                 if (a.Characters.Any(x => x.AccessoryId == material.Id)) { throw new ApiException(ErrorCode.CURRENTLY_EQUIP_ACCESSORY); }
                 // The base rarity's price, times the material rarity's rate and the rate of the material's free slots (percents).
-                Func<Accessory, string, int> price = (x, column) => Masters.I(c.State.Masters.Db.Query("SELECT " + column + " FROM accessory_composition_price_m WHERE rarity = "
-                    + Masters.I(c.State.Masters.Accessories[x.AccessoryId]["rarity"]))[0][column]);
-                int spaceRate = Masters.I(c.State.Masters.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SLOT_SPACE_RATE_" + (3 - material.Effects.Count) + "'")[0]["constant_value"]);
+                Func<Accessory, string, int> price = (x, column) => Masters.Int(c.State.Masters.Db.Query("SELECT " + column + " FROM accessory_composition_price_m WHERE rarity = "
+                    + Masters.Int(c.State.Masters.Accessories[x.AccessoryId]["rarity"]))[0][column]);
+                int spaceRate = Masters.Int(c.State.Masters.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'EQUIP_SLOT_SPACE_RATE_" + (3 - material.Effects.Count) + "'")[0]["constant_value"]);
                 c.State.Pay(a, 5, 0, (int)Math.Round(price(baseAcc, "price") * (price(material, "consume_material_rate") / 100f) * (spaceRate / 100f)));
                 // The material's first effect goes to the base's next slot, or, on a full base, over the chosen slot (pos).
                 int slot = baseAcc.Effects.Count < 3 ? baseAcc.Effects.Count + 1 : c.Int("slot");
@@ -213,7 +213,7 @@ namespace GameServer
             });
 
             On("/gacha/index", c => Wire.Dict("gacha", c.State.Masters.Gachas.Select(g => (object)Wire.Dict("master", c.State.Masters.GachaMaster(g),
-                "play_count", c.Account.GachaHistory.Count(h => Masters.I(h["gacha_m_id"]) == g.Id), "reach_limit", false)).ToList()));
+                "play_count", c.Account.GachaHistory.Count(h => Masters.Int(h["gacha_m_id"]) == g.Id), "reach_limit", false)).ToList()));
             On("/gacha/play_character", c => {
                 var g = Gacha(c, c.Int("gacha_id"));
                 bool bulk = c.Bool("is_bulk");
@@ -234,7 +234,7 @@ namespace GameServer
                 if (a.TutorialCharacterId != 0) { throw new ApiException(ErrorCode.ALREADY_PLAY_TUTORIAL_GACHA); }
                 var ids = c.State.Masters.Db.Query("SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m");
                 var pick = ids[c.State.Rng.Next(ids.Count)];
-                var chara = c.State.AddCharacter(a, Masters.I(pick["character_m_id"]), Masters.I(pick["rarity3_job_m_id"]));
+                var chara = c.State.AddCharacter(a, Masters.Int(pick["character_m_id"]), Masters.Int(pick["rarity3_job_m_id"]));
                 a.TutorialCharacterId = chara.CharacterId;
                 var w = Wire.Character(c.State, a, chara);
                 return Wire.Dict("my_character", w, "get_character", w);

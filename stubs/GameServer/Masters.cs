@@ -62,10 +62,10 @@ namespace GameServer
         {
             Db = db;
             foreach (var r in db.Query("SELECT id FROM character_m ORDER BY id")) {
-                CharacterIds.Add(I(r["id"]));
+                CharacterIds.Add(Int(r["id"]));
             }
             foreach (var r in db.Query("SELECT character_m_id, job_m_id FROM character_parameter_m ORDER BY character_m_id, job_m_id")) {
-                int c = I(r["character_m_id"]), j = I(r["job_m_id"]);
+                int c = Int(r["character_m_id"]), j = Int(r["job_m_id"]);
                 if (!CharacterJobs.ContainsKey(c)) { CharacterJobs[c] = new List<int>(); }
                 CharacterJobs[c].Add(j);
                 if (!Jobs.ContainsKey(j)) {
@@ -77,29 +77,29 @@ namespace GameServer
                 var next = Jobs.Values.Where(o => o.Rarity == j.Rarity + 1 && (o.Kind == j.Kind || o.Rarity == 5)).OrderBy(o => o.Id).FirstOrDefault();
                 j.NextJobId = next == null ? 0 : next.Id;
             }
-            foreach (var r in db.Query("SELECT * FROM item_m")) { Items[I(r["id"])] = r; }
-            foreach (var r in db.Query("SELECT * FROM accessory_m")) { Accessories[I(r["id"])] = r; }
+            foreach (var r in db.Query("SELECT * FROM item_m")) { Items[Int(r["id"])] = r; }
+            foreach (var r in db.Query("SELECT * FROM accessory_m")) { Accessories[Int(r["id"])] = r; }
             // Area 99 is the tutorial quest's stage, on no map.
             foreach (var r in db.Query("SELECT area_id, stage_id, difficulty FROM quest_stage_const_m WHERE area_id <> 99 ORDER BY area_id, difficulty, stage_id")) {
-                int stage = I(r["stage_id"]);
-                Stages.Add(new StageDef { Id = stage, AreaId = I(r["area_id"]), Difficulty = I(r["difficulty"]),
+                int stage = Int(r["stage_id"]);
+                Stages.Add(new StageDef { Id = stage, AreaId = Int(r["area_id"]), Difficulty = Int(r["difficulty"]),
                     PersonExp = 10 * (stage % 100), Coin = 100 * (stage % 100), DropItemId = 1 + stage % 3 });
             }
-            foreach (var r in db.Query("SELECT level_exp FROM person_level_m ORDER BY level")) { PersonLevelExp.Add(I(r["level_exp"])); }
-            var consts = db.Query("SELECT constant_key, constant_value FROM constant_m").ToDictionary(r => (string)r["constant_key"], r => I(r["constant_value"]));
+            foreach (var r in db.Query("SELECT level_exp FROM person_level_m ORDER BY level")) { PersonLevelExp.Add(Int(r["level_exp"])); }
+            var consts = db.Query("SELECT constant_key, constant_value FROM constant_m").ToDictionary(r => (string)r["constant_key"], r => Int(r["constant_value"]));
             MainCharacterId = consts["MainCharacterIdKey"];
             StaminaMax = consts["StaminaRegenerableMax"];
             StaminaSeconds = consts["StaminaRegenarateDuration"];
             StaminaCost = consts["StaminaRegenerationCost"];
             CoinRate = consts["JOB_ITEM_GETEXP_COIN_RATE"];
             ExpPerStone = consts["JOB_STONE_TO_EXP"];
-            MasterBonusType = I(db.Query("SELECT id, effect_type FROM passive_effect_m").First(r => I(r["id"]) == MasterBonusEffect)["effect_type"]);
+            MasterBonusType = Int(db.Query("SELECT id, effect_type FROM passive_effect_m").First(r => Int(r["id"]) == MasterBonusEffect)["effect_type"]);
             foreach (var r in db.Query("SELECT item_m_id, character_m_id, bonus_rate FROM item_character_bonus_m")) {
-                ItemBonus[I(r["item_m_id"]) * 1000 + I(r["character_m_id"])] = I(r["bonus_rate"]);
+                ItemBonus[Int(r["item_m_id"]) * 1000 + Int(r["character_m_id"])] = Int(r["bonus_rate"]);
             }
         }
 
-        public static int I(object o) { return o == null ? 0 : Convert.ToInt32(o); }
+        public static int Int(object o) { return o == null ? 0 : Convert.ToInt32(o); }
 
         public int MaxLevel(int rarity) { return 10 + 10 * (rarity - 2); }
         // A job's total exp at a level, as the client's JobUtil reckons it from exp_coefficient (100).

@@ -98,7 +98,7 @@ namespace GameServer
                 var stages = c.State.Masters.Stages.Where(s => s.Difficulty == 0).Select(s => (object)Wire.Dict(
                     "master", Wire.Dict("id", s.Id, "mission_id_list", new List<object> { 1, 2, 3 }, "special_area_id", 101, "person_exp", s.PersonExp,
                         "mission_comp_incentive", Masters.Incentive(s.Id, "QUEST_MISSION_COMPLETE", 3, 0, 1), "ticket_use_amount", 1),
-                    "challenge_state", Cleared(a, s) ? 3 : (a.Progress != null && Masters.I(a.Progress["stage_id"]) == s.Id ? 2 : 1),
+                    "challenge_state", Cleared(a, s) ? 3 : (a.Progress != null && Masters.Int(a.Progress["stage_id"]) == s.Id ? 2 : 1),
                     "mission_status_list", MissionStatus(a, s))).ToList();
                 return Wire.Dict("event_all", new List<object> { Wire.Dict("master", c.State.Masters.SpecialArea(), "play_count", a.SpecialPlayCount,
                     "span_end_at", (int)(c.State.Now / 86400 * 86400 + 86400), "stages", stages, "playable", a.SpecialPlayCount < 3, "active_campaign", null) });
@@ -134,7 +134,7 @@ namespace GameServer
                 var level = Json.ParseObject(c.Str("boost_info"));
                 int type = 1;
                 foreach (var key in new[] { "optime_boost", "skill_boost", "hp_boost", "chain_boost" }) {
-                    int lv = level.ContainsKey(key) ? Masters.I(level[key]) : 0;
+                    int lv = level.ContainsKey(key) ? Masters.Int(level[key]) : 0;
                     if (lv > 0) {
                         c.State.Pay(a, 3, 0, lv);
                         boost.Add(Wire.Dict("boost_type", type, "boost_value", 10 * lv));
@@ -153,18 +153,18 @@ namespace GameServer
                 var a = c.Account;
                 if (a.Progress == null) { throw new ApiException(ErrorCode.QUEST_NOT_STARTED); }
                 if (c.Bool("is_continued")) {
-                    c.State.Pay(a, 3, 0, Masters.I(c.State.Masters.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'ContinueStoneCount'")[0]["constant_value"]));
-                    a.Progress["continue_count"] = Masters.I(a.Progress["continue_count"]) + 1;
+                    c.State.Pay(a, 3, 0, Masters.Int(c.State.Masters.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'ContinueStoneCount'")[0]["constant_value"]));
+                    a.Progress["continue_count"] = Masters.Int(a.Progress["continue_count"]) + 1;
                 }
-                a.Progress["battle_id"] = c.Int("battle_id", Masters.I(a.Progress["battle_id"]));
+                a.Progress["battle_id"] = c.Int("battle_id", Masters.Int(a.Progress["battle_id"]));
                 a.Progress["result"] = c.Str("result");
                 return Wire.Dict("progress", Progress(a));
             });
             On("/quest/resume", c => {
                 var a = c.Account;
                 if (a.Progress == null) { throw new ApiException(ErrorCode.ILLEGAL_RESUME_DATA); }
-                var s = c.State.Masters.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
-                var partner = Partner(c, Masters.I(a.Progress["partner_person_id"]));
+                var s = c.State.Masters.Stage(Masters.Int(a.Progress["area_id"]), Masters.Int(a.Progress["stage_id"]), Masters.Int(a.Progress["difficulty"]));
+                var partner = Partner(c, Masters.Int(a.Progress["partner_person_id"]));
                 return Wire.Dict("start_info", StartInfo(c.State, s, a, (List<object>)a.Progress["_boost"]), "partner_character", a.Progress["partner_character"],
                     "continue_count", a.Progress["continue_count"], "battle_id", a.Progress["battle_id"], "party_id", a.Progress["party_id"],
                     "session_id", a.SessionId, "result", a.Progress["result"], "is_friend", a.Friends.Contains(partner.PersonId));
@@ -214,7 +214,7 @@ namespace GameServer
                 var st = c.State;
                 var guest = new Account { Name = "" };
                 var chars = st.Masters.Db.Query("SELECT 1 AS character_m_id, " + st.Masters.CharacterJobs[1][0] + " AS rarity3_job_m_id UNION ALL SELECT character_m_id, rarity3_job_m_id FROM tutorial_character_m").Select(r => {
-                    var ch = new Chara { StackId = 0, CharacterId = Masters.I(r["character_m_id"]), CurrentJob = Masters.I(r["rarity3_job_m_id"]), InitialJob = Masters.I(r["rarity3_job_m_id"]) };
+                    var ch = new Chara { StackId = 0, CharacterId = Masters.Int(r["character_m_id"]), CurrentJob = Masters.Int(r["rarity3_job_m_id"]), InitialJob = Masters.Int(r["rarity3_job_m_id"]) };
                     ch.Jobs.Add(new JobState { JobId = ch.CurrentJob });
                     return (object)Wire.Character(st, guest, ch);
                 }).ToList();
@@ -235,11 +235,11 @@ namespace GameServer
             var st = c.State;
             var a = c.Account;
             if (a.Progress == null || c.Long("session_id", a.SessionId) != a.SessionId) { throw new ApiException(ErrorCode.QUEST_NOT_STARTED); }
-            var s = st.Masters.Stage(Masters.I(a.Progress["area_id"]), Masters.I(a.Progress["stage_id"]), Masters.I(a.Progress["difficulty"]));
+            var s = st.Masters.Stage(Masters.Int(a.Progress["area_id"]), Masters.Int(a.Progress["stage_id"]), Masters.Int(a.Progress["difficulty"]));
             var detail = Json.ParseObject(c.Str("result"));
-            Func<string, int> d = k => detail.ContainsKey(k) ? Masters.I(detail[k]) : 0;
+            Func<string, int> d = k => detail.ContainsKey(k) ? Masters.Int(detail[k]) : 0;
             bool cleared = !c.Has("cleared") || c.Bool("cleared");
-            var partner = Partner(c, Masters.I(a.Progress["partner_person_id"]));
+            var partner = Partner(c, Masters.Int(a.Progress["partner_person_id"]));
             var progress = Progress(a);
             a.Progress = null;
             if (!cleared) { return Wire.Dict("history", History(st, a, s, progress, partner, false, 0, 0, 0), "person", Wire.Person(st, a)); }
@@ -251,11 +251,11 @@ namespace GameServer
             // The stage's missions (quest_mission_m) by their type (QuestMissionCode) against the result; a newly
             // achieved one pays its content.
             var achieved = new List<object>();
-            int continues = Masters.I(progress["continue_count"]);
+            int continues = Masters.Int(progress["continue_count"]);
             foreach (var m in st.Masters.Db.Query("SELECT * FROM quest_mission_m WHERE id IN (1, 2, 3) ORDER BY id")) {
-                int id = Masters.I(m["id"]), count = Masters.I(m["count"]);
+                int id = Masters.Int(m["id"]), count = Masters.Int(m["count"]);
                 bool met;
-                switch (Masters.I(m["type"])) {
+                switch (Masters.Int(m["type"])) {
                 case 1: met = d("total_score") >= count; break;
                 case 2: met = d("total_turn") > 0 && d("total_turn") <= count; break;
                 case 7: met = continues == 0; break;
@@ -266,7 +266,7 @@ namespace GameServer
                 if (met && !result.Missions[id - 1]) {
                     result.Missions[id - 1] = true;
                     achieved.Add(id);
-                    st.Give(a, Masters.I(m["content_type"]), Masters.I(m["content_id"]), Masters.I(m["content_amount"]));
+                    st.Give(a, Masters.Int(m["content_type"]), Masters.Int(m["content_id"]), Masters.Int(m["content_amount"]));
                 }
             }
             bool missionComplete = achieved.Count > 0 && result.Missions.All(m => m);
@@ -284,7 +284,7 @@ namespace GameServer
             int charaExp = 10 * s.PersonExp;
             int levelUps = 0;
             var mastered = new List<object>();
-            var party = a.Parties.FirstOrDefault(p => p.Id == Masters.I(progress["party_id"])) ?? a.Parties.First(p => p.Id == a.CurrentPartyId);
+            var party = a.Parties.FirstOrDefault(p => p.Id == Masters.Int(progress["party_id"])) ?? a.Parties.First(p => p.Id == a.CurrentPartyId);
             foreach (var m in party.Members) {
                 var chara = a.Characters.FirstOrDefault(x => x.StackId == m.StackId);
                 if (chara == null) { continue; }

@@ -71,7 +71,7 @@ namespace GameServer
                 // A shop (shop_m) sells the contents paid in its shop_type (ShopType: medal or coin).
                 var shops = c.Longs("shop_ids");
                 var types = c.State.Masters.Db.Query("SELECT id, shop_type FROM shop_m").Where(r => shops.Count == 0 || shops.Contains(Convert.ToInt64(r["id"])))
-                    .Select(r => Masters.I(r["shop_type"])).ToList();
+                    .Select(r => Masters.Int(r["shop_type"])).ToList();
                 return Wire.Dict("shop_contents", c.State.Masters.Shop.Where(d => types.Contains(d.CostType))
                     .Select(d => (object)ShopContent(d, c.State.Now)).ToList());
             });

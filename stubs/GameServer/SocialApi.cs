@@ -17,10 +17,10 @@ namespace GameServer
         public static List<MissionState> Missions(GameState s, Account a)
         {
             return s.Masters.Db.Query("SELECT id, type, complete_condition FROM mission_m ORDER BY id").Select(r => {
-                int id = Masters.I(r["id"]), total;
+                int id = Masters.Int(r["id"]), total;
                 int.TryParse(Convert.ToString(r["complete_condition"]), out total);
                 int value = 0;
-                switch (Masters.I(r["type"])) {
+                switch (Masters.Int(r["type"])) {
                 case 23: value = a.Results.Count; break;
                 case 2: value = a.Parties.Max(p => p.Members.Count); break;
                 case 3: value = a.Characters.SelectMany(ch => ch.Jobs).Count(j => j.Level > 1); break;
@@ -126,14 +126,14 @@ namespace GameServer
                 var cleared = Missions(c.State, a).Where(m => m.Status == 3).Select(m => m.Id).ToList();
                 foreach (var id in cleared) {
                     a.MissionDone[id] = 1;
-                    a.MissionPoint += Masters.I(c.State.Masters.Db.Query("SELECT mission_point FROM mission_m WHERE id = " + id)[0]["mission_point"]);
+                    a.MissionPoint += Masters.Int(c.State.Masters.Db.Query("SELECT mission_point FROM mission_m WHERE id = " + id)[0]["mission_point"]);
                 }
-                return Wire.Dict("card", BingoCard(a), "mission_progress_list", MissionList(c).Where(m => cleared.Contains(Masters.I(((Dictionary<string, object>)m)["mission_m_id"]))).ToList(),
+                return Wire.Dict("card", BingoCard(a), "mission_progress_list", MissionList(c).Where(m => cleared.Contains(Masters.Int(((Dictionary<string, object>)m)["mission_m_id"]))).ToList(),
                     "challenge_point", a.MissionPoint);
             });
             On("/mission/open_panel", c => {
                 var a = c.Account;
-                int cost = Masters.I(c.State.Masters.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'COST_OPEN_BINGO_PANEL'")[0]["constant_value"]);
+                int cost = Masters.Int(c.State.Masters.Db.Query("SELECT constant_value FROM constant_m WHERE constant_key = 'COST_OPEN_BINGO_PANEL'")[0]["constant_value"]);
                 if (a.MissionPoint < cost) { throw new ApiException(ErrorCode.MISSION_POINT_IS_NOT_ENOUGH); }
                 var closed = Enumerable.Range(0, 9).Where(i => !a.OpenedPanels.Contains(i)).ToList();
                 if (closed.Count == 0) { throw new ApiException(ErrorCode.BAD_REQUEST); }
@@ -172,7 +172,7 @@ namespace GameServer
                 var chosen = options.FirstOrDefault(o => o.ContainsKey("selected") && true.Equals(o["selected"])) ?? options.FirstOrDefault();
                 Account target = c.Account;
                 if (chosen != null && chosen.ContainsKey("person") && chosen["person"] is Dictionary<string, object>) {
-                    target = c.State.Person(Masters.I(((Dictionary<string, object>)chosen["person"])["id"])) ?? c.Account;
+                    target = c.State.Person(Masters.Int(((Dictionary<string, object>)chosen["person"])["id"])) ?? c.Account;
                 }
                 if (c.RandomString == null) { throw new ApiException(ErrorCode.INVALID_SIGNATURE); }
                 target.CommonKey = Call.NewKey();

@@ -110,7 +110,7 @@ namespace GameServer
             // A party is three (the quest's places and the party screens have no empty place): the main character and the
             // first two of the tutorial quest's characters.
             var members = new[] { Masters.MainCharacterId }.Concat(Masters.Db.Query("SELECT character_m_id FROM tutorial_character_m ORDER BY character_m_id LIMIT 2")
-                .Select(r => Masters.I(r["character_m_id"]))).Select(id => AddCharacter(a, id, Masters.CharacterJobs[id][0])).ToList();
+                .Select(r => Masters.Int(r["character_m_id"]))).Select(id => AddCharacter(a, id, Masters.CharacterJobs[id][0])).ToList();
             for (int page = 1; page <= 3; page++) {
                 var party = new Party { Id = NextId(), PageId = page };
                 foreach (var m in members) party.Members.Add(new PartyMember { StackId = m.StackId, JobId = m.CurrentJob });
@@ -164,9 +164,9 @@ namespace GameServer
         {
             var acc = new Accessory { Id = NextId(), AccessoryId = accessoryId, AddedAt = Now };
             var m = Masters.Accessories[accessoryId];
-            acc.Effects.Add(new[] { 1, Masters.I(m["passive_effect_m_id1"]), Masters.I(m["effect1_value1"]), Masters.I(m["effect1_value2"]) });
-            if (Masters.I(m["passive_effect_m_id2"]) != 0) {
-                acc.Effects.Add(new[] { 2, Masters.I(m["passive_effect_m_id2"]), Masters.I(m["effect2_value1"]), Masters.I(m["effect2_value2"]) });
+            acc.Effects.Add(new[] { 1, Masters.Int(m["passive_effect_m_id1"]), Masters.Int(m["effect1_value1"]), Masters.Int(m["effect1_value2"]) });
+            if (Masters.Int(m["passive_effect_m_id2"]) != 0) {
+                acc.Effects.Add(new[] { 2, Masters.Int(m["passive_effect_m_id2"]), Masters.Int(m["effect2_value1"]), Masters.Int(m["effect2_value2"]) });
             }
             a.Accessories.Add(acc);
             return acc;

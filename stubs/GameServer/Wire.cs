@@ -81,7 +81,7 @@ namespace GameServer
         public static List<object> Parties(Account a)
         {
             // The current party comes first.
-            return List(a.Parties.OrderBy(p => p.Id == a.CurrentPartyId ? 0 : 1).ThenBy(p => p.PageId), p => (object)Party(p));
+            return List(a.Parties.OrderBy(p => p.Id == a.CurrentPartyId ? 0 : 1).ThenBy(p => p.PageId), p => Party(p));
         }
 
         public static Dictionary<string, object> SimplePerson(GameState s, Account a)
@@ -95,7 +95,7 @@ namespace GameServer
         {
             var party = a.Parties.First(p => p.Id == a.CurrentPartyId);
             return Dict("id", a.PersonId, "name", a.Name, "level", s.Masters.PersonLevel(a.Exp), "last_login_at", a.LastLoginAt, "facebook_sns_id", "",
-                "party", Dict("stack_id", party.Id, "person_id", a.PersonId, "characters", List(party.Members, m => (object)Character(s, a, a.Character(m.StackId)))),
+                "party", Dict("stack_id", party.Id, "person_id", a.PersonId, "characters", List(party.Members, m => Character(s, a, a.Character(m.StackId)))),
                 "comment", a.Comment, "max_percent", a.MaxPercent, "max_chains", a.MaxChains, "max_panels", a.MaxPanels);
         }
 
@@ -121,8 +121,8 @@ namespace GameServer
         /// <summary>The fields of AccountLoginResponse and PersonMeResponse.</summary>
         public static Dictionary<string, object> Me(GameState s, Account a)
         {
-            return Dict("parties", Parties(a), "items", Items(a), "accessories", List(a.Accessories, x => (object)Accessory(x)),
-                "person", Person(s, a), "characters", List(a.Characters, c => (object)Character(s, a, c)),
+            return Dict("parties", Parties(a), "items", Items(a), "accessories", List(a.Accessories, x => Accessory(x)),
+                "person", Person(s, a), "characters", List(a.Characters, c => Character(s, a, c)),
                 "opening_special_area_ids", new List<object> { 101 }, "seen_scenario_ids", a.SeenScenarios.Cast<object>().ToList(),
                 "quest_status", QuestStatus(s, a), "data_links", DataLinks(a));
         }

@@ -57,7 +57,7 @@ namespace Game.Tests
                 QuestStageEndResponse end = null;   // the last normal stage's first clear, which the result saves
                 ApiRequest.Call<QuestStageStartResponse>(new Dictionary<string, object> { { "area_id", 2 }, { "stage_id", 10 }, { "difficulty", 1 } }, r =>
                     ApiRequest.Call<QuestStageEndResponse>(new Dictionary<string, object> { { "result", "{}" }, { "session_id", account.SessionId } },
-                        e => end = new QuestStageEndResponse((System.Collections.IDictionary)e)));
+                        e => end = new QuestStageEndResponse(e)));
                 GameRun.Until(() => end != null);
                 QuestMapEffectManager.Instance.Update(end.next_area, end.next_difficulty, end.stage_unlocked);
                 GameRun.Tap("footerController/view.OnClickQuestButton");

@@ -45,6 +45,22 @@ namespace Game.Tests
 
         static string Label(string name) { return GameObject.Find(name).GetComponent<UILabel>().text; }
 
+        // Alda befriended both ways, her profile opened from the friend list, and its talk button: the direct chat with her.
+        static void TalkToAldaFromHerProfile(Server server)
+        {
+            Me(server).Friends.Add(Alda);
+            server.State.Person(Alda).Friends.Add(User.Instance.PersonId);
+            SceneManager.OpenModalScene(SceneName.Profile, ProfileSceneController.CreateParams(Alda, ProfileSceneController.WhereOpenedProfile.FriendList));
+            GameRun.Until(() => GameObject.Find("playerName") != null && Label("playerName") == "Alda");
+            TalkFromTheProfile();
+        }
+
+        static void TalkFromTheProfile()
+        {
+            GameRun.Tap("profileView.OnClickButtonLower");
+            GameRun.Until(() => Find<DirectChatViewController>() != null && Find<DirectChatViewController>().IsTalking);
+        }
+
         static void Type(string input, string text)
         {
             GameRun.Until(() => GameObject.Find(input) != null);
@@ -306,12 +322,7 @@ namespace Game.Tests
                 friend.TalkReceived += talk => heard = talk.Message;
                 friend.Connect(Jackpot.ApplicationCache.Instance.Get<string>(ChatConfig.WebSocketUriKey), "game-chat", Alda.ToString(), "Alda", "", null, null);
                 GameRun.Until(() => friend.IsConnected);
-                Me(server).Friends.Add(Alda);
-                server.State.Person(Alda).Friends.Add(User.Instance.PersonId);
-                SceneManager.OpenModalScene(SceneName.Profile, ProfileSceneController.CreateParams(Alda, ProfileSceneController.WhereOpenedProfile.FriendList));
-                GameRun.Until(() => GameObject.Find("playerName") != null && Label("playerName") == "Alda");
-                GameRun.Tap("profileView.OnClickButtonLower");
-                GameRun.Until(() => Find<DirectChatViewController>() != null && Find<DirectChatViewController>().IsTalking);
+                TalkToAldaFromHerProfile(server);
                 Assert.Equal("Alda", Label("partnerNameLabel"));
 
                 // The tabs are one group: after the world tab, the direct tab's tap leaves it the one on.
@@ -338,18 +349,12 @@ namespace Game.Tests
         {
             using (var server = LogIn())
             {
-                Me(server).Friends.Add(Alda);
-                server.State.Person(Alda).Friends.Add(User.Instance.PersonId);
-                SceneManager.OpenModalScene(SceneName.Profile, ProfileSceneController.CreateParams(Alda, ProfileSceneController.WhereOpenedProfile.FriendList));
-                GameRun.Until(() => GameObject.Find("playerName") != null && Label("playerName") == "Alda");
-                GameRun.Tap("profileView.OnClickButtonLower");
-                GameRun.Until(() => Find<DirectChatViewController>() != null && Find<DirectChatViewController>().IsTalking);
+                TalkToAldaFromHerProfile(server);
                 // The back leaves the talk, the next one closes the chat; the profile's button opens it again.
                 GameRun.Tap("ChatView(Clone).OnClickEscape");
                 GameRun.Tap("ChatView(Clone).OnClickEscape");
                 GameRun.Until(() => GameObject.Find("ChatView(Clone)") == null);
-                GameRun.Tap("profileView.OnClickButtonLower");
-                GameRun.Until(() => Find<DirectChatViewController>() != null && Find<DirectChatViewController>().IsTalking);
+                TalkFromTheProfile();
             }
         }
 

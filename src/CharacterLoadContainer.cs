@@ -660,8 +660,8 @@ public class CharacterLoadContainer
             this.WeaponTexture = null;
             this.WeaponTextureLoaded = false;
         }
-        // Clearing the dictionaries removes the keys too, so later SetAnimationClip calls log "no
-        // such state" and LoadCompleted treats the empty clip set as loaded.
+        // The clip keys are kept and only reset, so a later load still fills every state and
+        // LoadCompleted waits for the clips again.
         if (this.AnimationClips.Count > 0)
         {
             foreach (var key in this.AnimationClipPaths.Keys)
@@ -669,8 +669,6 @@ public class CharacterLoadContainer
                 this.AnimationClips[key] = null;
                 this.AnimationClipsLoaded[key] = false;
             }
-            this.AnimationClips.Clear();
-            this.AnimationClipsLoaded.Clear();
         }
     }
 

@@ -152,6 +152,19 @@ public class QuestEnemyData : QuestUnitData
     {
         this.DecrementTurnStatus(ref this.stunStatus);
     }
+
+    // A healed stun also ends the enemy's own stun flag, before the handlers are raised.
+    public override void RefreshStun()
+    {
+        this.isStun = false;
+        base.RefreshStun();
+    }
+
+    public override void RefreshAbnormalStatus()
+    {
+        this.isStun = false;
+        base.RefreshAbnormalStatus();
+    }
 }
 
 /// <summary>

@@ -285,7 +285,7 @@ public class QuestUnitData
 	/// <summary>
 	/// Clears stun and always raises the stun handler with false, even if the unit was not stunned.
 	/// </summary>
-	public void RefreshStun()
+	public virtual void RefreshStun()
 	{
 		RefreshStatus(ref stunStatus);
 		
@@ -297,7 +297,7 @@ public class QuestUnitData
 	/// Clears all three abnormal states and raises every handler with false, whether or not any
 	/// state was active.
 	/// </summary>
-	public void RefreshAbnormalStatus()
+	public virtual void RefreshAbnormalStatus()
 	{
 		RefreshStatus(ref poisonStatus);
 		RefreshStatus(ref sealStatus);

@@ -247,6 +247,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEnemysStunHealedByAStatusHealEndsAndAStunTakesHoldAgain()
+        {
+            EnsureClientDb();
+            var data = new QuestEnemyData(new QuestEnemyMaster { hp = 1000, turn = 1, actions = new List<QuestEnemyAction>() });
+            data.SetAbnormalStatus(QuestProbabiliityType.Stun, 2);
+            data.RefreshAbnormalStatus();   // what a status heal (an ally's heal_status_effection) does to each target
+            Assert.False(data.IsStun);
+
+            data.SetAbnormalStatus(QuestProbabiliityType.Stun, 3);
+            Assert.True(data.IsStun);
+            Assert.Equal(3, data.StunStatus.turn);
+        }
+
+        [Fact]
         public void AnEnemyChoosesItsActionByTriggerAndHp()
         {
             EnsureClientDb();

@@ -61,8 +61,9 @@ public class ItemBoxCellView : BaseItemCellView {
         }
         else
         {
-            // The grayout color is not reset here when the selection is cleared.
+            // A cleared selection shows the cell in its normal color again.
             IsEnable = true;
+            thumbView.SetColor(ItemThumbnailBase.ColorType.Normal);
             salingCount.text = string.Empty;
             check.gameObject.SetActive(false);
         }

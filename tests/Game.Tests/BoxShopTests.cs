@@ -117,6 +117,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ACellWhoseSaleIsCancelledShowsItsThumbnailInItsNormalColourAgain()
+        {
+            Account a;
+            using (var server = LogIn(out a))
+            {
+                Go<ItemBoxSceneController>(SceneName.ItemBox);
+                var thumbnail = Find<UISprite>("grid/ItemBoxGridCell(Clone)/thumbView/thumbnail");
+                GameRun.Tap("grid/ItemBoxGridCell(Clone).OnTouchup");   // one of item 1 chosen: its cell greys out
+                GameRun.Tap("ItemBoxSaleView(Clone).OnIncreaseBtn");
+                GameRun.Tap("ItemBoxSaleView(Clone).OnBuyBtn");
+                Assert.NotEqual(Color.white, thumbnail.color);
+                GameRun.Tap("confirmView.OnCancelBtn");   // the sale's cancel unselects every cell
+                EngineHost.Run(30);
+                Assert.Equal(Color.white, thumbnail.color);
+            }
+        }
+
+        [Fact]
         public void TheEquipScreenPutsTheChosenAccessoryOnThePartyCharacter()
         {
             Account a;

@@ -24,6 +24,9 @@ namespace Jalvezo.Common
 			this.onSuccessed += _ => UnsubscribeToFailed();
 			this.onFailed += _ => UnsubscribeToFailed();
 
+			// 失敗時に接続完了ハンドラを解除する
+			this.onFailed += _ => PhotonService.Instance.OnConnectedToPhotonEvent -= OnConnectedToPhoton;
+
 			// 成功・失敗時にローディング表示を閉じる
 			this.onSuccessed += _ => LoadingView.Instance.Close();
 			this.onFailed += _ => LoadingView.Instance.Close();
@@ -67,14 +70,14 @@ namespace Jalvezo.Common
         {
             PhotonService.Instance.OnFailedToConnectToPhotonEvent += OnFailedToConnectToPhoton;
 			PhotonService.Instance.OnCustomAuthenticationFailedEvent += OnCustomAuthenticationFailed;
-            PhotonService.Instance.OnFailedToConnectToPhotonEvent += OnFailedToConnect;
+            PhotonService.Instance.OnConnectionFailEvent += OnFailedToConnect;
 			PhotonService.Instance.OnPhotonMaxCccuReachedEvent += OnPhotonMaxCccuReached;
         }
         private void UnsubscribeToFailed()
         {
             PhotonService.Instance.OnFailedToConnectToPhotonEvent -= OnFailedToConnectToPhoton;
 			PhotonService.Instance.OnCustomAuthenticationFailedEvent -= OnCustomAuthenticationFailed;
-            PhotonService.Instance.OnFailedToConnectToPhotonEvent -= OnFailedToConnect;
+            PhotonService.Instance.OnConnectionFailEvent -= OnFailedToConnect;
 			PhotonService.Instance.OnPhotonMaxCccuReachedEvent -= OnPhotonMaxCccuReached;
         }
 

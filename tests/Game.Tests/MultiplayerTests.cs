@@ -287,6 +287,53 @@ namespace Game.Tests
             Assert.Equal("QuestMultiLobbyScene", Application.loadedLevelName);
         }
 
+        /// <summary>A device whose Photon connection is refused: each connect ends in ExceptionOnConnect, as PUN reports it.</summary>
+        class RefusingPeer : NetworkingPeer
+        {
+            bool connecting;
+            public RefusingPeer() : base(null) { }
+            public override bool Connect(string serverAddress, string applicationName) { connecting = true; return true; }
+            public override void Disconnect() { OnStatusChanged(StatusCode.Disconnect); }
+            public void SetRoomListFilter(Tuple<Hashtable, int, int> filter) { }   // the lobby's filter, which NetworkingPeer hands on
+            public override bool DispatchIncomingCommands()
+            {
+                if (connecting) { connecting = false; OnStatusChanged(StatusCode.ExceptionOnConnect); }
+                return false;
+            }
+        }
+
+        [Fact]
+        public void ARefusedConnectionShowsOneErrorToastAndALaterRecruitStillOpensItsRoom()
+        {
+            LoggedIn();
+            // The lobby's connection is refused: one error toast, whose close leads back to the map.
+            PhotonNetwork.networkingPeer = new RefusingPeer();
+            GameRun.Until(() => !UnityEngine.Object.FindObjectOfType<QuestMapView>().UnlockEffect.IsPlayingEffect);
+            GameRun.Tap("stageButtons0.OnStageClick");
+            GameRun.Tap("bottomPopup.OnPartakeBtn");
+            Assert.Equal(Peldaria.Localizer.Translate(DictionaryKeys.MultiRoom.ConnectError, (int)DisconnectCause.ExceptionOnConnect), Toast());
+            var toasts = new HashSet<global::Toast>(UnityEngine.Object.FindObjectsOfType<global::Toast>());
+            GameRun.Tap("Toast(Clone).OnClickScreen");
+            GameRun.Until(() =>
+            {
+                toasts.UnionWith(UnityEngine.Object.FindObjectsOfType<global::Toast>());
+                return Application.loadedLevelName == "QuestMapScene" && !FadeManager.Instance.IsFade && !global::Toast.IsShow;
+            });
+            Assert.Single(toasts);
+
+            // Connected again, the recruit's connection creates its room and opens it: nothing of the refused
+            // connect's success chain runs with it (which would pause Photon's messages for a scene load).
+            PhotonNetwork.networkingPeer = NewPeer();
+            GameRun.Until(() => !UnityEngine.Object.FindObjectOfType<QuestMapView>().UnlockEffect.IsPlayingEffect);
+            GameRun.Tap("stageButtons0.OnStageClick");
+            GameRun.Tap("bottomPopup.OnRecruitBtn");
+            GameRun.Tap("TutorialDialog(Clone).OnClickClose");
+            GameRun.Until(() => Application.loadedLevelName == "QuestDepartureMultiScene" && !FadeManager.Instance.IsFade);
+            GameRun.Tap("footerView.OnDepartureBtn");
+            GameRun.Until(() => Application.loadedLevelName == "QuestMultiRoomScene" && !FadeManager.Instance.IsFade);
+            Assert.True(PhotonNetwork.inRoom);
+        }
+
         [Fact]
         public void TheRoomIdInputTakesDigitsOnlyAnUnknownRoomIsNotFoundAndARoomsIdJoinsIt()
         {

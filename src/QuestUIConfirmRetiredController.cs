@@ -26,8 +26,8 @@ public class QuestUIConfirmRetiredController : QuestUIConfirmBaseController
 
 	public void OnClickAccept()
 	{
-		// This closes the popup once, and denying closes it again through the delegate added in
-		// Open.
+		// Accepting closes the popup here, and then the delegate added in Open clears the rest;
+		// denying leaves the close to that delegate alone.
 		CustomStackPopupManager.Instance.Close();
 		if (acceptHandler != null)
 		{
@@ -37,7 +37,6 @@ public class QuestUIConfirmRetiredController : QuestUIConfirmBaseController
 
 	public void OnClickDeny()
 	{
-		CustomStackPopupManager.Instance.Close();
 		if (denyHandler != null)
 		{
 			denyHandler();
